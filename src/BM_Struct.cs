@@ -4,6 +4,8 @@ using System.Collections.Generic;
 public delegate void ClickPopupItem();
 public delegate void NetworkCallback();
 public delegate void NetworkCallback_Int( int iIndex );
+public delegate void ButtonCallback();
+public delegate void AnimationCallback();
 
 /// <summary>
 /// This struct is not marked serializable, so Unity neither saves it nor shows it in the Inspector
@@ -13,6 +15,21 @@ public struct _sCharsetView
 {
     public UITexture texCharIcon;
     public UISprite sprSettingIndicator;
+}
+
+/// <summary>
+/// One character slot of a stage info or result window. A struct, so the arrays of it are filled
+/// in place.
+/// </summary>
+public struct sResUICharSetting
+{
+	public int iCharbagIndex;
+	public GameObject goAnimChar;
+	public GameObject goBtnEvolution;
+	public UITexture texCharacter;
+	public UISprite sprCharRankBG;
+	public UILabel lbCharRank;
+	public Transform trTeamParent;
 }
 
 [System.Serializable]
@@ -506,3 +523,25 @@ public struct _sAdvDataInfo
 	public int iAdvItemIndex;
 	public int iAdvItemCount;
 }
+
+/// <summary>
+/// One board tile's layers, as BM_LoadMapData unpacks them from a map row: each field is one
+/// decimal digit (or a run of digits, named by their places) of the layer's code.
+/// </summary>
+[System.Serializable]
+public struct _sTileInfo
+{
+	public int i1W_1; public int i1W_2; public int i1W_34; public int i1W_5; public int i1W_6; public int i1W_7; public int i1W_8;
+	public int i2M_123; public int i2M_4; public int i2M_5; public int i2M_6; public int i2M_7; public int i2M_8;
+	public int i3K_1; public int i3K_2; public int i3K_3; public int i3K_4; public int i3K_5; public int i3K_6; public int i3K_7; public int i3K_8;
+	public int i4B_123; public int i4B_45; public int i4B_6; public int i4B_7; public int i4B_8;
+	public int i5C_123; public int i5C_45; public int i5C_6; public int i5C_7; public int i5C_8;
+	public int i6B_123; public int i6B_45; public int i6B_6; public int i6B_7; public int i6B_8;
+	public int i7E_1; public int i7E_2; public int i7E_3; public int i7E_4; public int i7E_5; public int i7E_6; public int i7E_7; public int i7E_8;
+	public int iD0_1; public int iD0_2; public int iD0_3; public int iD0_4; public int iD0_5; public int iD0_6; public int iD0_78;
+	public int iD1_1; public int iD1_2; public int iD1_34; public int iD1_56; public int iD1_78;
+	public int iD2_12; public int iD2_34; public int iD2_56; public int iD2_78;
+	public int iD3_12; public int iD3_34; public int iD3_56; public int iD3_7; public int iD3_8;
+	public int iD4_12; public int iD4_34; public int iD4_56; public int iD4_7; public int iD4_8;
+	public int iD5_12; public int iD5_34; public int iD5_56; public int iD5_7; public int iD5_8;
+};

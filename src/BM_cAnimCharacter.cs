@@ -1106,6 +1106,18 @@ public partial class BM_cAnimCharacter : MonoBehaviour
         }
     }
 
+    // The two skill frames of deck slot iSlot are the sprites BM_SetCharSkillImg loaded into
+    // m_asprCharSkill_Img: slot i uses i*2 ("_1") and i*2+1 ("_2").
+    void SetSkillAnimSprite(int iSlot)
+    {
+        Sprite[] asprSkill = MonoSingleton<BM_cGameController>.Instance.m_asprCharSkill_Img;
+        for (int i = 0; i < 2; i++)
+        {
+            Sprite sprSkill = asprSkill[iSlot * 2 + i];
+            spranimSkill[i] = (sprSkill != null) ? sprSkill.texture : null;
+        }
+    }
+
     IEnumerator SkillImgSwitch()
     {
         int iIndex = 0;

@@ -201,7 +201,7 @@ public partial class BM_cAppController : MonoSingleton<BM_cAppController> {
 				} else if (MonoSingleton<BM_cUIController>.Instance.eCurrentMode == BM_eWindowMode.eCHARCOLLECT) {
 					StartCoroutine(MonoSingleton<BM_cUIController>.Instance.cCollectionUI.transform.FindChild("Popup_BG/Button_Close").GetComponent<BM_cButtonClose>().clickAction());
 					return;
-				} else if (MonoSingleton<BM_cUIController>.Instance.eCurrentMode == BM_eWindowMode.eNULL) {
+				} else if (MonoSingleton<BM_cUIController>.Instance.eCurrentMode == BM_eWindowMode.eNOTOPENED) {
 					if (MonoSingleton<BM_cUIController>.Instance.goDailyGift.activeInHierarchy) {
 						MonoSingleton<BM_cUIController>.Instance.CloseDailyWnd();
 						return;

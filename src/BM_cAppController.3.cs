@@ -2,39 +2,17 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using System.Text;
-using VellaRio;
 
 /// <summary>
 /// Holds the player's in-memory state and writes each saved record as a single line. Field
 /// positions inside each line are fixed by the switch indices below.
 /// </summary>
-public class BM_cAppController : MonoSingleton<BM_cAppController> {
+public partial class BM_cAppController : MonoSingleton<BM_cAppController> {
 	/* 
 	This class is responsible to save and verify the user data
 	*/
 	
 	/* Constants ----------------------------------------- */
-	public const string		DAT_GUEST				= "cmn00";
-
-	public const string		FB_TOKEN				= "cmn0";
-	public const string		DAT_USERINFO			= "cmn1";
-	public const string		DAT_USERINFO2			= "cmn1_2";
-	public const string		DAT_SETTINGPREFERENCE	= "cmn2";
-	public const string		DAT_SETTINGPREFERENCE2	= "cmn2_e";
-	public const string		DAT_STAGEINFO			= "cmn3";
-	public const string		DAT_NET_STAGEINFO		= "cmn4";
-	public const string		DAT_USERITEM			= "cmn5";
-	public const string		DAT_USERITEM_HEART		= "cmn5_h";
-	public const string		DAT_SETDECK				= "cmn6";
-	public const string		DAT_SETCHARACTER		= "cmn7";
-	public const string		DAT_TUTORIAL			= "cmn8";
-	
-	public const string		FB_FRIEND_LIST			= "cmn9";
-	public const string		FB_FRIEND_HEART_LIST	= "cmn10";
-	public const string		FB_FRIEND_REWARD_INVITE	= "cmn11";
-	public const string		FB_FRIEND_MAX_STAGE		= "cmn12";
-
-	public const int MAX_TUTORIAL = 64; 
 
 	/// <summary>
 	/// Seconds for one red heart to refill. The scheduled refill time is this value times the
@@ -47,13 +25,7 @@ public class BM_cAppController : MonoSingleton<BM_cAppController> {
 	/* Public Variables ----------------------------------------- */
 	
 	
-	public DateTime dtScheduledOneLifeRed;
-	public DateTime dtScheduledOneLifeBlue;
-	//invite friends
-	public List<string>	m_lstrInviteFriends = null;
 	/* --------------------------------------------------------- */
-	public BM_sUserInfo sUserInfo;
-	public List<BM_sFriend> lFBFriendList = new List<BM_sFriend>();
 
 	/// <summary>
 	/// Builds one comma-separated line for the record named by fileName and writes it through
@@ -217,13 +189,13 @@ public class BM_cAppController : MonoSingleton<BM_cAppController> {
 				for( int j=0; j<iLine; ++j ) {
 					switch( j )
 					{
-					case (int)BuKi.S.NetProgress.SCORE:
+					case (int)BuKi.S.Progress.SCORE:
 						if( bInit ) {
 							sUserInfo.ArrsNetStageProgress[i].iGetScore = 0;
 						}
 						sb.Append( sUserInfo.ArrsNetStageProgress[i].iGetScore );
 						break;
-					case (int)BuKi.S.NetProgress.STAR:
+					case (int)BuKi.S.Progress.STAR:
 						if( bInit ) {
 							sUserInfo.ArrsNetStageProgress[i].iGetStar = 0;
 						}

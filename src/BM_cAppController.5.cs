@@ -140,6 +140,98 @@ public partial class BM_cAppController : MonoSingleton<BM_cAppController>
     }
 
     /// <summary>
+    /// World map scene (0 to OPEN_SCENE_CNT - 1) that holds the stage. From PLUS_STAGE on the
+    /// stages lie in the same scenes again, one book further: stage 170 is in scene 0 like 10.
+    /// </summary>
+    public int BM_GetSceneNumFStage(int iStageNum)
+    {
+        int iLocalStage = iStageNum % PLUS_STAGE;
+        for (int i = 0; i < OPEN_SCENE_CNT - 1; i++)
+        {
+            if (iLocalStage <= m_sWorldManager[i].iThmEndStageNum)
+                return i;
+        }
+        return OPEN_SCENE_CNT - 1;
+    }
+
+    /// <summary>
+    /// Entry of m_sWorldManager whose stage-table range holds the stage. A stage past every range
+    /// it starts in (a boss stage) goes to the last entry that starts at or before it.
+    /// </summary>
+    public int BM_GetDBSceneNumFStage(int iStageNum)
+    {
+        int iScene = 0;
+        for (int i = 0; i < m_sWorldManager.Length; i++)
+        {
+            if (m_sWorldManager[i].iTemStartStageNumDB > iStageNum)
+                continue;
+            iScene = i;
+            if (iStageNum <= m_sWorldManager[i].iThmEndStageNumDB)
+                break;
+        }
+        return iScene;
+    }
+
+    /// <summary>
+    /// Theme of the stage. A scene has one theme up to each of its boss stages, and the second
+    /// book's themes follow the first's: stage 0 is theme 0, 15 theme 2, 30 theme 3, 160 theme 8.
+    /// </summary>
+    public int BM_GetThemeNumFStage(int iStageNum)
+    {
+        int iLocalStage = iStageNum % PLUS_STAGE;
+        int iScene = BM_GetSceneNumFStage(iStageNum);
+        int iTheme = 0;
+        int iBookThemeCnt = 0;
+        for (int i = 0; i < OPEN_SCENE_CNT; i++)
+        {
+            if (i < iScene)
+                iTheme += BM_GetThemeCntFScene(i);
+            iBookThemeCnt += BM_GetThemeCntFScene(i);
+        }
+        for (int i = 0; i < THEMA_DEVIDE_COUNT; i++)
+        {
+            int iBossStage = m_sWorldManager[iScene].arriThemaBossStage[i];
+            if (iBossStage <= m_sWorldManager[iScene].iThmStartStageNum)
+                continue;
+            if (iLocalStage <= iBossStage)
+                break;
+            iTheme++;
+        }
+        return (iStageNum / PLUS_STAGE) * iBookThemeCnt + iTheme;
+    }
+
+    /// <summary>
+    /// World map scene that holds the theme; themes of the second book use the same scenes.
+    /// </summary>
+    public int BM_GetSceneNumFThemeNum(int iThemeNum)
+    {
+        int iBookThemeCnt = 0;
+        for (int i = 0; i < OPEN_SCENE_CNT; i++)
+            iBookThemeCnt += BM_GetThemeCntFScene(i);
+
+        int iLocalTheme = iThemeNum % iBookThemeCnt;
+        for (int i = 0; i < OPEN_SCENE_CNT; i++)
+        {
+            iLocalTheme -= BM_GetThemeCntFScene(i);
+            if (iLocalTheme < 0)
+                return i;
+        }
+        return OPEN_SCENE_CNT - 1;
+    }
+
+    // Themes in a scene: one per boss stage set for it (an entry left at 0 is none).
+    private int BM_GetThemeCntFScene(int iScene)
+    {
+        int iCnt = 0;
+        for (int i = 0; i < THEMA_DEVIDE_COUNT; i++)
+        {
+            if (m_sWorldManager[iScene].arriThemaBossStage[i] > m_sWorldManager[iScene].iThmStartStageNum)
+                iCnt++;
+        }
+        return iCnt;
+    }
+
+    /// <summary>
     /// Called repeatedly to update the event countdown and both heart refill timers. Red hearts
     /// refill one every 30 minutes and blue hearts one every 20 minutes. Nothing happens on the
     /// intro and logo scenes.
@@ -286,7 +378,7 @@ public partial class BM_cAppController : MonoSingleton<BM_cAppController>
     /// each capped at five. Returns false if the count is zero or less, or if there is nothing to
     /// remove. While unlimited hearts are active it returns true and changes nothing.
     /// </summary>
-    public bool BM_SetUserRedHeart(bool bPlus, int iCount, int iKind)
+    public bool BM_SetUserRedHeart(bool bPlus, int iCount = 1, int iKind = 0)
     {
         if (iCount <= 0)
         {
@@ -696,6 +788,93 @@ public partial class BM_cAppController : MonoSingleton<BM_cAppController>
     {
         m_asndEfLang = Resources.LoadAll<AudioClip>("sound/eflan_" + sUserInfo.sConfig.iLanguage);
 
+    }
+
+    /// <summary>
+    /// Plays background track iSndIdx ("sound/bg/NNN_sndbg"), loading it only when the track
+    /// changes. With music switched off the track is stopped instead, so calling this again after
+    /// switching it on plays the track from the start.
+    /// </summary>
+    public void BM_PlaySound(int iSndIdx)
+    {
+        if (m_sndBgIndex != iSndIdx)
+        {
+            m_sndBg = Resources.Load<AudioClip>("sound/bg/" + iSndIdx.ToString("D3") + "_sndbg");
+            m_sndBgIndex = iSndIdx;
+        }
+        m_sndsrcBg.clip = m_sndBg;
+        m_sndsrcBg.volume = 1.0f;
+        if (sUserInfo.sConfig.bIsPlayMusic)
+            m_sndsrcBg.Play();
+        else
+            m_sndsrcBg.Stop();
+    }
+
+    /// <summary>
+    /// Stops the background track, at once or, with bFadeOut, after lowering it over one second.
+    /// </summary>
+    public void BM_StopSound(bool bFadeOut)
+    {
+        if (bFadeOut)
+            StartCoroutine(BM_coFadeOutSound());
+        else
+            m_sndsrcBg.Stop();
+    }
+
+    private System.Collections.IEnumerator BM_coFadeOutSound()
+    {
+        float fVolume = m_sndsrcBg.volume;
+        while (fVolume > 0.0f)
+        {
+            yield return null;
+            // A track started meanwhile (BM_PlaySound) sets the volume back; the fade then ends.
+            if (m_sndsrcBg.volume != fVolume)
+                yield break;
+            fVolume = Mathf.Max(0.0f, fVolume - Time.deltaTime);
+            m_sndsrcBg.volume = fVolume;
+        }
+        m_sndsrcBg.Stop();
+        m_sndsrcBg.volume = 1.0f;
+    }
+
+    /// <summary>
+    /// Plays effect iSndIdx after fDelay seconds, if sound is on: below START_SND_EF_LAN a clip of
+    /// m_asndEf, from it on a voice of the chosen language (e.g. 415 is m_asndEfLang[15]). One
+    /// effect sounds at most once a frame (Update clears m_abCheckPlaySndEf) unless bOverlap.
+    /// </summary>
+    public void BM_PlaySoundEf(int iSndIdx, float fDelay = 0.0f, bool bOverlap = false)
+    {
+        if (!sUserInfo.sConfig.bIsPlaySound)
+            return;
+        if (fDelay > 0.0f)
+        {
+            StartCoroutine(BM_coPlaySoundEf(iSndIdx, fDelay, bOverlap));
+            return;
+        }
+
+        AudioClip sndClip = null;
+        if (iSndIdx >= START_SND_EF_LAN)
+        {
+            if (m_asndEfLang != null && iSndIdx - START_SND_EF_LAN < m_asndEfLang.Length)
+                sndClip = m_asndEfLang[iSndIdx - START_SND_EF_LAN];
+        }
+        else if (m_asndEf != null && iSndIdx >= 0 && iSndIdx < m_asndEf.Length)
+        {
+            sndClip = m_asndEf[iSndIdx];
+        }
+        if (sndClip == null)
+            return;
+
+        if (m_abCheckPlaySndEf[iSndIdx] && !bOverlap)
+            return;
+        m_abCheckPlaySndEf[iSndIdx] = true;
+        m_sndsrcEf.PlayOneShot(sndClip);
+    }
+
+    private System.Collections.IEnumerator BM_coPlaySoundEf(int iSndIdx, float fDelay, bool bOverlap)
+    {
+        yield return new WaitForSeconds(fDelay);
+        BM_PlaySoundEf(iSndIdx, 0.0f, bOverlap);
     }
 
     /// <summary>

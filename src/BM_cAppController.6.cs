@@ -330,7 +330,7 @@ public partial class BM_cAppController : MonoSingleton<BM_cAppController>
     /// <summary>
     /// AUTO
     /// </summary>
-    public void OpenMsgBox(int iTitleIndex, int iIndex, object oRefValue, BM_eMsgboxType eBtnType, GameObject goMsgBoxObject, ButtonCallback param1 = null, ButtonCallback param2 = null,
+    public void OpenMsgBox(int iTitleIndex, int iIndex, object oRefValue, BM_eMsgboxType eBtnType = BM_eMsgboxType.eMSG_OK, GameObject goMsgBoxObject = null, ButtonCallback param1 = null, ButtonCallback param2 = null,
 
                             bool bWaitPopup = false,
                                     int iValue = 0, int iValue2 = 0)
@@ -506,6 +506,74 @@ public partial class BM_cAppController : MonoSingleton<BM_cAppController>
         msgBox.gameObject.transform.parent = parent;
         msgBox.gameObject.transform.localScale = Vector3.one;
         msgBox.BM_OpenMsgBox(strTitle, strMsg, eBtnType, param1, param2, false, false);
+    }
+
+    /// <summary>
+    /// Shows or hides the system box that covers the screen while a request or purchase runs;
+    /// strMsg is its text.
+    /// </summary>
+    public void SetSysPopup(bool bShow, string strMsg = "")
+    {
+        goSysPopup.SetActive(bShow);
+        if (bShow)
+        {
+            UILabel lbMsg = goSysPopup.GetComponentInChildren<UILabel>();
+            if (lbMsg != null)
+                lbMsg.text = strMsg;
+        }
+    }
+
+    /// <summary>
+    /// Shows or hides the first sub box with strMsg at (fX, fY).
+    /// </summary>
+    public void SetSubSysPopup(bool bShow, string strMsg, float fX, float fY)
+    {
+        goSubPopup.SetActive(bShow);
+        if (bShow)
+        {
+            goSubPopup.transform.localPosition = new Vector3(fX, fY, 0.0f);
+            UILabel lbMsg = goSubPopup.GetComponentInChildren<UILabel>();
+            if (lbMsg != null)
+                lbMsg.text = strMsg;
+        }
+    }
+
+    /// <summary>
+    /// Same as SetSubSysPopup for the second sub box.
+    /// </summary>
+    public void SetSubSysPopup2(bool bShow, string strMsg, float fX, float fY)
+    {
+        goSubPopup2.SetActive(bShow);
+        if (bShow)
+        {
+            goSubPopup2.transform.localPosition = new Vector3(fX, fY, 0.0f);
+            UILabel lbMsg = goSubPopup2.GetComponentInChildren<UILabel>();
+            if (lbMsg != null)
+                lbMsg.text = strMsg;
+        }
+    }
+
+    /// <summary>
+    /// True when there is no network. With connect set the player is also told so (title 158,
+    /// the shaking offline box), and the caller just stops.
+    /// </summary>
+    public bool BM_CheckNetworkconnectMsgBox(bool connect)
+    {
+        if (m_bConnectNetwork)
+            return false;
+        if (connect)
+            OpenMsgBox(158, 161, null, BM_eMsgboxType.eMSG_ONLYOK, null);
+        return true;
+    }
+
+    /// <summary>
+    /// Common answer to a failed reply: the wait box closes and the error box names the request
+    /// (its number goes into the message's #44).
+    /// </summary>
+    public void BM_CmnNetErrorMsg(BM_cNetwork._eNET_ProtocolType eNetType)
+    {
+        SetSysPopup(false, string.Empty);
+        OpenMsgBox(182, 163, null, BM_eMsgboxType.eMSG_OK, null, null, null, false, (int)eNetType, 0);
     }
 
     /// <summary>
@@ -887,6 +955,35 @@ public partial class BM_cAppController : MonoSingleton<BM_cAppController>
     }
 
     /// <summary>
+    /// Puts go and everything under it on layer iLayer.
+    /// </summary>
+    public static void SetLayerRecursive(GameObject go, int iLayer)
+    {
+        Transform[] trChildren = go.GetComponentsInChildren<Transform>(true);
+        for (int i = 0; i < trChildren.Length; i++)
+        {
+            trChildren[i].gameObject.layer = iLayer;
+        }
+    }
+
+    /// <summary>
+    /// Sizes the panel's clip (the see-through hole of a texture mask) to v2Size around v2Center.
+    /// </summary>
+    public void TextureMaskPanelControl(UIPanel clipPanel, Vector2 v2Center, Vector2 v2Size)
+    {
+        clipPanel.baseClipRegion = new Vector4(v2Center.x, v2Center.y, v2Size.x, v2Size.y);
+    }
+
+    /// <summary>
+    /// Moves the panel's clip so its centre is at v2Pos; the size stays.
+    /// </summary>
+    public void TextureMaskPanelOffset(UIPanel clipPanel, Vector2 v2Pos)
+    {
+        Vector4 v4Clip = clipPanel.baseClipRegion;
+        clipPanel.baseClipRegion = new Vector4(v2Pos.x, v2Pos.y, v4Clip.z, v4Clip.w);
+    }
+
+    /// <summary>
     /// The popup is made once, parked under this persistent controller, and reattached to whichever
     /// scene is loaded.
     /// </summary>
@@ -1019,5 +1116,16 @@ public partial class BM_cAppController : MonoSingleton<BM_cAppController>
         cShopUIObject.transform.localPosition = Vector3.zero;
         cShopUIObject.transform.localScale = Vector3.one;
         cShopUIObject.gameObject.SetActive(false);
+    }
+
+    /// <summary>
+    /// Parks the message popup under this controller and hides it, so it outlives the scene.
+    /// </summary>
+    public void BM_ReturnMessageObject()
+    {
+        cMessageUIObject.transform.parent = base.transform;
+        cMessageUIObject.transform.localPosition = Vector3.zero;
+        cMessageUIObject.transform.localScale = Vector3.one;
+        cMessageUIObject.gameObject.SetActive(false);
     }
 }

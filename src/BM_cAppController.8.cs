@@ -82,6 +82,33 @@ public partial class BM_cAppController : MonoSingleton<BM_cAppController>
 	}
 
 	/// <summary>
+	/// A new texture, the largest centred square of texSource with the corners outside its circle
+	/// made clear, for round portraits. Nothing else holds it, so the caller destroys it.
+	/// </summary>
+	public Texture2D CircleTexture(Texture2D texSource)
+	{
+		int iSize = Mathf.Min(texSource.width, texSource.height);
+		int iOffX = (texSource.width - iSize) / 2;
+		int iOffY = (texSource.height - iSize) / 2;
+		float fRadius = iSize * 0.5f;
+		Texture2D texCircle = new Texture2D(iSize, iSize);
+		for (int y = 0; y < iSize; y++)
+		{
+			for (int x = 0; x < iSize; x++)
+			{
+				float fDx = x + 0.5f - fRadius;
+				float fDy = y + 0.5f - fRadius;
+				if (fDx * fDx + fDy * fDy <= fRadius * fRadius)
+					texCircle.SetPixel(x, y, texSource.GetPixel(x + iOffX, y + iOffY));
+				else
+					texCircle.SetPixel(x, y, new Color(0.0f, 0.0f, 0.0f, 0.0f));
+			}
+		}
+		texCircle.Apply();
+		return texCircle;
+	}
+
+	/// <summary>
 	/// Both flags are cleared before each request, so a reply left over from an earlier call cannot
 	/// count as this call's answer.
 	/// </summary>
@@ -320,6 +347,18 @@ public partial class BM_cAppController : MonoSingleton<BM_cAppController>
 					cRoulet.gameObject.SetActive(true);
 				break;
 		}
+	}
+
+	/// <summary>
+	/// An ad button was touched (iAdvType 1 to 3 the roulette ads, 4 and 5 the heart ads): once the
+	/// pending reply is in, today's ad counts are asked for, and their reply (NetRes_ItemShowAdCnt)
+	/// opens the roulette or plays the ad of this type.
+	/// </summary>
+	public IEnumerator BM_coProcessTouchAdv(int iAdvType)
+	{
+		while (BM_cNetwork.Instance.bWaitResponse)
+			yield return null;
+		BM_cNetwork.Instance.StartNetwork(BM_cNetwork._eNET_ProtocolType.eITEM_SHOW_AD_CNT_REQ, iAdvType);
 	}
 
 	public IEnumerator BM_coProcessUpdateNetCheck()
@@ -921,6 +960,54 @@ public partial class BM_cAppController : MonoSingleton<BM_cAppController>
 		}
 	}
 
+	/// <summary>
+	/// Asks the server for the account indexes of the next ten friends from m_iNetMaxAccountIdx
+	/// (the reply, NetRes_FBSearchTen, fills them in place and calls this again). When the list is
+	/// done m_bSetFriendAccountidx is set, and on the login path (type 0) the friends' highest
+	/// stages are fetched next.
+	/// </summary>
+	public void BM_NetGetFriendAccountidx()
+	{
+		int iStart = m_iNetMaxAccountIdx;
+		if (iStart < 0 || iStart >= lFBFriendList.Count)
+		{
+			m_bSetFriendAccountidx = true;
+			if (m_iSetFriendAccountidxType == 0)
+			{
+				m_iNetMaxAccountIdx = 0;
+				MB_NetGetFbFriendsStageNum();
+			}
+			return;
+		}
+
+		// Slot i is the friend at iStart + i, the same order the reply is read back in.
+		for (int i = 0; i < MAX_NET_ACCOUNTIDX_CNT; i++)
+		{
+			m_alNetAccountIdx[i] = 0;
+			if (iStart + i < lFBFriendList.Count)
+				m_alNetAccountIdx[i] = long.Parse(lFBFriendList[iStart + i].strPlayerId);
+		}
+		BM_cNetwork.Instance.StartNetwork(BM_cNetwork._eNET_ProtocolType.eACCOUNT_FBSEARCH10_REQ, iStart);
+	}
+
+	/// <summary>
+	/// Fetches the friends' data once the user info is in: their account indexes, then their
+	/// highest stages. It runs once until m_bBM_NetSetDataFriend is cleared (scene change,
+	/// re-login).
+	/// </summary>
+	public void BM_NetSetDataFriend()
+	{
+		if (m_bBM_NetSetDataFriend)
+			return;
+		m_bBM_NetSetDataFriend = true;
+
+		m_bSetFriendAccountidx = false;
+		m_bSetFriendMaxStageNum = false;
+		m_iSetFriendAccountidxType = 0;
+		m_iNetMaxAccountIdx = 0;
+		BM_NetGetFriendAccountidx();
+	}
+
 
 	public int BM_GetRandomCharImgIdx()
 	{
@@ -940,6 +1027,19 @@ public partial class BM_cAppController : MonoSingleton<BM_cAppController>
 			break;
 		}
 		return iReturn;
+	}
+
+	/// <summary>
+	/// Position in the character bag of the character with this unique id, or -1.
+	/// </summary>
+	public int BM_GetCharBagIdxFMeruid(long lMeruid)
+	{
+		for (int i = 0; i < sUserInfo.lCharBag.Count; i++)
+		{
+			if (sUserInfo.lCharBag[i].lmeruid == lMeruid)
+				return i;
+		}
+		return -1;
 	}
 
 	public string BM_GetKakaoNoName()
@@ -990,6 +1090,100 @@ public partial class BM_cAppController : MonoSingleton<BM_cAppController>
 			
 			BM_cSceneController.Instance.BM_GoLoading(BM_cSceneController.BM_eSceneState.eINGAME, true);
 		});
+	}
+
+	/// <summary>
+	/// Index in m_asPVPManager of the map for PVP round iClearCnt: the server's (1-based) map
+	/// numbers in m_aiPVPMapIdx, taken in turn.
+	/// </summary>
+	public int BM_SettingPVPStage(int iClearCnt)
+	{
+		int iMapIdx = m_aiPVPMapIdx[iClearCnt % PVP_MAPCOUNT] - 1;
+		return Mathf.Clamp(iMapIdx, 0, MAX_PVP_STAGE - 1);
+	}
+
+	/// <summary>
+	/// Test play without a bag: fills the bag up to iCharCnt characters (kinds 0, 1, ... at the
+	/// starting rank 3) and puts the first in deck slot 0.
+	/// </summary>
+	public void BM_TestSettingBagChar(int iCharCnt)
+	{
+		for (int i = sUserInfo.lCharBag.Count; i < iCharCnt; i++)
+		{
+			BM_cCharacter.Instance.BM_AddCharacter(i, 3);
+		}
+		sUserInfo.alCharBagIndex[0] = 0;
+	}
+
+	////////////////////////////////////////////////// Rank
+	/// <summary>
+	/// m_RankExp[i] is the total PVP rank points at which step i + 1 starts (step 1 at 0); each
+	/// step costs 10 points more than the one before, 50 for the first.
+	/// </summary>
+	public void BM_InitRankExp()
+	{
+		m_RankExp = new int[MAX_RANK_STEP];
+		m_RankExp[0] = 0;
+		for (int i = 1; i < MAX_RANK_STEP; i++)
+		{
+			m_RankExp[i] = m_RankExp[i - 1] + 50 + (i - 1) * 10;
+		}
+	}
+
+	/// <summary>
+	/// Rank step (1 to MAX_RANK_STEP) reached with iRankScore points.
+	/// </summary>
+	public int BM_GetRankStepFRankScore(int iRankScore)
+	{
+		int iStep = 1;
+		while (iStep < MAX_RANK_STEP && iRankScore >= m_RankExp[iStep])
+		{
+			iStep++;
+		}
+		return iStep;
+	}
+
+	/// <summary>
+	/// Points inside the current step (bMax false) or the points the whole step takes (bMax true);
+	/// their ratio fills the rank gauge. The top step counts as full.
+	/// </summary>
+	public int BM_GetRankLvUpExp(int iRankScore, bool bMax)
+	{
+		int iStep = BM_GetRankStepFRankScore(iRankScore);
+		if (iStep >= MAX_RANK_STEP)
+			return m_RankExp[MAX_RANK_STEP - 1] - m_RankExp[MAX_RANK_STEP - 2];
+		if (bMax)
+			return m_RankExp[iStep] - m_RankExp[iStep - 1];
+		return iRankScore - m_RankExp[iStep - 1];
+	}
+
+	/// <summary>
+	/// Shows the medal of rank step iStep on goMedal: one medal per ten steps
+	/// ("UI_PVP_Medal_01" for steps 1 to 10), with the step in its label when it has one.
+	/// </summary>
+	public void BM_SetRankGrade(GameObject goMedal, int iStep)
+	{
+		UISprite sprMedal = goMedal.GetComponent<UISprite>();
+		if (sprMedal != null)
+			sprMedal.spriteName = StrbString("UI_PVP_Medal_", ((iStep - 1) / 10 + 1).ToString("D2"));
+		UILabel lbStep = goMedal.GetComponentInChildren<UILabel>(true);
+		if (lbStep != null)
+			lbStep.text = iStep.ToString();
+	}
+
+	/// <summary>
+	/// The player's medal beside the avatar, from the rank points; the medal and its label are
+	/// hidden until this shows them.
+	/// </summary>
+	public void BM_AvatarRankGrade(GameObject goMedal, int iRankScore)
+	{
+		BM_SetRankGrade(goMedal, BM_GetRankStepFRankScore(iRankScore));
+		UISprite sprMedal = goMedal.GetComponent<UISprite>();
+		if (sprMedal != null)
+			sprMedal.enabled = true;
+		UILabel lbStep = goMedal.GetComponentInChildren<UILabel>(true);
+		if (lbStep != null)
+			lbStep.enabled = true;
 	}
 	
 	public void CreateGameRankView()

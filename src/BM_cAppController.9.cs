@@ -21,6 +21,46 @@ public partial class BM_cAppController : MonoSingleton<BM_cAppController> {
 	}
 
 	/// <summary>
+	/// World map scenes, as iWldSceneNum counts them.
+	/// </summary>
+	public enum BM_WORLDSCENENUM
+	{
+		SAGA = 0,
+		POP,
+	}
+
+	/// <summary>
+	/// Slots of goUIEffect, for BM_CreateUIParticle.
+	/// </summary>
+	public enum BM_eParticleKind
+	{
+		STAGESTART = 3,		// Eff_003_Stageinfo_HeartUse
+	}
+
+	/// <summary>
+	/// Effect sound indexes for BM_PlaySoundEf: below START_SND_EF_LAN an m_asndEf clip, from it on
+	/// a voice of the chosen language.
+	/// </summary>
+	public static class BM_SOUNDLIST_SE
+	{
+		public const int TOUCH = 66;
+		public const int OPENWINDOW = 67;
+		public const int OPENWORLD = 70;
+		public const int OPENWORLD2 = 419;
+		public const int STAGESTART = 403;
+		public const int GAMESTART = 403;
+	}
+
+	public static class eSOUNDEFFECT
+	{
+		public const int CHAR_SMALL_BOMB = 23;
+		public const int CHAR_THUNDER = 56;
+		public const int CHAR_CRASH = 62;
+		public const int ALL_COUNTDOWN = 68;
+		public const int CHAR_SKILL = 81;
+	}
+
+	/// <summary>
 	/// Multiplies the x of already placed elements, so a second call for the same scene stretches
 	/// them again.
 	/// </summary>
@@ -242,6 +282,56 @@ public partial class BM_cAppController : MonoSingleton<BM_cAppController> {
 		int iPermission = curActivity.Call<int>("JNICallUnityGetReturn");
 		// The raw permission code is shown as both title and message.
 		OpenMsgBox( iPermission.ToString(), iPermission.ToString(), BM_eMsgboxType.eMSG_OK);
+	}
+
+	////////////////////////////////////////////////////////////
+	// ** Tutorial
+	////////////////////////////////////////////////////////////
+	/// <summary>
+	/// Clears the running tutorial's state and puts its mask object away; the tutorial index goes
+	/// back to 0, so a finished tutorial is saved (BM_TutorialSaveData) before this.
+	/// </summary>
+	public void BM_InitTuto()
+	{
+		m_bTutorial = false;
+		m_bTutorialTouch = false;
+		m_bTutorialTouchCheckTime = false;
+		m_bTutorialReplay = false;
+		m_bTutorialShow = false;
+		m_iTutoIdx = 0;
+		m_iTutoTalkIdx = 0;
+		m_iTutoProgressCnt = 0;
+		m_iTutoTouchProgressCnt = 0;
+		m_iTutoCharIdx = 0;
+		ReturnTutoObject();
+	}
+
+	/// <summary>
+	/// Shows the tutorial mask and talk object over the current scene for the next step.
+	/// </summary>
+	public void InitStartTutorial()
+	{
+		goTutoObject.SetActive(true);
+	}
+
+	/// <summary>
+	/// Marks tutorial iTutoIdx done and writes the tutorial record.
+	/// </summary>
+	public void BM_TutorialSaveData(int iTutoIdx)
+	{
+		sUserInfo.aiTuto[iTutoIdx] = 1;
+		BM_cSaveData(DAT_TUTORIAL);
+	}
+
+	/// <summary>
+	/// Parks the tutorial object under this controller, hidden, so it outlives scene changes.
+	/// </summary>
+	public void ReturnTutoObject()
+	{
+		goTutoObject.transform.parent = base.transform;
+		goTutoObject.transform.localPosition = Vector3.zero;
+		goTutoObject.transform.localScale = Vector3.one;
+		goTutoObject.SetActive(false);
 	}
 	
 }

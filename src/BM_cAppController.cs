@@ -4,7 +4,7 @@ using System;
 using System.Text;
 using System.Collections;
 
-public class BM_cAppController : MonoSingleton<BM_cAppController>
+public partial class BM_cAppController : MonoSingleton<BM_cAppController>
 {
 	public string m_strVersion = "104030";
 	public const string NETBASE_ADDR = "http://puzzle.example/";
@@ -60,6 +60,10 @@ public class BM_cAppController : MonoSingleton<BM_cAppController>
 	public int m_iTettLvBlcStartStage = 44;
 	public int m_iTettLvBlcEndStage = 44;
 	public int[] m_aiTestLvBlcCharIndex = null;
+	/// <summary>
+	/// Test: every party slot plays character 974 in the boss walk-in.
+	/// </summary>
+	public bool m_bTestBossHp = false;
 
 	public bool m_bConnectPlatform = false;
 	public bool m_bLogoCheckVer = false;
@@ -404,7 +408,7 @@ public class BM_cAppController : MonoSingleton<BM_cAppController>
 	//------------------------------------------------
 	public string strSceneName = "none";
 	public System.Collections.Generic.Stack<BM_cUIBase> stkBase = new System.Collections.Generic.Stack<BM_cUIBase>();
-	public BM_eLocalizeType eLanguage = BM_eLocalizeType.eEN;
+	public BM_eLocalizeType eLanguage = BM_eLocalizeType.eENG;
 	public string[,] m_ArrstrCsvOutput;
 	public System.Collections.Generic.List<GameObject> lMsgBox = new System.Collections.Generic.List<GameObject>();
 
@@ -432,8 +436,6 @@ public class BM_cAppController : MonoSingleton<BM_cAppController>
 	///////////////////VUNGLE
 	public bool m_bEnableVungle = true;
 	//////////////
-	public const int REDHEART_RECOVER_SEC = 1800;
-	public const int BLUEHEART_RECOVER_SEC = 1200;
 	public const int HEART_FULL_RECOVER_SEC = 60;
 	private int iRedHeartMinusType = 0;
 	private int iBlueHeartMinusType = 0;
@@ -532,6 +534,24 @@ public class BM_cAppController : MonoSingleton<BM_cAppController>
 		// Only one touch is handled at a time; CheckTouch then spaces touches by FWAIT_TOUCH_TIME.
 		Input.multiTouchEnabled = false;
 		StartCoroutine( CheckTouch( FWAIT_TOUCH_TIME ) );
+	}
+
+	/// <summary>
+	/// Runs for the app's life: after each press bWaitTouch refuses further touches for fWaitTime
+	/// seconds.
+	/// </summary>
+	System.Collections.IEnumerator CheckTouch( float fWaitTime )
+	{
+		while( true )
+		{
+			if( Input.GetMouseButtonDown(0) )
+			{
+				bWaitTouch = true;
+				yield return new WaitForSeconds( fWaitTime );
+				bWaitTouch = false;
+			}
+			yield return null;
+		}
 	}
 
 	public bool m_bConnectNetwork

@@ -13,6 +13,13 @@ public class BM_cCIScene : MonoBehaviour
     //리소스를 로드했는지
     private bool bLoadScene;
 
+    // CI 씬의 오브젝트가 모두 깨어나면 로드 완료
+    void Awake()
+    {
+        bLoadScene = true;
+        cTa = GetComponent<TweenAlpha>();
+    }
+
     IEnumerator Start()
     {
         while (!bLoadScene)

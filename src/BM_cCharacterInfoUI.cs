@@ -192,7 +192,7 @@ public class BM_cCharacterInfoUI : BM_cUIBase
 		// instead.
 		if( iCheckRank > 4 )
 		{
-			BM_cAppController.Instance.OpenMsgBox( TEXT.Number.E0006, TEXT.Number.E0007,
+			BM_cAppController.Instance.OpenMsgBox( (int)TidalTableManager.eTID.STRING__6, (int)TidalTableManager.eTID.STRING__7,
 			                          null, BM_eMsgboxType.eMSG_OK, null,null, null, false, 0, 0 );
 			return;
 		}
@@ -333,7 +333,7 @@ public class BM_cCharacterInfoUI : BM_cUIBase
 		// entry before anything is sent.
 		if( BM_cAppController.Instance.sUserInfo.lCharBag[iCharBagIndex].charIndex < 5 )
 		{
-			BM_cAppController.Instance.OpenMsgBox( TEXT.Number.E0073, TEXT.Number.E0075,
+			BM_cAppController.Instance.OpenMsgBox( (int)TidalTableManager.eTID.STRING__73, (int)TidalTableManager.eTID.STRING__75,
 			                          null, BM_eMsgboxType.eMSG_OK, null,null, null, false, 0, 0 );
 			return;
 		}
@@ -342,21 +342,21 @@ public class BM_cCharacterInfoUI : BM_cUIBase
 		// regardless of rank; e.g. 230 through 234 all give 46.
 		if( BM_cAppController.Instance.sUserInfo.lCharBag[iCharBagIndex].charIndex / 5 == 46 )	//백작님 판매불가
 		{
-			BM_cAppController.Instance.OpenMsgBox( TEXT.Number.E0073, TEXT.Number.E0287,
+			BM_cAppController.Instance.OpenMsgBox( (int)TidalTableManager.eTID.STRING__73, (int)TidalTableManager.eTID.STRING__287,
 			                          null, BM_eMsgboxType.eMSG_OK, null,null, null, false, 0, 0 );
 			return;
 		}
 
 		if( BM_cAppController.Instance.sUserInfo.lCharBag[iCharBagIndex].bSetDeck )
 		{
-			BM_cAppController.Instance.OpenMsgBox( TEXT.Number.E0073, TEXT.Number.E0074,
+			BM_cAppController.Instance.OpenMsgBox( (int)TidalTableManager.eTID.STRING__73, (int)TidalTableManager.eTID.STRING__74,
 			                          null, BM_eMsgboxType.eMSG_OK, null,null, null, false, 0, 0 );
 			return;
 		}
 
 		// Only the Yes callback sells: it runs a check request first, and only when that completes
 		// sends the sell request for this bag slot.
-		BM_cAppController.Instance.OpenMsgBox( TEXT.Number.E0002, TEXT.Number.E0003,(( int )BM_cAppController.Instance.sUserInfo.lCharBag[iCharBagIndex].charIndex),
+		BM_cAppController.Instance.OpenMsgBox( (int)TidalTableManager.eTID.STRING__2, (int)TidalTableManager.eTID.STRING__3,(( int )BM_cAppController.Instance.sUserInfo.lCharBag[iCharBagIndex].charIndex),
 		                          BM_eMsgboxType.eMSG_YESNO, null,()=>{
 			BM_cNetwork.Instance.StartNetwork( BM_cNetwork._eNET_ProtocolType.eCHKBIT2_REQ, 0, 0, ()=>{
 				BM_cNetwork.Instance.StartNetwork( BM_cNetwork._eNET_ProtocolType.eSHOP_CHARACTER_SELL_REQ,iCharBagIndex, 0, null );
@@ -402,7 +402,7 @@ public class BM_cCharacterInfoUI : BM_cUIBase
 		iCharIndex = charIndex;
 
 		//	우선순위 퀘스트 완료조건 출력 원래는 연계효과
-		lbCharSkillCondTitle.text = BM_cAppController.Instance.sLanguage[BM_cAppController.eTEXTTABLE.eETC][TEXT.Number.E0000].strOutString;
+		lbCharSkillCondTitle.text = BM_cAppController.Instance.sLanguage[BM_cAppController.LANG_CHARUI_TEXT][(int)TidalTableManager.eTID.STRING__0].strOutString;
 		
 		// Indices outside 0..300 return here after the buttons and condition title are set, so the
 		// portrait, name and skill texts keep whatever the previous character showed.
@@ -439,18 +439,18 @@ public class BM_cCharacterInfoUI : BM_cUIBase
 		if( sCharRankTalbe.iConditionNum <= 0 )
 		{
 			//없음
-			lbCharSkillCond.text = BM_cAppController.Instance.sLanguage[BM_cAppController.eTEXTTABLE.eETC][TEXT.Number.E0008].strOutString;
+			lbCharSkillCond.text = BM_cAppController.Instance.sLanguage[BM_cAppController.LANG_CHARUI_TEXT][(int)TidalTableManager.eTID.STRING__8].strOutString;
 		}
 		else
 		{
 			lbCharSkillCond.text = BM_cAppController.Instance.StrbString( "[" + "4a4a4a" + "]X ",  sCharRankTalbe.iConditionNum, "[-]" );
 		}
 		
-		lbCharSkillInfo.text = BM_cAppController.Instance.sLanguage[BM_cAppController.eTEXTTABLE.eTUTORIAL][sCharRankTalbe.iIndexOfSkill].strOutString;
+		lbCharSkillInfo.text = BM_cAppController.Instance.sLanguage[BM_cAppController.LANG_SKILL_DESC][sCharRankTalbe.iIndexOfSkill].strOutString;
 
 		// The effect text table is offset by 70 from the skill index, and literal "\n" sequences
 		// become real line breaks.
-		string strTemp = BM_cAppController.Instance.sLanguage[BM_cAppController.eTEXTTABLE.eEFFECT][sCharRankTalbe.iIndexOfSkill + 70].strOutString.Replace( "\\n", "\n" );
+		string strTemp = BM_cAppController.Instance.sLanguage[BM_cAppController.LANG_SKILL_DESC][sCharRankTalbe.iIndexOfSkill + 70].strOutString.Replace( "\\n", "\n" );
 		
 		if (strTemp.Contains("#01"))
 		{
@@ -466,7 +466,7 @@ public class BM_cCharacterInfoUI : BM_cUIBase
 			strTemp = strTemp.Replace("#03", string.Empty);
 		}
 		
-		lbCharSkillInfo.text = BM_cAppController.Instance.sLanguage[BM_cAppController.eTEXTTABLE.eTUTORIAL][sCharRankTalbe.iIndexOfSkill].strOutString;	
+		lbCharSkillInfo.text = BM_cAppController.Instance.sLanguage[BM_cAppController.LANG_SKILL_DESC][sCharRankTalbe.iIndexOfSkill].strOutString;	
 		lbCharInfo.text = strTemp;	
 
 		//축약해서 표현할 수 있지만 계속 바뀔거 같아서 그냥 정보에 관련한 부분만 3줄로 배치했다.

@@ -637,7 +637,7 @@ public class BM_cCharacterUI : BM_cUIBase
             // The default sort lists every character in the status table. Characters with a rank
             // below 1 get a blank item that is left out of the grid, so list positions still equal
             // character indices.
-            case BM_eSortType.eDEFAULT:
+            case BM_eSortType.eBOOK:
             {
                 for (var i = 0; i < charStat.Length; i++)
                 {
@@ -731,10 +731,6 @@ public class BM_cCharacterUI : BM_cUIBase
                 oBagList = userinfo.lCharBag.OrderBy(sel => charStat[sel.charIndex].iRank).ToList();
                 break;
             }
-            case BM_eSortType.eBOOK:
-            {
-                break;
-            }
             case BM_eSortType.eRECOM:
             {
                 // Recommendations are recomputed for the chosen stage. The old recommend flags in
@@ -792,7 +788,7 @@ public class BM_cCharacterUI : BM_cUIBase
 
         // The non-default sorts build one item per bag entry with a charIndex of 0 or more; Index
         // is the item's place in the sorted list.
-        if (eSortType != BM_eSortType.eDEFAULT)
+        if (eSortType != BM_eSortType.eBOOK)
         {
             for (int i = 0; i < oBagList.Count; i++)
             {

@@ -45,7 +45,7 @@ public class BM_cCharacterWndOpenButton : BM_cButtonBase {
 			yield break;
         
         // UI 활성화 Default return문
-		if(MonoSingleton<BM_cUIController>.Instance.eCurrentMode != BM_eWindowMode.eHOME)
+		if(MonoSingleton<BM_cUIController>.Instance.eCurrentMode != BM_eWindowMode.eNOTOPENED)
 			yield break;
 		
 		// The mode leaves home before the yield, so a second click in the same frame fails the

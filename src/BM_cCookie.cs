@@ -179,9 +179,9 @@ public class BM_cCookie : MonoBehaviour
 			MonoSingleton<BM_cGameController>.Instance.m_opIngame18Ef.OPool_RemoveItem(go18Ef);
 			go18Ef = null;
 		}
-		eMyKind = BM_eCookieKind.eCOOKIE_RED_NORMAL;
-		eMyShuffleKind = BM_eCookieKind.eCOOKIE_RED_NORMAL;
-		eChangeCookie = BM_eCookieKind.eCOOKIE_RED_NORMAL;
+		eMyKind = BM_eCookieKind.eRED_NOR;
+		eMyShuffleKind = BM_eCookieKind.eRED_NOR;
+		eChangeCookie = BM_eCookieKind.eRED_NOR;
 		iSpawnIndex = 0;
 		m_iShowListType = 0;
 		m_iShowListIdx = 0;

@@ -131,7 +131,7 @@ public class BM_cFriendUI : BM_cUIBase
 		BM_eLocalizeType eLanguage = MonoSingleton<BM_cAppController>.Instance.eLanguage;
 		// Japanese gets different x offsets for the two text parts of the invite button; every
 		// other language shares one layout.
-		if (eLanguage != BM_eLocalizeType.BM_LOCALIZE_TIMN_JA)
+		if (eLanguage != BM_eLocalizeType.eKOR)
 		{
 			this.trFriendInviteResult.transform.FindChild("UI_Button_GameStart/UI_InviteFriends_3_Text").localPosition = new Vector3(97f, 4f, 0f);
 			this.trFriendInviteResult.transform.FindChild("UI_Button_GameStart/UI_InviteFriends_2_Text").localPosition = new Vector3(-75f, 4f, 0f);

@@ -27,7 +27,7 @@ public class BM_cFriendWndButton : BM_cButtonBase {
 			yield break;
 
 		// UI 활성화 Default return문
-		if(MonoSingleton<BM_cUIController>.Instance.eCurrentMode != BM_eWindowMode.eHOME)
+		if(MonoSingleton<BM_cUIController>.Instance.eCurrentMode != BM_eWindowMode.eNOTOPENED)
 			yield break;
 		
 		// The mode is claimed immediately, so repeated clicks during the end-of-frame wait are

@@ -208,7 +208,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
                                     goBird.transform.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 0f));
                                     goBird.transform.localScale = new Vector3(1f, 1f, 1f);
                                     MonoSingleton<BM_cAppController>.Instance.BM_PlaySoundEf(3, 0f, false);
-                                    StartCoroutine(BM_CoFlyUIObject(goBird, 7, m_iIngameMapNum, 1, 2, 1f, v3MovePos.x, v3MovePos.y, 0.5f));
+                                    StartCoroutine(BM_CoStartFlyObjectEf(goBird, 7, m_iIngameMapNum, 2, v3MovePos.x, v3MovePos.y, 1, 1f, 0.5f));
                                     continue;
                                 }
                             case 1:
@@ -272,7 +272,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
                                     // The flight kind is 9 for type 1 and 10 for type 2. The
                                     // target is encoded as iy*100+ix, so cell (2, 3) gives 302,
                                     // and the flight ends at that cell's position.
-                                    StartCoroutine(BM_CoFlyUIObject(goBird, 9 + m_lSlotMachineInfo[i].iSlotMachineType - 1, iy * 100 + ix, 3, 2, 1f, (float)ix * 74f, (float)(-iy) * 74f, 0f));
+                                    StartCoroutine(BM_CoStartFlyObjectEf(goBird, 9 + m_lSlotMachineInfo[i].iSlotMachineType - 1, iy * 100 + ix, 2, (float)ix * 74f, (float)(-iy) * 74f, 3, 1f, 0f));
                                 }
                             }
                         }

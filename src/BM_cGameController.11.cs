@@ -584,7 +584,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 	}
 
 
-	private void BM_StartMirrorShow(int iKind, int iSelIdx2, int iSelIdx1, int iTarIdx2, int iTarIdx1, Sprite sprImg, float fDurTime)
+	private void BM_StartMirrorShow(int iKind, int iSelIdx2, int iSelIdx1, int iTarIdx2, int iTarIdx1, Sprite sprImg, float fDurTime = 0.5f)
 	{
 		GameObject goBlk = m_opIngameObj.OPool_NewItem();
 		goBlk.transform.parent = trCookieRoot;

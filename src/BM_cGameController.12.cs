@@ -1,4 +1,5 @@
 using System;
+using System.Text;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -146,7 +147,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 	private void BM_SettingGameController()
 	{
 		MonoSingleton<BM_cAppController>.Instance.BM_InitTuto();
-		MonoSingleton<BM_cUI_Ingame>.Instance.InitUIMode(UI_MODE.MAIN, 3);
+		MonoSingleton<BM_cUI_Ingame>.Instance.InitUIMode((int)UImode.ImW_MOVE, 3);
 
 		for(int i=0; i<3; ++i)
 			m_iIngameBagIdx[i] = (int)MonoSingleton<BM_cAppController>.Instance.sUserInfo.alCharBagIndex[i];
@@ -291,7 +292,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 		int iStageBgImgNum = 0;
 		if(m_iPVPStage > 0)
 		{
-			StartCoroutine(MonoSingleton<BM_cUI_Ingame>.Instance.BM_SetUIMode(UI_MODE.PVP, (int)UI_MISSION_INFO_MODE.PVP)); 
+			StartCoroutine(MonoSingleton<BM_cUI_Ingame>.Instance.BM_SetUIMode((int)UImode.ImW_PVP, (int)UI_State.UI_NORMAL)); 
 			m_sGameManager = MonoSingleton<BM_cAppController>.Instance.m_asPVPManager[m_iIngameStageNum];
 			// A background number of -1 means random: Range(1, 11) on ints returns 1 to 10.
 			if(m_sGameManager.iBackImgNum == -1)
@@ -548,5 +549,192 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 			MonoSingleton<BM_cAppController>.Instance.m_strTestLvBlcText = string.Empty;
 		
 		MonoSingleton<BM_cAppController>.Instance.m_iTestLvBlcPlayCnt++;
+	}
+
+	/// <summary>
+	/// Map sections whose move type is 1 are played against the clock: the concept time restarts
+	/// from its maximum (the stage's move count when no maximum was set). Other sections count
+	/// moves.
+	/// </summary>
+	private void BM_CheckMapTimeAttack(int iMapNum)
+	{
+		if(iMapNum < 0 || iMapNum >= m_aiIngameMoveType.Length)
+			return;
+
+		m_bTimeAttack = (m_aiIngameMoveType[iMapNum] == 1);
+		if(m_bTimeAttack)
+		{
+			if(m_fMaxConceptTime <= 0f)
+				m_fMaxConceptTime = m_iMaxMoveCnt;
+			m_fConceptTime = m_fMaxConceptTime;
+			m_bConceptTimeCheck = false;
+			MonoSingleton<BM_cUI_Ingame>.Instance.BM_SetLbTimer(m_fConceptTime);
+			MonoSingleton<BM_cUI_Ingame>.Instance.BM_FillGage(m_fConceptTime, m_fMaxConceptTime);
+		}
+	}
+
+	/// <summary>
+	/// Centres the camera on tile (iCamX, iCamY); the 9x9 play window then starts four tiles up and
+	/// left of it.
+	/// </summary>
+	private void BM_MapCameraSetPos(int iCamX, int iCamY)
+	{
+		m_iStartTile1 = iCamX - 4;
+		m_iStartTile2 = iCamY - 4;
+		if(Camera.main != null)
+		{
+			Vector3 v3Cam = Camera.main.transform.localPosition;
+			v3Cam.x = iCamX * TILE_SIZE;
+			v3Cam.y = -iCamY * TILE_SIZE;
+			Camera.main.transform.localPosition = v3Cam;
+		}
+	}
+
+	/// <summary>
+	/// Invoked after a pause while the camera travels over the map sections: it pans to section
+	/// m_iMovingMapPosIndex at MAP_MOVE_SPEED a frame. The opening tour steps back to section 0 and
+	/// then starts the stage; a move to a cleared stage's next section then sets up its mission.
+	/// </summary>
+	private void MovingMapDelay()
+	{
+		StartCoroutine(coMovingMap());
+
+		System.Collections.IEnumerator coMovingMap()
+		{
+			int iCamX = m_sGameManager.aiCamPos[m_iMovingMapPosIndex, 0];
+			int iCamY = m_sGameManager.aiCamPos[m_iMovingMapPosIndex, 1];
+			if(Camera.main != null)
+			{
+				Transform trCam = Camera.main.transform;
+				Vector3 v3Tar = new Vector3(iCamX * TILE_SIZE, -iCamY * TILE_SIZE, trCam.localPosition.z);
+				while((v3Tar - trCam.localPosition).magnitude > MAP_MOVE_SPEED)
+				{
+					trCam.localPosition += (v3Tar - trCam.localPosition).normalized * MAP_MOVE_SPEED;
+					yield return null;
+				}
+			}
+			BM_MapCameraSetPos(iCamX, iCamY);
+
+			if(m_bMovingStartMapPos && m_iMovingMapPosIndex > 0)
+			{
+				m_iMovingMapPosIndex--;
+				Invoke("MovingMapDelay", 0.5f);
+				yield break;
+			}
+
+			m_bMovingMap = false;
+			if(m_bMovingStartMapPos)
+			{
+				m_bMovingStartMapPos = false;
+				StartCoroutine(MonoSingleton<BM_cUI_Ingame>.Instance.TweenMissionInfoReady());
+				Invoke("InvDelayBM_CheckMapTimeAttack",0.1f);
+				SetMatchingAllCookie();
+			}
+			else if(m_bMissionSettingMoveMap)
+			{
+				m_bMissionSettingMoveMap = false;
+				BM_SetShowtime(18, true);
+			}
+		}
+	}
+
+	/// <summary>
+	/// Puts on the in-game background music (boss, versus or normal stage), or stops it when
+	/// music is switched off.
+	/// </summary>
+	public void BM_SetBgIngame()
+	{
+		int iSndIdx = 1;
+		if(m_iPVPStage > 0)
+			iSndIdx = 3;
+		else if(m_iMissionKind == (int)GAME_MISSION_KIND.BOSS)
+			iSndIdx = 2;
+		MonoSingleton<BM_cAppController>.Instance.BM_PlaySound(iSndIdx);
+	}
+
+	/// <summary>
+	/// Versus progress at the start of a stage: each cleared stage is worth 33 of the 100, so the
+	/// stage starts from 1 + 33 per clear and reaches the next step when its puzzle is done.
+	/// </summary>
+	private void BM_SetPVPProgress()
+	{
+		m_iPVPProgressStartOffset = 1 + m_bPVPStageClearCnt * 33;
+		m_iPVPProgress = m_iPVPProgressStartOffset;
+		if(m_iPVPProgress > 100)
+			m_iPVPProgress = 100;
+		m_iPVPCurProgress = 0;
+		m_iPVPCheckMaxProgress = 33;
+		Array.Clear(m_aiPVPCheckProgress, 0, m_aiPVPCheckProgress.Length);
+		MonoSingleton<BM_cUI_Ingame>.Instance.BM_PVPProgress(0, m_iPVPProgress);
+	}
+
+	/// <summary>
+	/// Marks every cookie on the map for the match check, so matches already lying on a new board
+	/// are played out.
+	/// </summary>
+	private void SetMatchingAllCookie()
+	{
+		for(int y=0; y<m_iMapSizeH; ++y)
+		{
+			for(int x=0; x<m_iMapSizeW; ++x)
+			{
+				if(m_acCookie[y,x] != null)
+					m_acCookie[y,x].iMatching = 2;
+			}
+		}
+	}
+
+	/// <summary>
+	/// Level-balance auto play: whenever the player could touch, the swap of the current hint is
+	/// made.
+	/// </summary>
+	private void BM_TestLvBlcProcessAutoPlay()
+	{
+		if(BM_CheckDontTouch())
+			return;
+		if(m_sCookieHint.iCookieHintSpecialType == 0)
+			return;
+		if(m_sCookieHint.iCookieHintY < 0 || m_sCookieHint.iCookieHintX < 0)
+			return;
+
+		int iSelY = m_sCookieHint.iCookieHintY;
+		int iSelX = m_sCookieHint.iCookieHintX;
+		int iTarY = m_sCookieHint.iCookieHintMvY;
+		int iTarX = m_sCookieHint.iCookieHintMvX;
+		Init_CookieHint();
+		iCheckHintCnt = 0;
+		BM_Process_MoveCookie(iSelY, iSelX, iTarY, iTarX);
+	}
+
+	/// <summary>
+	/// A level-balance run cleared its stage: the run's moves and score are added to the report,
+	/// the best run is kept, the report is appended to its file, and the next run starts until the
+	/// play count is reached.
+	/// </summary>
+	private void BM_TestLvBlcEnd()
+	{
+		BM_cAppController app = MonoSingleton<BM_cAppController>.Instance;
+		app.m_iTestLvBlcClearCnt++;
+		if(app.m_iTestLvBlcClearMvCnt < app.m_iTestLvBlcBestMvCnt)
+		{
+			app.m_iTestLvBlcBestMvCnt = app.m_iTestLvBlcClearMvCnt;
+			app.m_iTestLvBlcBestScore = app.m_iTestLvBlcClearScore;
+			app.m_iTestLvBlcBestPlayCnt = app.m_iTestLvBlcPlayCnt;
+		}
+
+		StringBuilder strb = new StringBuilder(app.m_strTestLvBlcText ?? string.Empty);
+		strb.Append("\r\n").Append(app.m_iTestLvBlcPlayCnt).Append(" : ");
+		strb.Append("이동수 ").Append(app.m_iTestLvBlcClearMvCnt).Append(", 점수 ").Append(app.m_iTestLvBlcClearScore);
+		for(int i=0; i<m_iIngameMaxMapNum; ++i)
+		{
+			strb.Append(" [").Append(i + 1).Append(" : ").Append(app.m_aiTestLvBlcMapMvCnt[i]).Append(", ").Append(app.m_aiTestLvBlcMapScore[i]).Append("]");
+		}
+		strb.Append("\r\n* 클리어 ").Append(app.m_iTestLvBlcClearCnt).Append("/").Append(app.m_iTestLvBlcPlayCnt);
+		strb.Append(", 최고 : ").Append(app.m_iTestLvBlcBestPlayCnt).Append("회 이동수 ").Append(app.m_iTestLvBlcBestMvCnt).Append(", 점수 ").Append(app.m_iTestLvBlcBestScore);
+		// FileMode 6 appends to the report.
+		BM_cFileManager.BM_WriteFile(BM_cAppController.DAT_TESTLVBLC, strb.ToString(), false, 6);
+
+		if(app.m_iTestLvBlcPlayCnt < app.m_iTestLvBlcMaxPlayCnt)
+			MonoSingleton<BM_cSceneController>.Instance.BM_GoLoading(BM_cSceneController.BM_eSceneState.eINGAME);
 	}
 }

@@ -127,7 +127,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
                 // The extra 100 units lower the landing point below the portrait's position.
                 fY = MonoSingleton<BM_cUI_Ingame>.Instance.arGoPortrait[iIndex].transform.position.y  - goTemp.transform.GetChild(3).gameObject.transform.position.y - 100.0f;
 
-                StartCoroutine(BM_CoFlyUIObject(goTemp.transform.GetChild(3).gameObject, 4, iIndex, 1, -1, 1.0f, fX, fY, 0.0f));
+                StartCoroutine(BM_CoStartFlyObjectEf(goTemp.transform.GetChild(3).gameObject, 4, iIndex, -1, fX, fY, 1, 1.0f, 0.0f));
                 
                 // 생선 종류
                 m_lPVPAttAccountIdx = MonoSingleton<BM_cAppController>.Instance.sPVPUserInfo[iIndex].lPvpAccountIndex;
@@ -201,6 +201,40 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 
                 
             // Yielding null runs this loop once per frame for the life of the coroutine.
+            yield return null;
+        }
+    }
+
+    /// <summary>
+    /// Versus stages report their progress to the battle room: each time the previous report has
+    /// been answered (m_bPVPNetSendEnd), the current progress is sent, with the attack and
+    /// defence types in the attack battle. The answers bring the other players' progress. It
+    /// stops once 100 has been sent or the stage has ended.
+    /// </summary>
+    IEnumerator BM_CoProcess_PVPNet()
+    {
+        while (m_iPVPStage > 0)
+        {
+            if (iGameEnd > 0)
+                yield break;
+
+            if (bPlayGame && m_bPVPNetSendEnd)
+            {
+                m_bPVPNetSendEnd = false;
+                m_iPVPTempSendProgress = m_iPVPProgress;
+                m_bFirstNetSendProgress = false;
+                switch (m_iPVPMode)
+                {
+                    case (int)ePVPMode.TIME_ATTACK:
+                        MonoSingleton<BM_cNetwork>.Instance.StartNetwork(BM_cNetwork._eNET_ProtocolType.ePVP_BATTLE_WRITE2_REQ, m_iPVPProgress, 0, null, MonoSingleton<BM_cAppController>.Instance.m_strBattlePVPRoomNum, null, m_iPVPAttAttType, m_iPVPAttDefType);
+                        break;
+                    default:
+                        MonoSingleton<BM_cNetwork>.Instance.StartNetwork(BM_cNetwork._eNET_ProtocolType.ePVP_BATTLE_WRITE_REQ, m_iPVPProgress, 0, null, MonoSingleton<BM_cAppController>.Instance.m_strBattlePVPRoomNum);
+                        break;
+                }
+                if (m_iPVPTempSendProgress >= 100)
+                    yield break;
+            }
             yield return null;
         }
     }

@@ -422,7 +422,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 												// window, 0 to 8 on each axis.
 												if (AbleCookieExplode(cTarCookie) && !m_bCheckFlag [iMvIdx2 - m_iStartTile2, iMvIdx1 - m_iStartTile1])
 												{
-													if (cTarCookie.eMyKind > BM_eCookieKind.eCOOKIE_NONE && cTarCookie.eMyKind < BM_eCookieKind.eCOOKIE_MAX)
+													if (cTarCookie.eMyKind > 0 && cTarCookie.eMyKind <= BM_eCookieKind.eRAINBOW)
 													{
 														int iTarType = GetCookieSpecialType(cTarCookie.eMyKind);
 														if (iTarType != (int)BM_eCookieSpecial.eNORMAL)
@@ -502,7 +502,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 															break;
 														}
 
-														MonoSingleton<BM_cAppController>.Instance.BM_PlaySoundEf((int)BM_eEffectSound.eSOUNDEF_SPECIAL_EXPLODE, fExplodeTime);
+														MonoSingleton<BM_cAppController>.Instance.BM_PlaySoundEf((int)BM_eSoundEffect.eSOUNDEF_SPECIAL_EXPLODE, fExplodeTime);
 														StartCoroutine(cTarCookie.ShowtimeCookie(1, fExplodeTime + 0.5f));
 
 														// fExplodeTimeGap is 0, so every converted cookie
@@ -923,7 +923,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 
 										StartCoroutine(BM_VolcanoChocoFireAni(i));
 										StartCoroutine(BM_CoStartInGameEf(76 + m_lVolcaChocoInfo [i].iVolcaChocoSize - 1, null, 0, 0, iDrawX, iDrawY));
-										MonoSingleton<BM_cAppController>.Instance.BM_PlaySoundEf((int)BM_eEffectSound.eSOUNDEF_CHOCO_SHOW);
+										MonoSingleton<BM_cAppController>.Instance.BM_PlaySoundEf((int)BM_eSoundEffect.eSOUNDEF_CHOCO_SHOW);
 
 										// The upper bound of Random.Range is exclusive, so between
 										// 1 and 3 fire objects are launched.
@@ -952,7 +952,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 												StartCoroutine(BM_CoStartInGameEf(73, null, i, iCount, iDrawX, iDrawY));
 												// The landing tile is packed as y*100 + x. For
 												// example, row 4, column 6 gives 406.
-												StartCoroutine(BM_CoFlyUIObject(m_lVolcaChocoInfo [i].agoVolcaChocoFireObj [iCount], 5, iMvIdx2 * 100 + iMvIdx1, 3, 2, 1.0f, iMvIdx1 * 74f, -iMvIdx2 * 74f));
+												StartCoroutine(BM_CoStartFlyObjectEf(m_lVolcaChocoInfo [i].agoVolcaChocoFireObj [iCount], 5, iMvIdx2 * 100 + iMvIdx1, 2, iMvIdx1 * 74f, -iMvIdx2 * 74f, 3, 1.0f, 0f));
 							
 												iCount++;
 											}
@@ -1242,7 +1242,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 										goBird.transform.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 0f));
 										goBird.transform.localScale = new Vector3(1f, 1f, 1f);
 
-										MonoSingleton<BM_cAppController>.Instance.BM_PlaySoundEf((int)BM_eEffectSound.eSOUNDEF_BIRD_0);
+										MonoSingleton<BM_cAppController>.Instance.BM_PlaySoundEf((int)BM_eSoundEffect.eSOUNDEF_BIRD_0);
 
 										m_iRunCnt = 0;
 										m_bRunCntCheck = true;
@@ -1266,7 +1266,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 												// For example, image 2 at row 3, column 5 gives
 												// 20305. This only decodes cleanly while x and y are
 												// below 100.
-												StartCoroutine(BM_CoFlyUIObject(goBird, 8, iIndex * 10000 + iMvIdx2 * 100 + iMvIdx1, 3, 2, 1.0f, iMvIdx1 * 74f, -iMvIdx2 * 74f));
+												StartCoroutine(BM_CoStartFlyObjectEf(goBird, 8, iIndex * 10000 + iMvIdx2 * 100 + iMvIdx1, 2, iMvIdx1 * 74f, -iMvIdx2 * 74f, 3, 1.0f, 0f));
 												break;
 											}
 										}

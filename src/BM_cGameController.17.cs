@@ -52,7 +52,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
                                 // The tile is copied out before remapping, so the switches below
                                 // edit only the copy and m_asPvpTile keeps the loaded values for
                                 // every later read.
-                                BM_cGameController.BM_CopyTile2(ref rotTile, this.m_asPvpTile[k, l]);
+                                this.BM_CopyTile2(ref rotTile, this.m_asPvpTile[k, l]);
                                 // Values 1 to 4 and 5 to 8 each form their own four-step cycle:
                                 // 1→3→2→4→1 and 5→7→6→8→5. Any other value, including 0, passes
                                 // through unchanged.
@@ -388,7 +388,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
                         {
                             for (int n = 0; n < this.m_iMapSizeW; n++)
                             {
-                                BM_cGameController.BM_CopyTile2(ref rotTile, this.m_asPvpTile[m, n]);
+                                this.BM_CopyTile2(ref rotTile, this.m_asPvpTile[m, n]);
                                 switch (rotTile.i1W_1)
                                 {
                                     case 1:
@@ -650,7 +650,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
                         {
                             for (int col = 0; col < this.m_iMapSizeW; col++)
                             {
-                                BM_cGameController.BM_CopyTile2(ref rotTile, this.m_asPvpTile[row, col]);
+                                this.BM_CopyTile2(ref rotTile, this.m_asPvpTile[row, col]);
                                 switch (rotTile.i1W_1)
                                 {
                                     case 1:

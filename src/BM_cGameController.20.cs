@@ -648,7 +648,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 						MonoSingleton<BM_cAppController>.Instance.BM_PlaySoundEf(3, 0.0f, false);
 						// The target tile is packed as row * 100 + column, so row 3, column 5 is
 						// sent as 305.
-						StartCoroutine(BM_CoFlyUIObject(goTemp, 9 + iTempIdx - 27, (i * 100) + j, 3, 2, 1.0f, (j * TILE_SIZE), (-i * TILE_SIZE), 0.0f));
+						StartCoroutine(BM_CoStartFlyObjectEf(goTemp, 9 + iTempIdx - 27, (i * 100) + j, 2, (j * TILE_SIZE), (-i * TILE_SIZE), 3, 1.0f, 0.0f));
 					}
 				}
 			}
@@ -785,7 +785,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 				}
 				MonoSingleton<BM_cAppController>.Instance.BM_PlaySoundEf(3, 0.0f, false);
 				
-				StartCoroutine(BM_CoFlyUIObject(goTempA, 0, m_iIngameMapNum, 1, iTempTileSize, 1.0f / 3.0f, v3TempOut.x, v3TempOut.y, 0.0f));
+				StartCoroutine(BM_CoStartFlyObjectEf(goTempA, 0, m_iIngameMapNum, iTempTileSize, v3TempOut.x, v3TempOut.y, 1, 1.0f / 3.0f, 0.0f));
 				
 				for(int i=0; i<iTempTileSize; i++) {
 					for(int j=0; j<iTempTileSize; j++) {
@@ -833,4 +833,92 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 		
 	
 	#endregion Function
+
+	/// <summary>
+	/// Whether milk on tile (y, x) may start on the neighbour in direction iDir (1 down, 2 up, 3
+	/// left, 4 right): the neighbour is on the map, takes milk, and this milk has not already
+	/// started on it.
+	/// </summary>
+	bool BM_CheckMilk(int y, int x, int iDir)
+	{
+		int iTempX = x;
+		int iTempY = y;
+		switch(iDir) {
+		case 1: iTempY = y + 1; break;
+		case 2: iTempY = y - 1; break;
+		case 3: iTempX = x - 1; break;
+		case 4: iTempX = x + 1; break;
+		default: return false;
+		}
+		if(iTempX < 0 || iTempX >= m_iMapSizeW || iTempY < 0 || iTempY >= m_iMapSizeH) { return false; }
+		if(!BM_IsMovingMilkTile(iTempY, iTempX)) { return false; }
+
+		int iKind = (m_asTile[y, x].i3K_1 == m_iCurMilkIndex) ? 0 : 1;
+		if(m_aiCheckSpreadMilk[iKind, iTempY, iTempX] == 1) { return false; }
+		return true;
+	}
+
+	/// <summary>
+	/// Leaves the settled milk of tile (y, x) on the board as a plain sprite, recorded in
+	/// m_lSpreadMilk, and marks the tile settled (state 3) in spread layer iTempIdx.
+	/// </summary>
+	void BM_CreateMilkObject(int y, int x, int iTempIdx)
+	{
+		int iMilkIdx = m_asTile[y, x].i3K_1;
+		if(iMilkIdx < 1) { return; }
+
+		GameObject goTempObj = GameObject.Instantiate(m_goBaseObj);
+		goTempObj.transform.parent = trCellRoot;
+		m_v3SetValue.Set(1, 1, 1);
+		goTempObj.transform.localScale = m_v3SetValue;
+		m_v3SetValue.Set(x * TILE_SIZE, (-y) * TILE_SIZE, 0f);
+		goTempObj.transform.localPosition = m_v3SetValue;
+		goTempObj.GetComponent<SpriteRenderer>().sortingOrder = MILK_SORTINGORDER_S + iTempIdx;
+		goTempObj.GetComponent<SpriteRenderer>().sprite = m_asprCookies[64 + iMilkIdx - 1];
+
+		_sSpreadMilk sMilk = new _sSpreadMilk();
+		sMilk.ix = x;
+		sMilk.iy = y;
+		sMilk.iMilkIndex = iMilkIdx;
+		sMilk.goMilkObj = goTempObj;
+		m_lSpreadMilk.Add(sMilk);
+
+		m_aiCheckSpreadMilk[iTempIdx, y, x] = 3;
+	}
+
+	/// <summary>
+	/// Takes the milk off tile (y, x): its sprite, its record and its spread marks.
+	/// </summary>
+	void BM_RemoveMilk(int y, int x)
+	{
+		for(int i=0; i<m_lSpreadMilk.Count; i++) {
+			if(m_lSpreadMilk[i].ix == x && m_lSpreadMilk[i].iy == y) {
+				if(m_lSpreadMilk[i].goMilkObj != null) { Destroy(m_lSpreadMilk[i].goMilkObj); }
+				m_lSpreadMilk.RemoveAt(i);
+				i--;
+			}
+		}
+		m_asTile[y, x].i3K_1 = 0;
+		m_aiCheckSpreadMilk[0, y, x] = 0;
+		m_aiCheckSpreadMilk[1, y, x] = 0;
+	}
+
+	/// <summary>
+	/// Two milks met on tile (y, x): from the next frame the tile holds the mixed milk
+	/// (m_iCurSucMilkIndex), which spreads on from there.
+	/// </summary>
+	IEnumerator BM_coSetMixMilkFnCombine(int y, int x)
+	{
+		m_bCheckMixMilk = true;
+		// Waits a frame so the spread that reached this tile has finished writing it.
+		yield return null;
+
+		if(m_iCurSucMilkIndex <= 0) { yield break; }
+		if(m_asTile[y, x].i3K_1 == m_iCurSucMilkIndex) { yield break; }
+
+		BM_RemoveMilk(y, x);
+		m_asTile[y, x].i3K_1 = m_iCurSucMilkIndex;
+		m_aiCheckSpreadMilk[1, y, x] = 1;
+		BM_CreateSpreadMilkObj(y, x, y, x, 1, m_iCurSucMilkIndex, 0, 0f);
+	}
 }

@@ -868,7 +868,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 	/// result is scaled by 1.05, offset by fGap and truncated toward zero. For example, column 3
 	/// with the camera at x = 0 gives 222 * 1.05 = 233.1, truncated to 233.
 	/// </summary>
-	private float BM_PosCookie2Char(int iKnd, int iTileVale, float fGap)
+	private float BM_PosCookie2Char(int iKnd, int iTileVale, float fGap = 0f)
 	{
 		float pos = 0f;
 		switch (iKnd)

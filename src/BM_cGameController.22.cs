@@ -84,7 +84,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
             }
         }
 
-        MonoSingleton<BM_cAppController>.Instance.BM_PlaySoundEf((int)BM_eGameSoundEffect.CharSkillNomal);
+        MonoSingleton<BM_cAppController>.Instance.BM_PlaySoundEf((int)BM_eSoundEffect.CharSkillNomal);
 
         int iCheckX = 0;
         int iCheckY = 0;
@@ -235,7 +235,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
                             fDrawX = sIngameBossChar.goCharacter.transform.localPosition.x + (iPlusMinus * sIngameBossChar.v2CharSkill2.x);
                             fDrawY = sIngameBossChar.goCharacter.transform.localPosition.y + sIngameBossChar.v2CharSkill2.y;
                             StartCoroutine(BM_CoStartCharEf(30, -1, iRealDir, iCheckY, iCheckX, fDrawX, fDrawY, 0, 0, fDelay, fTimeGap, 0));
-                            MonoSingleton<BM_cAppController>.Instance.BM_PlaySoundEf((int)BM_eGameSoundEffect.CookHYesterdayH_1CrushSameColorTrickBlock, fDelay);
+                            MonoSingleton<BM_cAppController>.Instance.BM_PlaySoundEf((int)BM_eSoundEffect.CookHYesterdayH_1CrushSameColorTrickBlock, fDelay);
 
                             // The skill is finished only after the motion wait plus the whole
                             // line-clear gap.
@@ -348,7 +348,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
                         fDrawY = BM_PosCookie2Char(1, m_iStartTile1 + 9 + 2, 0);
                         StartCoroutine(BM_CoStartCharEf(76, -1, 0, 0, 0, fDrawX, fDrawY, 0, 0, fDelay + 1, 200, 0));
 
-                        MonoSingleton<BM_cAppController>.Instance.BM_PlaySoundEf((int)BM_eGameSoundEffect.CharSkill_Cookie2r_Blue, fDelay + 1);
+                        MonoSingleton<BM_cAppController>.Instance.BM_PlaySoundEf((int)BM_eSoundEffect.CharSkill_Cookie2r_Blue, fDelay + 1);
                     }
                     else
                     {
@@ -386,7 +386,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
                                                 fDrawY = BM_PosCookie2Char(1, m_iStartTile1 + 9 + 2, 0);
                                                 StartCoroutine(BM_CoStartCharEf(76, -1, 1+i, iCheckValue, iCheckCnt, fDrawX, fDrawY, 0, 0, fDelay + 1, 10, 0));
 
-                                                MonoSingleton<BM_cAppController>.Instance.BM_PlaySoundEf((int)BM_eGameSoundEffect.CharSkill_Cookie2r_Blue, fDelay + 1);
+                                                MonoSingleton<BM_cAppController>.Instance.BM_PlaySoundEf((int)BM_eSoundEffect.CharSkill_Cookie2r_Blue, fDelay + 1);
                                                 break;
                                             }
                                             if (bCheckFlag)
@@ -443,7 +443,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
                                 // Each block starts 0.05 s after the previous one. With 4 blocks,
                                 // the last starts at 1 + 0.15 = 1.15 s.
                                 StartCoroutine(BM_CoStartCharEf(TILE_SIZE, -1, 7, iCheckY, iCheckX, fDrawX, fDrawY, fTarX, fTarY, fDelay + (fTimeGap * iCheckCnt), fDelay, (fTimeGap * iCheckCnt)));
-                                MonoSingleton<BM_cAppController>.Instance.BM_PlaySoundEf((int)BM_eGameSoundEffect.CharSkill_Cookie6r, fDelay + (fTimeGap * iCheckCnt));
+                                MonoSingleton<BM_cAppController>.Instance.BM_PlaySoundEf((int)BM_eSoundEffect.CharSkill_Cookie6r, fDelay + (fTimeGap * iCheckCnt));
                                 m_bCheckFlag[iCheckY - m_iStartTile2, iCheckX - m_iStartTile1] = true;
                                 iCheckCnt++;
                                 break;
@@ -521,7 +521,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
                                     {
                                         fTarX = asIngameChar[iCheckX].goCharacter.transform.localPosition.x;
                                         fTarY = asIngameChar[iCheckX].goCharacter.transform.localPosition.y + asIngameChar[iCheckX].v2CharCenter.y- 10;
-                                        StartCoroutine(BM_CoStartCharEf((int)BM_eExtSkill.CharacterSkill9r, iCheckX, iCheckValue, 0, -1, fDrawX, fDrawY, fTarX, fTarY, fTimeGap * iCheckCnt, 1 + fDelay + (fTimeGap * iCheckCnt), fDelay));
+                                        StartCoroutine(BM_CoStartCharEf((int)BM_eCharEffIndex.POTION_SMASH_CHORAR, iCheckX, iCheckValue, 0, -1, fDrawX, fDrawY, fTarX, fTarY, fTimeGap * iCheckCnt, 1 + fDelay + (fTimeGap * iCheckCnt), fDelay));
                                         m_bCheckFlag[0, iCheckX] = true;
                                         iCheckCnt++;
                                         break;
@@ -549,8 +549,8 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
                     {
                         // With no member to hit, one effect flies to the add-blood UI position
                         // instead. It uses the thousands digit.
-                        UnityEngine.Vector3 v3Temp = MonoSingleton<BM_cUI_Ingame>.Instance.TransformUIObjectPosition((int)BM_ResultEffect.Pos_Add_Blood);
-                        StartCoroutine(BM_CoStartCharEf((int)BM_eExtSkill.CharacterSkill9r, 0, iCheckValue3, 1,-1, fDrawX, fDrawY, v3Temp.x, v3Temp.y, fTimeGap, 1 + fDelay + fTimeGap, fDelay));
+                        UnityEngine.Vector3 v3Temp = MonoSingleton<BM_cUI_Ingame>.Instance.TransformUIObjectPosition((int)UI_INGAME.ING_UI_10);
+                        StartCoroutine(BM_CoStartCharEf((int)BM_eCharEffIndex.POTION_SMASH_CHORAR, 0, iCheckValue3, 1,-1, fDrawX, fDrawY, v3Temp.x, v3Temp.y, fTimeGap, 1 + fDelay + fTimeGap, fDelay));
 
                         StartCoroutine(BM_CoProcessCharSkill(-1, 0, 1 + fDelay + fTimeGap));
                     }
@@ -664,8 +664,8 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
                                         fTarX = asIngameChar[iCheckX].goCharacter.transform.localPosition.x;
                                         fTarY = asIngameChar[iCheckX].goCharacter.transform.localPosition.y + asIngameChar[iCheckX].v2CharCenter.y - 10;
 
-                                        StartCoroutine(BM_CoStartCharEf((int)BM_eExtSkill.CharacterSkill18r, iCheckX, iCheckValue2, -1, -1, fDrawX, fDrawY, fTarX, fTarY, fTimeGap * iCheckCnt, 1 + fDelay + (fTimeGap * iCheckCnt), fDelay));
-                                        MonoSingleton<BM_cAppController>.Instance.BM_PlaySoundEf((int)BM_eGameSoundEffect.CharSkill_Cookie18_2, fTimeGap * iCheckCnt);
+                                        StartCoroutine(BM_CoStartCharEf((int)BM_eCharEffIndex.CharacterSkill18r, iCheckX, iCheckValue2, -1, -1, fDrawX, fDrawY, fTarX, fTarY, fTimeGap * iCheckCnt, 1 + fDelay + (fTimeGap * iCheckCnt), fDelay));
+                                        MonoSingleton<BM_cAppController>.Instance.BM_PlaySoundEf((int)BM_eSoundEffect.CharSkill_Cookie18_2, fTimeGap * iCheckCnt);
                                         m_bCheckFlag[0, iCheckX] = true;
                                         iCheckCnt++;
                                         break;
@@ -699,8 +699,8 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
                         fDrawY = sIngameBossChar.goCharacter.transform.localPosition.y + sIngameBossChar.v2CharSkill1.y;
                         // iCheckCnt is still 0 here, so the effect and the finish both land at 0.5
                         // + 0.5 = 1 s.
-                        StartCoroutine(BM_CoStartCharEf((int)BM_eExtSkill.CharacterSkill18r, -1, -1, -1, -1, fDrawX, fDrawY, 0, 0, 0, 0.5f + fDelay + (fTimeGap * iCheckCnt), 0));
-                        MonoSingleton<BM_cAppController>.Instance.BM_PlaySoundEf((int)BM_eGameSoundEffect.CharSkill_Cookie18_2);
+                        StartCoroutine(BM_CoStartCharEf((int)BM_eCharEffIndex.CharacterSkill18r, -1, -1, -1, -1, fDrawX, fDrawY, 0, 0, 0, 0.5f + fDelay + (fTimeGap * iCheckCnt), 0));
+                        MonoSingleton<BM_cAppController>.Instance.BM_PlaySoundEf((int)BM_eSoundEffect.CharSkill_Cookie18_2);
                         StartCoroutine(BM_CoProcessCharSkill(-1, 0, 0.5f + fDelay + (fTimeGap * iCheckCnt)));
                     }
                 }
@@ -717,7 +717,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
                     fDrawY = sIngameBossChar.goCharacter.transform.localPosition.y + sIngameBossChar.v2CharSkill1.y;
                     // The value one above CharacterSkill20a is the boss-side cast effect. The base
                     // value below is the per-cell effect.
-                    StartCoroutine(BM_CoStartCharEf(((int)BM_eExtSkill.CharacterSkill20a + 1), -1, 0, 0, 0, fDrawX, fDrawY, 0, 0, 0, 0, 0));
+                    StartCoroutine(BM_CoStartCharEf(((int)BM_eCharEffIndex.LIGHTNING_NOMAL_HIT), -1, 0, 0, 0, fDrawX, fDrawY, 0, 0, 0, 0, 0));
 
                     fTimeGap = 1;
                     for (int i = 0; i < iCheckValue; i++)
@@ -735,7 +735,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
                                 fDrawY = sIngameBossChar.goCharacter.transform.localPosition.y + sIngameBossChar.v2CharSkill1.y;
                                 // Every ghost block effect uses the same start (1) and gap, so
                                 // they all appear together rather than staggered.
-                                StartCoroutine(BM_CoStartCharEf(((int)BM_eExtSkill.CharacterSkill20a), -1, iCheckValue2, iCheckY, iCheckX, fDrawX, fDrawY, 0, 0, 1, fTimeGap, 0));
+                                StartCoroutine(BM_CoStartCharEf(((int)BM_eCharEffIndex.BOMB_CANDY_BOMB_TYPE2_BOSS), -1, iCheckValue2, iCheckY, iCheckX, fDrawX, fDrawY, 0, 0, 1, fTimeGap, 0));
                                 break;
                             }
                             else
@@ -781,7 +781,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
                     fTimeGap = SKILL_EF_BG_BLACK_TIME;
 
 
-                    MonoSingleton<BM_cAppController>.Instance.BM_PlaySoundEf((int)BM_eGameSoundEffect.CookieFirePowerA_3);
+                    MonoSingleton<BM_cAppController>.Instance.BM_PlaySoundEf((int)BM_eSoundEffect.CookieFirePowerA_3);
                     // Two copies of the block sprite on layer 5 form the intro. One scales up from
                     // 0. The other fades and grows to 4x over five times as long.
                     GameObject goObj = (GameObject)Instantiate(m_goBlocks);
@@ -842,7 +842,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
                                     m_bCheckFlag[iCheckY - m_iStartTile2, iCheckX - m_iStartTile1] = true;
                                     fTarX = BM_PosCookie2Char(0, iCheckX, 0);
                                     fTarY = BM_PosCookie2Char(1, iCheckY, 0);
-                                    StartCoroutine(BM_CoStartCharEf(((int)BM_eExtSkill.CharacterSkill24a + 1), -1, 0, iCheckY, iCheckX, fTarX, fTarY, 0, 0, fTimeGap, 0, 0));
+                                    StartCoroutine(BM_CoStartCharEf(((int)BM_eCharEffIndex.CURRENT_FALL), -1, 0, iCheckY, iCheckX, fTarX, fTarY, 0, 0, fTimeGap, 0, 0));
                                     fTimeGap += SKILL_EF_BG_BLACK_TIME;
                                     break;
                                 }
@@ -920,7 +920,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
                                         fTarY = asIngameChar[iCheckX].goCharacter.transform.localPosition.y + asIngameChar[iCheckX].v2CharCenter.y - 10;
                                         // Hits here start 1 s later than in the other party
                                         // attacks, plus the 0.05 s stagger.
-                                        StartCoroutine(BM_CoStartCharEf((int)BM_eExtSkill.CharacterSkill26r, iCheckX, iCheckValue3, -1, -1, fDrawX, fDrawY, fTarX, fTarY, 1 + (fTimeGap * iCheckCnt), 1 + fDelay + (fTimeGap * iCheckCnt), fDelay));
+                                        StartCoroutine(BM_CoStartCharEf((int)BM_eCharEffIndex.CMBALL_HIT, iCheckX, iCheckValue3, -1, -1, fDrawX, fDrawY, fTarX, fTarY, 1 + (fTimeGap * iCheckCnt), 1 + fDelay + (fTimeGap * iCheckCnt), fDelay));
                                         m_bCheckFlag[0, iCheckX] = true;
                                         iCheckCnt++;
 
@@ -959,7 +959,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 
                                     fTarX = BM_PosCookie2Char(0, iCheckX - 0, 0);
                                     fTarY = BM_PosCookie2Char(1, iCheckY - 0, 0);
-                                    StartCoroutine(BM_CoStartCharEf((int)BM_eExtSkill.CharacterSkill26r, -1, iCheckValue2, iCheckY, iCheckX, fDrawX, fDrawY, fTarX, fTarY, fDelay + (fTimeGap * iCheckCnt), fDelay, (fTimeGap * iCheckCnt)));
+                                    StartCoroutine(BM_CoStartCharEf((int)BM_eCharEffIndex.CMBALL_HIT, -1, iCheckValue2, iCheckY, iCheckX, fDrawX, fDrawY, fTarX, fTarY, fDelay + (fTimeGap * iCheckCnt), fDelay, (fTimeGap * iCheckCnt)));
 
                                     m_bCheckFlag[iCheckY - m_iStartTile2, iCheckX - m_iStartTile1] = true;
                                     iCheckCnt++;

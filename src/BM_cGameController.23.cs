@@ -62,7 +62,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 
             // Only the help effect plays here. The flag is cleared and the method returns, so no
             // skill resolves and the gauge is not updated on this path.
-            StartCoroutine(BM_CoStartCharEf(BM_cGameManager.eCEFFECTTYPE.CHAR_HELP, iCharIdx, 0, -1, -1, fTarX, fTarY, 0, 0, 0, 1.5f, 0));
+            StartCoroutine(BM_CoStartCharEf((int)BM_cGameManager.eCEFFECTTYPE.CHAR_HELP, iCharIdx, 0, -1, -1, fTarX, fTarY, 0, 0, 0, 1.5f, 0));
 
             // Cleared so that the next call runs the normal skill path.
             asIngameChar[iCharIdx].bAfterBossStartSkill = false;
@@ -117,7 +117,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
             // localScale.y 1 and iCharHeight 200 give a y 100 units above the character's
             // position.
             fDrawY = asIngameChar[iCharIdx].goCharacter.transform.localPosition.y + asIngameChar[iCharIdx].goCharacter.transform.localScale.y * asIngameChar[iCharIdx].sCharStat.iCharHeight / 2f;
-            StartCoroutine(BM_CoStartCharEf(BM_cGameManager.eCEFFECTTYPE.CHAR_00, iCharIdx, 0, 0, 0, fDrawX, fDrawY, 0, 0, 0, 0, 0));
+            StartCoroutine(BM_CoStartCharEf((int)BM_cGameManager.eCEFFECTTYPE.CHAR_00, iCharIdx, 0, 0, 0, fDrawX, fDrawY, 0, 0, 0, 0, 0));
 
             // あとで使うのでスキル発動キャラクターの左右方向（Unity上左が-1で右が1）をローカルに格納する
             if ((int)asIngameChar[iCharIdx].goCharacter.transform.FindChild("AnimObject").GetComponent<UITexture>().flip == 0)
@@ -132,7 +132,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
             // スキルの光の発射口は目の位置から
             fDrawX = asIngameChar[iCharIdx].goCharacter.transform.localPosition.x + iPlusMinus * asIngameChar[iCharIdx].v2CharEye.x;
             fDrawY = asIngameChar[iCharIdx].goCharacter.transform.localPosition.y + asIngameChar[iCharIdx].v2CharEye.y;
-            StartCoroutine(BM_CoStartCharEf(BM_cGameManager.eCEFFECTTYPE.CHAR_01, iCharIdx, 0, 0, 0, fDrawX, fDrawY, 0, 0, 0, 0, 0));
+            StartCoroutine(BM_CoStartCharEf((int)BM_cGameManager.eCEFFECTTYPE.CHAR_01, iCharIdx, 0, 0, 0, fDrawX, fDrawY, 0, 0, 0, 0, 0));
 
             // 背景暗転エフェクトを入れてない場合はここで入れる
             if (!m_goBgBlack.activeInHierarchy)
@@ -243,7 +243,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
                                         // Each hit starts fTimeGap (0.05 s) later than the
                                         // previous one. For example, the third hit starts at 1 +
                                         // 0.1 = 1.1 s after this call.
-                                        StartCoroutine(BM_CoStartCharEf(BM_cGameManager.eCEFFECTTYPE.CHAR_08_1,
+                                        StartCoroutine(BM_CoStartCharEf((int)BM_cGameManager.eCEFFECTTYPE.CHAR_08_1,
                                                                                                         iCharIdx,
                                                                                                         (int)BM_cGameManager.eCEFFECTTYPE.CHAR_08_1,
                                                                                                         iCheckY, iCheckX,
@@ -312,7 +312,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
                 fDrawX = asIngameChar[iCharIdx].goCharacter.transform.localPosition.x + iPlusMinus * asIngameChar[iCharIdx].v2CharSkill1.x;
                 fDrawY = asIngameChar[iCharIdx].goCharacter.transform.localPosition.y + asIngameChar[iCharIdx].v2CharSkill1.y;
 
-                StartCoroutine(BM_CoStartCharEf(BM_cGameManager.eCEFFECTTYPE.CHAR_09,
+                StartCoroutine(BM_CoStartCharEf((int)BM_cGameManager.eCEFFECTTYPE.CHAR_09,
                                                                                 0, iSkillValue,
                                                                                 -1, -1,
                                                                                 fDrawX, fDrawY,
@@ -375,7 +375,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
                                             // Alternates the row effect between CHAR_05_1 and the
                                             // id before it on odd picks (i % 2). This relies on
                                             // the two ids being adjacent in the enum.
-                                            StartCoroutine(BM_CoStartCharEf((BM_cGameManager.eCEFFECTTYPE)(BM_cGameManager.eCEFFECTTYPE.CHAR_05_1 - (i % 2)),
+                                            StartCoroutine(BM_CoStartCharEf((int)(BM_cGameManager.eCEFFECTTYPE.CHAR_05_1 - (i % 2)),
                                                                                                             iCharIdx,
                                                                                                             0,
                                                                                                             0, iCheckCnt,
@@ -453,7 +453,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 
                                         // Alternates between CHAR_07_1 and the next enum id on odd
                                         // picks.
-                                        StartCoroutine(BM_CoStartCharEf((BM_cGameManager.eCEFFECTTYPE)(BM_cGameManager.eCEFFECTTYPE.CHAR_07_1 + (i % 2)),
+                                        StartCoroutine(BM_CoStartCharEf((int)(BM_cGameManager.eCEFFECTTYPE.CHAR_07_1 + (i % 2)),
                                                                                                         iCharIdx,
                                                                                                         0,
                                                                                                         0, iCheckCnt,
@@ -520,7 +520,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
                         float fTarX = BM_PosCookie2Char(0, iCheckX, 37);
                         float fTarY = BM_PosCookie2Char(1, iCheckY, 0);
 
-                        StartCoroutine(BM_CoStartCharEf(BM_cGameManager.eCEFFECTTYPE.CHAR_30,
+                        StartCoroutine(BM_CoStartCharEf((int)BM_cGameManager.eCEFFECTTYPE.CHAR_30,
                                                                                         iCharIdx,
                                                                                         iSkillValue,
                                                                                         iCheckY, iCheckX,
@@ -601,10 +601,10 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
                             iEffNum = (int)BM_cGameManager.eCEFFECTTYPE.CHAR_12;
                             break;
                         case 10:
-                            iEffNum = (int)BM_cGameManager.eSCOOKIE.SCOOKIE_CHGC_3X3;
+                            iEffNum = (int)eSCOOKIE_TYPE.eSCOOKIE_CHGC_3X3;
                             break;
                         case 11:
-                            iEffNum = (int)BM_cGameManager.eSCOOKIE.SCOOKIE_3X3_3X3;
+                            iEffNum = (int)eSCOOKIE_TYPE.eSCOOKIE_3X3_3X3;
                             break;
                     }
 
@@ -626,9 +626,9 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
                             {
                                 // Needs a piece on a tile with i6B_123 == 0 and a kind below
                                 // STMYKING_NONE, which is the range GetCookieColor is given.
-                                if (m_acCookie[iCheckY, iCheckX] != null && m_asTile[iCheckY, iCheckX].i6B_123 == 0 && (int)m_acCookie[iCheckY, iCheckX].eMyKind < (int)BM_cGameManager.eSTMYKIND.STMYKING_NONE)
+                                if (m_acCookie[iCheckY, iCheckX] != null && m_asTile[iCheckY, iCheckX].i6B_123 == 0 && (int)m_acCookie[iCheckY, iCheckX].eMyKind < (int)BM_eCookieKind.eRAINBOW)
                                 {
-                                    BM_cGameManager.eCOOKIECOLOR eCookieColor = GetCookieColor(m_acCookie[iCheckY, iCheckX].eMyKind);
+                                    BM_eCookieColor eCookieColor = GetCookieColor(m_acCookie[iCheckY, iCheckX].eMyKind);
 
                                     if ((int)eCookieColor != (iType - 5))
                                     {
@@ -637,7 +637,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
                                         float fTarX = BM_PosCookie2Char(0, iCheckX, 0);
                                         float fTarY = BM_PosCookie2Char(1, iCheckY, 0);
 
-                                        StartCoroutine(BM_CoStartCharEf((BM_cGameManager.eCEFFECTTYPE)iEffNum,
+                                        StartCoroutine(BM_CoStartCharEf(iEffNum,
                                                                                                         iCharIdx,
                                                                                                         (int)iEffNum + 1,
                                                                                                         iCheckY, iCheckX,
@@ -727,7 +727,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
                                         float fTarX = BM_PosCookie2Char(0, iCheckX, 0);
                                         float fTarY = BM_PosCookie2Char(1, iCheckY, 0);
 
-                                        StartCoroutine(BM_CoStartCharEf(BM_cGameManager.eCEFFECTTYPE.CHAR_06_1,
+                                        StartCoroutine(BM_CoStartCharEf((int)BM_cGameManager.eCEFFECTTYPE.CHAR_06_1,
                                                                                                         iCharIdx,
                                                                                                         7,
                                                                                                         iCheckY, iCheckX,
@@ -737,7 +737,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
                                                                                                         1,
                                                                                                         fTimeGap * iCheckCnt));
 
-                                        StartCoroutine(BM_CoStartCharEf(BM_cGameManager.eCEFFECTTYPE.CHAR_06_2,
+                                        StartCoroutine(BM_CoStartCharEf((int)BM_cGameManager.eCEFFECTTYPE.CHAR_06_2,
                                                                                                         iCharIdx,
                                                                                                         7,
                                                                                                         iCheckY, iCheckX,
@@ -813,7 +813,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
                             float fTarX = BM_PosCookie2Char(0, iCheckX, 0);
                             float fTarY = BM_PosCookie2Char(1, iCheckY, 0);
 
-                            StartCoroutine(BM_CoStartCharEf(BM_cGameManager.eCEFFECTTYPE.CHAR_04,
+                            StartCoroutine(BM_CoStartCharEf((int)BM_cGameManager.eCEFFECTTYPE.CHAR_04,
                                                                                             iCharIdx,
                                                                                             iSkillValue,
                                                                                             iCheckY, iCheckX,
@@ -886,7 +886,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
                             float fTarX = BM_PosCookie2Char(0, iCheckX, 0);
                             float fTarY = BM_PosCookie2Char(1, iCheckY, 0);
 
-                            StartCoroutine(BM_CoStartCharEf(BM_cGameManager.eCEFFECTTYPE.CHAR_02,
+                            StartCoroutine(BM_CoStartCharEf((int)BM_cGameManager.eCEFFECTTYPE.CHAR_02,
                                                                                             iCharIdx,
                                                                                             iSkillValue,
                                                                                             iCheckY, iCheckX,
@@ -944,7 +944,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
                 // AdjustCookieCharUIPosGap(3) supplies the vertical offset above the character.
                 fDrawY = asIngameChar[iCharIdx].goCharacter.transform.localPosition.y + AdjustCookieCharUIPosGap(3);
 
-                StartCoroutine(BM_CoStartCharEf(BM_cGameManager.eCEFFECTTYPE.CHAR_13,
+                StartCoroutine(BM_CoStartCharEf((int)BM_cGameManager.eCEFFECTTYPE.CHAR_13,
                                                 0, -1, -1, -1,
                                                 fDrawX, fDrawY,
                                                 0, 0,
@@ -959,7 +959,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
                 fDrawX = asIngameChar[iCharIdx].goCharacter.transform.localPosition.x + iPlusMinus * asIngameChar[iCharIdx].v2CharSkill1.x;
                 fDrawY = asIngameChar[iCharIdx].goCharacter.transform.localPosition.y + asIngameChar[iCharIdx].v2CharSkill1.y;
 
-                StartCoroutine(BM_CoStartCharEf(BM_cGameManager.eCEFFECTTYPE.CHAR_14,
+                StartCoroutine(BM_CoStartCharEf((int)BM_cGameManager.eCEFFECTTYPE.CHAR_14,
                                                 0, iSkillValue,
                                                 -1, -1,
                                                 fDrawX, fDrawY,
@@ -1012,7 +1012,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
                                     float fTarX = BM_PosCookie2Char(0, iCheckX, 0);
                                     float fTarY = BM_PosCookie2Char(1, iCheckY, 0);
 
-                                    StartCoroutine(BM_CoStartCharEf(BM_cGameManager.eCEFFECTTYPE.CHAR_17,
+                                    StartCoroutine(BM_CoStartCharEf((int)BM_cGameManager.eCEFFECTTYPE.CHAR_17,
                                                                                                     iCharIdx,
                                                                                                     0,
                                                                                                     iCheckY, iCheckX,
@@ -1199,7 +1199,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
                                         float fTarX = BM_PosCookie2Char(0, iCheckX + y, 0);
                                         float fTarY = BM_PosCookie2Char(1, iCheckY + x, 0);
 
-                                        StartCoroutine(BM_CoStartCharEf(BM_cGameManager.eCEFFECTTYPE.CHAR_19,
+                                        StartCoroutine(BM_CoStartCharEf((int)BM_cGameManager.eCEFFECTTYPE.CHAR_19,
                                                                                                         0, 0,
                                                                                                         iCheckY, iCheckX,
                                                                                                         fTarX, fTarY,
@@ -1273,7 +1273,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
                     fDrawX = asIngameChar[iCharIdx].goCharacter.transform.localPosition.x + iPlusMinus * asIngameChar[iCharIdx].v2CharSkill1.x;
                     fDrawY = asIngameChar[iCharIdx].goCharacter.transform.localPosition.y + asIngameChar[iCharIdx].v2CharSkill1.y;
                     // One wind-up effect plays at the skill anchor before any targets are picked.
-                    StartCoroutine(BM_CoStartCharEf(BM_cGameManager.eCEFFECTTYPE.CHAR_11_1, 0,
+                    StartCoroutine(BM_CoStartCharEf((int)BM_cGameManager.eCEFFECTTYPE.CHAR_11_1, 0,
                                                     -1, -1, -1,
                                                     fDrawX, fDrawY,
                                                     0, 0,
@@ -1301,7 +1301,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
                                     float fTarX = BM_PosCookie2Char(0, iCheckX, 0);
                                     float fTarY = BM_PosCookie2Char(1, iCheckY, 0);
 
-                                    StartCoroutine(BM_CoStartCharEf(BM_cGameManager.eCEFFECTTYPE.CHAR_11_2,
+                                    StartCoroutine(BM_CoStartCharEf((int)BM_cGameManager.eCEFFECTTYPE.CHAR_11_2,
                                                                                                         iCharIdx, 0,
                                                                                                         iCheckY, iCheckX,
                                                                                                         fDrawX, fDrawY,
@@ -1357,7 +1357,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
                     fDrawX = asIngameChar[iCharIdx].goCharacter.transform.localPosition.x + iPlusMinus * asIngameChar[iCharIdx].v2CharSkill1.x;
                     fDrawY = asIngameChar[iCharIdx].goCharacter.transform.localPosition.y + asIngameChar[iCharIdx].v2CharSkill1.y;
                     // One caster effect with character index -1 plays before the trap search.
-                    StartCoroutine(BM_CoStartCharEf(BM_cGameManager.eCEFFECTTYPE.CHAR_20,
+                    StartCoroutine(BM_CoStartCharEf((int)BM_cGameManager.eCEFFECTTYPE.CHAR_20,
                                                     -1, 0,
                                                     0, 0,
                                                     fDrawX, fDrawY,
@@ -1392,7 +1392,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
                                     fDrawX = asIngameChar[iCharIdx].goCharacter.transform.localPosition.x + iPlusMinus * asIngameChar[iCharIdx].v2CharSkill1.x;
                                     fDrawY = asIngameChar[iCharIdx].goCharacter.transform.localPosition.y + asIngameChar[iCharIdx].v2CharSkill1.y;
 
-                                    StartCoroutine(BM_CoStartCharEf(BM_cGameManager.eCEFFECTTYPE.CHAR_20_1,
+                                    StartCoroutine(BM_CoStartCharEf((int)BM_cGameManager.eCEFFECTTYPE.CHAR_20_1,
                                                                                                     -1, -1,
                                                                                                     iCheckY, iCheckX,
                                                                                                     fDrawX, fDrawY,
@@ -1469,7 +1469,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
                                     float fTarX = BM_PosCookie2Char(0, iCheckX, 0);
                                     float fTarY = BM_PosCookie2Char(1, iCheckY, 0);
 
-                                    StartCoroutine(BM_CoStartCharEf(BM_cGameManager.eCEFFECTTYPE.CHAR_18,
+                                    StartCoroutine(BM_CoStartCharEf((int)BM_cGameManager.eCEFFECTTYPE.CHAR_18,
                                                                                                     iCharIdx, 0,
                                                                                                     iCheckY, iCheckX,
                                                                                                     fDrawX, fDrawY,
@@ -1529,7 +1529,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
                 fDrawX = asIngameChar[iCharIdx].goCharacter.transform.localPosition.x + iPlusMinus * asIngameChar[iCharIdx].v2CharSkill1.x;
                 fDrawY = asIngameChar[iCharIdx].goCharacter.transform.localPosition.y + asIngameChar[iCharIdx].v2CharSkill1.y;
 
-                StartCoroutine(BM_CoStartCharEf(BM_cGameManager.eCEFFECTTYPE.CHAR_21,
+                StartCoroutine(BM_CoStartCharEf((int)BM_cGameManager.eCEFFECTTYPE.CHAR_21,
                                                                                 0, iSkillValue,
                                                                                 -1, -1,
                                                                                 fDrawX, fDrawY,
@@ -1669,7 +1669,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
                                     float fTarX = BM_PosCookie2Char(0, iCheckX, 0);
                                     float fTarY = BM_PosCookie2Char(1, iCheckY, 0);
 
-                                    StartCoroutine(BM_CoStartCharEf(BM_cGameManager.eCEFFECTTYPE.CHAR_22,
+                                    StartCoroutine(BM_CoStartCharEf((int)BM_cGameManager.eCEFFECTTYPE.CHAR_22,
                                                                                                     iCharIdx, 0,
                                                                                                     iCheckY, iCheckX,
                                                                                                     fDrawX, fDrawY,
@@ -1744,9 +1744,9 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 
                         while (true)
                         {
-                            if (!m_bCheckFlag[iCheckY - m_iStartTile2, iCheckX - m_iStartTile1] && m_acCookie[iCheckY, iCheckX] != null && m_asTile[iCheckY, iCheckX].i6B_123 == 0 && (int)m_acCookie[iCheckY, iCheckX].eMyKind < (int)BM_cGameManager.eSTMYKIND.STMYKING_NONE)
+                            if (!m_bCheckFlag[iCheckY - m_iStartTile2, iCheckX - m_iStartTile1] && m_acCookie[iCheckY, iCheckX] != null && m_asTile[iCheckY, iCheckX].i6B_123 == 0 && (int)m_acCookie[iCheckY, iCheckX].eMyKind < (int)BM_eCookieKind.eRAINBOW)
                             {
-                                BM_cGameManager.eCOOKIECOLOR eCookieColor = GetCookieColor(m_acCookie[iCheckY, iCheckX].eMyKind);
+                                BM_eCookieColor eCookieColor = GetCookieColor(m_acCookie[iCheckY, iCheckX].eMyKind);
 
                                 if ((int)eCookieColor != (iType - 5))
                                 {
@@ -1755,7 +1755,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
                                     float fTarX = BM_PosCookie2Char(0, iCheckX, 0);
                                     float fTarY = BM_PosCookie2Char(1, iCheckY, 0);
 
-                                    StartCoroutine(BM_CoStartCharEf(BM_cGameManager.eCEFFECTTYPE.CHAR_05_3,
+                                    StartCoroutine(BM_CoStartCharEf((int)BM_cGameManager.eCEFFECTTYPE.CHAR_05_3,
                                                                                                     iCharIdx,
                                                                                                     (int)BM_cGameManager.eCEFFECTTYPE.CHAR_05_3 + 1,
                                                                                                     iCheckY, iCheckX,
@@ -1843,7 +1843,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
                                 // Here fTimeGap is the effect delay itself and grows by
                                 // SKILL_EF_BG_BLACK_TIME per hit, so hits follow one another
                                 // instead of overlapping.
-                                StartCoroutine(BM_CoStartCharEf(BM_cGameManager.eCEFFECTTYPE.CHAR_29,
+                                StartCoroutine(BM_CoStartCharEf((int)BM_cGameManager.eCEFFECTTYPE.CHAR_29,
                                                                                                 iCharIdx,
                                                                                                 0,
                                                                                                 iCheckY, iCheckX,

@@ -278,11 +278,11 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 				// The camera moves to the entry for the next map (m_iIngameMapNum + 1), but the
 				// map number itself is not incremented here. Kind 3 is the kind that increments
 				// it.
-				BM_MapCameraSetPos(m_sGameManager.aiCamPos[m_iIngameMapNum + 1, (int)E_CHECK.Num_0],
-								   m_sGameManager.aiCamPos[m_iIngameMapNum + 1, (int)E_CHECK.Num_1]);							
+				BM_MapCameraSetPos(m_sGameManager.aiCamPos[m_iIngameMapNum + 1, (int)eDefine_Number.DF_NUMBER_0],
+								   m_sGameManager.aiCamPos[m_iIngameMapNum + 1, (int)eDefine_Number.DF_NUMBER_1]);							
 				//광폭모드끝나고 우유 펼쳐기전에 스폰
 				sIngameBossChar.bBossCheckMilk = true;
-				Setting_StageKind(1, (int)E_CHECK.Num_1);
+				Setting_StageKind(1, (int)eDefine_Number.DF_NUMBER_1);
 				sIngameBossChar.bBossCheckMilk = false;
 				BM_CheckMapTimeAttack(m_iIngameMapNum + 1);
 
@@ -332,9 +332,9 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 				{
 					int iCurRow = 0;
 					int iTempLayer = 0;
-					BM_SetShowtime((int)E_TUTOIDX.Num_10, true);
-					BM_MapCameraSetPos(m_sGameManager.aiCamPos[m_iIngameMapNum, (int)E_CHECK.Num_0],
-									   m_sGameManager.aiCamPos[m_iIngameMapNum, (int)E_CHECK.Num_1]);
+					BM_SetShowtime((int)eDefine_Number.DF_NUMBER_10, true);
+					BM_MapCameraSetPos(m_sGameManager.aiCamPos[m_iIngameMapNum, (int)eDefine_Number.DF_NUMBER_0],
+									   m_sGameManager.aiCamPos[m_iIngameMapNum, (int)eDefine_Number.DF_NUMBER_1]);
 
 					//우유 형태로
 					for(int y = m_iStartTile2; y < m_iStartTile2 + 9; y++)
@@ -343,7 +343,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 						{
 							int iBaseLayer = 0;
 							//착색 오브젝트
-							iBaseLayer = BM_IsPuzzleImgTile((int)E_CHECK.Num_0, y, x+11);
+							iBaseLayer = BM_IsPuzzleImgTile((int)eDefine_Number.DF_NUMBER_0, y, x+11);
 							if(2 == iBaseLayer)
 							{
 								iTempLayer = 0;
@@ -383,7 +383,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 							}							
 
 							//하트슈가칸 착색 오브젝트
-							iBaseLayer = BM_IsPuzzleImgTile((int)E_CHECK.Num_1, y, x+11);
+							iBaseLayer = BM_IsPuzzleImgTile((int)eDefine_Number.DF_NUMBER_1, y, x+11);
 							if(3 == iBaseLayer)
 							{
 								iTempLayer = 1;
@@ -471,16 +471,16 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 				// check, so all of them use the new map.
 				m_iIngameMapNum++;
 				m_iStonePuzComplete = 0;
-				BM_MapCameraSetPos(m_sGameManager.aiCamPos[m_iIngameMapNum, (int)E_CHECK.Num_0],
-									   m_sGameManager.aiCamPos[m_iIngameMapNum, (int)E_CHECK.Num_1]);
+				BM_MapCameraSetPos(m_sGameManager.aiCamPos[m_iIngameMapNum, (int)eDefine_Number.DF_NUMBER_0],
+									   m_sGameManager.aiCamPos[m_iIngameMapNum, (int)eDefine_Number.DF_NUMBER_1]);
 
-				Setting_StageKind(1, (int)E_CHECK.Num_1);
+				Setting_StageKind(1, (int)eDefine_Number.DF_NUMBER_1);
 				m_bCheckMixMilk = false;
 				m_iUIMissionChkCnt = 0;
 				m_bCheckStartSpreadMilk = false;
 				bSpreadMilk = false;
 				// Milk layer 0 is cleared before milk spreads again from m_iCurMilkIndex.
-				BM_AllClearSpreadMilk((int)E_CHECK.Num_0);
+				BM_AllClearSpreadMilk((int)eDefine_Number.DF_NUMBER_0);
 				BM_StartSpreadMilk(m_iCurMilkIndex);
 				BM_CheckMapTimeAttack(m_iIngameMapNum);
 

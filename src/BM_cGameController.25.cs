@@ -59,7 +59,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController> {
                 asIngameChar[i].goCharacter.transform.parent = m_cIdlePanel.transform;
 
                 switch ((int)(m_iMissionKind)) {
-                    case (int)(BM_eIngameType.eMISSION):
+                    case (int)(GAME_MISSION_KIND.BOSS):
                         // In missions the shadow base Y is read before the slot position is set,
                         // so it comes from the prefab's own position.
                         asIngameChar[i].fCharShadowBaseY = asIngameChar[i].goCharacter.transform.localPosition.y;
@@ -143,7 +143,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController> {
                     t_sIngameChar.iCharProcessCnt = 0;
                 } else if (t_sIngameChar.iCharProcessCnt == 0) {
                     int iRandState = 0;
-                    if (m_iMissionKind == (int)BM_eIngameType.eMISSION) {
+                    if (m_iMissionKind == (int)GAME_MISSION_KIND.BOSS) {
                         if (t_sIngameChar.goCharacter.transform.GetChild(0).GetComponent<BM_cAnimCharacter>().eCharAnimState != BM_eCharAnimState.eIDLE) {
                             t_sIngameChar.goCharacter.transform.GetChild(0).GetComponent<BM_cAnimCharacter>().eCharAnimState = BM_eCharAnimState.eIDLE;
                         }
@@ -228,7 +228,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController> {
                 MonoSingleton<BM_cUI_Ingame>.Instance.BM_EventTextureScale(new Vector3(0.0f, 0.0f, 0.0f), new Vector3(1.0f, 1.0f, 1.0f), SKILL_EF_BG_BLACK_TIME);
                 MonoSingleton<BM_cUI_Ingame>.Instance.BM_EventTextureMove(MonoSingleton<BM_cUI_Ingame>.Instance.goEventTexture.transform.localPosition, new Vector3(0.0f, -120.0f, 0.0f), 0.0f);
 
-                MonoSingleton<BM_cAppController>.Instance.BM_PlaySoundEf((int)BM_eSOUNDINDEX.eSOUND_BONUS);
+                MonoSingleton<BM_cAppController>.Instance.BM_PlaySoundEf((int)BM_eSoundEffect.eSOUND_BONUS);
                 // Type 1 only reports the result: true when no pattern of three with a neighbour
                 // is found. It is stored here because step 1 uses it to decide whether a new
                 // layout is enough.
@@ -238,7 +238,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController> {
                     for (int i = m_iStartTile1; i < m_iStartTile1 + 9; i++) {
                         if (m_acCookie[j, i] != null && BM_IsMovingCookieTile(j, i)) {
                             iSpecialType = GetCookieSpecialType(m_acCookie[j, i].eMyKind);
-                            if (iSpecialType == (int)BM_eSpecialType.eNORMAL) {
+                            if (iSpecialType == (int)BM_eCookieSpecial.eNORMAL) {
                                 // Only plain pieces move; specials keep their places and are never
                                 // reshuffled.
                                 StartCoroutine(m_acCookie[j, i].BM_ShowtimeMoveCookie(2, j, i, fX, fY));
@@ -254,7 +254,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController> {
                 // Comes back after half a second to step 1, which keeps polling every 0.1 s until
                 // no piece in the window is moving.
                 Invoke("Process_Shuffling", 0.5f);
-                MonoSingleton<BM_cAppController>.Instance.BM_PlaySoundEf((int)BM_eSOUNDINDEX.eSOUND_COOKIE_CRACK);
+                MonoSingleton<BM_cAppController>.Instance.BM_PlaySoundEf((int)BM_eSoundEffect.eSOUND_COOKIE_CRACK);
                 break;
             case 1:
                 bool bMoving = false;
@@ -307,10 +307,10 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController> {
                         for (int j = m_iStartTile1; j < m_iStartTile1 + 9; j++) {
                             if (m_acCookie[i, j] != null && BM_IsMovingCookieTile(i, j)) {
                                 iSpecialType = GetCookieSpecialType(m_acCookie[i, j].eMyShuffleKind);
-                                if (iSpecialType == (int)BM_eSpecialType.eNORMAL) {
+                                if (iSpecialType == (int)BM_eCookieSpecial.eNORMAL) {
                                     t_eCookieColor = GetCookieColor(m_acCookie[i, j].eMyShuffleKind);
                                     // 쿠키 비어있는 상태(none).
-                                    m_acCookie[i, j].eMyKind = BM_eCookieKind.NONE;
+                                    m_acCookie[i, j].eMyKind = 0;
                                     m_aiChkShufflingCnt[(int)(t_eCookieColor)]++;
                                     iCreateCookieCnt++;
                                 }
@@ -359,7 +359,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController> {
                             if (BM_CheckWhileCnt()) {
                                 break;
                             }
-                            if ((m_acCookie[iMinCookieIdx, iSelectCookieIdx] != null) && ((int)(m_acCookie[iMinCookieIdx, iSelectCookieIdx].eMyKind) == (int)BM_eCookieKind.NONE)) {
+                            if ((m_acCookie[iMinCookieIdx, iSelectCookieIdx] != null) && ((int)(m_acCookie[iMinCookieIdx, iSelectCookieIdx].eMyKind) == 0)) {
                                 // Kinds are stored one above the colour index, so colour 0 becomes
                                 // kind 1; the sprite lookup later subtracts the 1 again.
                                 m_acCookie[iMinCookieIdx, iSelectCookieIdx].eMyKind = (BM_eCookieKind)((int)(iRand + 1));
@@ -372,7 +372,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController> {
                                     m_aiChkShufflingCnt[iRand]--;
                                     break;
                                 } else {
-                                    m_acCookie[iMinCookieIdx, iSelectCookieIdx].eMyKind = BM_eCookieKind.NONE;
+                                    m_acCookie[iMinCookieIdx, iSelectCookieIdx].eMyKind = 0;
                                 }
                             }
                             iChkCookieKind++;
@@ -418,7 +418,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController> {
                         for (int i = 1; i <= 9; i++) {
                             BM_CheckCookieHint(i);
                         }
-                        if (m_sCookieHint.iCookieHintSpecialType != (int)BM_eSpecialType.eNORMAL) {
+                        if (m_sCookieHint.iCookieHintSpecialType != (int)BM_eCookieSpecial.eNORMAL) {
                             break;
                         }
                     }
@@ -471,7 +471,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController> {
                     for (int i = m_iStartTile1; i < m_iStartTile1 + 9; i++) {
                         if (m_acCookie[j, i] != null && BM_IsMovingCookieTile(j, i)) {
                             iSpecialType = GetCookieSpecialType(m_acCookie[j, i].eMyKind);
-                            if (iSpecialType == (int)BM_eSpecialType.eNORMAL) {
+                            if (iSpecialType == (int)BM_eCookieSpecial.eNORMAL) {
                                 m_acCookie[j, i].SetSpriteRendererValue();
                                 m_acCookie[j, i].sprrdrCookie.sortingOrder = COOKIE_SORTINGORDER_S;
                             }
@@ -482,7 +482,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController> {
                 // zero.
                 iCheckHintCnt = 0;
                 MonoSingleton<BM_cUI_Ingame>.Instance.BM_SetEventTexture(null, null);
-                BM_SetShowtime((int)BM_eShowTime.eDONE_SETTING, false);
+                BM_SetShowtime((int)eSHOWTIME.NONE, false);
                 // Outside PVP the board is checked again with type 0, which ends the game with a
                 // message if there is still no move.
                 if (m_iPVPStage == 0) {
@@ -572,7 +572,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController> {
         } else {
             if (bShufflePossible) {
                 bPlayGame = false;
-                BM_cAppController.Instance.OpenMsgBox((int)(BM_eMSGINDEX.eGAME_END), (int)(BM_eMSGINDEX.eMAGICACADEMY_END_NOTEXIST), null, BM_eMsgboxType.eMSG_OK, null,
+                BM_cAppController.Instance.OpenMsgBox((int)(TidalTableManager.eTID.STRING__182), (int)(TidalTableManager.eTID.STRING__170), null, BM_eMsgboxType.eMSG_OK, null,
                                                       delegate {
                     StartCoroutine(MonoSingleton<BM_cUI_Ingame>.Instance.TweenMissionInfoSurrenderGame(true));
                 });
@@ -684,7 +684,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController> {
 
     public void Invoke_WaitGameEnd2() {
         // End-of-game auto matching: turns play back on and clears the auto-match counters.
-        BM_SetShowtime((int)BM_eShowTime.eBATCHMATCH_MATCHING, true);
+        BM_SetShowtime((int)eSHOWTIME.REMOVE_ALL_SPECIAL_CYCLE, true);
         bPlayGame = true;
         m_iGameEndAutoMatchingCnt = 0;
         m_iGameEndAutoMatchingCookieKindCnt = 0;
@@ -693,7 +693,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController> {
 
     public void Invoke_WaitGameEnd3() {
         MonoSingleton<BM_cUI_Ingame>.Instance.TweenMissionSucResult();
-        BM_SetShowtime((int)BM_eShowTime.eDONE_SETTING, false);
+        BM_SetShowtime((int)eSHOWTIME.NONE, false);
         bPlayGame = false;
     }
 }

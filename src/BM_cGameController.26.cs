@@ -66,7 +66,7 @@ public partial class BM_cGameController : MonoSingleton< BM_cGameController >
                                     cSelCookie = m_acCookie[iY, iX];
                                     iSelType = GetCookieSpecialType(cSelCookie.eMyKind);
 
-                                    if (iSelType == (int)eSCOOKIE_CHGC.LINE_VER)
+                                    if (iSelType == (int)eSCOOKIE_TYPE.eSCOOKIE_VERTICAL)
                                     {
                                         BM_AddShowList(cSelCookie, -1, -1, iSelType);
 
@@ -96,7 +96,7 @@ public partial class BM_cGameController : MonoSingleton< BM_cGameController >
 
                     // The single-pick search always starts with horizontal lines. After each hit
                     // or full miss it moves on to the next kind.
-                    iGameEndLindMatchType = (int)eSCOOKIE_CHGC.LINE_HOR;
+                    iGameEndLindMatchType = (int)eSCOOKIE_TYPE.eSCOOKIE_HORIZONTAL;
                 }
                 else if (iShowtimeCnt == iGameEndLinkMatchCnt)
                 {
@@ -130,7 +130,7 @@ public partial class BM_cGameController : MonoSingleton< BM_cGameController >
                                         // Only one cookie is set off per pick. The next pick, 10
                                         // calls later, looks for BOMB_3 whatever kind was just
                                         // found.
-                                        iGameEndLindMatchType = (int)eSCOOKIE_CHGC.BOMB_3;
+                                        iGameEndLindMatchType = (int)eSCOOKIE_TYPE.eSCOOKIE_CHGC;
                                         break;
                                     }
                                 }
@@ -158,16 +158,16 @@ public partial class BM_cGameController : MonoSingleton< BM_cGameController >
 
                             switch (iGameEndLindMatchType)
                             {
-                                case (int)eSCOOKIE_CHGC.LINE_HOR:
-                                    iGameEndLindMatchType = (int)eSCOOKIE_CHGC.BOMB_3;
+                                case (int)eSCOOKIE_TYPE.eSCOOKIE_HORIZONTAL:
+                                    iGameEndLindMatchType = (int)eSCOOKIE_TYPE.eSCOOKIE_CHGC;
                                     break;
-                                case (int)eSCOOKIE_CHGC.BOMB_3:
+                                case (int)eSCOOKIE_TYPE.eSCOOKIE_CHGC:
                                     iGameEndLindMatchType = 4; // eSCOOKIE_CHGC.SPHERE
                                     break;
                                 case 4: // eSCOOKIE_CHGC.SPHERE:
-                                    iGameEndLindMatchType = (int)eSCOOKIE_CHGC.CHECK_BOMB;
+                                    iGameEndLindMatchType = (int)eSCOOKIE_TYPE.eSCOOKIE_RAINBOW;
                                     break;
-                                case (int)eSCOOKIE_CHGC.CHECK_BOMB:
+                                case (int)eSCOOKIE_TYPE.eSCOOKIE_RAINBOW:
                                     iGameEndLindMatchType = 0;
                                     break;
                             }
@@ -234,7 +234,7 @@ public partial class BM_cGameController : MonoSingleton< BM_cGameController >
                                             // If any special cookie survived, the whole cycle runs
                                             // again. bGameEndLinkMatchAgain cuts the first pick's
                                             // delay to 2 calls.
-                                            if (iSelType != (int)eSCOOKIE_CHGC.NONE)
+                                            if (iSelType != (int)eSCOOKIE_TYPE.eSCOOKIE_NONE)
                                             {
                                                 bGameEndLinkMatchAgain = true;
                                                 // Setting the count to the NONE value doubles as the
@@ -279,7 +279,7 @@ public partial class BM_cGameController : MonoSingleton< BM_cGameController >
                                         BM_TestLvBlcEnd();
                                     }
                                 }
-                                else if (m_iMissionKind == (int)eMISSION_KIND.CRUSH_ENEMY)
+                                else if (m_iMissionKind == (int)GAME_MISSION_KIND.BOSS)
                                 {
                                     if (m_bBossShowScn)
                                     {
@@ -368,7 +368,7 @@ public partial class BM_cGameController : MonoSingleton< BM_cGameController >
                             {
                                 iSelType = GetCookieSpecialType(cSelCookie.eMyKind);
 
-                                if (iSelType == (int)eSCOOKIE_CHGC.NONE)
+                                if (iSelType == (int)eSCOOKIE_TYPE.eSCOOKIE_NONE)
                                 {
                                     // Range(0,100)/25 gives 0 to 3, so the special type is 1 to 4
                                     // with equal odds.
@@ -539,19 +539,19 @@ public partial class BM_cGameController : MonoSingleton< BM_cGameController >
                                                 switch (m_iShowtimeSubIdx)
                                                 {
                                                     case 0:
-                                                        asIngameChar[i].v3CharMvPos = new Vector3(-260 + 130 * (2), CONST_CTOOL.posY_Min + 30 * (2), 0);
+                                                        asIngameChar[i].v3CharMvPos = new Vector3(-260 + 130 * (2), POSY_CHAR + 30 * (2), 0);
                                                         break;
                                                     case 1:
-                                                        asIngameChar[i].v3CharMvPos = new Vector3(-260 + 130 * (0), CONST_CTOOL.posY_Min + 30 * (0), 0);
+                                                        asIngameChar[i].v3CharMvPos = new Vector3(-260 + 130 * (0), POSY_CHAR + 30 * (0), 0);
                                                         break;
                                                     case 2:
-                                                        asIngameChar[i].v3CharMvPos = new Vector3(-260 + 130 * (1), CONST_CTOOL.posY_Min + 30 * (1), 0);
+                                                        asIngameChar[i].v3CharMvPos = new Vector3(-260 + 130 * (1), POSY_CHAR + 30 * (1), 0);
                                                         break;
                                                 }
                                             }
                                             else
                                             {
-                                                asIngameChar[i].v3CharMvPos = new Vector3(-260 + 130 * i, CONST_CTOOL.posY_Min + 30 * i, 0);
+                                                asIngameChar[i].v3CharMvPos = new Vector3(-260 + 130 * i, POSY_CHAR + 30 * i, 0);
                                             }
                                             break;
                                         }
@@ -564,7 +564,7 @@ public partial class BM_cGameController : MonoSingleton< BM_cGameController >
                             if (!bWaitEff)
                             {
                                 m_iShowtimeSubIdx = 0;
-                                sIngameBossChar.goCharacter.transform.localPosition = new Vector3(230f, CONST_CTOOL.posY_Min, 0f);			// 위치
+                                sIngameBossChar.goCharacter.transform.localPosition = new Vector3(230f, POSY_CHAR, 0f);			// 위치
                                 sIngameBossChar.fCharShadowBaseY = sIngameBossChar.goCharacter.transform.localPosition.y;			// 그림자
                                 sIngameBossChar.goCharacter.transform.FindChild("AnimObject").GetComponent<BM_cAnimCharacter>().eCharAnimState = BM_eCharAnimState.eAPPEAR;
 
@@ -806,7 +806,7 @@ public partial class BM_cGameController : MonoSingleton< BM_cGameController >
             }
         }
 
-        if (m_iMissionKind == (int)eMISSION_KIND.CRUSH_ENEMY)
+        if (m_iMissionKind == (int)GAME_MISSION_KIND.BOSS)
         {
             if (sIngameBossChar.bUsingSkill)
             {
@@ -883,7 +883,7 @@ public partial class BM_cGameController : MonoSingleton< BM_cGameController >
         {
             // On the first boss map in time attack, the 3-2-1 countdown is held back. On other
             // maps, the timer restarts with the countdown.
-            if ((m_iMissionKind == (int)eMISSION_KIND.CRUSH_ENEMY) && (m_iIngameMapNum == 0))
+            if ((m_iMissionKind == (int)GAME_MISSION_KIND.BOSS) && (m_iIngameMapNum == 0))
             {
                 m_b321ShowDelay = true;
             }
@@ -915,5 +915,92 @@ public partial class BM_cGameController : MonoSingleton< BM_cGameController >
     private void BM_InvMilk2()
     {
         BM_StartSpreadMilk(m_iCurSucMilkIndex);
+    }
+
+    /// <summary>
+    /// End check on a settled board. A finished mission ends the stage with success, or moves on
+    /// to the next map section when only this section's count is done; spent moves (or time in a
+    /// time attack) end it with failure. Boss stages end through the boss instead, so only the
+    /// failure applies to them.
+    /// </summary>
+    void BM_CheckGameEnd()
+    {
+        if (m_bCheckGameEnd || !bPlayGame || bShowtimePlay) return;
+
+        bool bClear = false;
+        bool bMapClear = false;
+        switch (m_iMissionKind)
+        {
+            case 1:
+                // Milk: every target tile (iD0_2) is covered, or with no targets every tile milk
+                // can reach in the window.
+                BM_CheckDestMilk();
+                bClear = true;
+                for (int y = m_iStartTile2; y < m_iStartTile2 + 9 && bClear; y++)
+                {
+                    for (int x = m_iStartTile1; x < m_iStartTile1 + 9; x++)
+                    {
+                        if (m_iDestMilk == 1)
+                        {
+                            if (m_asTile[y, x].iD0_2 > 0 && m_asTile[y, x].i3K_1 == 0) { bClear = false; break; }
+                        }
+                        else if (BM_IsMovingMilkTile(y, x) && m_asTile[y, x].i3K_1 == 0)
+                        {
+                            bClear = false;
+                            break;
+                        }
+                    }
+                }
+                break;
+            case 4:
+                bClear = (m_iMaxCheeseCnt <= 0);
+                break;
+            case 2:
+            case 3:
+            case 5:
+            case 6:
+            case 7:
+                bClear = (m_iMaxMissionCnt <= 0);
+                bMapClear = (m_aiCurMissionCnt[m_iIngameMapNum] <= 0 && m_iIngameMapNum + 1 < m_iIngameMaxMapNum);
+                break;
+        }
+
+        if (bClear && m_iPVPStage > 0)
+        {
+            // A versus stage cleared: progress moves up a step and the mission-setting showtime
+            // loads the next stage; the result comes from the battle room.
+            m_iPVPProgress = Mathf.Min(100, 1 + (m_bPVPStageClearCnt + 1) * 33);
+            MonoSingleton<BM_cUI_Ingame>.Instance.BM_PVPProgress(0, m_iPVPProgress);
+            BM_SetShowtime(18, true);
+            return;
+        }
+        if (bClear)
+        {
+            m_bCheckGameEnd = true;
+            Invoke("Invoke_WaitGameEnd1", 0.5f);
+            return;
+        }
+        if (bMapClear)
+        {
+            // The camera travels to the next section; on arrival the mission-setting showtime sets
+            // up its time limit and mission.
+            m_iIngameMapNum++;
+            m_iMovingMapPosIndex = m_iIngameMapNum;
+            m_bMovingStartMapPos = false;
+            m_bMovingMap = true;
+            m_bMissionSettingMoveMap = true;
+            Invoke("MovingMapDelay", 0.5f);
+            return;
+        }
+
+        // Versus stages have no move limit; they end by their own timer and progress.
+        if (m_iPVPStage > 0) return;
+
+        bool bOut = m_bTimeAttack ? (m_fConceptTime <= 0f) : (m_iMoveCnt <= 0);
+        if (bOut)
+        {
+            m_bCheckGameEnd = true;
+            StartCoroutine(MonoSingleton<BM_cUI_Ingame>.Instance.TweenMissionInfoFail());
+        }
     }
 }

@@ -332,4 +332,15 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 		MonoSingleton<BM_cAppController>.Instance.BM_TutorialSaveData(MonoSingleton<BM_cAppController>.Instance.m_iTutoIdx);
 		MonoSingleton<BM_cAppController>.Instance.BM_InitTuto();
 	}
+
+	/// <summary>
+	/// In the versus tutorial there is no opponent on the server: invoked after a root is completed,
+	/// the tutorial opponent's portrait moves up to just behind the player's progress.
+	/// </summary>
+	private void BM_TutoPvpProgress()
+	{
+		if (m_iPVPStage <= 0)
+			return;
+		MonoSingleton<BM_cUI_Ingame>.Instance.BM_PVPProgress(1, Mathf.Max(1, m_iPVPProgress - 10));
+	}
 }

@@ -125,7 +125,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
             //스테이지에 나오는 이펙트들을 로드
             switch (m_iMissionKind)
             {
-                case (int)BM_eMISSION_KIND.eMK_NORMAL:
+                case (int)GAME_MISSION_KIND.BOSS:
                     if (m_agoIngameEffect[111] == null) m_agoIngameEffect[111] = Resources.Load<GameObject>("Eff_Prepebs/Ingame/Eff_111_Blind");
                     if (m_agoIngameEffect[110] == null) m_agoIngameEffect[110] = Resources.Load<GameObject>("Eff_Prepebs/Ingame/Eff_110_StageChange");
 
@@ -217,19 +217,19 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
                     }
 
                     break;
-                case (int)BM_eMISSION_KIND.eMK_OBTACLE:
+                case (int)GAME_MISSION_KIND.MILK:
                     break;
-                case (int)BM_eMISSION_KIND.eMK_FINDDUCK:
+                case (int)GAME_MISSION_KIND.SAVE_DUCK:
                     if (m_agoIngameEffect[69] == null) m_agoIngameEffect[69] = Resources.Load<GameObject>("Eff_Prepebs/Ingame/Eff_069_FindDuck_Spark");
                     break;
-                case (int)BM_eMISSION_KIND.eMK_MIX:
+                case (int)GAME_MISSION_KIND.MIX_DUCK:
                     break;
-                case (int)BM_eMISSION_KIND.eMK_ANIMATION:
+                case (int)GAME_MISSION_KIND.DEL_CHEESE:
                     if (m_agoIngameEffect[5] == null) m_agoIngameEffect[5] = Resources.Load<GameObject>("Eff_Prepebs/Ingame/Eff_005_CheeseBreak");
                     break;
-                case (int)BM_eMISSION_KIND.eMK_SCOREMAX:
+                case (int)GAME_MISSION_KIND.COLLECT_COOKIE:
                     break;
-                case (int)BM_eMISSION_KIND.eMK_TIMEATTACK:
+                case (int)GAME_MISSION_KIND.ESCAPE_CAGE:
                     if (m_agoIngameEffect[74] == null) m_agoIngameEffect[74] = Resources.Load<GameObject>("Eff_Prepebs/Ingame/Eff_074_birdcage");
                     if (m_agoIngameEffect[75] == null) m_agoIngameEffect[75] = Resources.Load<GameObject>("Eff_Prepebs/Ingame/Eff_075_birdcage_broken");
                     break;

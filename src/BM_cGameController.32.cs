@@ -1,10 +1,8 @@
-using VO;
 using P31;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 #if UNITY_ANDROID
-using GooglePlayGames;
 #endif
 
 public partial class BM_cGameController : MonoSingleton<BM_cGameController> {
@@ -18,7 +16,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController> {
 		BM_cCookie cOtherCookie;
 		
 		cSelCookie = m_acCookie[iIdxY, iIdxX];
-		if(cSelCookie.eMyKind == BM_eCookieKind.NONE)
+		if(cSelCookie.eMyKind == 0)
 			return 0;
 		
 		bool bAddMatching;
@@ -50,8 +48,8 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController> {
 				if(cOtherCookie != null && cOtherCookie.bMoving == false && cOtherCookie.bShowtime == false && cOtherCookie.bDying == false) {
 					eSelColor = GetCookieColor(cSelCookie.eMyKind);
 					eOtherColor = GetCookieColor(cOtherCookie.eMyKind);
-					if(cOtherCookie.eMyKind == BM_eCookieKind.NONE) continue;
-					if(cOtherCookie.eMyKind >= BM_eCookieKind.RAINBOW_U) continue;
+					if(cOtherCookie.eMyKind == 0) continue;
+					if(cOtherCookie.eMyKind >= BM_eCookieKind.eRAINBOW) continue;
 					
 					if(eSelColor == eOtherColor) {
 						bAddMatching = true;

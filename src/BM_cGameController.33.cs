@@ -1,10 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Setting;
-using NSAPI;
-using SHTool;
-using DefaultTable;
 using UnityEngine;
 
 public partial class BM_cGameController : MonoSingleton<BM_cGameController>
@@ -98,7 +94,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 		}
 	}
 
-	public void ChangeCookie(BM_cCookie cSelCookie, int iShowtimeListIdx)
+	public void ChangeCookie(BM_cCookie cSelCookie, int iShowtimeListIdx = -1)
     {
 		cSelCookie.eMyKind = cSelCookie.eChangeCookie;
 		cSelCookie.eMyShuffleKind = cSelCookie.eChangeCookie;
@@ -119,7 +115,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 	/// 3 absorbs the hit first, then a special cookie may turn into an effect, and only after that
 	/// do score, mission, gauge and pooling run.
 	/// </summary>
-	public void DieCookie(int iType, BM_cCookie cSelCookie, int iEftype, int iDieHow)
+	public void DieCookie(int iType, BM_cCookie cSelCookie, int iEftype = 0, int iDieHow = 0)
     {
 		if(cSelCookie == null)
         {
@@ -248,8 +244,8 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 						goFlyObj.transform.localPosition = new Vector3(fPosx, fPosy, 0.0f);
 						goFlyObj.transform.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 0f));
 						// 플라이 에니메이션 실행 
-						StartCoroutine(BM_CoFlyUIObject(goFlyObj, 2, iInGameMisType, 0, -1, fSc, 
-							vTargetPos.x, vTargetPos.y, 0.0f));
+						StartCoroutine(BM_CoStartFlyObjectEf(goFlyObj, 2, iInGameMisType, -1, 
+							vTargetPos.x, vTargetPos.y, 0, fSc, 0.0f));
 					}
 				}
                 break;
@@ -416,7 +412,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
     /// Tells whether block kind iKind may be placed on a cell. Tiles whose i1W_5 is 1 skip the
     /// blocked-tile test. iValue is not used.
     /// </summary>
-    private bool BM_CheckCreateTileBlock(int iKind, int nSelIdx2, int nSelIdx1, int iValue)
+    private bool BM_CheckCreateTileBlock(int iKind, int nSelIdx2, int nSelIdx1, int iValue = 0)
     {
 		_sTileInfo asTileInfo = m_asTile[nSelIdx2, nSelIdx1];
 

@@ -210,7 +210,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 	public void Process_Matching(int iIdxY, int iIdxX, int iMatchingType, bool[,] abCkMatchingBase)
 	{
 		BM_cCookie	csMatching					= null;
-		BM_eCookieKind	sCookieKind			= BM_eCookieKind.NONE;
+		BM_eCookieKind	sCookieKind			= 0;
 		
 		m_iAutoMatchingCnt++;
 
@@ -220,7 +220,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 			m_iGameEndAutoMatchingCnt++;
 		}
 
-		BM_eCookieColor	sCookieColor				= BM_eCookieColor.NONE;
+		BM_eCookieColor	sCookieColor				= 0;
 		bool		bCkDieSpecialMatching			= false;
 		bool		bCkDieSpecialMatchingMrege		= false;
 		bool		bCkHaveMatching					= false;
@@ -347,7 +347,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 	
 	public void BM_CreateMatchNewCookie(int iIdxY, int iIdxX, int iMatchingType, BM_eCookieColor eCookieColor)
 	{
-		BM_eCookieKind	sKind				= BM_eCookieKind.NONE;
+		BM_eCookieKind	sKind				= 0;
 		int	iLevel							= 0;
 		
 		switch(iMatchingType)

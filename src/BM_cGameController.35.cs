@@ -409,7 +409,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
                         {
                             // Only kinds from eCOOKIE_RED up to, but not including,
                             // eCOOKIE_ROCK_BLUE are turned into specials.
-                            if (cTmpCookie.eMyKind >= BM_eCookieKind.eCOOKIE_RED && cTmpCookie.eMyKind < BM_eCookieKind.eCOOKIE_ROCK_BLUE)
+                            if (cTmpCookie.eMyKind >= BM_eCookieKind.eRED_NOR && cTmpCookie.eMyKind < BM_eCookieKind.eRAINBOW)
                             {
                                 cTmpCookie.m_iShowListType = 0;
 
@@ -563,7 +563,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
                         cTmpCookie = m_acCookie[i, j];
                         if (cTmpCookie != null)
                         {
-                            if (cTmpCookie.eMyKind >= BM_eCookieKind.eCOOKIE_ROCK_BLUE)
+                            if (cTmpCookie.eMyKind >= BM_eCookieKind.eRAINBOW)
                                 continue;
                             
                             if (AbleCookieExplode(cTmpCookie))
@@ -598,7 +598,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
                         cTmpCookie = m_acCookie[i, j];
                         if (cTmpCookie != null)
                         {
-                            if (cTmpCookie.eMyKind >= BM_eCookieKind.eCOOKIE_ROCK_BLUE)
+                            if (cTmpCookie.eMyKind >= BM_eCookieKind.eRAINBOW)
                                 continue;
                             
                             if (AbleCookieExplode(cTmpCookie))
@@ -690,7 +690,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 
                                     eTCookieColor = GetCookieColor(cTmpCookie.eMyKind);
 
-                                    if (cTmpCookie.eMyKind >= BM_eCookieKind.eCOOKIE_ROCK_BLUE)
+                                    if (cTmpCookie.eMyKind >= BM_eCookieKind.eRAINBOW)
                                         continue;
 
                                     if (eCookieColor == eTCookieColor)
@@ -829,11 +829,11 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
                 eCookieColor = GetCookieColor(m_acCookie[iCommandIdxY, iCommandIdx].eMyKind);
 
                 // A rock at either the command cell or the origin cancels the blast.
-                if (m_acCookie[iCommandIdxY, iCommandIdx].eMyKind >= BM_eCookieKind.eCOOKIE_ROCK_BLUE)
+                if (m_acCookie[iCommandIdxY, iCommandIdx].eMyKind >= BM_eCookieKind.eRAINBOW)
                     break;
 
                 cTmpCookie = m_acCookie[iIdxY, iIdxX];
-                if (cTmpCookie.eMyKind >= BM_eCookieKind.eCOOKIE_ROCK_BLUE)
+                if (cTmpCookie.eMyKind >= BM_eCookieKind.eRAINBOW)
                     break;
 
                 // A scope of 5 only restyles the origin with the row 1 sprite of its own colour.

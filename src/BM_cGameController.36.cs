@@ -370,4 +370,191 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
             StartCoroutine(BM_CoStartInGameEf(63, m_acCookie[iIdxy, iIdxx], -1, -1, 0, 0, 0f, 0f, 0));
         }
     }
+
+    /// <summary>
+    /// A block tile is no board cell: it has no flow direction (i1W_1 is 0, as on an empty map
+    /// entry), or it lies off the map.
+    /// </summary>
+    public bool BM_IsBlockTile(int y, int x)
+    {
+        if (y < 0 || y >= m_iMapSizeH || x < 0 || x >= m_iMapSizeW) return true;
+        return m_asTile[y, x].i1W_1 == 0;
+    }
+
+    /// <summary>
+    /// Spawn tiles carry their spawner number (1 to 8) in i1W_34.
+    /// </summary>
+    public bool BM_IsSpawnFromTile(int y, int x)
+    {
+        if (y < 0 || y >= m_iMapSizeH || x < 0 || x >= m_iMapSizeW) return false;
+        return m_asTile[y, x].i1W_34 > 0;
+    }
+
+    /// <summary>
+    /// Flow direction of the tile (1 to 4 straight, 5 to 8 diagonal, 0 none), from i1W_1.
+    /// </summary>
+    public int BM_GetBlockDir(int y, int x)
+    {
+        if (y < 0 || y >= m_iMapSizeH || x < 0 || x >= m_iMapSizeW) return 0;
+        return m_asTile[y, x].i1W_1;
+    }
+
+    /// <summary>
+    /// The opposite direction: 1-2, 3-4, 5-8 and 6-7 swap; anything else gives 0.
+    /// </summary>
+    public int BM_GetSimpleBackDir(int iDir)
+    {
+        switch (iDir)
+        {
+            case 1: return 2;
+            case 2: return 1;
+            case 3: return 4;
+            case 4: return 3;
+            case 5: return 8;
+            case 6: return 7;
+            case 7: return 6;
+            case 8: return 5;
+        }
+        return 0;
+    }
+
+    /// <summary>
+    /// Back direction of iDir seen from tile (y, x); off the map there is none.
+    /// </summary>
+    public int BM_GetBlockBackDir(int iDir, int y, int x)
+    {
+        if (y < 0 || y >= m_iMapSizeH || x < 0 || x >= m_iMapSizeW) return 0;
+        return BM_GetSimpleBackDir(iDir);
+    }
+
+    /// <summary>
+    /// The two diagonals beside a straight direction: iSide 0 gives the left one (x-1), 1 the
+    /// right one (x+1); for 3 and 4, 0 is the lower (y+1) and 1 the upper (y-1) one.
+    /// </summary>
+    public int GetSideDirMoving(int iDir, int iSide)
+    {
+        switch (iDir)
+        {
+            case 1: return (iSide == 0) ? 5 : 6;
+            case 2: return (iSide == 0) ? 7 : 8;
+            case 3: return (iSide == 0) ? 5 : 7;
+            case 4: return (iSide == 0) ? 6 : 8;
+        }
+        return 0;
+    }
+
+    /// <summary>
+    /// True while a moving cookie is on its way into tile (y, x).
+    /// </summary>
+    public bool IsComingCookie(int y, int x)
+    {
+        if (lMovingCookie == null) return false;
+        for (int i = 0; i < lMovingCookie.size; i++)
+        {
+            if (lMovingCookie[i] == null) continue;
+            if (lMovingCookie[i].iTarIdx2 == y && lMovingCookie[i].iTarIdx1 == x) return true;
+        }
+        return false;
+    }
+
+    /// <summary>
+    /// Steps back along the straight flow from (y, x) until a spawn tile: returns the number of
+    /// steps (0 on the spawn tile itself, 1 on the cell it feeds), or -1 when the path reaches a
+    /// cell that carries no cookies, or no flow, before any spawn tile.
+    /// </summary>
+    public int IsSpawnTileLine(int y, int x)
+    {
+        int iCurY = y;
+        int iCurX = x;
+        int iBackX = 0;
+        int iBackY = 0;
+        for (int i = 0; i < MAXSIZE_H; i++)
+        {
+            if (BM_IsSpawnFromTile(iCurY, iCurX)) return i;
+            if (i > 0 && (BM_IsBlockTile(iCurY, iCurX) || !BM_IsCookieTile(iCurY, iCurX))) return -1;
+            switch (BM_GetBlockBackDir(BM_GetBlockDir(iCurY, iCurX), iCurY, iCurX))
+            {
+                case 1: iBackX = iCurX; iBackY = iCurY + 1; break;
+                case 2: iBackX = iCurX; iBackY = iCurY - 1; break;
+                case 3: iBackX = iCurX - 1; iBackY = iCurY; break;
+                case 4: iBackX = iCurX + 1; iBackY = iCurY; break;
+                default: return -1;
+            }
+            // The cell behind must itself flow into this one, or the line is broken here.
+            if (BM_GetBlockDir(iBackY, iBackX) != BM_GetBlockDir(iCurY, iCurX)) return -1;
+            iCurY = iBackY;
+            iCurX = iBackX;
+        }
+        return -1;
+    }
+
+    /// <summary>
+    /// A cookie at (iSelY, iSelX) may slide sideways into (iTarY, iTarX) only when nothing can come
+    /// into that tile straight from behind: no movable cookie, none on its way, and no working
+    /// spawner or spawn line there.
+    /// </summary>
+    public bool CanMoveCookieTile(int iSelY, int iSelX, int iTarY, int iTarX)
+    {
+        int iBackX = 0;
+        int iBackY = 0;
+        switch (BM_GetBlockBackDir(BM_GetBlockDir(iTarY, iTarX), iTarY, iTarX))
+        {
+            case 1: iBackX = iTarX; iBackY = iTarY + 1; break;
+            case 2: iBackX = iTarX; iBackY = iTarY - 1; break;
+            case 3: iBackX = iTarX - 1; iBackY = iTarY; break;
+            case 4: iBackX = iTarX + 1; iBackY = iTarY; break;
+            default: return true;
+        }
+        if (iBackX < 0 || iBackX >= m_iMapSizeW || iBackY < 0 || iBackY >= m_iMapSizeH) return true;
+        if (iBackY == iSelY && iBackX == iSelX) return true;
+
+        if (m_acCookie[iBackY, iBackX] != null && BM_IsMovingCookieTile(iBackY, iBackX)) return false;
+        if (IsComingCookie(iBackY, iBackX)) return false;
+        if (BM_IsSpawnFromTile(iBackY, iBackX))
+        {
+            return bSpawnStop || abSpawnStop[m_asTile[iBackY, iBackX].i1W_34];
+        }
+        if (!BM_IsBlockTile(iBackY, iBackX) && BM_IsCookieTile(iBackY, iBackX) && IsSpawnTileLine(iBackY, iBackX) > 0) return false;
+        return true;
+    }
+
+    /// <summary>
+    /// When the step from (iSelY, iSelX) to (iTarY, iTarX) goes through a pipe (the next tile along
+    /// the flow is a pipe entrance whose exit leads to the target), the cookie is put at the pipe
+    /// exit so it travels the last step from there, and true is returned.
+    /// </summary>
+    public bool BM_CheckPipeMoveCookie(BM_cCookie cCookie, int iSelY, int iSelX, int iTarY, int iTarX)
+    {
+        int iNextX = iSelX;
+        int iNextY = iSelY;
+        switch (BM_GetBlockDir(iSelY, iSelX))
+        {
+            case 1: iNextY = iSelY + 1; break;
+            case 2: iNextY = iSelY - 1; break;
+            case 3: iNextX = iSelX - 1; break;
+            case 4: iNextX = iSelX + 1; break;
+            default: return false;
+        }
+        if (iNextX < 0 || iNextX >= m_iMapSizeW || iNextY < 0 || iNextY >= m_iMapSizeH) return false;
+
+        int iPipeIdx = m_asTile[iNextY, iNextX].iD1_34;
+        if (iPipeIdx <= 0) return false;
+
+        int iOutX = m_asPipeInfo[iPipeIdx].iPipeOutTileX;
+        int iOutY = m_asPipeInfo[iPipeIdx].iPipeOutTileY;
+        int iExitX = iOutX;
+        int iExitY = iOutY;
+        switch (m_asPipeInfo[iPipeIdx].iPipeOutDir)
+        {
+            case 1: iExitY = iOutY + 1; break;
+            case 2: iExitY = iOutY - 1; break;
+            case 3: iExitX = iOutX - 1; break;
+            case 4: iExitX = iOutX + 1; break;
+        }
+        if (iExitX != iTarX || iExitY != iTarY) return false;
+
+        m_v3SetValue.Set(iOutX * TILE_SIZE, -iOutY * TILE_SIZE, 0f);
+        cCookie.trCookie.localPosition = m_v3SetValue;
+        return true;
+    }
 }

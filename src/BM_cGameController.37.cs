@@ -3,29 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using Debug = UnityEngine.Debug;
 
-public class BM_cGameController : MonoSingleton<BM_cGameController> {
-	public const int TILE_SIZE = 74;
-	public const int SCORE_BLOCK = 90;
-	public GameObject[] m_agoIngameEffect;
-	public Transform trCookieRoot;
-	public Transform trCharCam;
-	public int m_iAutoMatchingCnt;
-	public int m_iMapSizeW;
-	public int m_iMapSizeH;
-	public int m_iStartTile1;
-	public List<GameObject> m_lIngameObj = new List<GameObject>();
-	public List<_sMugInfo> m_lMugInfo = new List<_sMugInfo>();
-	public List<_sMirrorInfo> m_lMirrorInfo = new List<_sMirrorInfo>();
-	public List<_sVolcaChocoInfo> m_lVolcaChocoInfo = new List<_sVolcaChocoInfo>();
-	public _sIngameChar[] asIngameChar;
-	public GameObject[] m_agoPVPAttFullGageEf;
-	public GameObject m_goPVPAttFlyObjEf;
-	public int m_iUIMissionChkCnt;
-	public int m_iItemState;
-	public GameObject m_goItemSelEf;
-	public ObjectPooling m_opIngame18Ef;
-	public BM_cCookie[,] m_acCookie;
-	public const int eSCOOKIE_CHGC_RAINBOW = 13;
+public partial class BM_cGameController : MonoSingleton<BM_cGameController> {
 	GameObject[] m_agoRainbowCenter = new GameObject[4];
 
 
@@ -35,7 +13,7 @@ public class BM_cGameController : MonoSingleton<BM_cGameController> {
 	/// it by index. nTarIdx2 is a row (or list/slot index for some effects) and nTarIdx1 a column;
 	/// -1 means no target.
 	/// </summary>
-	public IEnumerator BM_CoStartInGameEf(int iEffIdx, BM_cCookie cSelCookie, int nTarIdx2, int nTarIdx1, int iDrawX, int iDrawY, float fWaitTime, float fDurTime, int iTempValue = 0) {
+	public IEnumerator BM_CoStartInGameEf(int iEffIdx, BM_cCookie cSelCookie, int nTarIdx2 = -1, int nTarIdx1 = -1, int iDrawX = 0, int iDrawY = 0, float fWaitTime = 0f, float fDurTime = 0f, int iTempValue = 0) {
 		Vector3 v3Scale = Vector3.zero;
 
 		float fDuration = 0.5f;
@@ -504,7 +482,7 @@ public class BM_cGameController : MonoSingleton<BM_cGameController> {
 		case 112:
 			// Flies the effect to the next unchecked mission slot; m_iUIMissionChkCnt must be
 			// within arrv3MissionSlot.
-			StartCoroutine(BM_CoFlyUIObject(tempGo, 3, 0, 1, 1, 0f, MonoSingleton<BM_cUI_Ingame>.Instance.arrv3MissionSlot[m_iUIMissionChkCnt].x, MonoSingleton<BM_cUI_Ingame>.Instance.arrv3MissionSlot[m_iUIMissionChkCnt].y, 0f));
+			StartCoroutine(BM_CoStartFlyObjectEf(tempGo, 3, 0, 1, MonoSingleton<BM_cUI_Ingame>.Instance.arrv3MissionSlot[m_iUIMissionChkCnt].x, MonoSingleton<BM_cUI_Ingame>.Instance.arrv3MissionSlot[m_iUIMissionChkCnt].y, 1, 0f, 0f));
 			break;
 		}
 	}

@@ -4,7 +4,7 @@ using UnityEngine;
 
 public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 {
-	public System.Collections.IEnumerator BM_CoStartCharEf(int iEffIdx, int iCharIdx, int iValue, int iTarIdx2, int iTarIdx1, float fDrawX, float fDrawY, float fTarX, float fTarY, float fWaitTime, float fDurTime, float fGapTime)
+	public System.Collections.IEnumerator BM_CoStartCharEf(int iEffIdx, int iCharIdx, int iValue, int iTarIdx2, int iTarIdx1, float fDrawX, float fDrawY, float fTarX = 0f, float fTarY = 0f, float fWaitTime = 0f, float fDurTime = 0f, float fGapTime = 0f)
 	{
 		float FMOVE_LINE_GAP = 800f;
 		float FROW_COL_SPEED = 1.5f;
@@ -360,7 +360,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 			cTWMove.from = new Vector3(fX, fY, 0f);
 			cTWMove.to = new Vector3(fTarX, fTarY, 0f);
 			cTWMove.duration = BM_cGameController.SKILL_EF_BG_BLACK_TIME;
-			cTWMove.delay = this.fRainBowStartWaitTime;
+			cTWMove.delay = fRainBowStartWaitTime;
 			cTWMove.PlayForward();
 			MonoSingleton<BM_cAppController>.Instance.BM_PlaySoundEf(98, 0f, false);
 			// The follow-up hit waits for the rest of fDurTime after this move, less 0.1 s, so it
@@ -532,7 +532,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 			fTemp2 = fTemp1 + 350f;
 			cTWMove.from = new Vector3(fX, fTemp1, 0f);
 			cTWMove.to = new Vector3(fX, fTemp2, 0f);
-			cTWMove.duration = this.fRainBowStartWaitTime;
+			cTWMove.duration = fRainBowStartWaitTime;
 			cTWMove.delay = 0f;
 			cTWMove.PlayForward();
 			break;
@@ -607,7 +607,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 				cTWMove.from = new Vector3(fX, fY, 0f);
 				cTWMove.to = new Vector3(fTarX, fTarY, 0f);
 				cTWMove.duration = BM_cGameController.SKILL_EF_BG_BLACK_TIME;
-				cTWMove.delay = this.fRainBowStartWaitTime;
+				cTWMove.delay = fRainBowStartWaitTime;
 				cTWMove.SetStartToCurrentValue();
 				cTWMove.ResetToBeginning();
 				cTWMove.PlayForward();
@@ -734,7 +734,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 			cTWMove.to = new Vector3(fTarX, fTarY, 0f);
 			cTWMove.duration = 0.4f;
 			cTWMove.PlayForward();
-			MonoSingleton<BM_cAppController>.Instance.BM_PlaySoundEf(105, fDurTime - cTWMove.duration - this.fRainBowStartWaitTime, false);
+			MonoSingleton<BM_cAppController>.Instance.BM_PlaySoundEf(105, fDurTime - cTWMove.duration - fRainBowStartWaitTime, false);
 			base.StartCoroutine(this.BM_CoStartCharEf((int)BM_eCharEffIndex.CURRENT_TIME_DECREASE_TXT, -1, iValue, iTarIdx2, iTarIdx1, fTarX, fTarY, 0f, 0f, fDurTime - cTWMove.duration - 0.5f, 0f, 0f));
 			break;
 		}
@@ -751,7 +751,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 			cTWMove.to = new Vector3(fTarX, fTarY, 0f);
 			cTWMove.duration = 0.4f;
 			cTWMove.PlayForward();
-			MonoSingleton<BM_cAppController>.Instance.BM_PlaySoundEf(105, fDurTime - cTWMove.duration - this.fRainBowStartWaitTime, false);
+			MonoSingleton<BM_cAppController>.Instance.BM_PlaySoundEf(105, fDurTime - cTWMove.duration - fRainBowStartWaitTime, false);
 			base.StartCoroutine(this.BM_CoStartCharEf((int)BM_eCharEffIndex.BOMB_CURRENT_TIME_INCREASE_TXT, -1, iValue, iTarIdx2, iTarIdx1, fTarX, fTarY, 0f, 0f, fDurTime - cTWMove.duration - 0.5f, 0f, 0f));
 			fTemp1 = 1f;
 			for (;;)
@@ -801,7 +801,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 			cTWMove.to = new Vector3(fTarX, fTarY, 0f);
 			cTWMove.duration = 0.4f;
 			cTWMove.PlayForward();
-			MonoSingleton<BM_cAppController>.Instance.BM_PlaySoundEf(105, fDurTime - cTWMove.duration - this.fRainBowStartWaitTime, false);
+			MonoSingleton<BM_cAppController>.Instance.BM_PlaySoundEf(105, fDurTime - cTWMove.duration - fRainBowStartWaitTime, false);
 			base.StartCoroutine(this.BM_CoStartCharEf(BM_cGameController.CLIP_IMG_SIZE, -1, iValue, iTarIdx2, iTarIdx1, fTarX, fTarY, 0f, 0f, fDurTime - cTWMove.duration - 0.5f, 0f, 0f));
 			fTemp1 = 1f;
 			for (;;)
@@ -940,7 +940,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 				cTWMove.PlayForward();
 				yield return new WaitForSeconds(cTWMove.duration);
 				UnityEngine.Object.Destroy(tempGo);
-				base.StartCoroutine(this.BM_CoProcessCharSkill(-1, BM_cGameController.MAX_EFF_CHAR_CNT, this.fRainBowStartWaitTime));
+				base.StartCoroutine(this.BM_CoProcessCharSkill(-1, BM_cGameController.MAX_EFF_CHAR_CNT, fRainBowStartWaitTime));
 			}
 			else
 			{
@@ -980,7 +980,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 			cTWMove.from = new Vector3(fX, fY, 0f);
 			cTWMove.to = new Vector3(fX, fY + 5f, 0f);
 			cTWMove.duration = 0.01f;
-			cTWMove.delay = this.fRainBowStartWaitTime;
+			cTWMove.delay = fRainBowStartWaitTime;
 			cTWMove.SetStartToCurrentValue();
 			cTWMove.ResetToBeginning();
 			cTWMove.PlayForward();
@@ -997,7 +997,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 				cTWMove.from = new Vector3(fX, fY, 0f);
 				cTWMove.to = new Vector3(fTarX, fTarY, 0f);
 				cTWMove.duration = BM_cGameController.SKILL_EF_BG_BLACK_TIME;
-				cTWMove.delay = this.fRainBowStartWaitTime;
+				cTWMove.delay = fRainBowStartWaitTime;
 				cTWMove.SetStartToCurrentValue();
 				cTWMove.ResetToBeginning();
 				cTWMove.PlayForward();
@@ -1009,8 +1009,8 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 				tempGo.gameObject.layer = 5;
 				cTWMove.from = new Vector3(fX, fY, 0f);
 				cTWMove.to = new Vector3(fTarX, fTarY, 0f);
-				cTWMove.duration = this.fRainBowStartWaitTime;
-				cTWMove.delay = this.fRainBowStartWaitTime;
+				cTWMove.duration = fRainBowStartWaitTime;
+				cTWMove.delay = fRainBowStartWaitTime;
 				cTWMove.SetStartToCurrentValue();
 				cTWMove.ResetToBeginning();
 				cTWMove.PlayForward();
@@ -1018,7 +1018,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 				// This wait adds up to delay + fDurTime - 1.25 + fRainBowStartWaitTime, because
 				// the tween duration cancels out. The move count changes only after the chained
 				// effect has played.
-				yield return new WaitForSeconds(cTWMove.duration + cTWMove.delay + fDurTime - cTWMove.duration - 1.25f + this.fRainBowStartWaitTime);
+				yield return new WaitForSeconds(cTWMove.duration + cTWMove.delay + fDurTime - cTWMove.duration - 1.25f + fRainBowStartWaitTime);
 				this.BM_SetMoveCnt(1, false, true);
 				base.StartCoroutine(this.BM_CoEfNum(-1, fTarX, fTarY - BM_cGameController.MAP_MOVE_SPEED, 0.4f, 1));
 			}
@@ -1249,5 +1249,249 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 			}
 			break;
 		}
+	}
+
+	/// <summary>
+	/// Flies a skill object from (fX, fY) to (fTarX, fTarY) over a quadratic curve (iFlyStyle 1
+	/// arcs above the straight line, 0 keeps to it), at about 0.05 s per tile, then starts the hit
+	/// effect that belongs to iEffIdx on the target cell.
+	/// </summary>
+	public System.Collections.IEnumerator BM_CoFlySkillObj(int iEffIdx, GameObject goFly, int iCharIdx, int iValue, int iTarIdx2, int iTarIdx1, float fX, float fY, float fTarX, float fTarY, int iFlyStyle)
+	{
+		float fDist = Mathf.Sqrt(this.BM_DistSquared(fX, fY, fTarX, fTarY));
+		float fFlyTime = 0.2f + 0.05f * fDist / (float)BM_cGameController.TILE_SIZE;
+		Vector2 v2Start = new Vector2(fX, fY);
+		Vector2 v2End = new Vector2(fTarX, fTarY);
+		Vector2 v2Mid = (v2Start + v2End) * 0.5f;
+		if (iFlyStyle == 1)
+		{
+			v2Mid.y += fDist * 0.5f;
+		}
+		float fCurTime = 0f;
+		while (fCurTime < fFlyTime)
+		{
+			fCurTime += Time.deltaTime;
+			// The object may have destroyed itself on its own timer; the hit still follows.
+			if (goFly != null)
+			{
+				Vector2 v2Pos = this.Bezier3(v2Start, v2Mid, v2End, Mathf.Min(fCurTime / fFlyTime, 1f));
+				goFly.transform.localPosition = new Vector3(v2Pos.x, v2Pos.y, goFly.transform.localPosition.z);
+			}
+			yield return null;
+		}
+		if (goFly != null)
+		{
+			UnityEngine.Object.Destroy(goFly);
+		}
+		int iHitEff = -1;
+		switch ((BM_eCharEffIndex)iEffIdx)
+		{
+		case BM_eCharEffIndex.FLY_PACK: iHitEff = (int)BM_eCharEffIndex.DIOCOOKIE_SWEETJELLY; break;
+		case BM_eCharEffIndex.DIOCOOKIE_STRIPED_R: iHitEff = (int)BM_eCharEffIndex.DIOCOOKIE_LINE_R; break;
+		case BM_eCharEffIndex.DIOCOOKIE_STRIPED_VERTICAL: iHitEff = (int)BM_eCharEffIndex.DIOCOOKIE_LINE_H; break;
+		case BM_eCharEffIndex.DIOCOOKIE_WRAPPED: iHitEff = (int)BM_eCharEffIndex.DIOCOOKIE_WRAPPED_R; break;
+		case BM_eCharEffIndex.DIOCOOKIE_CHOCO_BALL: iHitEff = (int)BM_eCharEffIndex.DIOCOOKIE_CHOCO_BALL_R; break;
+		case BM_eCharEffIndex.DIOCOOKIE_FISH: iHitEff = (int)BM_eCharEffIndex.DIOCOOKIE_FISH_R; break;
+		case BM_eCharEffIndex.DIOCOOKIE_COIN: iHitEff = (int)BM_eCharEffIndex.DIOCOOKIE_COIN_R; break;
+		case BM_eCharEffIndex.DIOCOOKIE_FEVER: iHitEff = (int)BM_eCharEffIndex.DIOCOOKIE_FEVER_R; break;
+		case BM_eCharEffIndex.RAINBOWCANDY_ATTACK: iHitEff = (int)BM_eCharEffIndex.RAINBOWCANDY_FIRE; break;
+		case BM_eCharEffIndex.CMBALL_HIT: iHitEff = (int)BM_eCharEffIndex.CMBALL_DIE; break;
+		case BM_eCharEffIndex.ROWDOT_UP: iHitEff = (int)BM_eCharEffIndex.ROWDOT_DN_CREATE; break;
+		case BM_eCharEffIndex.SP_COOKIE_BOMB: iHitEff = (int)BM_eCharEffIndex.TROLLCOOKIE_CANDY_COOKIE; break;
+		case BM_eCharEffIndex.RAINBOWCANDY_TIME: iHitEff = (int)BM_eCharEffIndex.COOKIEBOMB_BLAST; break;
+		case BM_eCharEffIndex.COOKIEBOMB_BLAST: iHitEff = (int)BM_eCharEffIndex.BOMB_CANDY_BOMB_TYPE2_BOSS; break;
+		case BM_eCharEffIndex.TIMEPACK: iHitEff = (int)BM_eCharEffIndex.CURRENT; break;
+		case BM_eCharEffIndex.POTION_SMASH_TARGET: iHitEff = (int)BM_eCharEffIndex.MAGE_BULLET_HIT; break;
+		case BM_eCharEffIndex.SPOONBOM_PACK: iHitEff = (int)BM_eCharEffIndex.SPOONBOM_PACK_LINE; break;
+		}
+		if (iHitEff >= 0)
+		{
+			base.StartCoroutine(this.BM_CoStartCharEf(iHitEff, iCharIdx, iValue, iTarIdx2, iTarIdx1, fTarX, fTarY, fTarX, fTarY, 0f, 0f, 0f));
+		}
+	}
+
+	/// <summary>
+	/// While a character stays changed (iDontMove counts its remaining turns), its buzzing sound
+	/// repeats every two seconds.
+	/// </summary>
+	public System.Collections.IEnumerator BM_CoFlySndEf(int iCharIdx)
+	{
+		while (this.bPlayGame && this.asIngameChar[iCharIdx].iDontMove > 0)
+		{
+			yield return new WaitForSeconds(2f);
+			if (this.bPlayGame && this.asIngameChar[iCharIdx].iDontMove > 0)
+			{
+				MonoSingleton<BM_cAppController>.Instance.BM_PlaySoundEf(97, 0f, false);
+			}
+		}
+	}
+
+	/// <summary>
+	/// Shows iValue as a number that rises a tile from (fX, fY) on the character camera over fTime
+	/// seconds, written in number style iKind (BM_eNumberStyle).
+	/// </summary>
+	public System.Collections.IEnumerator BM_CoEfNum(int iValue, float fX, float fY, float fTime, int iKind)
+	{
+		BM_cScoreFont.BM_DrawScoreFont(this.trCharCam, 13, iValue, BM_eFontSort.eCENTER,
+		-1, (BM_eNumberStyle)iKind, 2f, new Vector2(fX, fY), new Vector2(0f, BM_cGameController.TILE_SIZE), fTime,
+		new Vector2(0.5f, 0.5f), new Vector2(1.5f, 1.5f), 0f, new Vector2(0.5f, 0.5f),
+		fTime, 1f, 0f, 1f);
+		yield return new WaitForSeconds(fTime);
+	}
+
+	/// <summary>
+	/// Shakes the board camera for eight frames around the centre of the play window, then puts it
+	/// back; skipped while the camera travels between map sections.
+	/// </summary>
+	public System.Collections.IEnumerator BM_CoMapEf()
+	{
+		if (this.m_bMovingMap || Camera.main == null)
+		{
+			yield break;
+		}
+		Transform trCam = Camera.main.transform;
+		Vector3 v3Base = new Vector3((float)((this.m_iStartTile1 + 4) * BM_cGameController.TILE_SIZE), (float)(-(this.m_iStartTile2 + 4) * BM_cGameController.TILE_SIZE), trCam.localPosition.z);
+		for (int i = 0; i < 8; i++)
+		{
+			float fShake = (float)(8 - i) * 1.5f * ((i % 2 == 0) ? 1f : -1f);
+			trCam.localPosition = v3Base + new Vector3(fShake, -fShake, 0f);
+			yield return null;
+		}
+		trCam.localPosition = v3Base;
+	}
+
+	/// <summary>
+	/// Once the boss's gum beam has stretched to its target (fWaitTime), the gum lands there.
+	/// </summary>
+	public System.Collections.IEnumerator BM_CoBossSkillEf(GameObject goBeam, Vector3 v3Center, Vector3 v3Tar, int iTarIdx2, int iTarIdx1, int iValue, float fWaitTime)
+	{
+		yield return new WaitForSeconds(fWaitTime);
+		if (!this.bPlayGame)
+		{
+			yield break;
+		}
+		base.StartCoroutine(this.BM_CoStartCharEf((int)BM_eCharEffIndex.GUM_CHOCO, -1, iValue, iTarIdx2, iTarIdx1, v3Tar.x, v3Tar.y, v3Center.x, v3Center.y, 0f, 0f, 0f));
+	}
+
+	/// <summary>
+	/// Starts the line sweep of BM_coModifyBlock.
+	/// </summary>
+	public void BM_CharSkillModifyBlock(int iKind, int iLine, int iDir, int iValue, int iValue2, float fWaitTime)
+	{
+		base.StartCoroutine(this.BM_coModifyBlock(iKind, iLine, iDir, iValue, iValue2, fWaitTime));
+	}
+
+	/// <summary>
+	/// After fWaitTime, clears the cells a sweep passes, one every 0.07 s in the sweep's order:
+	/// iKind 0 column iLine (iDir 0 upward, 1 downward), 1 row iLine (iDir 1 rightward, 0
+	/// leftward), 2 column iLine from row iValue2 (iDir 0 upward, 1 downward), -1 the single cell
+	/// at column iLine and row iDir. Each cell loses its cookie or its top block.
+	/// </summary>
+	public System.Collections.IEnumerator BM_coModifyBlock(int iKind, int iLine, int iDir, int iValue, int iValue2, float fWaitTime)
+	{
+		if (fWaitTime > 0f)
+		{
+			yield return new WaitForSeconds(fWaitTime);
+		}
+		if (iKind == -1)
+		{
+			this.BM_RemoveSkillTile(iDir, iLine);
+			yield break;
+		}
+		int iFrom = 0;
+		int iTo = 0;
+		switch (iKind)
+		{
+		case 0:
+			iFrom = (iDir == 0) ? (this.m_iStartTile2 + 8) : this.m_iStartTile2;
+			iTo = (iDir == 0) ? this.m_iStartTile2 : (this.m_iStartTile2 + 8);
+			break;
+		case 1:
+			iFrom = (iDir == 1) ? this.m_iStartTile1 : (this.m_iStartTile1 + 8);
+			iTo = (iDir == 1) ? (this.m_iStartTile1 + 8) : this.m_iStartTile1;
+			break;
+		case 2:
+			iFrom = iValue2;
+			iTo = (iDir == 0) ? this.m_iStartTile2 : (this.m_iStartTile2 + 8);
+			break;
+		default:
+			yield break;
+		}
+		int iStep = (iTo >= iFrom) ? 1 : -1;
+		for (int i = iFrom; ; i += iStep)
+		{
+			if (iKind == 1)
+			{
+				this.BM_RemoveSkillTile(iLine, i);
+			}
+			else
+			{
+				this.BM_RemoveSkillTile(i, iLine);
+			}
+			if (i == iTo)
+			{
+				break;
+			}
+			yield return new WaitForSeconds(0.07f);
+		}
+	}
+
+	/// <summary>
+	/// Throws iCount candy balls from the thrower at (fDrawX, fDrawY) onto different free cells of
+	/// the play window, 0.05 s apart after fDelay; each becomes a block of strength iValue where it
+	/// lands (iKind 0, the only kind thrown). iValue3 is the thrower's packed extra digit.
+	/// </summary>
+	public void BM_SkillThrowBlock(int iKind, int iCharIdx, float fDrawX, float fDrawY, int iCount, int iValue, int iValue3, float fDelay)
+	{
+		if (iKind != 0)
+		{
+			return;
+		}
+		bool[,] abUsed = new bool[BM_cGameController.MAXSCR_H, BM_cGameController.MAXSCR_W];
+		int iThrown = 0;
+		for (int i = 0; i < iCount; i++)
+		{
+			int iStart = UnityEngine.Random.Range(0, BM_cGameController.MAXSCR_W * BM_cGameController.MAXSCR_H);
+			for (int n = 0; n < BM_cGameController.MAXSCR_W * BM_cGameController.MAXSCR_H; n++)
+			{
+				int iCell = (iStart + n) % (BM_cGameController.MAXSCR_W * BM_cGameController.MAXSCR_H);
+				int iCheckX = this.m_iStartTile1 + iCell % BM_cGameController.MAXSCR_W;
+				int iCheckY = this.m_iStartTile2 + iCell / BM_cGameController.MAXSCR_W;
+				if (abUsed[iCheckY - this.m_iStartTile2, iCheckX - this.m_iStartTile1]) continue;
+				if (this.BM_IsBlockTile(iCheckY, iCheckX) || this.m_asTile[iCheckY, iCheckX].i6B_123 != 0) continue;
+				if (!this.BM_CheckCreateTileBlock(5, iCheckY, iCheckX, 0)) continue;
+
+				abUsed[iCheckY - this.m_iStartTile2, iCheckX - this.m_iStartTile1] = true;
+				float fTarX = this.BM_PosCookie2Char(0, iCheckX, 0f);
+				float fTarY = this.BM_PosCookie2Char(1, iCheckY, 0f);
+				base.StartCoroutine(this.BM_CoStartCharEf((int)BM_eCharEffIndex.CMBALL_HIT, iCharIdx, iValue, iCheckY, iCheckX, fDrawX, fDrawY, fTarX, fTarY, fDelay + 0.05f * (float)iThrown, 0f, 0f));
+				iThrown++;
+				break;
+			}
+		}
+	}
+
+	/// <summary>
+	/// Clears cell (iTarIdx2, iTarIdx1) down to its ground: the cookie goes back to the pool, the
+	/// milk is taken off and every stacked block of layers 0, 2 and 3 is removed.
+	/// </summary>
+	public void BM_RemoveTile(int iTarIdx2, int iTarIdx1)
+	{
+		if (iTarIdx1 < 0 || iTarIdx1 >= this.m_iMapSizeW || iTarIdx2 < 0 || iTarIdx2 >= this.m_iMapSizeH)
+		{
+			return;
+		}
+		if (this.m_acCookie[iTarIdx2, iTarIdx1] != null)
+		{
+			this.m_opCookie.OPool_RemoveCookieItem(this.m_acCookie[iTarIdx2, iTarIdx1].gameObject);
+			this.m_acCookie[iTarIdx2, iTarIdx1] = null;
+		}
+		if (this.m_asTile[iTarIdx2, iTarIdx1].i3K_1 > 0)
+		{
+			this.BM_RemoveMilk(iTarIdx2, iTarIdx1);
+		}
+		while (this.BM_RemoveTileBlock(0, iTarIdx2, iTarIdx1, 0)) ;
+		while (this.BM_RemoveTileBlock(2, iTarIdx2, iTarIdx1, 0)) ;
+		while (this.BM_RemoveTileBlock(3, iTarIdx2, iTarIdx1, 0)) ;
 	}
 }

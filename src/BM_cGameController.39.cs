@@ -4,6 +4,34 @@ using UnityEngine;
 
 public partial class BM_cGameController : MonoSingleton<BM_cGameController> {
 
+    /// <summary>
+    /// Values of iGameEnd: -1 before the first stage is set up, 0 while playing, then the result.
+    /// </summary>
+    public enum eGameEnd
+    {
+        NONE = -1,
+        PLAY = 0,
+        SUCCESS = 1,
+        FAIL = 2,
+    }
+
+    /// <summary>
+    /// Values of m_iPVPMode: 0 the normal race of several players, 1 the attack battle.
+    /// </summary>
+    public enum ePVPMode
+    {
+        BASIC_3VS3 = 0,
+        TIME_ATTACK = 1,
+    }
+
+    /// <summary>
+    /// UI object indexes for BM_cUI_Ingame.TransformUIObjectPosition.
+    /// </summary>
+    public enum BM_ResultEffect
+    {
+        Pos_Add_Blood = 10,     // the move counter
+    }
+
 
     [System.Serializable]
     public struct _sArrowInfo

@@ -116,7 +116,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 	private void GameController_Init()
 	{
 		// The sine table and character info are set up before any pool or buffer is built.
-		BM_cGameController.BM_InitSinValue();
+		this.BM_InitSinValue();
 		this.BM_InitIngameCharInfo();
 		this.m_v3SetValue = default(Vector3);
 		this.m_opCookie = new ObjectPooling();

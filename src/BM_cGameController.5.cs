@@ -3,19 +3,6 @@ using UnityEngine;
 //! Singleton GameController Class
 public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 {
-    public const float MAP_MOVE_SPEED = 40f;
-    public const int SPAWNRATIO_W = 24;
-    public const int eSCOOKIE_CHGC_3X3 = 12;
-    public const int eSCOOKIE_CHGC_RAINBOW = 13;
-    public const int eSCOOKIE_3X3_3X3 = 14;
-    public const int eSCOOKIE_3X3_RAINBOW = 15;
-
-    /// <summary>
-    /// One entry per character or special cookie, indexed by its slot number. Slots this method
-    /// never writes keep the default of all-zero vectors.
-    /// </summary>
-    public _sCharPosInfo[] m_asIngameCharPosInfo;
-
     /// <summary>
     /// Fills every known slot with fixed offsets. It replaces the whole array each call, so any
     /// earlier edits to entries are lost.

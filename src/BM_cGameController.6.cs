@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Runtime;
 using P31.RestKit.MiniJSON;
 using P31.RestKit;
-using Bubble;
 
 public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 {
@@ -989,4 +988,52 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 
 	}
 
+	/// <summary>
+	/// Table lookup for iKind 0 sine, 1 cosine, 2 tangent of fDegree, to a tenth of a degree; any
+	/// angle is wrapped into 0 to 360 first.
+	/// </summary>
+	public float BM_GetSCTFunc(int iKind, float fDegree)
+	{
+		int iIdx = (int)(fDegree * 10.0f) % 3600;
+		if (iIdx < 0) iIdx += 3600;
+		switch (iKind)
+		{
+		case 0: return m_afSin[iIdx];
+		case 1: return m_afCos[iIdx];
+		default: return m_afTan[iIdx];
+		}
+	}
+
+	/// <summary>
+	/// Angle in degrees (-180 to 180) of the point (fdx, fdy) seen from the origin.
+	/// </summary>
+	public float BM_GetDegree2Point(float fdy, float fdx)
+	{
+		return Mathf.Atan2(fdy, fdx) * RAD2DEG;
+	}
+
+	public float BM_DistSquared(float fX1, float fY1, float fX2, float fY2)
+	{
+		return (fX1 - fX2) * (fX1 - fX2) + (fY1 - fY2) * (fY1 - fY2);
+	}
+
+	/// <summary>
+	/// For the tile square whose lower-left corner is (fX, fY) and a circle centred on (fcX, fcY):
+	/// iKind 0 gives the radius at which the circle first touches the square (its nearest point),
+	/// iKind 1 the radius at which it covers the square (its farthest corner).
+	/// </summary>
+	public float BM_RadiusOverlapCircleRect(int iKind, float fX, float fY, float fcX, float fcY)
+	{
+		float fW = TILE_SIZE;
+		float fH = TILE_SIZE;
+		if (iKind == 0)
+		{
+			float fNearX = Mathf.Clamp(fcX, fX, fX + fW);
+			float fNearY = Mathf.Clamp(fcY, fY, fY + fH);
+			return Mathf.Sqrt(BM_DistSquared(fNearX, fNearY, fcX, fcY));
+		}
+		float fFarX = (Mathf.Abs(fX - fcX) > Mathf.Abs(fX + fW - fcX)) ? fX : fX + fW;
+		float fFarY = (Mathf.Abs(fY - fcY) > Mathf.Abs(fY + fH - fcY)) ? fY : fY + fH;
+		return Mathf.Sqrt(BM_DistSquared(fFarX, fFarY, fcX, fcY));
+	}
 }

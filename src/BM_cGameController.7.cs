@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 
 //모든 블럭(마우스 감싼 사각영역)을 조정하는 최상 클래스
-using DBPack;
 
 public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 {
@@ -1013,6 +1012,202 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
                     BM_cAppController.Instance.BM_PlaySoundEf(39, 0);
                     break;
             }
+        }
+    }
+
+    /// <summary>
+    /// True once the board has settled: nothing moving, matching, spawning or using a skill.
+    /// </summary>
+    bool BM_CheckBoardSettled()
+    {
+        return Check_DontMoveCookie(0) && m_bNoMoveNoShow && m_lUsingCharOrder.Count == 0 && m_iAutoMatchingCnt == 0;
+    }
+
+    /// <summary>
+    /// Milk step: after a block breaks, settled milk spreads into the tiles around it; in the milk
+    /// mission the stage end is checked once the board has settled.
+    /// </summary>
+    void BM_Process_Milk()
+    {
+        if (!bPlayGame) return;
+
+        if (m_bCheckStartSpreadMilk && !bSpreadMilk)
+        {
+            m_bCheckStartSpreadMilk = false;
+            int iKind;
+            for (int y = m_iStartTile2; y < m_iStartTile2 + 9; y++)
+            {
+                for (int x = m_iStartTile1; x < m_iStartTile1 + 9; x++)
+                {
+                    if (m_asTile[y, x].i3K_1 <= 0) continue;
+                    iKind = (m_asTile[y, x].i3K_1 == m_iCurMilkIndex) ? 0 : 1;
+                    // Only milk that has come to rest spreads again; milk still spreading goes on
+                    // by itself.
+                    if (m_aiCheckSpreadMilk[iKind, y, x] < 3) continue;
+                    // Sides off the map are skipped; BM_SpreadMilk reads the neighbour first.
+                    if (y + 1 < m_iMapSizeH) BM_SpreadMilk(y, x, y, x, 1, iKind, 0.5f);
+                    if (y - 1 >= 0) BM_SpreadMilk(y, x, y, x, 2, iKind, 0.5f);
+                    if (x - 1 >= 0) BM_SpreadMilk(y, x, y, x, 3, iKind, 0.5f);
+                    if (x + 1 < m_iMapSizeW) BM_SpreadMilk(y, x, y, x, 4, iKind, 0.5f);
+                }
+            }
+        }
+
+        if (m_iMissionKind == 1 && !m_bCheckGameEnd && !bSpreadMilk && BM_CheckBoardSettled())
+        {
+            BM_CheckGameEnd();
+        }
+    }
+
+    /// <summary>
+    /// A buried duck is saved once every tile of its square is free of blocks; its image then flies
+    /// to the mission slot of the current map, which counts it.
+    /// </summary>
+    void BM_Process_SaveDuck()
+    {
+        if (!bPlayGame || m_bCheckGameEnd) return;
+
+        for (int i = 0; i < MAX_DUCK_CNT; i++)
+        {
+            if (m_asDuckInfo[i].iDuckSize <= 0 || m_asDuckInfo[i].bSave || !m_asDuckInfo[i].bSetting) continue;
+
+            int iTempX = m_asDuckInfo[i].iDuckTileX;
+            int iTempY = m_asDuckInfo[i].iDuckTileY;
+            int iSize = m_asDuckInfo[i].iDuckSize;
+            bool bFree = true;
+            for (int k = 0; k < iSize && bFree; k++)
+            {
+                for (int l = 0; l < iSize; l++)
+                {
+                    if (m_asTile[iTempY + l, iTempX + k].i4B_123 > 0)
+                    {
+                        bFree = false;
+                        break;
+                    }
+                }
+            }
+            if (!bFree) continue;
+
+            m_asDuckInfo[i].bSave = true;
+            BM_SetPlayScore(SCORE_MISSION);
+
+            int iImgNum = 0;
+            switch (m_asDuckInfo[i].iDuckImgN)
+            {
+                case 1: iImgNum = 4; break;
+                case 2: iImgNum = 5; break;
+                case 3: iImgNum = 6; break;
+                case 4: iImgNum = 7; break;
+                case 5: iImgNum = 143; break;
+            }
+            Vector3 v3TempOut;
+            GameObject goTempA = MonoSingleton<BM_cUI_Ingame>.Instance.TransformMissionObject(out v3TempOut, iImgNum, m_iIngameMapNum, false);
+            goTempA.layer = 5;
+            // The image starts over the centre of the duck's square.
+            float fPosX = BM_PosCookie2Char(0, iTempX, AdjustCookieCharUIPosGap(4)) + (iSize - 1) * TILE_SIZE * 0.5f;
+            float fPosY = BM_PosCookie2Char(1, iTempY, AdjustCookieCharUIPosGap(5)) - (iSize - 1) * TILE_SIZE * 0.5f;
+            goTempA.transform.localPosition = new Vector3(fPosX, fPosY, 0.0f);
+            goTempA.transform.localRotation = Quaternion.Euler(new Vector3(0.0f, 0.0f, 0.0f));
+            goTempA.transform.localScale = new Vector3(iSize / 3.0f, iSize / 3.0f, 1.0f);
+
+            MonoSingleton<BM_cAppController>.Instance.BM_PlaySoundEf(3, 0.0f, false);
+            StartCoroutine(BM_CoStartFlyObjectEf(goTempA, 0, m_iIngameMapNum, iSize, v3TempOut.x, v3TempOut.y, 1, 1.0f / 3.0f, 0.0f));
+
+            // The duck drawn on the anchor's layer 1 leaves the board.
+            BM_SetBlockImg(iTempY, iTempX, 1, null);
+        }
+
+        if (BM_CheckBoardSettled())
+        {
+            BM_CheckGameEnd();
+        }
+    }
+
+    /// <summary>
+    /// A flowerpot duck is saved when milk reaches any tile of its square.
+    /// </summary>
+    void BM_Process_MixDuck()
+    {
+        if (!bPlayGame || m_bCheckGameEnd) return;
+
+        for (int i = 0; i < MAX_DUCK_CNT; i++)
+        {
+            if (m_asDuckInfo[i].iDuckSize <= 0 || m_asDuckInfo[i].bSave || !m_asDuckInfo[i].bSetting) continue;
+
+            int iTempX = m_asDuckInfo[i].iDuckTileX;
+            int iTempY = m_asDuckInfo[i].iDuckTileY;
+            bool bMilk = false;
+            for (int k = 0; k < m_asDuckInfo[i].iDuckSize && !bMilk; k++)
+            {
+                for (int l = 0; l < m_asDuckInfo[i].iDuckSize; l++)
+                {
+                    if (m_asTile[iTempY + l, iTempX + k].i3K_1 > 0)
+                    {
+                        bMilk = true;
+                        break;
+                    }
+                }
+            }
+            if (bMilk)
+            {
+                BM_CheckMixDuck(iTempY, iTempX);
+            }
+        }
+
+        if (!bSpreadMilk && BM_CheckBoardSettled())
+        {
+            BM_CheckGameEnd();
+        }
+    }
+
+    /// <summary>
+    /// Cheese grows after a move that removed none; once the board settles after a removal the
+    /// turn's mark is cleared, and the stage end is checked.
+    /// </summary>
+    void BM_Process_DelCheese()
+    {
+        if (!bPlayGame || m_bCheckGameEnd) return;
+
+        if (BM_CheckBoardSettled())
+        {
+            if (m_bUsingCheese && m_iCheckCheeseCnt == 1)
+            {
+                m_iCheckCheeseCnt = 0;
+            }
+            BM_CheckGameEnd();
+        }
+    }
+
+    /// <summary>
+    /// Collected cookies are counted when they reach their slot; only the end check is left here.
+    /// </summary>
+    void BM_Process_CollectCookie()
+    {
+        if (!bPlayGame || m_bCheckGameEnd) return;
+
+        if (BM_CheckBoardSettled())
+        {
+            BM_CheckGameEnd();
+        }
+    }
+
+    void BM_Process_EscapeCage()
+    {
+        if (!bPlayGame || m_bCheckGameEnd) return;
+
+        if (BM_CheckBoardSettled())
+        {
+            BM_CheckGameEnd();
+        }
+    }
+
+    void BM_Process_MatchFruits()
+    {
+        if (!bPlayGame || m_bCheckGameEnd) return;
+
+        if (BM_CheckBoardSettled())
+        {
+            BM_CheckGameEnd();
         }
     }
 }

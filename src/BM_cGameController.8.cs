@@ -83,7 +83,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 	/// <summary>
 	/// bSet true adds iCnt moves and false spends them. Nothing changes in tutorial mode.
 	/// </summary>
-	private void BM_SetMoveCnt(int iCnt, bool bSet, bool bCheck)
+	private void BM_SetMoveCnt(int iCnt, bool bSet = false, bool bCheck = false)
 	{
 		if(MonoSingleton<BM_cAppController>.Instance.m_bTutorial)
 			return;

@@ -89,6 +89,19 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController> {
 	public const		int			MAX_EFF_INGAME_CNT	= 113;
 
 	public const		int			MAX_MISSION_MAP_CNT		= 5;
+	/// <summary>
+	/// Per-map and per-character tables hold one slot per map section (5), which also covers the
+	/// three party slots.
+	/// </summary>
+	public const		int			MAX_INGAME_CHAR_CNT		= 5;
+	/// <summary>
+	/// Board-sized tables use the full board size; puzzle tables are indexed first by puzzle (0 to
+	/// 49); the PVP progress table is 9 by 9.
+	/// </summary>
+	public const		int			MAX_COOKIE_LINE			= 50;
+	public const		int			MAX_STAGE_KIND			= 50;
+	public const		int			MAX_PVP_PLAYER_CNT		= 9;
+	public const		int			MAX_PVP_PROGRESS_CHCK_CNT	= 9;
 
 	public const		int			SCORE_COOKIE_MATCHING	= 30;
 	public const		int			SCORE_BLOCK				= 90;
@@ -529,7 +542,6 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController> {
 
 #endregion
 
-	private GameObject[] m_agoRainbowCenter;
 	private int m_aiRainbowCenterIndex;
 
 	public bool m_bIsDragCkTch = false;

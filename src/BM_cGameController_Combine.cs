@@ -5,7 +5,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController> {
 	/// only when something on the cell was damaged, and only then do the rescue-target and
 	/// pipe-flow steps run.
 	/// </summary>
-	public bool BM_RemoveTileBlock(int iKind, int nSelIdx2, int nSelIdx1, int iDieHow) {		// iDieHow:0(default),1(one cell), 2(item Cookie3x3 clear)
+	public bool BM_RemoveTileBlock(int iKind, int nSelIdx2, int nSelIdx1, int iDieHow = 0) {		// iDieHow:0(default),1(one cell), 2(item Cookie3x3 clear)
 		Sprite spr;
 		bool bSucBomb = false;
 
@@ -222,7 +222,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController> {
 							go.transform.localRotation = Quaternion.Euler(new Vector3(0, 0, 0));
 							go.transform.localScale = new Vector3(1, 1, 1);
 							MonoSingleton<BM_cAppController>.Instance.BM_PlaySoundEf(3, 0, false);
-							StartCoroutine(BM_CoFlyUIObject(go, 6, m_iIngameMapNum, 1, 2, 1.0f, goPosition.x, goPosition.y, 0.5f));
+							StartCoroutine(BM_CoStartFlyObjectEf(go, 6, m_iIngameMapNum, 2, goPosition.x, goPosition.y, 1, 1.0f, 0.5f));
 
 							selx = (int)BM_PosCookie2Char(0, nSelIdx1, AdjustCookieCharUIPosGap(4));
 							sely = (int)BM_PosCookie2Char(1, nSelIdx2, AdjustCookieCharUIPosGap(5));
@@ -582,7 +582,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController> {
 								objCopy.GetComponent<Animation>().Play(clip.name);
 
 								MonoSingleton<BM_cAppController>.Instance.BM_PlaySoundEf(3, 0, false);
-								StartCoroutine(BM_CoFlyUIObject(go, 1, m_iIngameMapNum, 1, iTileSize, 1.0f / 6.0f, goPosition.x, goPosition.y, 0.5f));
+								StartCoroutine(BM_CoStartFlyObjectEf(go, 1, m_iIngameMapNum, iTileSize, goPosition.x, goPosition.y, 1, 1.0f / 6.0f, 0.5f));
 							}
 						}
 					}

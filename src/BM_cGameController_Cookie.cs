@@ -335,7 +335,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController> {
 		}
 	}
 
-	private void BM_SetCharGageValue(int iCharIdx, int iValue) {
+	private void BM_SetCharGageValue(int iCharIdx, int iValue = -1) {
 		float fSetX, fSetY;
 
 		if(MonoSingleton<BM_cAppController>.Instance.m_bTutorial == true && MonoSingleton<BM_cAppController>.Instance.m_iTutoIdx == 9) {
@@ -580,6 +580,114 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController> {
 		}
 		else {
 			StartCoroutine(BM_CoProcessCharSkill(-1, 3, 0.0f + fDelay / 2.0f));
+		}
+	}
+
+	/// <summary>
+	/// A plain cookie that dies inside the play window charges the first party member whose skill
+	/// colour (iFirstSkillCondition, or iSecondSkillCondition above rank 4) it has: a copy flies to
+	/// that character and adds GAGE_UP_POINT to its gauge when it lands.
+	/// </summary>
+	private void CharGageUp(BM_cCookie cSelCookie) {
+		if ((int)cSelCookie.eMyKind >= 64) {
+			return;
+		}
+		if (cSelCookie.iCol < m_iStartTile1 || cSelCookie.iCol >= m_iStartTile1 + 9) {
+			return;
+		}
+		if (cSelCookie.iRow < m_iStartTile2 || cSelCookie.iRow >= m_iStartTile2 + 9) {
+			return;
+		}
+		if (iGameEnd != 0) {
+			return;
+		}
+		int iTempCandy = (int)(GetCookieColor(cSelCookie.eMyKind) + 1);
+		for (int i = 0; i < 3; i++) {
+			if (asIngameChar[i].aiCharDeck <= -1 || asIngameChar[i].goCharacter == null) {
+				continue;
+			}
+			if (asIngameChar[i].bUsingSkill || asIngameChar[i].bReadySkill || asIngameChar[i].iDontMove > 0) {
+				continue;
+			}
+			if (iTempCandy != asIngameChar[i].sCharStat.iFirstSkillCondition
+				&& !(asIngameChar[i].sCharStat.iRank > 4 && iTempCandy == asIngameChar[i].sCharStat.iSecondSkillCondition)) {
+				continue;
+			}
+
+			GameObject goFly = m_opCookie.OPool_NewItem();
+			BM_cCookie flyCookie = goFly.GetComponent<BM_cCookie>();
+			goFly.transform.parent = trCharCam;
+			goFly.transform.localScale = new Vector3(1f, 1f, 1f);
+			goFly.layer = 13;
+			goFly.tag = "Cookie";
+			flyCookie.iRow = cSelCookie.iRow;
+			flyCookie.iCol = cSelCookie.iCol;
+			flyCookie.eMyKind = cSelCookie.eMyKind;
+			flyCookie.eMyShuffleKind = cSelCookie.eMyKind;
+			flyCookie.SetSpriteRendererValue();
+			flyCookie.sprrdrCookie.sprite = m_asprCookies[iTempCandy - 1];
+			flyCookie.sprrdrCookie.sortingOrder = 21;
+			float fX = BM_PosCookie2Char(0, flyCookie.iCol, 0f);
+			float fY = BM_PosCookie2Char(1, flyCookie.iRow, 0f);
+			flyCookie.trCookie.localPosition = new Vector3(fX, fY, 0f);
+			float toX = asIngameChar[i].goCharacter.transform.localPosition.x;
+			float toY = asIngameChar[i].goCharacter.transform.localPosition.y + AdjustCookieCharUIPosGap(3);
+			StartCoroutine(BM_CoFlyCookie(goFly, flyCookie, i, 1, 1, GAGE_UP_POINT, toX, toY));
+			break;
+		}
+	}
+
+	/// <summary>
+	/// How many targets a skill has now: the cookies on open cells of the play window. Zero (the
+	/// skill cannot act) for an empty slot, a character that may not move, or a boss slot with no
+	/// boss (iCharIdx -1).
+	/// </summary>
+	private int BM_CanUseCharSkill(int iCharIdx) {
+		if (iCharIdx == -1) {
+			if (sIngameBossChar.aiCharDeck <= 0) {
+				return 0;
+			}
+		}
+		else if (asIngameChar[iCharIdx].aiCharDeck <= -1 || asIngameChar[iCharIdx].iDontMove > 0) {
+			return 0;
+		}
+		int iCount = 0;
+		for (int y = m_iStartTile2; y < m_iStartTile2 + 9; y++) {
+			for (int x = m_iStartTile1; x < m_iStartTile1 + 9; x++) {
+				if (m_acCookie[y, x] != null && !BM_IsBlockTile(y, x)) {
+					iCount++;
+				}
+			}
+		}
+		return iCount;
+	}
+
+	/// <summary>
+	/// Invoked once the dark background has faded in for a character's skill: the skill-in-use
+	/// effect goes up over the board.
+	/// </summary>
+	private void BM_InvCharSkillBgBlack() {
+		if (m_goUsingSkillEf == null) {
+			StartCoroutine(BM_CoStartCharEf((int)BM_eCharEffIndex.CANDY_DESTROY, m_iCurUsingCharOrder, 0, 0, 0, 0f, 0f));
+		}
+	}
+
+	/// <summary>
+	/// The same for the boss's skill and for a versus attack.
+	/// </summary>
+	private void BM_InvBossSkillBgBlack() {
+		if (m_goUsingBossSkillEf == null) {
+			StartCoroutine(BM_CoStartCharEf((int)BM_eCharEffIndex.LIGHTNING_LINE, -1, 0, 0, 0, 0f, 0f));
+		}
+	}
+
+	/// <summary>
+	/// Invoked once the dark background has faded out: it is switched off, unless another skill
+	/// has been queued meanwhile.
+	/// </summary>
+	private void BM_InvSkillBgBlack2() {
+		if (m_lUsingCharOrder.Count <= 0) {
+			m_goBgBlack.SetActive(false);
 		}
 	}
 }

@@ -1168,4 +1168,72 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
     }
     #endregion
 
+    /// <summary>
+    /// Holds back the spawner that feeds tile (iIdxY, iIdxX) for fTime seconds: the straight flow
+    /// is followed back from the tile to its spawn tile, whose number is stopped in abSpawnStop.
+    /// </summary>
+    public IEnumerator BM_CoiSpawnStop(int iIdxY, int iIdxX, float fTime)
+    {
+        int iCurY = iIdxY;
+        int iCurX = iIdxX;
+        int iSpawnIdx = 0;
+        for (int i = 0; i < MAXSIZE_H; i++)
+        {
+            if (iCurX < 0 || iCurX >= m_iMapSizeW || iCurY < 0 || iCurY >= m_iMapSizeH)
+            {
+                yield break;
+            }
+            if (BM_IsSpawnFromTile(iCurY, iCurX))
+            {
+                iSpawnIdx = m_asTile[iCurY, iCurX].i1W_34;
+                break;
+            }
+            switch (BM_GetBlockBackDir(BM_GetBlockDir(iCurY, iCurX), iCurY, iCurX))
+            {
+                case (int)eDIR.MOVE_UP: iCurY++; break;
+                case (int)eDIR.MOVE_DOWN: iCurY--; break;
+                case (int)eDIR.MOVE_LEFT: iCurX--; break;
+                case (int)eDIR.MOVE_RIGHT: iCurX++; break;
+                default: yield break;
+            }
+        }
+        if (iSpawnIdx <= 0)
+        {
+            yield break;
+        }
+
+        abSpawnStop[iSpawnIdx] = true;
+        yield return new WaitForSeconds(fTime);
+        abSpawnStop[iSpawnIdx] = false;
+    }
+
+    /// <summary>
+    /// A cookie made on a spawn tile (iKind 0) starts outside the play window: its image stays
+    /// hidden until it has come half a tile in from (iTileY, iTileX), so it seems to appear from
+    /// the board's edge on the side iDir points to.
+    /// </summary>
+    void BM_CreateClipCookie(int iKind, BM_cCookie cCookie, int iTileY, int iTileX, int iDir)
+    {
+        if (iKind != 0 || cCookie == null)
+        {
+            return;
+        }
+        cCookie.bUsingClipImg = true;
+        cCookie.sprrdrCookie.enabled = false;
+        StartCoroutine(coShowClipCookie());
+
+        IEnumerator coShowClipCookie()
+        {
+            Vector3 v3Start = new Vector3(iTileX * TILE_SIZE, -iTileY * TILE_SIZE, 0f);
+            while (cCookie != null && cCookie.bMoving && (cCookie.trCookie.localPosition - v3Start).magnitude < TILE_SIZE * 0.5f)
+            {
+                yield return null;
+            }
+            if (cCookie != null)
+            {
+                cCookie.sprrdrCookie.enabled = true;
+                cCookie.bUsingClipImg = false;
+            }
+        }
+    }
 }

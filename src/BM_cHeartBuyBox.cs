@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using BM_globalEnums;
 
 /// <summary>
 /// Heart refill dialog: shop, ad refill or friends, with a countdown to the next heart. Actions run

@@ -47,7 +47,7 @@ public class BM_cMessageWndOpenButton : BM_cButtonBase {
         {
             case "0_Lobby":
             case "0_World_Map":
-		            if(MonoSingleton<BM_cUIController>.Instance.eCurrentMode != BM_eWindowMode.eHOME)
+		            if(MonoSingleton<BM_cUIController>.Instance.eCurrentMode != BM_eWindowMode.eNOTOPENED)
 			            yield break;
                 break;
             case "0_PVP":

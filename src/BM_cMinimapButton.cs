@@ -32,7 +32,7 @@ public class BM_cMinimapButton : BM_cButtonBase {
 			yield break;
 		
         // UI 활성화 Default return문
-		if(MonoSingleton<BM_cUIController>.Instance.eCurrentMode != BM_eWindowMode.eHOME)
+		if(MonoSingleton<BM_cUIController>.Instance.eCurrentMode != BM_eWindowMode.eNOTOPENED)
 			yield break;
 		
         cConnectedUI = MonoSingleton<BM_cUIController>.Instance.cMinimap;

@@ -1,17 +1,12 @@
 using UnityEngine;
 using P31RestKit;
-using Cryptography;
-using Cross;
-using Kakao;
-using BM;
-using LitJson;
 
 public partial class BM_cNetwork : MonoSingleton<BM_cNetwork>
 {
 	/// <summary>
 	/// Reacts to a request that could not be sent, based on the current scene and the request type.
 	/// It returns true when the failure was handled here. It returns false only for unlisted
-	/// request types below eCASTLE_WRITE_REQ, and StartNetwork then keeps going with that request.
+	/// request types below ePVP_4BATTLE_PROGRESS_WRITE_REQ, and StartNetwork then keeps going with that request.
 	/// </summary>
 	public bool CheckNetworkState(BM_cNetwork._eNET_ProtocolType eNetReqType, int iType)
 	{
@@ -124,15 +119,15 @@ public partial class BM_cNetwork : MonoSingleton<BM_cNetwork>
 
 				default:
 					// This depends on the enum order. Every unlisted type declared at or after
-					// eCASTLE_WRITE_REQ gets the PvP disconnect box, so moving enum members
+					// ePVP_4BATTLE_PROGRESS_WRITE_REQ gets the PvP disconnect box, so moving enum members
 					// changes which failures show it.
-					if (eNetReqType >= BM_cNetwork._eNET_ProtocolType.eCASTLE_WRITE_REQ)
+					if (eNetReqType >= BM_cNetwork._eNET_ProtocolType.ePVP_4BATTLE_PROGRESS_WRITE_REQ)
 					{
 						MonoSingleton<BM_cAppController>.Instance.BM_PvpDisConnectNetWorkMsgBox(eNetReqType, iType);
 					}
 					else
 					{
-                        // Unlisted types before eCASTLE_WRITE_REQ are left unhandled here.
+                        // Unlisted types before ePVP_4BATTLE_PROGRESS_WRITE_REQ are left unhandled here.
                         result = false;
 					}
 					break;
@@ -297,7 +292,7 @@ public partial class BM_cNetwork : MonoSingleton<BM_cNetwork>
 
 				default:
 					// The same enum-order rule applies as on the logo screen.
-					if (eNetReqType >= BM_cNetwork._eNET_ProtocolType.eCASTLE_WRITE_REQ)
+					if (eNetReqType >= BM_cNetwork._eNET_ProtocolType.ePVP_4BATTLE_PROGRESS_WRITE_REQ)
 					{
 						MonoSingleton<BM_cAppController>.Instance.BM_PvpDisConnectNetWorkMsgBox(eNetReqType, iType);
 					}
@@ -332,9 +327,9 @@ public partial class BM_cNetwork : MonoSingleton<BM_cNetwork>
         // Cash purchases skip the range check.
         if( eNetReqType != _eNET_ProtocolType.eSHOP_BUY_CASH_REQ )
         {
-            // This relies on the enum order. Only types from eITEM_USE_INGAME_ITEM_REQ through
-            // eITEM_REWARD_ADV_ADDITEM_REQ, inclusive, get past this point.
-            if( eNetReqType < _eNET_ProtocolType.eITEM_USE_INGAME_ITEM_REQ || eNetReqType > _eNET_ProtocolType.eITEM_REWARD_ADV_ADDITEM_REQ )
+            // This relies on the enum order. Only types from eCHKBIT_REQ through
+            // ePVP_BATTLE_DECK_READ3_REQ, inclusive, get past this point.
+            if( eNetReqType < _eNET_ProtocolType.eCHKBIT_REQ || eNetReqType > _eNET_ProtocolType.ePVP_BATTLE_DECK_READ3_REQ )
             {
                 return;
             }

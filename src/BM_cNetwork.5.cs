@@ -652,11 +652,11 @@ public partial class BM_cNetwork : MonoSingleton<BM_cNetwork>
 			break;
 
 		case _eNET_ProtocolType.eACCOUNT_FBSEARCH_STAGE_REQ:
-			this.NetRes_FBSearchStage(jsonNode);
+			NetRes_FBSearchStage(jsonNode);
 			break;
 
 		case _eNET_ProtocolType.eACCOUNT_NEW_FBSEARCH_STAGE_REQ:
-			this.NetRes_AccountNewFBSearchStage(jsonNode);
+			NetRes_AccountNewFBSearchStage(jsonNode);
 			break;
 
 		case _eNET_ProtocolType.eACCOUNT_FBSEARCH10_REQ:
@@ -672,11 +672,11 @@ public partial class BM_cNetwork : MonoSingleton<BM_cNetwork>
 			break;
 
 		case _eNET_ProtocolType.eMESSAGE_REWARD_INVITE_FRIENDS:
-			this.NetRes_MessageRewardInviteFriend(etype, jsonNode);
+			NetRes_MessageRewardInviteFriend(etype, jsonNode);
 			break;
 
 		case _eNET_ProtocolType.eSHOP_BUY_CASH_REQ:
-			this.NetRes_ShopBuyCash(jsonNode);
+			NetRes_ShopBuyCash(jsonNode);
 			break;
 
 		case _eNET_ProtocolType.eUINFO_SETUSERINFO_REQ:
@@ -689,7 +689,7 @@ public partial class BM_cNetwork : MonoSingleton<BM_cNetwork>
 			break;
 
 		case _eNET_ProtocolType.eCHAR_GET_COLLECTION_REQ:
-			this.NetRes_CharGetCollection(etype, jsonNode);
+			NetRes_CharGetCollection(etype, jsonNode);
 			break;
 
 		case _eNET_ProtocolType.eITEM_SHOW_AD_CNT_REQ:
@@ -751,27 +751,27 @@ public partial class BM_cNetwork : MonoSingleton<BM_cNetwork>
 
 		// 메세지 아이템 받기
 		case BM_cNetwork._eNET_ProtocolType.eMESSAGE_TAKE_MESSAGE_ITEM_REQ:
-			this.NetRes_MessageTakeMessageItem(etype, jsonNode);
+			NetRes_MessageTakeMessageItem(etype, jsonNode);
 			break;
 
 		// 스테이지 클리어 보상요청
 		case BM_cNetwork._eNET_ProtocolType.eMESSAGE_STAGE_CLEAR_REWARD_REQ:
-			this.NetRes_MessageStageClearReward(etype, jsonNode);
+			NetRes_MessageStageClearReward(etype, jsonNode);
 			break;
 
 		// 보스 클리어 보상요청
 		case BM_cNetwork._eNET_ProtocolType.eMESSAGE_BOSS_CLEAR_REWARD_REQ:
-			this.NetRes_MessageBossClearReward(etype, jsonNode);
+			NetRes_MessageBossClearReward(etype, jsonNode);
 			break;
 
 		// 하트 요청 요청
 		case BM_cNetwork._eNET_ProtocolType.eMESSAGE_ASK_HEART_REQ:
-			this.NetRes_MessageAskHeart(etype, jsonNode);
+			NetRes_MessageAskHeart(etype, jsonNode);
 			break;
 
 		// 하트 주기 요청
 		case BM_cNetwork._eNET_ProtocolType.eMESSAGE_ADD_HEART_REQ:
-			this.NetRes_MessageAddHeart(etype, jsonNode);
+			NetRes_MessageAddHeart(etype, jsonNode);
 			break;
 
 		// 메일 데이터 요청
@@ -823,11 +823,11 @@ public partial class BM_cNetwork : MonoSingleton<BM_cNetwork>
 			break;
 		// 서버 시간 요청.
 		case BM_cNetwork._eNET_ProtocolType.eCHAR_GET_SERVERTIME_REQ:
-			this.NetRes_CharGetServertime(etype, jsonNode);
+			NetRes_CharGetServertime(etype, jsonNode);
 			break;
 		// 처음 시작시 유저 정보 한꺼번에 받아오기.
 		case BM_cNetwork._eNET_ProtocolType.eUINFO_LOGIN4_GETUSERINFO_REQ:
-			this.NetRes_UinfoGetUserInfo(etype, jsonNode);
+			NetRes_UinfoGetUserInfo(etype, jsonNode);
 			break;
 
 		// 어드밴드매치 비디오광고 정보요청~
@@ -1262,19 +1262,19 @@ public partial class BM_cNetwork : MonoSingleton<BM_cNetwork>
 
 		case BM_cNetwork._eNET_ProtocolType.ePVP_CANCEL_ATTMATCHING_REQ:
 		case BM_cNetwork._eNET_ProtocolType.ePVP_CANCEL_MATCHING_REQ:
-			this.NetRes_PVPCancelMatching(etype, jsonNode);
+			NetRes_PVPCancelMatching(etype, jsonNode);
 			break;
 
 		case BM_cNetwork._eNET_ProtocolType.ePVP_PVP_STATUS_REQ:
-			this.NetRes_PVPStatus(jsonNode);
+			NetRes_PVPStatus(jsonNode);
 			break;
 
 		case BM_cNetwork._eNET_ProtocolType.ePVP_CHECKPVPSTATUS_REQ:
-			this.NetRes_CheckPVPStatus(etype, jsonNode);
+			NetRes_CheckPVPStatus(etype, jsonNode);
 			break;
 
 		case BM_cNetwork._eNET_ProtocolType.ePVP_GET_WEEKLY_ENDTIME_REQ:
-			this.NetRes_PVPGetWeeklyEndTime(etype, jsonNode);
+			NetRes_PVPGetWeeklyEndTime(etype, jsonNode);
 			break;
 
 		case BM_cNetwork._eNET_ProtocolType.ePVP_AI2LOWBATTLE_PROGRESS_WRITE_REQ:
@@ -1294,23 +1294,23 @@ public partial class BM_cNetwork : MonoSingleton<BM_cNetwork>
 		case BM_cNetwork._eNET_ProtocolType.ePVP_2BATTLE_START_REQ:
 		case BM_cNetwork._eNET_ProtocolType.ePVP_2LOWBATTLE_START_REQ:
 		case BM_cNetwork._eNET_ProtocolType.ePVP_ATTBATTLE_START_REQ:
-			this.NetResPVPBattleStart(etype, jsonNode);
+			NetResPVPBattleStart(etype, jsonNode);
 			break;
 
 		case BM_cNetwork._eNET_ProtocolType.ePVP_DECK_WRITE_REQ:
-			this.NetRes_PVPDeckWrite(etype, jsonNode);
+			NetRes_PVPDeckWrite(etype, jsonNode);
 			break;
 
 		case BM_cNetwork._eNET_ProtocolType.ePVP_DECK_READ4_REQ:
-			this.NetRes_PVPDeckRead(etype, jsonNode);
+			NetRes_PVPDeckRead(etype, jsonNode);
 			break;
 
 		case BM_cNetwork._eNET_ProtocolType.ePVP_DECK_READ2_REQ:
-			this.NetRes_DeckRead2(etype, jsonNode);
+			NetRes_DeckRead2(etype, jsonNode);
 			break;
 
 		case BM_cNetwork._eNET_ProtocolType.ePVP_GET_MY_RANK_REQ:
-			this.NetRes_PVPGetMyRank(etype, jsonNode, ja);
+			NetRes_PVPGetMyRank(etype, jsonNode, ja);
 			break;
 
 		case BM_cNetwork._eNET_ProtocolType.ePVP_GET_WEEKLY_DATA_REQ:

@@ -2,10 +2,8 @@ using UnityEngine;
 using System;
 using System.Net.Sockets;
 using System.Security.Cryptography;
-using PELVELINUpdate;
 using JSONUsing;
 
-using PELVELINCommon;
 
 
 public partial class BM_cNetwork : MonoSingleton<BM_cNetwork>
@@ -55,7 +53,7 @@ public partial class BM_cNetwork : MonoSingleton<BM_cNetwork>
 						// visible.
 						if (MonoSingleton<BM_cAppController>.Instance.m_iNetTempValue == MonoSingleton<BM_cGameController>.Instance.m_iIngameStageNum + 1)
 						{
-							MonoSingleton<BM_cAppController>.Instance.OpenMsgBox((int)(TidalTableManager.eTID.STRING__82), (int)(TidalTableManager.eTID.STRING__162));
+							MonoSingleton<BM_cAppController>.Instance.OpenMsgBox((int)(TidalTableManager.eTID.STRING__82), (int)(TidalTableManager.eTID.STRING__162), null, BM_eMsgboxType.eMSG_OK, null);
 						}
 						break;
 					// This code is swallowed silently, with no dialog.
@@ -79,7 +77,7 @@ public partial class BM_cNetwork : MonoSingleton<BM_cNetwork>
 					case "1":
 						if (MonoSingleton<BM_cAppController>.Instance.m_iNetTempValue == MonoSingleton<BM_cGameController>.Instance.m_iIngameStageNum + 1)
 						{
-							MonoSingleton<BM_cAppController>.Instance.OpenMsgBox((int)(TidalTableManager.eTID.STRING__82), (int)(TidalTableManager.eTID.STRING__162));
+							MonoSingleton<BM_cAppController>.Instance.OpenMsgBox((int)(TidalTableManager.eTID.STRING__82), (int)(TidalTableManager.eTID.STRING__162), null, BM_eMsgboxType.eMSG_OK, null);
 						}
 						break;
 					case "-7":
@@ -162,7 +160,7 @@ public partial class BM_cNetwork : MonoSingleton<BM_cNetwork>
 		switch (json["result"].Value)
 		{
 			case "1":	// success
-				MonoSingleton<BM_cAppController>.Instance.BM_PlaySoundEf((int)e_SndID.UI_SHOP_CONFIRM, 0.0f);
+				MonoSingleton<BM_cAppController>.Instance.BM_PlaySoundEf((int)BM_eSoundEffect.UI_SHOP_CONFIRM, 0.0f);
 				AndroidManager.GetInstance().CallJavaFunc("LogAndroid", "m_iUiBuyIdx : " + MonoSingleton<BM_cAppController>.Instance.m_iUiBuyIdx.ToString());
 
 				// The purchase is identified by the index stored when the request was sent, not by
@@ -174,12 +172,12 @@ public partial class BM_cNetwork : MonoSingleton<BM_cNetwork>
 						// Heart refills add a fixed 5 locally; the reply only carries the new gem
 						// total.
 						MonoSingleton<BM_cAppController>.Instance.BM_SetUserRedHeart(true, 5, 1);
-						MonoSingleton<BM_cAppController>.Instance.OpenMsgBox((int)TidalTableManager.eTID.STRING__113, (int)TidalTableManager.eTID.STRING__202);
+						MonoSingleton<BM_cAppController>.Instance.OpenMsgBox((int)TidalTableManager.eTID.STRING__113, (int)TidalTableManager.eTID.STRING__202, null, BM_eMsgboxType.eMSG_OK, null);
 						break;
 					case 206:
 						MonoSingleton<BM_cAppController>.Instance.BM_SetUserGem(System.Int32.Parse(json["jewel"].Value));
 						MonoSingleton<BM_cAppController>.Instance.BM_SetHeartFree(true);
-						MonoSingleton<BM_cAppController>.Instance.OpenMsgBox((int)TidalTableManager.eTID.STRING__113, (int)TidalTableManager.eTID.STRING__202);
+						MonoSingleton<BM_cAppController>.Instance.OpenMsgBox((int)TidalTableManager.eTID.STRING__113, (int)TidalTableManager.eTID.STRING__202, null, BM_eMsgboxType.eMSG_OK, null);
 						break;
 					case 203:
 					case 204:
@@ -188,7 +186,7 @@ public partial class BM_cNetwork : MonoSingleton<BM_cNetwork>
 						// coroutine is started in every scene.
 						if (MonoSingleton<BM_cAppController>.Instance.strSceneName.Equals("0_InGame"))
 						{
-							StartCoroutine(MonoSingleton<BM_cUI_Ingame>.Instance.BM_SetUIMode((int)e_GAME_MODE.GAME_CONTINUE, 0));
+							StartCoroutine(MonoSingleton<BM_cUI_Ingame>.Instance.BM_SetUIMode((int)UImode.ImW_MAIN, 0));
 						}
 						StartCoroutine(MonoSingleton<BM_cUI_Ingame>.Instance.ContinueFiveMove());
 						break;
@@ -220,7 +218,7 @@ public partial class BM_cNetwork : MonoSingleton<BM_cNetwork>
 				// dialog offers to go to the gem tab.
 				if (MonoSingleton<BM_cAppController>.Instance.cShopUIObject.isActiveAndEnabled)
 				{
-					MonoSingleton<BM_cAppController>.Instance.OpenMsgBox((int)TidalTableManager.eTID.STRING__133, (int)TidalTableManager.eTID.STRING__133);
+					MonoSingleton<BM_cAppController>.Instance.OpenMsgBox((int)TidalTableManager.eTID.STRING__133, (int)TidalTableManager.eTID.STRING__133, null, BM_eMsgboxType.eMSG_OK, null);
 				}
 				else
 				{
@@ -280,7 +278,7 @@ public partial class BM_cNetwork : MonoSingleton<BM_cNetwork>
 		switch (json["result"].Value)
 		{
 			case "1":	// success
-				MonoSingleton<BM_cAppController>.Instance.BM_PlaySoundEf((int)e_SndID.UI_SHOP_CONFIRM, 0.0f);
+				MonoSingleton<BM_cAppController>.Instance.BM_PlaySoundEf((int)BM_eSoundEffect.UI_SHOP_CONFIRM, 0.0f);
 				switch (MonoSingleton<BM_cAppController>.Instance.m_iUiBuyIdx)
 				{
 					case (int)e_ITEMIDX.ITEM_SPRINGLIFEONE:
@@ -293,32 +291,32 @@ public partial class BM_cNetwork : MonoSingleton<BM_cNetwork>
 						// field; "spring" must also be present for these items.
 						MonoSingleton<BM_cAppController>.Instance.BM_SetUserSpring(System.Int32.Parse(json["spring"].Value));
 						MonoSingleton<BM_cAppController>.Instance.BM_SetUserGem(System.Int32.Parse(json["jewel"].Value));
-						MonoSingleton<BM_cAppController>.Instance.OpenMsgBox((int)TidalTableManager.eTID.STRING__98, (int)TidalTableManager.eTID.STRING__202);
+						MonoSingleton<BM_cAppController>.Instance.OpenMsgBox((int)TidalTableManager.eTID.STRING__98, (int)TidalTableManager.eTID.STRING__202, null, BM_eMsgboxType.eMSG_OK, null);
 						break;
 					case (int)e_ITEMIDX.ITEM_HEARTREDFIL:
 						MonoSingleton<BM_cAppController>.Instance.BM_SetUserSpring(System.Int32.Parse(json["spring"].Value));
 						MonoSingleton<BM_cAppController>.Instance.BM_SetUserGem(System.Int32.Parse(json["jewel"].Value));
 						MonoSingleton<BM_cAppController>.Instance.BM_SetUserRedHeart(true, 5, 1);
-						MonoSingleton<BM_cAppController>.Instance.OpenMsgBox((int)TidalTableManager.eTID.STRING__113, (int)TidalTableManager.eTID.STRING__202);
+						MonoSingleton<BM_cAppController>.Instance.OpenMsgBox((int)TidalTableManager.eTID.STRING__113, (int)TidalTableManager.eTID.STRING__202, null, BM_eMsgboxType.eMSG_OK, null);
 						break;
 					case (int)e_ITEMIDX.ITEM_HEARTBLUEFIL:
 						MonoSingleton<BM_cAppController>.Instance.BM_SetUserSpring(System.Int32.Parse(json["spring"].Value));
 						MonoSingleton<BM_cAppController>.Instance.BM_SetUserGem(System.Int32.Parse(json["jewel"].Value));
 						MonoSingleton<BM_cAppController>.Instance.BM_SetUserBlueHeart(true, 5, 1);
-						MonoSingleton<BM_cAppController>.Instance.OpenMsgBox((int)TidalTableManager.eTID.STRING__113, (int)TidalTableManager.eTID.STRING__202);
+						MonoSingleton<BM_cAppController>.Instance.OpenMsgBox((int)TidalTableManager.eTID.STRING__113, (int)TidalTableManager.eTID.STRING__202, null, BM_eMsgboxType.eMSG_OK, null);
 						break;
 					case (int)e_ITEMIDX.ITEM_HEARTFREEFIL:
 						MonoSingleton<BM_cAppController>.Instance.BM_SetUserSpring(System.Int32.Parse(json["spring"].Value));
 						MonoSingleton<BM_cAppController>.Instance.BM_SetUserGem(System.Int32.Parse(json["jewel"].Value));
 						MonoSingleton<BM_cAppController>.Instance.BM_SetHeartFree(true);
-						MonoSingleton<BM_cAppController>.Instance.OpenMsgBox((int)TidalTableManager.eTID.STRING__113, (int)TidalTableManager.eTID.STRING__202);
+						MonoSingleton<BM_cAppController>.Instance.OpenMsgBox((int)TidalTableManager.eTID.STRING__113, (int)TidalTableManager.eTID.STRING__202, null, BM_eMsgboxType.eMSG_OK, null);
 						break;
 					case (int)e_ITEMIDX.ITEM_PVPHEARTFIVE:
 					case (int)e_ITEMIDX.ITEM_PVPHEARTFREE:
 						MonoSingleton<BM_cAppController>.Instance.BM_SetUserGem(System.Int32.Parse(json["jewel"].Value));
 						if (MonoSingleton<BM_cAppController>.Instance.strSceneName.Equals("0_InGame"))
 						{
-							StartCoroutine(MonoSingleton<BM_cUI_Ingame>.Instance.BM_SetUIMode((int)e_GAME_MODE.GAME_CONTINUE, 0));
+							StartCoroutine(MonoSingleton<BM_cUI_Ingame>.Instance.BM_SetUIMode((int)UImode.ImW_MAIN, 0));
 						}
 						StartCoroutine(MonoSingleton<BM_cUI_Ingame>.Instance.ContinueFiveMove());
 						break;
@@ -347,7 +345,7 @@ public partial class BM_cNetwork : MonoSingleton<BM_cNetwork>
 						}
 						MonoSingleton<BM_cCharacter>.Instance.BM_SetCharSlotCnt(MonoSingleton<BM_cAppController>.Instance.sUserInfo.iOpenCharSlotCnt);
 						MonoSingleton<BM_cAppController>.Instance.cItemBuyBox.BtnClose();
-						MonoSingleton<BM_cAppController>.Instance.OpenMsgBox((int)TidalTableManager.eTID.STRING__88, (int)TidalTableManager.eTID.STRING__202);
+						MonoSingleton<BM_cAppController>.Instance.OpenMsgBox((int)TidalTableManager.eTID.STRING__88, (int)TidalTableManager.eTID.STRING__202, null, BM_eMsgboxType.eMSG_OK, null);
 						switch (MonoSingleton<BM_cAppController>.Instance.strSceneName)
 						{
 							case "0_InGame":
@@ -366,7 +364,7 @@ public partial class BM_cNetwork : MonoSingleton<BM_cNetwork>
 						}
 						MonoSingleton<BM_cCharacter>.Instance.BM_SetCharSlotCnt(MonoSingleton<BM_cAppController>.Instance.sUserInfo.iOpenCharSlotCnt);
 						MonoSingleton<BM_cAppController>.Instance.cItemBuyBox.BtnClose();
-						MonoSingleton<BM_cAppController>.Instance.OpenMsgBox((int)TidalTableManager.eTID.STRING__88, (int)TidalTableManager.eTID.STRING__202);
+						MonoSingleton<BM_cAppController>.Instance.OpenMsgBox((int)TidalTableManager.eTID.STRING__88, (int)TidalTableManager.eTID.STRING__202, null, BM_eMsgboxType.eMSG_OK, null);
 						switch (MonoSingleton<BM_cAppController>.Instance.strSceneName)
 						{
 							case "0_InGame":
@@ -444,7 +442,7 @@ public partial class BM_cNetwork : MonoSingleton<BM_cNetwork>
 						// just the remaining count is stored.
 						if (MonoSingleton<BM_cAppController>.Instance.strSceneName.Equals("0_World_Map"))
 						{
-							MonoSingleton<BM_cAppController>.Instance.BM_PlaySoundEf((int)e_SndID.UI_POPUP_HEART_CONFIRM, 0.0f);
+							MonoSingleton<BM_cAppController>.Instance.BM_PlaySoundEf((int)BM_eSoundEffect.UI_POPUP_HEART_CONFIRM, 0.0f);
 							MonoSingleton<BM_cAppController>.Instance.OpenMsgBox((int)TidalTableManager.eTID.STRING__182, (int)TidalTableManager.eTID.STRING__65, null, BM_eMsgboxType.eMSG_OKNO, null,
 								() => 
 								{
@@ -471,8 +469,8 @@ public partial class BM_cNetwork : MonoSingleton<BM_cNetwork>
 						MonoSingleton<BM_cAppController>.Instance.BM_SetAdvCount(MonoSingleton<BM_cAppController>.Instance.iSearchIDNetKind, System.Int32.Parse(json["remaincount"].Value));
 						if (MonoSingleton<BM_cAppController>.Instance.strSceneName.Equals("0_PVP"))
 						{
-							MonoSingleton<BM_cAppController>.Instance.BM_PlaySoundEf((int)e_SndID.UI_POPUP_HEART_CONFIRM, 0.0f);
-							MonoSingleton<BM_cAppController>.Instance.OpenMsgBox((int)TidalTableManager.eTID.STRING__182, (int)TidalTableManager.eTID.STRING__66, null, BM_eMsgboxType.eMSG_OKNO);
+							MonoSingleton<BM_cAppController>.Instance.BM_PlaySoundEf((int)BM_eSoundEffect.UI_POPUP_HEART_CONFIRM, 0.0f);
+							MonoSingleton<BM_cAppController>.Instance.OpenMsgBox((int)TidalTableManager.eTID.STRING__182, (int)TidalTableManager.eTID.STRING__66, null, BM_eMsgboxType.eMSG_OKNO, null);
 							Destroy(FindObjectOfType<BM_cUIPVPController>().cHeartBuyBoxPVP.gameObject);
 							FindObjectOfType<BM_cUIPVPController>().cHeartBuyBoxPVP = null;
 							MonoSingleton<BM_cAppController>.Instance.BM_SetUserBlueHeart(true, 1, 0);
@@ -526,6 +524,36 @@ public partial class BM_cNetwork : MonoSingleton<BM_cNetwork>
 			case "-4":	// EXCEPTION_DB_QUERY
 			case "-11":
 			default:
+				MonoSingleton<BM_cAppController>.Instance.BM_CmnNetErrorMsg(etype);
+				break;
+		}
+	}
+
+	// In-game item use. iSearchIDNetKindIndex holds the item index the request sent: 20 time,
+	// 21 single, 22 cross; the reply carries that item's remaining count.
+	private void NetRes_ItemUseIngameItem(_eNET_ProtocolType etype, JSONNode json)
+	{
+		switch (json["result"].Value)
+		{
+			case "1":
+				switch (MonoSingleton<BM_cAppController>.Instance.iSearchIDNetKindIndex)
+				{
+					case 20:
+						MonoSingleton<BM_cGameController>.Instance.BM_ActiveItemTime(true);
+						break;
+					case 21:
+						MonoSingleton<BM_cAppController>.Instance.sUserInfo.iSingleItem = System.Int32.Parse(json["itemcount"].Value);
+						MonoSingleton<BM_cUI_Ingame>.Instance.SetItemCount(0, MonoSingleton<BM_cAppController>.Instance.sUserInfo.iSingleItem);
+						break;
+					case 22:
+						MonoSingleton<BM_cAppController>.Instance.sUserInfo.iCrossItem = System.Int32.Parse(json["itemcount"].Value);
+						MonoSingleton<BM_cUI_Ingame>.Instance.SetItemCount(1, MonoSingleton<BM_cAppController>.Instance.sUserInfo.iCrossItem);
+						break;
+				}
+				break;
+			default:
+				// A failed time item releases the paused timer, as the connection-failure path does.
+				Inv_TimerNetwork();
 				MonoSingleton<BM_cAppController>.Instance.BM_CmnNetErrorMsg(etype);
 				break;
 		}
@@ -713,7 +741,7 @@ public partial class BM_cNetwork : MonoSingleton<BM_cNetwork>
 		{
 			case "1":
                 MonoSingleton<BM_cAppController>.Instance.BM_SetUserGem(System.Int32.Parse(json["jewel"].Value));
-				MonoSingleton<BM_cAppController>.Instance.OpenMsgBox((int)TidalTableManager.eTID.STRING__91, (int)TidalTableManager.eTID.STRING__202);
+				MonoSingleton<BM_cAppController>.Instance.OpenMsgBox((int)TidalTableManager.eTID.STRING__91, (int)TidalTableManager.eTID.STRING__202, null, BM_eMsgboxType.eMSG_OK, null);
                 break;
 			case "-31":
 			case "-45":
@@ -721,7 +749,7 @@ public partial class BM_cNetwork : MonoSingleton<BM_cNetwork>
 			case "-11":
 			default:
                 // Every non-success code shows the same purchase failure dialog.
-                MonoSingleton<BM_cAppController>.Instance.OpenMsgBox((int)TidalTableManager.eTID.STRING__76, (int)TidalTableManager.eTID.STRING__77);
+                MonoSingleton<BM_cAppController>.Instance.OpenMsgBox((int)TidalTableManager.eTID.STRING__76, (int)TidalTableManager.eTID.STRING__77, null, BM_eMsgboxType.eMSG_OK, null);
                 break;
 		}
     }

@@ -39,14 +39,14 @@ public partial class BM_cNetwork : MonoSingleton<BM_cNetwork>
                         break;
                 }
 
-                MonoSingleton<BM_cAppController>.Instance.OpenMsgBox(82, 162, null, BM_eMsgboxType.eMSG_OK);
+                MonoSingleton<BM_cAppController>.Instance.OpenMsgBox(82, 162, null, BM_eMsgboxType.eMSG_OK, null);
                 break;
 
             case "-58":
                 switch (MonoSingleton<BM_cAppController>.Instance.iSearchIDNetKindIndex)
                 {
                     case 0:
-                        MonoSingleton<BM_cAppController>.Instance.OpenMsgBox(182, 170, null, BM_eMsgboxType.eMSG_OK);
+                        MonoSingleton<BM_cAppController>.Instance.OpenMsgBox(182, 170, null, BM_eMsgboxType.eMSG_OK, null);
                         break;
                 }
 
@@ -181,7 +181,7 @@ public partial class BM_cNetwork : MonoSingleton<BM_cNetwork>
                 if (int.Parse(json["reward"].Value) == 0)
                 {
                     MonoSingleton<BM_cAppController>.Instance.BM_SetUserGem(int.Parse(json["jewel"].Value));
-                    MonoSingleton<BM_cAppController>.Instance.OpenMsgBox(82, 256, null, BM_eMsgboxType.eMSG_NONE);
+                    MonoSingleton<BM_cAppController>.Instance.OpenMsgBox(82, 256, null, BM_eMsgboxType.eMSG_NONE, null);
                     Invoke("Inv_AutoCloseMsgBox", 2f);
                 }
 

@@ -194,7 +194,7 @@ public partial class BM_cNetwork : MonoSingleton<BM_cNetwork>
 			int i_getsping = int.Parse(json["spring"].Value) - MonoSingleton<BM_cAppController>.Instance.sUserInfo.iSpring;
 			MonoSingleton<BM_cAppController>.Instance.BM_SetUserSpring(int.Parse(json["spring"].Value));
 			
-			MonoSingleton<BM_cAppController>.Instance.BM_PlaySoundEf(eSOUND_EF_FMOD.eSOUNDEF_PLAYER_SHOT,0,false);
+			MonoSingleton<BM_cAppController>.Instance.BM_PlaySoundEf((int)BM_eSoundEffect.eSOUNDEF_PLAYER_SHOT,0,false);
 			
 			MonoSingleton<BM_cAppController>.Instance.OpenMsgBox(82, 19, null, BM_eMsgboxType.eMSG_OK,null, delegate {
 				if(MonoSingleton<BM_cUI_Ingame>.Instance.m_bNextReset) MonoSingleton<BM_cUI_Ingame>.Instance.BM_IngameGoWorld();
@@ -756,14 +756,14 @@ public partial class BM_cNetwork : MonoSingleton<BM_cNetwork>
 					m_iNetTempValue] = true;
 			FindObjectOfType<BM_cCharacterCollectUI>().BM_CollectUpdataData(MonoSingleton<BM_cAppController>.Instance.
 					m_iNetTempValue);
-			MonoSingleton<BM_cAppController>.Instance.BM_PlaySoundEf(eSOUND_EF_FMOD.eSOUNDEF_PLAYER_SHOT,0,false);
+			MonoSingleton<BM_cAppController>.Instance.BM_PlaySoundEf((int)BM_eSoundEffect.eSOUNDEF_PLAYER_SHOT,0,false);
 			MonoSingleton<BM_cAppController>.Instance.OpenMsgBox(82, 162, null , BM_eMsgboxType.eMSG_OK , null, null, null,false);
 			MonoSingleton<BM_cAppController>.Instance.m_iCollectRewardTakeCnt --;
 			switch(MonoSingleton<BM_cAppController>.Instance.strSceneName)
 			{
 			case "0_Lobby":
 			case "0_World_Map":// refresh icon  ( setactive false )
-				MonoSingleton<BM_cAppController>.Instance.BM_SetCharaterCntNewImg();
+				MonoSingleton<BM_cAppController>.Instance.BM_SetCharaterCntNewImg(0);
 				break;
 			}
 			break;
@@ -778,7 +778,7 @@ public partial class BM_cNetwork : MonoSingleton<BM_cNetwork>
 			{
 			case "0_Lobby":
 			case "0_World_Map":// refresh icon  ( setactive false )
-				MonoSingleton<BM_cAppController>.Instance.BM_SetCharaterCntNewImg();
+				MonoSingleton<BM_cAppController>.Instance.BM_SetCharaterCntNewImg(0);
 				break;
 			}
 			break;

@@ -27,7 +27,7 @@ public class BM_cOptionButton : BM_cButtonBase {
 		if(Application.loadedLevelName == "0_InGame")
 			yield break;
 		
-		if(MonoSingleton<BM_cUIController>.Instance.eCurrentMode != BM_eWindowMode.eHOME)
+		if(MonoSingleton<BM_cUIController>.Instance.eCurrentMode != BM_eWindowMode.eNOTOPENED)
 			yield break;
 
         yield return new WaitForEndOfFrame();

@@ -42,6 +42,12 @@ public class BM_cSceneController : MonoSingleton<BM_cSceneController> {
 		BM_FlurryInit();
 		BM_cFileManager.BM_Init_FileManager ();
 	}
+	// Intro: once the first load (BM_coAppController_LoadData(0)) is through, go to the logo scene.
+	IEnumerator Start() {
+		while (SceneManager.GetActiveScene().name != INTRO || BM_cAppController.Instance.m_iStarLoadPro < BM_cAppController.STARTAPP_FIRST_LOAD_DELAY_FRM)
+			yield return null;
+		BM_GoLoading(BM_eSceneState.eLOGO);
+	}
 	// ÇÃ·ç¸®¸®¼­ init
 	public void BM_FlurryInit()
 	{
@@ -645,12 +651,12 @@ public class BM_cSceneController : MonoSingleton<BM_cSceneController> {
 					BM_cAppController.Instance.sUserInfo.ArrsStageProgress[BM_cAppController.Instance.iSelStageNum].iGetStar;
 				BM_cAppController.Instance.iSaveBeforeScore =
 					BM_cAppController.Instance.sUserInfo.ArrsStageProgress[BM_cAppController.Instance.iSelStageNum].iGetScore;
-				StartCoroutine (BM_cAppController.Instance.BM_CreateUIParticle(3, BM_cUIController.Instance.cStageInfoUI.transform.Find("Popup_BG").Find("Popup_BG").Find("Button").Find("Popup_Button_StartGame"), 100f, 0));
+				StartCoroutine (BM_cAppController.Instance.BM_CreateUIParticle(3, BM_cUIController.Instance.cStageInfoUI.transform.Find("Popup_BG").Find("Popup_BG").Find("Button").Find("Popup_Button_StartGame"), 100f, 0, 0f, 100, 1.0f, 5));
 				BM_cAppController.Instance.BM_PlaySoundEf(403);
 					
 				// A red heart is taken only when no event is active.
 				if (BM_cAppController.Instance.m_sEventData.iIsActiveCurEvent == 0)
-					BM_cAppController.Instance.BM_SetUserRedHeart( false, 1 );
+					BM_cAppController.Instance.BM_SetUserRedHeart( false, 1, 0 );
 				
 				yield return new WaitForSeconds(1f);
 				cTutoTalk.EnableUIButton(!bWaitAct);

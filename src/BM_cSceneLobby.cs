@@ -108,7 +108,7 @@ public class BM_cSceneLobby : MonoBehaviour
 		{
 			if(MonoSingleton<BM_cUIController>.Instance.goDailyGift.activeInHierarchy)
 			return;
-			else if(MonoSingleton<BM_cUIController>.Instance.eCurrentMode != BM_cUIController.eMode.eNONE)
+			else if(MonoSingleton<BM_cUIController>.Instance.eCurrentMode != BM_eWindowMode.eNOTOPENED)
 			return;
 		}
 

@@ -502,7 +502,7 @@ public class BM_cTutoTalk : MonoBehaviour {
               272, 274, null, BM_eMsgboxType.eMSG_YESNO, null,
               new ButtonCallback(() =>
               {
-                  MonoSingleton<BM_cAppController>.Instance.SkipTutorial();
+                  MonoSingleton<BM_cSceneController>.Instance.SkipTutorial();
               })
               ,null);
             break;
@@ -512,7 +512,7 @@ public class BM_cTutoTalk : MonoBehaviour {
               272, 273, null, BM_eMsgboxType.eMSG_YESNO, null,
               new ButtonCallback(() =>
               {
-                  MonoSingleton<BM_cAppController>.Instance.SkipTutorial();
+                  MonoSingleton<BM_cSceneController>.Instance.SkipTutorial();
               }),
               null);
             break;

@@ -2,7 +2,6 @@ using System;
 
 using UnityEngine;
 
-using Zest;
 
 [Serializable]
 public class BM_cTweenScale

@@ -14,6 +14,12 @@ public class BM_cUIBase : MonoBehaviour {
 		eINGAME
 	}
 
+	// Backdrop kinds for BM_cUI_Ingame.OpenBgBlack; 0 is the plain one.
+	public enum eResultType
+	{
+		eResultType_Bg = 1,
+	}
+
 	public BM_eWindowMode						eUIMode;
 	public _eUILoadedScene						eLoadScene	=_eUILoadedScene.eNONE;
 	public AnimationClip						aclWndOpen		=null;
@@ -191,7 +197,7 @@ public class BM_cUIBase : MonoBehaviour {
 				// Waits until 0.1 s before the clip ends, then restores the backdrop only if no
 				// window mode is still set.
 				yield return new WaitForSeconds(aclWndClose.length-0.1f);
-				if (MonoSingleton<BM_cUIController>.Instance.eCurrentMode == BM_eWindowMode.eNONE)
+				if (MonoSingleton<BM_cUIController>.Instance.eCurrentMode == BM_eWindowMode.eNOTOPENED)
 				{
 					MonoSingleton<BM_cUIController>.Instance.bCamDragMoveValid	=false;
 					// The backdrop stays for character info or while stkBase still holds entries.

@@ -1,10 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using bm;
-using BM;
 using System;
-using bm.MiniGames;
 using System.Text;
 
 public partial class BM_cUI_Ingame : MonoSingleton<BM_cUI_Ingame>
@@ -718,7 +715,7 @@ public partial class BM_cUI_Ingame : MonoSingleton<BM_cUI_Ingame>
 			goBgBlack.SetActive(true);
 			switch(iType)
 			{
-				case (int)BM_cUiBase.eResultType.eResultType_Bg:
+				case (int)BM_cUIBase.eResultType.eResultType_Bg:
 				{
 					// Result popups raise the backdrop to depth 9 and sorting order 25 so it
 					// covers the in-game UI. Closing restores 6 and 10.
@@ -734,7 +731,7 @@ public partial class BM_cUI_Ingame : MonoSingleton<BM_cUI_Ingame>
 		{
 			switch(iType)
 			{
-				case (int)BM_cUiBase.eResultType.eResultType_Bg:
+				case (int)BM_cUIBase.eResultType.eResultType_Bg:
 				{
 					goBgBlack.GetComponent<UIPanel>().depth = 6;
 					goBgBlack.GetComponent<UIPanel>().sortingOrder = 10;

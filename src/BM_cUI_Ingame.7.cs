@@ -74,6 +74,25 @@ public partial class BM_cUI_Ingame : MonoSingleton<BM_cUI_Ingame>
 	{
 		StartCoroutine(Winpopup(goPopupObj));
 	}
+
+	/// <summary>
+	/// Opens a stage result popup (success or fail) with its team slots and rank view; the close
+	/// buttons act once m_bWinPopEnd is set after the open animation.
+	/// </summary>
+	private IEnumerator Winpopup(GameObject goPopupObj)
+	{
+		m_bWinPopEnd = false;
+		if(!goBgBlack.activeInHierarchy)
+			OpenBgBlack(true, 0);
+		goPopupObj.SetActive(true);
+		goPopupObj.GetComponent<Animation>().Play(clBottomOpen.name);
+		goPopupObj.transform.FindChild("Popup_BG_Bottom").GetComponent<Animation>().Play(clBottomAddOpen.name);
+		goPopupObj.transform.GetChild(1).GetComponent<BM_cRankViewUI>().enabled = true;
+		InitResetResultCharInfo();
+		yield return new WaitForSeconds(clBottomAddOpen.length);
+		StartCoroutine(MonoSingleton<BM_cAppController>.Instance.BM_CreateUIParticle(1, goPopupObj.transform.FindChild("Popup_BG/StageInfo_Star"), 200.0f, 0.0f, 0.0f, 25, 0.0f, 5));
+		m_bWinPopEnd = true;
+	}
 	
 	private void UI_BTN_RESTART(GameObject goPopupObj)
 	{
@@ -647,7 +666,7 @@ public partial class BM_cUI_Ingame : MonoSingleton<BM_cUI_Ingame>
 		}
 		bool bIsUseHeart = false;
 		// BM_SetUserRedHeart is skipped when an event is active, because || short-circuits.
-		if(MonoSingleton<BM_cAppController>.Instance.m_sEventData.iIsActiveCurEvent > 0  || MonoSingleton<BM_cAppController>.Instance.BM_SetUserRedHeart(false))
+		if(MonoSingleton<BM_cAppController>.Instance.m_sEventData.iIsActiveCurEvent > 0  || MonoSingleton<BM_cAppController>.Instance.BM_SetUserRedHeart(false, 1, 0))
 		{
 			bIsUseHeart = true;
 		}
@@ -710,7 +729,7 @@ public partial class BM_cUI_Ingame : MonoSingleton<BM_cUI_Ingame>
 	
 	public void BM_OpenCharWndRecom()
 	{
-		MonoSingleton<BM_cCharacter>.Instance.BM_SetRecommCharacter(MonoSingleton<BM_cGameController>.Instance.m_iIngameStageNum);
+		MonoSingleton<BM_cCharacter>.Instance.BM_SetRecommCharacter(MonoSingleton<BM_cGameController>.Instance.m_iIngameStageNum, MonoSingleton<BM_cGameController>.Instance.m_iPVPStage > 0);
 		// If no recommended characters exist, a message is shown and the team is left unchanged.
 		if(MonoSingleton<BM_cCharacter>.Instance.m_lRecommCharBagIdx.Count < 1)
 		{

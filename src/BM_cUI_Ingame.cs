@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Heart;
 
 public partial class BM_cUI_Ingame : MonoSingleton<BM_cUI_Ingame>
 {
@@ -620,14 +619,14 @@ public partial class BM_cUI_Ingame : MonoSingleton<BM_cUI_Ingame>
 			// The exact equality check depends on the caller passing exactly 1f when full.
 			if (fValue == 1f)
 			{
-				MonoSingleton<BM_cAppController>.Instance.BM_PlaySoundEf((int)eIndexQ3Sound.SOUND_SELECT);
+				MonoSingleton<BM_cAppController>.Instance.BM_PlaySoundEf((int)BM_eSoundEffect.SOUND_SELECT);
 
 				if (!goPvpSkillIcon[iIndex].GetComponent<Animation>().isPlaying)
 				{
 					goPvpSkillIcon[iIndex].GetComponent<Animation>().Play("Cha_select_arrow");
 				}
 
-				StartCoroutine(MonoSingleton<BM_cGameController>.Instance.BM_CoStartInGameEf((int)eMingameEffectIndex.InGameEffect_SkillReady, null, iIndex, -1, (int)goPvpSkillIcon[iIndex].transform.position.x, (int)goPvpSkillIcon[iIndex].transform.position.y, 0, 0, 0));
+				StartCoroutine(MonoSingleton<BM_cGameController>.Instance.BM_CoStartInGameEf((int)DefineDataManager.DEF_ETC_EFFECT.InGameEffect_SkillReady, null, iIndex, -1, (int)goPvpSkillIcon[iIndex].transform.position.x, (int)goPvpSkillIcon[iIndex].transform.position.y, 0, 0, 0));
 
 				if (MonoSingleton<BM_cAppController>.Instance.m_bTutorialPvpInGame)
 				{

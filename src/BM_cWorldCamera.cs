@@ -205,7 +205,7 @@ public class BM_cWorldCamera : MonoBehaviour {
 			return;
 		}
 
-		if (MonoSingleton<BM_cUIController>.Instance.eCurrentMode != BM_eModeState.eDEACTIVATE)
+		if (MonoSingleton<BM_cUIController>.Instance.eCurrentMode != BM_eWindowMode.eNOTOPENED)
 		{
 			bDrag = false;
 			fMoment = 0;

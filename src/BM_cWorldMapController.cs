@@ -64,7 +64,7 @@ public class BM_cWorldMapController : MonoSingleton<BM_cWorldMapController>
     /// </summary>
     public int iThemaObjectNum = 0;
     
-    public BM_sWorldManager sWorldManager = null;
+    public BM_sWorldManager sWorldManager;
     public BM_cIngameTalk cTalk = null;
 
     public eCamMoveType eCamAutoMoveType = eCamMoveType.eNO_CAMMOVE;

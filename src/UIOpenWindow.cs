@@ -61,7 +61,7 @@ public class BM_cShopWndOpenButton : BM_cButtonBase
 				
 				// Outside the tutorial the shop will not open over another window in the lobby or
 				// world map.
-				if (MonoSingleton<BM_cUIController>.Instance.eCurrentMode != BM_eWindowMode.eNONE)
+				if (MonoSingleton<BM_cUIController>.Instance.eCurrentMode != BM_eWindowMode.eNOTOPENED)
 					yield break;
 				break;
 		}
@@ -148,7 +148,7 @@ public class BM_cSwitchMode : BM_cButtonBase {
 		// blocks it.
 		if (!UnityEngine.SceneManagement.SceneManager.GetActiveScene().name.Equals("0_PVP"))
 		{
-			if (MonoSingleton<BM_cUIController>.Instance.eCurrentMode != BM_eWindowMode.eNONE)
+			if (MonoSingleton<BM_cUIController>.Instance.eCurrentMode != BM_eWindowMode.eNOTOPENED)
 				yield break;
 		}
 		
