@@ -15,7 +15,7 @@ public static class Host
 	public static readonly Dictionary<string, Type[]> SceneRoots = new Dictionary<string, Type[]>
 	{
 		{ "0_CI", new[] { typeof(BM_cCIScene) } },
-		{ "0_Intro", new[] { typeof(BM_cAppController), typeof(BM_cSceneController) } },
+		{ "0_Intro", new[] { typeof(BM_cAppController), typeof(BM_cSceneController), typeof(google) } },
 		{ "0_Logo", new[] { typeof(BM_cLogo) } },
 		{ "0_Lobby", new[] { typeof(BM_cUIController), typeof(BM_cSceneLobby) } },
 		{ "0_World_Map", new[] { typeof(BM_cWorldMapController), typeof(BM_cUIController) } },
@@ -44,7 +44,7 @@ public static class Host
 		Start(bConsent, bGuest);
 		for (int iFrame = 0; iFrame < iFrames; iFrame++)
 		{
-			StandIn.RunFrame();
+			Frame();
 			if (strUntil != null && SceneManager.GetActiveScene().name == strUntil)
 			{
 				Console.WriteLine("[host] reached " + strUntil + " at frame " + iFrame);
@@ -57,18 +57,31 @@ public static class Host
 		return strUntil == null ? 0 : 1;
 	}
 
+	// One frame of the player loop; a millisecond's pause lets the server's replies arrive while
+	// the game waits on them, as they would between a device's frames
+	public static void Frame()
+	{
+		StandIn.RunFrame();
+		System.Threading.Thread.Sleep(1);
+	}
+
 	// Starts the server stand-in, maps the game's server hosts to it and loads the first scene.
 	public static void Start(bool bConsent, bool bGuest)
 	{
 		int iPort = GameServer.Server.Start();
 		StandIn.HostMap["puzzle-server.example"] = "127.0.0.1:" + iPort;
 		StandIn.HostMap["pvp-server.example"] = "127.0.0.1:" + iPort;
+		StandIn.SignedIn = true;
 		StandIn.SceneLoaded = strName =>
 		{
 			Type[] aRoots;
 			if (!SceneRoots.TryGetValue(strName, out aRoots)) return;
 			foreach (Type tRoot in aRoots)
-				StandIn.SceneObject(tRoot.Name).AddComponent(tRoot);
+			{
+				Component cRoot = StandIn.SceneObject(tRoot.Name).AddComponent(tRoot);
+				// The sign-in plug-in's object lives across scenes, as its own prefab does
+				if (cRoot is google) UnityEngine.Object.DontDestroyOnLoad(cRoot);
+			}
 			if (strName == "0_Logo") Title(bConsent, bGuest);
 		};
 		SceneManager.LoadScene("0_CI");

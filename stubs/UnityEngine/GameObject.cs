@@ -55,6 +55,7 @@ namespace UnityEngine
 			Component c = (Component)Activator.CreateInstance(componentType, true);
 			c.m_go = this;
 			m_lComp.Add(c);
+			if (m_bBlank && c is MonoBehaviour) FillBlank(c);
 			if (!m_bAsset && activeInHierarchy) PlayerLoop.RefreshActive(this, c);
 			return c;
 		}
@@ -76,6 +77,39 @@ namespace UnityEngine
 		{
 			return m_bBlank && !m_bDestroyed && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract;
 		}
+		// A script on a blank: what the inspector would have set on it is blank too, a child named
+		// after the field (references to objects and parts only; arrays and values stay as the
+		// script leaves them)
+		static int s_iFillDepth;
+		const int BLANK_ARRAY = 8;
+		void FillBlank(Component c)
+		{
+			if (s_iFillDepth > 2) return;
+			s_iFillDepth++;
+			try
+			{
+				for (Type t = c.GetType(); t != null && t.Assembly != typeof(GameObject).Assembly; t = t.BaseType)
+					foreach (System.Reflection.FieldInfo f in t.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly))
+					{
+						if (!(f.IsPublic || f.IsDefined(typeof(SerializeField), false)) || f.IsDefined(typeof(NonSerializedAttribute), false) || f.IsInitOnly || f.GetValue(c) != null) continue;
+						if (f.FieldType == typeof(GameObject)) f.SetValue(c, BlankChild(m_tr, f.Name));
+						else if (typeof(Component).IsAssignableFrom(f.FieldType) && !f.FieldType.IsAbstract) f.SetValue(c, BlankChild(m_tr, f.Name).GetComponent(f.FieldType));
+						else if (f.FieldType.IsArray && f.FieldType.GetArrayRank() == 1 && typeof(Object).IsAssignableFrom(f.FieldType.GetElementType()))
+						{
+							Type e = f.FieldType.GetElementType();
+							Array a = Array.CreateInstance(e, BLANK_ARRAY);
+							for (int i = 0; i < BLANK_ARRAY; i++)
+							{
+								GameObject ch = e == typeof(GameObject) || typeof(Component).IsAssignableFrom(e) ? BlankChild(m_tr, f.Name + i) : null;
+								a.SetValue(ch == null ? Resources.Load(f.Name + i, e) : e == typeof(GameObject) ? (object)ch : ch.GetComponent(e), i);
+							}
+							f.SetValue(c, a);
+						}
+					}
+			}
+			finally { s_iFillDepth--; }
+		}
+
 		internal static GameObject BlankChild(Transform parent, string name)
 		{
 			GameObject go = new GameObject(name, parent.m_go.m_bAsset) { m_bBlank = true };

@@ -83,8 +83,8 @@ namespace UnityEngine
 		public static ILocalUser localUser { get; } = new LocalUser();
 		class LocalUser : ILocalUser
 		{
-			public bool authenticated { get { return false; } }
-			public void Authenticate(Action<bool> callback) { if (callback != null) callback(false); }
+			public bool authenticated { get { return StandIn.SignedIn; } }
+			public void Authenticate(Action<bool> callback) { if (callback != null) callback(StandIn.SignedIn); }
 		}
 	}
 

@@ -11,6 +11,8 @@ namespace UnityEngine
 		public static string PersistentDataPath = Path.Combine(Path.GetTempPath(), "game-standin-data");
 		public static Dictionary<string, string> HostMap = new Dictionary<string, string>();
 		public static Action<string> SceneLoaded;
+		// Whether the device has a platform account signed in (Social.localUser); none by default
+		public static bool SignedIn;
 
 		// A root object of a scene that isn't there: a blank placeholder, like the art
 		public static GameObject SceneObject(string name) { return new GameObject(name) { m_bBlank = true }; }
