@@ -3,6 +3,9 @@
 // creating each scene's root behaviours when the scene loads (scenes themselves are not written).
 //
 // dotnet run --project host -- [--frames N] [--until SCENE] [--consent] [--guest] [--data DIR]
+//   --frames N     frames to run at most (3000)      --until SCENE  stop with 0 once SCENE is loaded (1 if never)
+//   --consent      tap both consents on the title      --guest        press the title's guest button if shown
+//   --data DIR     the saves' folder (a later start with the same folder finds consent and saves)
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -17,11 +20,24 @@ public static class Host
 		{ "0_CI", new[] { typeof(BM_cCIScene) } },
 		{ "0_Intro", new[] { typeof(BM_cAppController), typeof(BM_cSceneController), typeof(google) } },
 		{ "0_Logo", new[] { typeof(BM_cLogo) } },
-		{ "0_Lobby", new[] { typeof(BM_cUIController), typeof(BM_cSceneLobby) } },
-		{ "0_World_Map", new[] { typeof(BM_cWorldMapController), typeof(BM_cUIController) } },
+		{ "0_Lobby", new[] { typeof(BM_cUIController), typeof(BM_cMessageWndOpenButton), typeof(BM_cSceneLobby) } },
+		{ "0_World_Map", new[] { typeof(BM_cUIController), typeof(BM_cMessageWndOpenButton), typeof(BM_cWorldMapController) } },
 		{ "0_InGame", new[] { typeof(BM_cGameController), typeof(BM_cUI_Ingame), typeof(BM_cTouch) } },
-		{ "0_PVP", new[] { typeof(BM_cUIPVPController) } },
+		{ "0_PVP", new[] { typeof(BM_cMessageWndOpenButton), typeof(BM_cUIPVPController) } },
 	};
+
+	// Roots whose parts the code makes itself (nothing of theirs is set in a scene): plain objects
+	public static readonly HashSet<Type> PlainRoots = new HashSet<Type> { typeof(BM_cAppController), typeof(BM_cSceneController) };
+
+	// Fields of a root that the code fills itself when needed (empty in the scene): no blank for them
+	public static readonly Dictionary<Type, string[]> CodeMadeFields = new Dictionary<Type, string[]>
+	{
+		{ typeof(BM_cUIController), new[] { "cHeartBuyBox" } },
+		{ typeof(BM_cWorldMapController), new[] { "ar_cSelector" } },
+	};
+
+	// Roots whose windows (BM_cUIBase parts) start closed in the scene, until a button opens them
+	public static readonly HashSet<Type> ClosedWindows = new HashSet<Type> { typeof(BM_cUIController) };
 
 	public static int Main(string[] args)
 	{
@@ -68,6 +84,8 @@ public static class Host
 	// Starts the server stand-in, maps the game's server hosts to it and loads the first scene.
 	public static void Start(bool bConsent, bool bGuest)
 	{
+		// A fresh start takes the saves' folder anew (tests start the game many times in one process)
+		BM_cFileManager.BM_Init_FileManager();
 		int iPort = GameServer.Server.Start();
 		StandIn.HostMap["puzzle-server.example"] = "127.0.0.1:" + iPort;
 		StandIn.HostMap["pvp-server.example"] = "127.0.0.1:" + iPort;
@@ -76,12 +94,29 @@ public static class Host
 		{
 			Type[] aRoots;
 			if (!SceneRoots.TryGetValue(strName, out aRoots)) return;
-			foreach (Type tRoot in aRoots)
+			StandIn.LoadRoots(() =>
 			{
-				Component cRoot = StandIn.SceneObject(tRoot.Name).AddComponent(tRoot);
-				// The sign-in plug-in's object lives across scenes, as its own prefab does
-				if (cRoot is google) UnityEngine.Object.DontDestroyOnLoad(cRoot);
-			}
+				foreach (Type tRoot in aRoots)
+				{
+					string strRoot = tRoot == typeof(BM_cUIPVPController) ? "UI_PVP" : tRoot.Name;	// the code finds the PVP root as "UI_PVP"
+					Component cRoot = (PlainRoots.Contains(tRoot) ? new GameObject(strRoot) : StandIn.SceneObject(strRoot)).AddComponent(tRoot);
+					string[] aFields;
+					if (CodeMadeFields.TryGetValue(tRoot, out aFields))
+						foreach (string strField in aFields)
+						{
+							System.Reflection.FieldInfo fField = tRoot.GetField(strField);
+							foreach (Component cBlank in fField.GetValue(cRoot) as Component[] ?? new[] { (Component)fField.GetValue(cRoot) })
+								UnityEngine.Object.DestroyImmediate(cBlank.gameObject);
+							fField.SetValue(cRoot, null);
+						}
+					if (ClosedWindows.Contains(tRoot))
+						foreach (System.Reflection.FieldInfo fField in tRoot.GetFields())
+							if (fField.GetValue(cRoot) is BM_cUIBase cWindow) cWindow.gameObject.SetActive(false);
+					// The sign-in plug-in's object lives across scenes, as its own prefab does
+					if (cRoot is google) UnityEngine.Object.DontDestroyOnLoad(cRoot);
+				}
+			});
+			if (strName == "0_InGame") StandIn.SceneObject("EventTexture").AddComponent<SpriteRenderer>();	// the combo banner the puzzle finds by name
 			if (strName == "0_Logo") Title(bConsent, bGuest);
 		};
 		SceneManager.LoadScene("0_CI");
@@ -96,6 +131,7 @@ public static class Host
 			foreach (string strPage in new[] { "Kakao_Yakgwan", "Kakao_PersonalInfo" })
 				cLogo.AgreeTermAndCondition(new GameObject(strPage), new GameObject("DisAgree"));
 		}
-		if (bGuest) cLogo.Logo_LocalLogin();
+		// The guest button can't be pressed while the consent panel covers it
+		if (bGuest && !cLogo.goKakaoObject.activeInHierarchy) cLogo.Logo_LocalLogin();
 	}
 }

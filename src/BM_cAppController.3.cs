@@ -213,7 +213,7 @@ public partial class BM_cAppController : MonoSingleton<BM_cAppController> {
 			}
 			break;
 		case DAT_USERINFO:
-			iDataCount = 9;
+			iDataCount = 10;
 			for( int i=0; i<iDataCount; ++i ) {
 				switch( i )
 				{

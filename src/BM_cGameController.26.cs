@@ -999,6 +999,9 @@ public partial class BM_cGameController : MonoSingleton< BM_cGameController >
         bool bOut = m_bTimeAttack ? (m_fConceptTime <= 0f) : (m_iMoveCnt <= 0);
         if (bOut)
         {
+            // The loss waits out a second on the settled board, so mission objects still flying
+            // to their slot (each at its own speed) are counted first
+            if (++iLoseProCnt < 30) return;
             m_bCheckGameEnd = true;
             StartCoroutine(MonoSingleton<BM_cUI_Ingame>.Instance.TweenMissionInfoFail());
         }

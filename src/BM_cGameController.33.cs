@@ -352,9 +352,8 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 
 		if(MonoSingleton<BM_cAppController>.Instance.m_bTestLvBlc) {
 			MonoSingleton<BM_cAppController>.Instance.m_aiTestLvBlcMapScore[m_iIngameMapNum] += iScore;
-			// The clear score gets the map's running total, not just this increment, so it grows
-			// faster than the score itself.
-			MonoSingleton<BM_cAppController>.Instance.m_iTestLvBlcClearScore += MonoSingleton<BM_cAppController>.Instance.m_aiTestLvBlcMapScore[m_iIngameMapNum];
+			// The clear score is the sum of the maps' scores.
+			MonoSingleton<BM_cAppController>.Instance.m_iTestLvBlcClearScore += iScore;
 		}
 
         m_iGameScore += iScore;

@@ -651,10 +651,18 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController> {
 		else if (asIngameChar[iCharIdx].aiCharDeck <= -1 || asIngameChar[iCharIdx].iDontMove > 0) {
 			return 0;
 		}
+		// Five deck ids share one skill type; type 0 (miki) only hits blocks 1 to 3 not under a
+		// layer-6 block, and its target search in BM_coStartCharSkill ends only on such a tile
+		int iType = (iCharIdx == -1) ? -1 : asIngameChar[iCharIdx].aiCharDeck / 5;
 		int iCount = 0;
 		for (int y = m_iStartTile2; y < m_iStartTile2 + 9; y++) {
 			for (int x = m_iStartTile1; x < m_iStartTile1 + 9; x++) {
-				if (m_acCookie[y, x] != null && !BM_IsBlockTile(y, x)) {
+				if (iType == 0) {
+					if (m_asTile[y, x].i4B_123 >= 1 && m_asTile[y, x].i4B_123 <= 3 && m_asTile[y, x].i6B_123 == 0) {
+						iCount++;
+					}
+				}
+				else if (m_acCookie[y, x] != null && !BM_IsBlockTile(y, x)) {
 					iCount++;
 				}
 			}

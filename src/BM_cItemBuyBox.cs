@@ -250,7 +250,8 @@ public class BM_cItemBuyBox : MonoBehaviour
 
         }
 
-        MonoSingleton<BM_cNetwork>.Instance.StartNetwork(BM_cNetwork._eNET_ProtocolType.eNEW_UPDATEJEWEL, MonoSingleton<BM_cAppController>.Instance.m_iUiBuyIdx);
+        // Boosters and slots (23 to 27) are answered by the store item reply, the 200 codes by the gem update.
+        MonoSingleton<BM_cNetwork>.Instance.StartNetwork(MonoSingleton<BM_cAppController>.Instance.m_iUiBuyIdx < (int)e_ITEMIDX.ITEM_SINGLE ? BM_cNetwork._eNET_ProtocolType.eSHOP_BUYITEM_REQ : BM_cNetwork._eNET_ProtocolType.eNEW_UPDATEJEWEL, MonoSingleton<BM_cAppController>.Instance.m_iUiBuyIdx);
     }
 
     /// <summary>

@@ -84,8 +84,7 @@ public class BM_cMessageWndOpenButton : BM_cButtonBase {
                 MonoSingleton<BM_cNetwork>.Instance.StartNetwork(BM_cNetwork._eNET_ProtocolType.eMESSAGE_SELECT_MESSAGE_INFO_REQ);
             }
         );
-
-        OpenMessegeUI();
+        // The window opens when the list arrives (NetRes_MessageSelectMessageInfo calls OpenMessegeUI).
 	}
 
     public void OpenMessegeUI()

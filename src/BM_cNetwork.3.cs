@@ -212,6 +212,7 @@ public IEnumerator BM_NetReq(_eNET_ProtocolType etype, int iValue = 0, int iValu
 		singlerecordstage = iValue;
 		// The score and star being sent are copied to the app controller before the request goes
 		// out.
+		MonoSingleton<BM_cAppController>.Instance.m_lTempNetAccountIdx = iValue;
 		MonoSingleton<BM_cAppController>.Instance.m_iNetTempValue = MonoSingleton<BM_cAppController>.Instance.sUserInfo.ArrsStageProgress[iValue].iGetScore;
 		MonoSingleton<BM_cAppController>.Instance.m_iNetTempValue2 = MonoSingleton<BM_cAppController>.Instance.sUserInfo.ArrsStageProgress[iValue].iGetStar;
 		break;

@@ -818,6 +818,7 @@ public partial class BM_cNetwork : MonoSingleton<BM_cNetwork>
 			MonoSingleton<BM_cAppController>.Instance.BM_CmnNetErrorMsg(etype);
 			break;
 		}
+		MonoSingleton<BM_cAppController>.Instance.m_bMsgTakeSending = false;	// as the take reply does, so receiving all goes on
 	}
 	
 	

@@ -527,6 +527,7 @@ public class BM_cSceneController : MonoSingleton<BM_cSceneController> {
 		switch (BM_cAppController.Instance.m_iTutoIdx) {
 		case 0:
 			if (iTutorialResume == 0) {
+				BM_cAppController.Instance.InitStartTutorial();
 				// "·¹°¡³óÀÌ´Ù! ¹°·Õ ²È±ú¾ÚÀº ÀÌ°Í³ª Á»¸ÅÀçÇÏ´Âµ¥", "Àß ¿Íµû·ÁÁØ °ÍÀº Á» °í¸¶¿ö!"
 				BM_cAppController.Instance.m_iTutoTalkIdx = 0;
 				cTutoTalk.SetClipPanel(new Vector2(0f, 0f), new Vector2(0.1f,0.1f));

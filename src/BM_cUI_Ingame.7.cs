@@ -151,6 +151,7 @@ public partial class BM_cUI_Ingame : MonoSingleton<BM_cUI_Ingame>
 		switch(MonoSingleton<BM_cGameController>.Instance.iGameEnd)
 		{
 		case 1:
+			BM_SetStageRecord();
 			CallPopupGo(goStageSuccess);
 			break;
 		case 2:
@@ -161,6 +162,31 @@ public partial class BM_cUI_Ingame : MonoSingleton<BM_cUI_Ingame>
 		}
 	}
 	
+	/// <summary>
+	/// A cleared stage keeps its best score and star count (the stars lit on the score gauge, one
+	/// at least for the clear) in the saved stage record; the login uploads records above the
+	/// server's.
+	/// </summary>
+	private void BM_SetStageRecord()
+	{
+		BM_cAppController cApp = MonoSingleton<BM_cAppController>.Instance;
+		BM_cGameController cGame = MonoSingleton<BM_cGameController>.Instance;
+		if(cGame.m_iPVPStage > 0 || cApp.m_bTestLvBlc)
+			return;
+		int iStage = cGame.m_iIngameStageNum;
+		int iStar = Mathf.Max(1, iGetStarCount);
+		if(cApp.sUserInfo.ArrsStageProgress[iStage].iGetScore < cGame.m_iGameScore)
+			cApp.sUserInfo.ArrsStageProgress[iStage].iGetScore = cGame.m_iGameScore;
+		if(cApp.sUserInfo.ArrsStageProgress[iStage].iGetStar < iStar)
+		{
+			cApp.sUserInfo.iTotalStageStar += iStar - cApp.sUserInfo.ArrsStageProgress[iStage].iGetStar;
+			cApp.sUserInfo.ArrsStageProgress[iStage].iGetStar = iStar;
+		}
+		if(cApp.iProgressStageNum < iStage)
+			cApp.iProgressStageNum = iStage;
+		cApp.BM_cSaveData(BM_cAppController.DAT_STAGEINFO, false);
+	}
+
 	public void BTN_ClosePopup(GameObject go = null)
 	{
 		MonoSingleton<BM_cAppController>.Instance.BM_PlaySoundEf(66);

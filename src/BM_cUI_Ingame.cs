@@ -310,9 +310,9 @@ public partial class BM_cUI_Ingame : MonoSingleton<BM_cUI_Ingame>
 
 	public bool[] ar_bIsChangeProgress = new bool[4];
 	[Range(0f, 1f)]
-	public float[] ar_fCurProgressPlayers;
+	public float[] ar_fCurProgressPlayers = new float[4];
 	[Range(0f, 1f)]
-	public float[] ar_fTargetProgressPlayers;
+	public float[] ar_fTargetProgressPlayers = new float[4];
 
 	public UISprite[] sprProgressPerc = new UISprite[4];
 

@@ -11,6 +11,7 @@ namespace GameServer
 		public string No;
 		public List<Account> Players = new List<Account>();
 		public Dictionary<long, int> Progress = new Dictionary<long, int>();
+		public Dictionary<long, int> Gain = new Dictionary<long, int>();      // ranking points won or lost in this battle
 		public Dictionary<long, List<long[]>> Attacks = new Dictionary<long, List<long[]>>();   // target -> (attacker, type)
 		public int[] Maps = new int[3];
 		public long End;
@@ -63,19 +64,20 @@ namespace GameServer
 			Add("pvp/deckread2req", DeckRead);
 			Add("pvp/selectpvpmyrank", (q, st) => R("1", "accountindex", q.Acc.Index, "Wrp", q.Acc.WeeklyRP, "myrank", WeeklyOrder(st).IndexOf(q.Acc) + 1,
 				"win", q.Acc.PvpWin, "lose", q.Acc.PvpLose));
+			// Ten ranks a page ("type" is the page, from 1); past the last rank: -51.
 			Add("pvp/selectpvprank", (q, st) =>
 			{
+				List<Account> order = WeeklyOrder(st);
+				int first = (Math.Max(1, q.I("type")) - 1) * 10;
+				if (first >= order.Count) return new List<object> { R("-51") };
 				List<object> list = new List<object>();
-				foreach (Account a in WeeklyOrder(st))
+				foreach (Account a in order.GetRange(first, Math.Min(10, order.Count - first)))
 					list.Add(D("result", "1", "accountindex", a.Index, "charname", a.Name, "picurl", a.PicUrl, "Wrp", a.WeeklyRP, "Arp", a.AccRank, "win", a.PvpWin, "lose", a.PvpLose));
 				return list;
 			});
 			// battle/: the newer two-player room pages.
-			Add("battle/checkbattlestatus", (q, st) =>
-			{
-				Room r = RoomOf(q.Acc);
-				return R("1", "status", r == null ? 0 : r.Done ? 2 : 1, "endtime", r == null ? 0 : r.End);
-			});
+			// The battle zone is open (status 1) until the PVP week ends.
+			Add("battle/checkbattlestatus", (q, st) => R("1", "status", 1, "endtime", WeekEnd()));
 			Add("battle/battlematching", BattleMatch);
 			Add("battle/battlematching2", BattleMatch);
 			Add("battle/battleprogress", BattleWrite);
@@ -161,7 +163,8 @@ namespace GameServer
 			{
 				me.PvpStatus = 1;
 				me.PvpMode = need;
-				opp = st.Accounts.FindAll(a => a != me && a.PvpStatus == 1 && a.PvpMode == need);
+				me.PvpAsked = Store.Now();
+				opp = st.Accounts.FindAll(a => a != me && a.PvpStatus == 1 && a.PvpMode == need && Waiting(a));
 				if (opp.Count < need)
 				{
 					Dictionary<string, object> wait = R("7");
@@ -183,6 +186,9 @@ namespace GameServer
 					"rankpoint", o.WeeklyRP, "map1", cur.Maps[0], "map2", cur.Maps[1], "map3", cur.Maps[2]));
 			return need == 1 ? list[0] : list;
 		}
+
+		// Players ask again every second or few; one silent for 10 s has left the matching.
+		static bool Waiting(Account a) { return Store.Now() - a.PvpAsked < 10 * TimeSpan.TicksPerSecond; }
 
 		static object Leave(Req q, Store st)
 		{
@@ -230,18 +236,23 @@ namespace GameServer
 			return d;
 		}
 
-		// Ends a room once every player reached 100 (progress is a percentage) or its time is up:
-		// ranks by progress, winner +10 RP, the rest -5.
+		// Ends a room once a player reached 100 (progress is a percentage) or its time is up:
+		// ranks by progress, winner +10 RP, the rest -5 (not below 0); spring by place as the
+		// client's result list shows it (2 players: 2; 3: 6; 4: 3, 2, 1, 0).
 		static void Finish(Room r)
 		{
-			if (r.Done || (Store.Now() < r.End && !r.Players.TrueForAll(a => r.Progress[a.Index] >= 100))) return;
+			if (r.Done || (Store.Now() < r.End && !r.Players.Exists(a => r.Progress[a.Index] >= 100))) return;
 			r.Done = true;
 			List<Account> order = Ranked(r);
+			int[] spring = order.Count == 2 ? new[] { 2, 0 } : order.Count == 3 ? new[] { 6, 0, 0 } : new[] { 3, 2, 1, 0 };
 			for (int i = 0; i < order.Count; i++)
 			{
 				Account a = order[i];
-				if (i == 0) { a.PvpWin++; a.AccRank += 10; a.WeeklyRP += 10; }
-				else { a.PvpLose++; a.AccRank = Math.Max(0, a.AccRank - 5); }
+				r.Gain[a.Index] = i == 0 ? 10 : -Math.Min(5, a.AccRank);
+				a.AccRank += r.Gain[a.Index];
+				if (i == 0) { a.PvpWin++; a.WeeklyRP += 10; }
+				else a.PvpLose++;
+				if (i < spring.Length) a.Spring += spring[i];
 				a.PvpStatus = 0;
 			}
 		}
@@ -292,9 +303,10 @@ namespace GameServer
 			Room r = RoomOf(q.Acc);
 			if (r == null || r.Done)
 			{
-				Account other = st.Accounts.Find(a => a != q.Acc && a.PvpStatus == 1 && a.PvpMode == 9);
+				Account other = st.Accounts.Find(a => a != q.Acc && a.PvpStatus == 1 && a.PvpMode == 9 && Waiting(a));
 				q.Acc.PvpStatus = 1;
 				q.Acc.PvpMode = 9;
+				q.Acc.PvpAsked = Store.Now();
 				if (other == null) return R("1", "status", 0);
 				r = Open(st, new List<Account> { other, q.Acc });
 			}
@@ -308,8 +320,10 @@ namespace GameServer
 		// status 3: still playing (others' progress and an attack); status 2: finished, with ranks.
 		static object BattleWrite(Req q, Store st)
 		{
+			// Normal matching has no room number on the client: its room is the caller's.
 			Room r;
-			if (!st.Rooms.TryGetValue(q.S("RoomNo"), out r) || !r.Players.Contains(q.Acc)) return R("-61");
+			if (!st.Rooms.TryGetValue(q.S("RoomNo"), out r)) r = q.S("RoomNo").Length == 0 ? RoomOf(q.Acc) : null;
+			if (r == null || !r.Players.Contains(q.Acc)) return R("-61");
 			r.Progress[q.Acc.Index] = q.I("progress");
 			Account other = r.Players.Find(a => a != q.Acc);
 			if (q.I("attacktype") > 0 && other != null)
@@ -322,8 +336,10 @@ namespace GameServer
 			{
 				List<object> res = new List<object>();
 				List<Account> order = Ranked(r);
-				for (int i = 0; i < order.Count; i++) res.Add(D("accountindex", order[i].Index, "progress", r.Progress[order[i].Index], "rank", i + 1));
-				return R("1", "status", 2, "resultW", res);
+				for (int i = 0; i < order.Count; i++)
+					res.Add(D("accountindex", order[i].Index, "progress", r.Progress[order[i].Index], "rank", i + 1, "RP", r.Gain[order[i].Index],
+						"wRP", order[i].WeeklyRP, "AccRank", order[i].AccRank, "booster", 0));
+				return R("1", "status", 2, "resultW", res, "spring", q.Acc.Spring, "Levelup", 0);
 			}
 			Dictionary<string, object> d = R("1", "status", 3);
 			for (int i = 0; i < 3; i++)

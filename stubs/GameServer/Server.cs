@@ -69,6 +69,7 @@ namespace GameServer
 				reply = Pages.Handle(page, req, Data);
 			}
 			HttpListenerResponse res = ctx.Response;
+			res.KeepAlive = false;     // no connection outlives its reply, so Stop() leaves none open
 			if (reply == null)
 			{
 				res.StatusCode = 404;

@@ -7,27 +7,46 @@ namespace GameServer
 {
 	internal static partial class Pages
 	{
-		// Server prices (made up): buy code (e_ITEMIDX) -> gems. Hearts (205..208) and continues
-		// (204) are kept by the client; 31 is one shuffle.
-		static int Price(int code)
+		// Server prices are the game's shop table (data/shop.csv, the rows the shop shows): a buy
+		// code (e_ITEMIDX) or charge code picks a row; column 2 is the amount, 4 the gem price,
+		// 5 the spring price.
+		static int[][] s_aShopRows;
+
+		static int[][] ShopRows()
 		{
-			switch (code)
+			if (s_aShopRows == null)
 			{
-				case 201: case 202: return 6;
-				case 203: case 204: return 9;
-				case 205: return 5;
-				case 206: return 30;
-				case 3: return 10;
-				case 4: return 30;
-				case 5: return 50;
-				case 6: return 100;
-				case 7: return 200;
-				case 8: return 300;
-				default: return 5;
+				List<int[]> rows = new List<int[]>();
+				string[] lines = System.IO.File.ReadAllLines(System.IO.Path.Combine(UnityEngine.StandIn.ResourcesPath, "data", "shop.csv"));
+				for (int i = 1; i < lines.Length; i++)
+					if (lines[i].Trim().Length > 0) rows.Add(Array.ConvertAll(lines[i].Split(','), c => int.Parse(c.Trim())));
+				s_aShopRows = rows.ToArray();
 			}
+			return s_aShopRows;
 		}
 
-		static readonly int[] SpringPack = { 100, 330, 600, 1300, 2800, 4500 };
+		static int[] ShopRow(int code)
+		{
+			int row;
+			if ((code >= 3 && code <= 8) || (code >= 23 && code <= 27)) row = code - 1;
+			else if (code >= 101 && code <= 106) row = code - 93;
+			else
+				switch (code)
+				{
+					case 201: row = 20; break;
+					case 202: row = 21; break;
+					case 203: row = 19; break;
+					case 204: row = 27; break;
+					case 205: row = 14; break;
+					case 206: row = 16; break;
+					case 31: row = 30; break;
+					default: return null;
+				}
+			return row < ShopRows().Length ? ShopRows()[row] : null;
+		}
+
+		static int Price(int code) { int[] row = ShopRow(code); return row == null ? 5 : row[4]; }
+
 		static readonly int[] SellSpring = { 3, 10, 30, 90, 270 };
 		static readonly int[] EvolveSpring = { 140, 350, 1050, 9000, 0 };
 		// The roulette table: item index, count (message item kinds, see Take).
@@ -79,9 +98,6 @@ namespace GameServer
 			Add("ncash/cashcheckreq", Cash);
 		}
 
-		// Gems per charge code (101..107, made up).
-		static readonly int[] CashGems = { 10, 30, 55, 120, 250, 550, 1 };
-
 		// A store receipt (the purchase JSON with its productId, and a signature) credits its gems
 		// once; this stand-in has no store key, so the signature is only required, not checked.
 		static object Cash(Req q, Store st)
@@ -92,7 +108,7 @@ namespace GameServer
 			catch (Exception) { }
 			if (code < 101 || code > 107 || string.IsNullOrEmpty(product) || q.S("signature").Length == 0) return R("-31");
 			if (!st.Receipts.Add(q.S("pdata") + q.S("signature"))) return R("-45");
-			q.Acc.Jewel += CashGems[code - 101];
+			q.Acc.Jewel += code == 107 ? 1 : ShopRow(code)[2];
 			return R("1", "jewel", q.Acc.Jewel);
 		}
 
@@ -112,16 +128,16 @@ namespace GameServer
 			return R("1", "spring", q.Acc.Spring, "jewel", q.Acc.Jewel, "booster", q.Acc.Booster, "charlock", q.Acc.CharLock);
 		}
 
-		// Charges a buy code and adds what it buys: 3..8 spring, 23..25 boosters, 26/27 a character
-		// slot (at most 2), 201/202 three single/cross items (203/204 are continues).
+		// Charges a buy code and adds what it buys (the row's amount): 3..8 spring, 23..25 boosters,
+		// 26/27 a character slot (at most 2), 201/202 single/cross items (203/204 are continues).
 		static void Buy(Account a, int code)
 		{
 			a.Jewel -= Price(code);
-			if (code >= 3 && code <= 8) a.Spring += SpringPack[code - 3];
-			if (code >= 23 && code <= 25) a.Booster += code - 22;
+			if (code >= 3 && code <= 8) a.Spring += ShopRow(code)[2];
+			if (code >= 23 && code <= 25) a.Booster += ShopRow(code)[2];
 			if (code == 26 || code == 27) a.CharLock = Math.Min(2, a.CharLock + 1);
-			if (code == 201) a.Single += 3;
-			if (code == 202) a.Cross += 3;
+			if (code == 201) a.Single += ShopRow(code)[2];
+			if (code == 202) a.Cross += ShopRow(code)[2];
 		}
 
 		// In-game item use (itemindex 20 time, 21 single, 22 cross): one less of that item.
@@ -143,14 +159,14 @@ namespace GameServer
 			int type = q.I("type"), grade;
 			if (type == 1)
 			{
-				if (a.Spring < 100) return R("-7");
-				a.Spring -= 100;
+				if (a.Spring < ShopRows()[0][5]) return R("-7");
+				a.Spring -= ShopRows()[0][5];
 				grade = 1 + (st.Rnd.Next(100) < 20 ? 1 : 0);
 			}
 			else if (type == 2)
 			{
-				if (a.Jewel < 30) return R("-9");
-				a.Jewel -= 30;
+				if (a.Jewel < ShopRows()[1][4]) return R("-9");
+				a.Jewel -= ShopRows()[1][4];
 				int r = st.Rnd.Next(100);
 				grade = r < 60 ? 2 : r < 90 ? 3 : 4;
 			}

@@ -123,10 +123,12 @@ namespace GameServer
 			return R("1", "spring", q.Acc.Spring);
 		}
 
-		// type 0 reads which invite rewards were taken; taking one needs invited friends, and this
-		// server records no invitations.
+		// type 0 reads which invite rewards were taken; 5, 12, 25 or 40 (the invited friends'
+		// milestones, which the client counts) takes that one, once.
 		static object InviteReward(Req q, Store st)
 		{
+			int slot = Array.IndexOf(new[] { 5, 12, 25, 40 }, q.I("type")) + 1;
+			if (slot > 0) return q.Acc.Claimed.Add("invite" + slot) ? R("1") : R("-58");
 			if (q.I("type") != 0) return R("-58");
 			Dictionary<string, object> r = R("1");
 			for (int i = 1; i <= 4; i++) r["type" + i] = q.Acc.Claimed.Contains("invite" + i) ? 1 : 0;

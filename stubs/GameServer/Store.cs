@@ -38,6 +38,7 @@ namespace GameServer
 		public HashSet<int> Owned = new HashSet<int>();     // character index * 5 + grade - 1 ever held
 		public List<Msg> Messages = new List<Msg>();
 		public int PvpMode, PvpStatus;     // matching mode and state (0 idle, 1 matching, 2 battle)
+		public long PvpAsked;              // when it last asked for a match (a player who stops asking stops waiting)
 		public string Room = "";
 
 		public int LastStage()

@@ -1,4 +1,4 @@
-// Stands in for the Google Play Games sign-in plug-in's `google` component: sign-in goes through the engine's Social, which signs no one in.
+// Stands in for the Google Play Games sign-in plug-in's `google` component: sign-in goes through the engine's Social, signed in only where the device has an account (StandIn.SignedIn).
 #pragma warning disable CS8981 // the plug-in names its class in lower case
 using UnityEngine;
 
@@ -14,10 +14,10 @@ public class google : MonoBehaviour
 		Social.localUser.Authenticate(bSuccess => Debug.Log("google: sign-in " + (bSuccess ? "succeeded" : "failed")));
 	}
 
-	// No account is signed in, so there is no id, name or picture.
+	// The signed-in account's id; no name or picture is kept for it.
 	public string GoogleID()
 	{
-		return string.Empty;
+		return Is_Auth() ? StandIn.AccountId : string.Empty;
 	}
 
 	public string GoogleName()

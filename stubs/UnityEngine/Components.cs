@@ -55,7 +55,7 @@ namespace UnityEngine
 		{
 			get
 			{
-				int i = m_lNames.IndexOf(name);
+				int i = Clip(name);
 				if (i < 0) return null;
 				while (m_lStates.Count <= i) m_lStates.Add(null);
 				return m_lStates[i] ?? (m_lStates[i] = new AnimationState { clip = m_lClips[i] });
@@ -70,7 +70,14 @@ namespace UnityEngine
 			int i = m_lNames.IndexOf(newName);
 			if (i >= 0) { m_lClips[i] = clip; if (i < m_lStates.Count) m_lStates[i] = null; } else { m_lNames.Add(newName); m_lClips.Add(clip); }
 		}
-		public AnimationClip GetClip(string name) { int i = m_lNames.IndexOf(name); return i < 0 ? null : m_lClips[i]; }
+		public AnimationClip GetClip(string name) { int i = Clip(name); return i < 0 ? null : m_lClips[i]; }
+		// A blank placeholder's animation has every clip the code names (empty, length 0)
+		int Clip(string name)
+		{
+			int i = m_lNames.IndexOf(name);
+			if (i < 0 && gameObject != null && gameObject.m_bBlank) { AddClip(new AnimationClip { name = name }, name); i = m_lNames.Count - 1; }
+			return i;
+		}
 		public bool Play() { return clip != null && Play(clip.name); }
 		public bool Play(string animation) { return Play(animation, PlayMode.StopSameLayer); }
 		public bool Play(string animation, PlayMode mode)

@@ -56,7 +56,7 @@ namespace UnityEngine
 			c.m_go = this;
 			m_lComp.Add(c);
 			if (m_bBlank && c is MonoBehaviour) FillBlank(c);
-			if (!m_bAsset && activeInHierarchy) PlayerLoop.RefreshActive(this, c);
+			if (!m_bAsset && activeInHierarchy && !PlayerLoop.s_bLoading) PlayerLoop.RefreshActive(this, c);
 			return c;
 		}
 
@@ -70,7 +70,7 @@ namespace UnityEngine
 		Component AddBlank(Type type)
 		{
 			Component c = AddComponent(type);
-			if (!m_bAsset && c is MonoBehaviour) PlayerLoop.AwakeNow((MonoBehaviour)c);
+			if (!m_bAsset && c is MonoBehaviour && !PlayerLoop.s_bLoading) PlayerLoop.AwakeNow((MonoBehaviour)c);
 			return c;
 		}
 		internal bool Blank(Type type)
@@ -78,8 +78,7 @@ namespace UnityEngine
 			return m_bBlank && !m_bDestroyed && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract;
 		}
 		// A script on a blank: what the inspector would have set on it is blank too, a child named
-		// after the field (references to objects and parts only; arrays and values stay as the
-		// script leaves them)
+		// after the field, or blank art for an asset field (values stay as the script leaves them)
 		static int s_iFillDepth;
 		const int BLANK_ARRAY = 8;
 		void FillBlank(Component c)
@@ -91,14 +90,17 @@ namespace UnityEngine
 				for (Type t = c.GetType(); t != null && t.Assembly != typeof(GameObject).Assembly; t = t.BaseType)
 					foreach (System.Reflection.FieldInfo f in t.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly))
 					{
-						if (!(f.IsPublic || f.IsDefined(typeof(SerializeField), false)) || f.IsDefined(typeof(NonSerializedAttribute), false) || f.IsInitOnly || f.GetValue(c) != null) continue;
-						if (f.FieldType == typeof(GameObject)) f.SetValue(c, BlankChild(m_tr, f.Name));
-						else if (typeof(Component).IsAssignableFrom(f.FieldType) && !f.FieldType.IsAbstract) f.SetValue(c, BlankChild(m_tr, f.Name).GetComponent(f.FieldType));
+						if (!(f.IsPublic || f.IsDefined(typeof(SerializeField), false)) || f.IsDefined(typeof(NonSerializedAttribute), false) || f.IsInitOnly || (f.GetValue(c) != null && !NullArray(f.GetValue(c)))) continue;
+						// each in a blank parent of its own, as a prefab nests them, so code that shows or
+						// hides a field's parent doesn't switch the script's own object
+						if (f.FieldType == typeof(GameObject)) f.SetValue(c, BlankChild(BlankChild(m_tr, f.Name + "_Parent").m_tr, f.Name));
+						else if (typeof(Component).IsAssignableFrom(f.FieldType) && !f.FieldType.IsAbstract) f.SetValue(c, BlankChild(BlankChild(m_tr, f.Name + "_Parent").m_tr, f.Name).GetComponent(f.FieldType));
+						else if (typeof(Object).IsAssignableFrom(f.FieldType) && !f.FieldType.IsAbstract && !typeof(Component).IsAssignableFrom(f.FieldType)) f.SetValue(c, Resources.Load(f.Name, f.FieldType));
 						else if (f.FieldType.IsArray && f.FieldType.GetArrayRank() == 1 && typeof(Object).IsAssignableFrom(f.FieldType.GetElementType()))
 						{
 							Type e = f.FieldType.GetElementType();
-							Array a = Array.CreateInstance(e, BLANK_ARRAY);
-							for (int i = 0; i < BLANK_ARRAY; i++)
+							Array a = Array.CreateInstance(e, f.GetValue(c) is Array aOld ? aOld.Length : BLANK_ARRAY);
+							for (int i = 0; i < a.Length; i++)
 							{
 								GameObject ch = e == typeof(GameObject) || typeof(Component).IsAssignableFrom(e) ? BlankChild(m_tr, f.Name + i) : null;
 								a.SetValue(ch == null ? Resources.Load(f.Name + i, e) : e == typeof(GameObject) ? (object)ch : ch.GetComponent(e), i);
@@ -108,6 +110,15 @@ namespace UnityEngine
 					}
 			}
 			finally { s_iFillDepth--; }
+		}
+
+		// An array the script sized itself (new GameObject[3]) is filled at its own size
+		static bool NullArray(object v)
+		{
+			Array a = v as Array;
+			if (a == null || a.Length == 0 || !typeof(Object).IsAssignableFrom(a.GetType().GetElementType())) return false;
+			foreach (object o in a) if (o != null) return false;
+			return true;
 		}
 
 		internal static GameObject BlankChild(Transform parent, string name)

@@ -22,6 +22,8 @@ namespace UnityEngine
 		internal static string s_strScene = "";
 		internal static string s_strPendingScene;
 		internal static List<AsyncOperation> s_lPendingOps = new List<AsyncOperation>();
+		// While a scene's roots are being made, their behaviours wait to awake (StandIn.LoadRoots)
+		internal static bool s_bLoading;
 
 		// ---- objects ----
 		internal static void Register(GameObject go)

@@ -13,9 +13,23 @@ namespace UnityEngine
 		public static Action<string> SceneLoaded;
 		// Whether the device has a platform account signed in (Social.localUser); none by default
 		public static bool SignedIn;
+		// That account's id, which the sign-in plug-in answers while signed in
+		public static string AccountId = "device-account";
 
 		// A root object of a scene that isn't there: a blank placeholder, like the art
 		public static GameObject SceneObject(string name) { return new GameObject(name) { m_bBlank = true }; }
+
+		// Runs make, which builds a scene's roots, holding back their behaviours' Awake and OnEnable
+		// until it's done: as in a loaded scene, all of them are there before the first one awakes
+		public static void LoadRoots(Action make)
+		{
+			HashSet<GameObject> before = new HashSet<GameObject>(PlayerLoop.Objects());
+			PlayerLoop.s_bLoading = true;
+			try { make(); }
+			finally { PlayerLoop.s_bLoading = false; }
+			foreach (GameObject go in PlayerLoop.Objects())
+				if (!before.Contains(go) && go.transform.parent == null) PlayerLoop.RefreshActive(go);
+		}
 
 		public static void RunFrame() { PlayerLoop.RunFrame(); }
 		public static void Reset() { PlayerLoop.Reset(); }

@@ -1,0 +1,97 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// Job 11: the character draw (gacha) in the shop, and the ad roulette.
+public class GachaTests
+{
+	static BM_cAppController App { get { return MonoSingleton<BM_cAppController>.Instance; } }
+
+	// A gem draw: the server takes the shop's price, the drawn character lands in the bag and the draw
+	// popup shows it
+	[Fact]
+	public void AGemDrawTakesThePriceAndPutsTheDrawnCharacterInTheBag()
+	{
+		GameFixture.Boot();
+		int iGem = App.sUserInfo.iGem;
+		int iBag = App.sUserInfo.lCharBag.Count;
+		BM_cShopUI cShop = ShopTests.OpenShop(0);
+		cShop.BM_BTN_BUY(2, 0);
+		ShopTests.Confirm(107);
+		GameFixture.Frames(30);
+		Assert.Equal(iGem - App.m_asShopData[1].iGemCount, App.sUserInfo.iGem);
+		Assert.Equal(iBag + 1, App.sUserInfo.lCharBag.Count);
+		BM_cGachaPopupBox cPopup = cShop.goGachaObj;
+		Assert.NotNull(cPopup);
+		Assert.Equal(App.sUserInfo.lCharBag.Last().charIndex, cPopup.m_iGachaIndex);
+
+		// the reel spins, then the result is shown until the popup is closed
+		Assert.True(GameFixture.RunUntil(() => cPopup.bEndGachaView, 1500));
+		Assert.True(cPopup.goResultView.activeSelf);
+		cPopup.BTN_CloseGacha();
+		GameFixture.Frames(2);
+		Assert.True(cPopup == null);
+	}
+
+	// A spring draw, then the popup's draw-again button: each takes the spring price
+	[Fact]
+	public void ASpringDrawAndItsRedrawEachTakeTheSpringPrice()
+	{
+		GameFixture.Boot();
+		int iBag = App.sUserInfo.lCharBag.Count;
+		BM_cShopUI cShop = ShopTests.OpenShop(0);
+		cShop.BM_BTN_BUY(0, 0);
+		ShopTests.Confirm(106);
+		Assert.True(cShop.bGachaNormal);
+		int iSpring = App.sUserInfo.iSpring;
+		BM_cGachaPopupBox cPopup = cShop.goGachaObj;
+
+		cPopup.BTN_GachaRevival();
+		Assert.True(GameFixture.RunUntil(() => App.sUserInfo.lCharBag.Count == iBag + 2, 1500));
+		Assert.Equal(iSpring - App.m_asShopData[0].iSpringCount, App.sUserInfo.iSpring);
+		Assert.Same(cPopup, cShop.goGachaObj);
+		Assert.Equal(App.sUserInfo.lCharBag.Last().charIndex, cPopup.m_iGachaIndex);
+	}
+
+	// Drawing again with gems when the gems are gone: refused, the shop's gem tab is offered and
+	// nothing is taken or given
+	[Fact]
+	public void AGemRedrawWithoutEnoughGemsIsRefused()
+	{
+		GameFixture.Boot();
+		BM_cShopUI cShop = ShopTests.OpenShop(0);
+		cShop.BM_BTN_BUY(2, 0);
+		ShopTests.Confirm(107);
+		int iGem = App.sUserInfo.iGem, iBag = App.sUserInfo.lCharBag.Count;
+		Assert.True(iGem < App.m_asShopData[1].iGemCount);
+
+		cShop.goGachaObj.BTN_GachaRevival();
+		Assert.True(GameFixture.RunUntil(() => ShopTests.MsgBox(134) != null, 1500));
+		GameFixture.Frames(10);
+		Assert.Equal(iGem, App.sUserInfo.iGem);
+		Assert.Equal(iBag, App.sUserInfo.lCharBag.Count);
+	}
+
+	// The roulette's prize is paid by watching an ad; no ad can be shown, so the player is told, no
+	// prize is asked for and the wheel can be tried again
+	[Fact]
+	public void TheRouletteWithoutAnAdGivesNoPrize()
+	{
+		GameFixture.Boot();
+		ShopTests.CloseStrayPopups();
+		// the roulette table (no caller in src sends this request; its reply makes the roulette)
+		MonoSingleton<BM_cNetwork>.Instance.StartNetwork(BM_cNetwork._eNET_ProtocolType.eITEM_GET_AD_TABLE_REQ);
+		Assert.True(GameFixture.RunUntil(() => App.cRoulet != null, 1500));
+		MonoSingleton<BM_cUIController>.Instance.ShowVungleAdLobby();
+		Assert.True(GameFixture.RunUntil(() => App.sUserInfo.iAdvCount2 > 0 && App.cRoulet.gameObject.activeSelf, 1500));
+		int iAds = App.sUserInfo.iAdvCount2, iGem = App.sUserInfo.iGem;
+
+		App.cRoulet.OpenAd();
+		Assert.True(GameFixture.RunUntil(() => ShopTests.MsgBox(286) != null, 1500));
+		GameFixture.Frames(30);
+		Assert.False(App.cRoulet.bRequested);
+		Assert.True(App.cRoulet.bEnableAd);
+		Assert.Equal(iAds, App.sUserInfo.iAdvCount2);
+		Assert.Equal(iGem, App.sUserInfo.iGem);
+	}
+}

@@ -1,0 +1,200 @@
+// PVP (job 13): the PVP scene, matching against another player waiting on the server, the battle's
+// progress posts and result, the weekly rank and reward views.
+using System.Collections.Generic;
+using System.Net.Http;
+using JSONUsing;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+public class PvpTests
+{
+	static BM_cAppController App { get { return MonoSingleton<BM_cAppController>.Instance; } }
+
+	// Boots to the map and goes to the PVP scene the way the map's PVP button ends (BM_GoPvpNet).
+	static BM_cUIPVPController GoPvp()
+	{
+		GameFixture.Boot();
+		App.BM_GoPvpNet();
+		Assert.True(GameFixture.RunUntil(() => SceneManager.GetActiveScene().name == "0_PVP" && Object.FindObjectOfType<BM_cUIPVPController>() != null, 600));
+		GameFixture.Frames(30);
+		BM_cUIPVPController c = Object.FindObjectOfType<BM_cUIPVPController>();
+		// The scene's windows start closed (their placeholders start open)
+		foreach (GameObject go in new[] { c.goReward, c.goBeforeReady, c.goPlayReady }) go.SetActive(false);
+		// and the ready window's player panels carry their number in the name, as the code reads it
+		Transform trPanels = c.goPlayReady.transform.GetChild(0).FindChild("Player_Info_Back");
+		for (int i = 0; i < 4; i++) trPanels.GetChild(i).name = "Player_Info_0" + (i + 1);
+		return c;
+	}
+
+	// A post from another device to the server stand-in, as the game's client sends it.
+	static JSONNode Post(string strPage, params string[] astrKeyValue)
+	{
+		Dictionary<string, string> form = new Dictionary<string, string>();
+		for (int i = 0; i + 1 < astrKeyValue.Length; i += 2) form[astrKeyValue[i]] = astrKeyValue[i + 1];
+		using (HttpClient http = new HttpClient())
+		{
+			HttpResponseMessage res = http.PostAsync("http://" + StandIn.HostMap["pvp-server.example"] + "/" + strPage, new FormUrlEncodedContent(form)).Result;
+			return JSON.Parse(res.Content.ReadAsStringAsync().Result);
+		}
+	}
+
+	// Another player (a named guest) signed in on the server; returns its session.
+	static string Rival(string strName)
+	{
+		JSONNode jsLogin;
+		return Rival(strName, out jsLogin);
+	}
+
+	static string Rival(string strName, out JSONNode jsLogin)
+	{
+		string strId = Post("account/guestjoin", "pw", "x")["guestid"].Value;
+		Post("character/createcharacter", "Sessionid", Post("account/login", "id", strId, "pw", "x")["sessionid"].Value, "name", strName);
+		jsLogin = Post("account/login", "id", strId, "pw", "x");
+		return jsLogin["sessionid"].Value;
+	}
+
+	// Job 13: a rival waits in the two-player battle zone; the battle button matches us, the ready
+	// countdown starts the battle in 0_InGame, whose progress posts reach the rival; finishing
+	// the puzzle (progress 100) ends the battle and the result's rank points and spring are applied.
+	[Fact]
+	public void BattleZoneMatchPlaysTheBattleAndTheResultAddsRankPoints()
+	{
+		BM_cUIPVPController c = GoPvp();
+		JSONNode jsLogin;
+		string strRival = Rival("Rival", out jsLogin);
+		Assert.Equal("0", Post("battle/battlematching2", "Sessionid", strRival)["status"].Value);
+		int iSpring = int.Parse(jsLogin["spring"].Value);     // what a new account starts with, as ours did
+
+		c.BTN_BattleMode(new GameObject("Button_Battle2"));
+		Assert.True(GameFixture.RunUntil(() => App.m_iPVPSelStage == 2, 300));
+		Assert.Equal("Rival", App.sPVPUserInfo[1].strPvpInfoUserName);
+		string strRoom = App.m_strBattlePVPRoomNum;
+		Assert.False(string.IsNullOrEmpty(strRoom));
+
+		// The ready countdown runs 5 s of wall time before the battle starts
+		Assert.True(GameFixture.RunUntil(() => SceneManager.GetActiveScene().name == "0_InGame", 9000));
+		JSONNode jsRival = null;
+		Assert.True(GameFixture.RunUntil(() =>
+		{
+			jsRival = Post("battle/battleprogress2", "Sessionid", strRival, "RoomNo", strRoom, "progress", "5");
+			return jsRival["account2"].Value == App.sUserInfo.lAccountIndex.ToString() && int.Parse(jsRival["progress2"].Value) > 0;
+		}, 300));
+		Assert.Equal("3", jsRival["status"].Value);
+
+		// The rival's attack (type 3) comes back in our next progress reply and is queued on us
+		BM_cGameController cGame = MonoSingleton<BM_cGameController>.Instance;
+		Post("battle/battleprogress2", "Sessionid", strRival, "RoomNo", strRoom, "progress", "10", "attacktype", "3", "DefenseType", "0");
+		Assert.True(GameFixture.RunUntil(() => cGame.m_lsPvpAttInfo.Count > 0, 300));
+		Assert.Equal(3, cGame.m_lsPvpAttInfo[0].iPVPAttAttType);
+		Assert.Equal(1, cGame.m_lsPvpAttInfo[0].iPvpAttAttAccIdx);
+
+		cGame.m_iPVPProgress = 100;
+		Assert.True(GameFixture.RunUntil(() => App.sUserInfo.sMyPvpData.iPVPTotalRP == 10, 600));
+		Assert.Equal(iSpring + 2, App.sUserInfo.iSpring);
+		Assert.Equal(1, App.sPVPUserInfo[0].iCurPVPRank);
+		Assert.Equal(2, App.sPVPUserInfo[1].iCurPVPRank);
+	}
+
+	// Normal two-player matching with nobody waiting: the server answers 7 (no opponent yet), the
+	// box stays open and the game asks again; when a rival comes to the same page both are matched.
+	[Fact]
+	public void NoOpponentYetKeepsAskingUntilARivalComes()
+	{
+		BM_cUIPVPController c = GoPvp();
+		c.BTN_PlayMode(new GameObject("Button_2Man"));
+		GameFixture.Frames(200);
+		Assert.False(c.bGetAllPvpPlayer);
+		Assert.NotNull(c.goUiPVPMsgBox);
+		Assert.Equal(1, c.iPvpMatchPersonCnt);
+		Assert.True(c.IsInvoking("InvFindMatchAgain"));
+
+		string strRival = Rival("Rival");
+		Assert.Equal("3", Post("pvp/lowpvp2matchingreq", "Sessionid", strRival)["result"].Value);
+		Assert.True(GameFixture.RunUntil(() => c.bGetAllPvpPlayer, 300));
+		Assert.Equal(1, App.m_iPVPSelStage);
+		Assert.Equal("Rival", App.sPVPUserInfo[1].strPvpInfoUserName);
+	}
+
+	// Cancelling a normal matching from its box stops the asking and takes us off the server's
+	// waiting list: a rival coming afterwards finds no opponent.
+	[Fact]
+	public void CancelledMatchingStopsAskingAndLeavesTheServerQueue()
+	{
+		BM_cUIPVPController c = GoPvp();
+		c.BTN_PlayMode(new GameObject("Button_2Man"));
+		GameFixture.Frames(100);
+		Assert.Equal(2, App.iPVPPlayerCount);
+
+		c.goUiPVPMsgBox.GetComponent<BM_cMessageBox>().ClickNo();
+		Assert.True(GameFixture.RunUntil(() => App.iPVPPlayerCount == 0, 300));
+		Assert.False(c.IsInvoking("InvFindMatchAgain"));
+		Assert.Equal("7", Post("pvp/lowpvp2matchingreq", "Sessionid", Rival("Rival"))["result"].Value);
+		GameFixture.Frames(200);
+		Assert.False(c.bGetAllPvpPlayer);
+	}
+
+	// Cancelling a battle-zone matching closes its box and stops the once-a-second retry.
+	[Fact]
+	public void CancelledBattleMatchingClosesTheBoxAndStopsRetrying()
+	{
+		BM_cUIPVPController c = GoPvp();
+		c.BTN_BattleMode(new GameObject("Button_Battle2"));
+		Assert.True(GameFixture.RunUntil(() => c.IsInvoking("InvFindBattleMatchAgainDelay"), 300));
+		BM_cPvpMatcingBox cBox = c.goUiPVPMatchingBox.GetComponent<BM_cPvpMatcingBox>();
+
+		cBox.Close();
+		GameFixture.Frames(60);
+		Assert.Null(c.goUiPVPMatchingBox);
+		Assert.Equal(0, App.iPVPPlayerCount);
+		Assert.False(c.IsInvoking("InvFindBattleMatchAgainDelay"));
+	}
+
+	// The rank tab asks for my weekly rank and the first page of the weekly list; the reward view
+	// lists the season's reward bands from data/pvp_season.
+	[Fact]
+	public void WeeklyRankAndRewardViewsShowTheServerRanksAndTheSeasonBands()
+	{
+		BM_cUIPVPController c = GoPvp();
+		// Two other players fight: the winner gets 10 weekly points and tops the list
+		string strWinner = Rival("Winner"), strLoser = Rival("Loser");
+		Post("battle/battlematching2", "Sessionid", strWinner);
+		string strRoom = Post("battle/battlematching2", "Sessionid", strLoser)["roomNO"].Value;
+		Assert.Equal("2", Post("battle/battleprogress2", "Sessionid", strWinner, "RoomNo", strRoom, "progress", "100")["status"].Value);
+
+		GameObject goTab = new GameObject("Tab_Rank");
+		goTab.AddComponent<UIToggle>().value = true;
+		c.BTN_Toggle_Rank(goTab);
+		Assert.True(GameFixture.RunUntil(() => c.cItemGrid_WeeklyPlayer.m_listData.Count == 3, 300));
+		BM_cItemPVPPlayerRank cTop = c.cItemGrid_WeeklyPlayer.m_listData[0] as BM_cItemPVPPlayerRank;
+		Assert.Equal("Winner", cTop.strPvpUserName);
+		Assert.Equal(10, cTop.iWeeklyRankScore);
+		Assert.Equal(1, cTop.iUserRank);
+		// Ranks 1 to 3 show as a trophy; the winner is first, so we are second or third
+		Assert.InRange(App.sUserInfo.sMyPvpData.iPVPRanking, 2, 3);
+		Assert.Equal("UI_PVP_Trophy_0" + App.sUserInfo.sMyPvpData.iPVPRanking, c.sMyInfo.sprRankTropy.spriteName);
+
+		c.BTN_OpenRewardView();
+		Assert.True(GameFixture.RunUntil(() => c.cItemGrid_Reward.m_listData.Count > 0, 100));
+		BM_cItemPVPRewardInfo cFirst = c.cItemGrid_Reward.m_listData[0] as BM_cItemPVPRewardInfo;
+		Assert.Equal(1, cFirst.iRankBand);
+		Assert.Equal(100, cFirst.iGetGem);
+	}
+
+	// The PVP entry check asks the server time and the week's end, then lets in only players who
+	// reached stage 14; below it a message box says so.
+	[Theory]
+	[InlineData(13, 2)]
+	[InlineData(14, 1)]
+	public void PvpEntryNeedsStage14(int iStage, int iEnter)
+	{
+		GameFixture.Boot();
+		App.iProgressStageNum = iStage;
+		int iBoxes = App.lMsgBox.Count;
+		App.StartCoroutine(App.ChkPVPEnter(0));
+		Assert.True(GameFixture.RunUntil(() => App.m_iCheckPvpEnter != 0 && App.m_bNetCheckPvpEndTime, 300));
+		Assert.Equal(iEnter, App.m_iCheckPvpEnter);
+		Assert.Equal(iEnter == 2, App.lMsgBox.Count > iBoxes);
+		Assert.True(App.lPvpWeeklyExpiretime > App.m_lServerTime);
+	}
+}
