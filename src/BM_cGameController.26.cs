@@ -959,9 +959,13 @@ public partial class BM_cGameController : MonoSingleton< BM_cGameController >
             case 3:
             case 5:
             case 6:
-            case 7:
                 bClear = (m_iMaxMissionCnt <= 0);
                 bMapClear = (m_aiCurMissionCnt[m_iIngameMapNum] <= 0 && m_iIngameMapNum + 1 < m_iIngameMaxMapNum);
+                break;
+            case 7:
+                // Fruits keep no total: each map has its own machine goal, done on the last map
+                bMapClear = (m_aiCurMissionCnt[m_iIngameMapNum] <= 0);
+                bClear = bMapClear && m_iIngameMapNum + 1 >= m_iIngameMaxMapNum;
                 break;
         }
 

@@ -179,7 +179,7 @@ public partial class BM_cNetwork : MonoSingleton<BM_cNetwork>
 		case "-11":
 		default:
 			//SRV_FAIL
-			if(etype == _eNET_ProtocolType.eFRIENDS_INFO_REQ)
+			if(etype == _eNET_ProtocolType.eFRIENDS_CHARINFO_REQ)
 				MonoSingleton<BM_cAppController>.Instance.BM_CmnNetErrorMsg(etype);
 			else
 				MonoSingleton<BM_cAppController>.Instance.BM_PvpDisConnectNetWorkMsgBox(etype, -1);

@@ -48,7 +48,7 @@ namespace GameServer
 			Add("character/selectothercharacterinfo", OtherInfo);
 			Add("notification/selectnotificationinfo", (q, st) => R("1", "PageOn", 0, "Url1", "0", "Url2", "0", "Url3", "0", "Url4", "0"));
 			Add("event/checkeventhourheart", (q, st) => R("1", "CServertime", Store.Now(), "Event", new object[] {
-				D("IsEvent", 1, "EventstartHour", 12, "EventendHour", 14), D("IsEvent", 1, "EventstartHour", 19, "EventendHour", 21) }));
+				D("IsEvent", Server.FreeHeartHours ? 1 : 0, "EventstartHour", 12, "EventendHour", 14), D("IsEvent", Server.FreeHeartHours ? 1 : 0, "EventstartHour", 19, "EventendHour", 21) }));
 			AddShop();
 			AddSocial();
 			AddPvp();

@@ -16,6 +16,9 @@ namespace GameServer
 		static HttpListener listener;
 		static Thread thread;
 		internal static Store Data = new Store();
+		// Whether the free-heart hours (12-14 and 19-21 by the clock) run; off, so that a run doesn't
+		// depend on the time of day, unless a test turns them on
+		public static bool FreeHeartHours;
 
 		// Starts listening on 127.0.0.1:port (a free port when 0), with an empty store, and returns
 		// the port.

@@ -59,9 +59,9 @@ namespace UnityEngine
 			return new Sprite { m_tex = texture, m_rect = rect, m_strName = texture == null ? "" : texture.name };
 		}
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return Create(texture, rect, pivot, 100f); }
-		internal static Sprite Blank(string name)
+		internal static Sprite Blank(string name, Texture2D sheet = null)
 		{
-			Texture2D t = new Texture2D(1, 1) { m_strName = name };
+			Texture2D t = sheet ?? new Texture2D(1, 1) { m_strName = name };
 			return new Sprite { m_tex = t, m_rect = new Rect(0f, 0f, 1f, 1f), m_strName = name };
 		}
 	}
@@ -129,7 +129,9 @@ namespace UnityEngine
 				return l.ToArray();
 			}
 			string name = Path.GetFileName(path);
-			for (int i = 0; i < SHEET_SIZE; i++) l.Add((T)Make(name + "_" + i, typeof(T)));
+			// The sprites of a sheet share its texture: a blank 1024x512 atlas
+			Texture2D sheet = typeof(T) == typeof(Sprite) ? new Texture2D(1024, 512) { m_strName = name } : null;
+			for (int i = 0; i < SHEET_SIZE; i++) l.Add(sheet != null ? (T)(Object)Sprite.Blank(name + "_" + i, sheet) : (T)Make(name + "_" + i, typeof(T)));
 			return l.ToArray();
 		}
 

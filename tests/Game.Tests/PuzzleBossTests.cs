@@ -1,0 +1,184 @@
+// Job 5, boss and characters' skills. Stage 15 (data/map/15.csv, the board of stage 4; a boss
+// stage, mission 0, 10 moves): boss_manager sends boss 2 of boss_stat (life 10, hit by cookies of
+// colours 1-4, a skill at 70% and 40% of its life, no rage). Each matched cookie of those colours
+// flies to the boss for one point; the party's first character (the starting deck) charges from
+// red cookies. Swapping (1,8)-(2,8) lines up three yellows, (7,3)-(8,3) three reds.
+using UnityEngine;
+using Xunit;
+
+public class PuzzleBossTests
+{
+	static BM_cAppController App { get { return MonoSingleton<BM_cAppController>.Instance; } }
+	static BM_cGameController Gc { get { return MonoSingleton<BM_cGameController>.Instance; } }
+
+	const int BOSS_STAGE = 14;
+
+	static void SwapAny()
+	{
+		int[] aiSwap = PuzzleTests.FindSwap(0);
+		Assert.NotNull(aiSwap);
+		PuzzleTests.Swap(aiSwap[0], aiSwap[1], aiSwap[2], aiSwap[3]);
+	}
+
+	// The boss's skill (queued at a page of its life) runs to its end
+	static void WaitBossSkill()
+	{
+		GameFixture.RunUntil(() => Gc.sIngameBossChar.bUsingSkill, 60);
+		Assert.True(GameFixture.RunUntil(() => !Gc.sIngameBossChar.bUsingSkill && Gc.m_lUsingCharOrder.Count == 0 && !Gc.BM_CheckDontTouch(), 600), "boss skill never ended");
+	}
+
+	// Every three-match of the boss's colours takes three off its gauge; the match that empties
+	// it defeats the boss and clears the stage, which is recorded
+	[Fact]
+	public void MatchesDrainTheBossGaugeAndDefeatingItClearsTheStage()
+	{
+		PuzzleTests.StartStage(BOSS_STAGE);
+		Assert.Equal((int)GAME_MISSION_KIND.BOSS, Gc.m_iMissionKind);
+		Assert.Equal(10, Gc.sIngameBossChar.iBossGage);
+
+		PuzzleTests.Swap(1, 8, 2, 8);
+		Assert.True(GameFixture.RunUntil(() => Gc.sIngameBossChar.iBossGage == 7, 300), "gauge " + Gc.sIngameBossChar.iBossGage);
+		WaitBossSkill();
+		PuzzleTests.Swap(7, 3, 8, 3);
+		Assert.True(GameFixture.RunUntil(() => Gc.sIngameBossChar.iBossGage == 4, 300), "gauge " + Gc.sIngameBossChar.iBossGage);
+		WaitBossSkill();
+		Assert.Equal(0, Gc.iGameEnd);
+		Assert.False(Gc.m_bBossDie);
+
+		SwapAny();
+		SwapAny();
+		Assert.True(GameFixture.RunUntil(() => Gc.iGameEnd == (int)BM_cGameController.eGameEnd.SUCCESS, 600), "boss never defeated, gauge " + Gc.sIngameBossChar.iBossGage);
+		Assert.True(Gc.m_bBossDie);
+		Assert.Equal(0, Gc.sIngameBossChar.iBossGage);
+
+		// The success result comes up and the clear is recorded
+		BM_cUI_Ingame cUi = MonoSingleton<BM_cUI_Ingame>.Instance;
+		Assert.True(GameFixture.RunUntil(() => cUi.m_bWinPopEnd, 2500), "no result popup, showtime " + Gc.iShowtimeCnt);
+		Assert.False(Gc.m_bBossWaitStartTalk);
+		Assert.True(cUi.goStageSuccess.activeSelf);
+		Assert.InRange(App.sUserInfo.ArrsStageProgress[BOSS_STAGE].iGetStar, 1, 3);
+		Assert.Equal(Gc.m_iGameScore, App.sUserInfo.ArrsStageProgress[BOSS_STAGE].iGetScore);
+	}
+
+	// A hit that takes the boss across a page of its life (100% -> 70%) queues its skill ahead of
+	// the party (-1); it runs, then frees the queue and the board takes touches again
+	[Fact]
+	public void CrossingALifePageMakesTheBossUseItsSkill()
+	{
+		PuzzleTests.StartStage(BOSS_STAGE);
+		Assert.False(Gc.sIngameBossChar.bReadySkill);
+
+		PuzzleTests.Swap(1, 8, 2, 8);
+		Assert.True(GameFixture.RunUntil(() => Gc.sIngameBossChar.bUsingSkill, 300), "boss skill never started");
+		Assert.Equal(-1, Gc.m_iCurUsingCharOrder);
+		Assert.True(GameFixture.RunUntil(() => !Gc.sIngameBossChar.bUsingSkill && Gc.m_lUsingCharOrder.Count == 0 && !Gc.BM_CheckDontTouch(), 600), "boss skill never ended");
+		Assert.Equal(-2, Gc.m_iCurUsingCharOrder);
+		Assert.Equal(7, Gc.sIngameBossChar.iBossGage);
+	}
+
+	// Job 15, in-game side. Stage 18 (the same board): boss 3 is the mob boss (resource 0, life 3,
+	// no skill, hit by yellow cookies only). Reds leave it alone; three yellows defeat it, which
+	// plays the defeat walk, then the boss talk popup takes its win turn (3), which brings up the
+	// success result
+	[Fact]
+	public void MobBossDefeatWalksOffThenTheTalkBringsUpTheResult()
+	{
+		PuzzleTests.StartStage(17);
+		Assert.Equal(0, Gc.sIngameBossChar.aiCharDeck);
+		BM_cUI_Ingame cUi = MonoSingleton<BM_cUI_Ingame>.Instance;
+
+		PuzzleTests.Swap(7, 3, 8, 3);
+		GameFixture.Frames(100);
+		Assert.Equal(3, Gc.sIngameBossChar.iBossGage);
+		Assert.Equal(9, Gc.m_iMoveCnt);
+
+		PuzzleTests.Swap(1, 8, 2, 8);
+		Assert.True(GameFixture.RunUntil(() => Gc.iShowtimeType == (int)eSHOWTIME.GAME_OVER_BOSS, 1500), "no defeat walk, gauge " + Gc.sIngameBossChar.iBossGage);
+		Assert.True(GameFixture.RunUntil(() => Gc.iShowtimeCnt >= 1000, 1500), "walk never ended");
+		Assert.False(cUi.goStageSuccess.activeSelf);
+		Assert.True(GameFixture.RunUntil(() => cUi.m_bWinPopEnd, 600), "no result popup, showtime " + Gc.iShowtimeCnt);
+		Assert.Equal((int)eSHOWTIME.NONE, Gc.iShowtimeType);
+		Assert.False(Gc.bPlayGame);
+		Assert.True(cUi.goStageSuccess.activeSelf);
+	}
+
+	// A character's gauge fills from matched cookies of its skill colour only; going past the
+	// maximum clamps it there and readies the skill
+	[Fact]
+	public void MatchesOfItsColourFillTheCharacterGaugeUntilTheSkillIsReady()
+	{
+		PuzzleTests.StartStage(BOSS_STAGE);
+		Assert.True(Gc.asIngameChar[0].aiCharDeck > -1);
+		int iMax = Gc.asIngameChar[0].iMaxGage;
+
+		PuzzleTests.Swap(1, 8, 2, 8);
+		GameFixture.Frames(100);
+		Assert.Equal(0, Gc.asIngameChar[0].iGage);
+
+		Gc.asIngameChar[0].iGage = iMax - 200;
+		PuzzleTests.Swap(7, 3, 8, 3);
+		Assert.True(GameFixture.RunUntil(() => Gc.asIngameChar[0].bReadySkill, 300), "gauge " + Gc.asIngameChar[0].iGage);
+		Assert.Equal(iMax, Gc.asIngameChar[0].iGage);
+	}
+
+	// Stage 16 (data/map/16.csv, the board of stage 4 with a level-2 block at (9,9); collect 50
+	// red): the first character's skill (type 0) hits such blocks. With its gauge full after a red
+	// match, the skill runs once the board is idle, takes a level off the block, empties the gauge
+	// and leaves the character not ready
+	[Fact]
+	public void FullGaugeMakesTheCharacterUseItsSkillOnTheBlocks()
+	{
+		PuzzleTests.StartStage(15);
+		Assert.Equal(0, Gc.asIngameChar[0].aiCharDeck / 5);
+		Assert.Equal(2, Gc.m_asTile[9, 9].i4B_123);
+
+		Gc.asIngameChar[0].iGage = Gc.asIngameChar[0].iMaxGage - 200;
+		PuzzleTests.Swap(7, 3, 8, 3);
+		Assert.True(GameFixture.RunUntil(() => !Gc.asIngameChar[0].bUsingSkill && Gc.m_lUsingCharOrder.Count == 0 && !Gc.BM_CheckDontTouch(), 600), "skill never ended");
+
+		Assert.Equal(1, Gc.m_asTile[9, 9].i4B_123);
+		Assert.Equal(0, Gc.asIngameChar[0].iGage);
+		Assert.False(Gc.asIngameChar[0].bReadySkill);
+		Assert.False(Gc.m_bUsingCharSkill);
+	}
+
+	// Stage 17 (data/map/17.csv, the board of stage 4 and a stone puzzle on the bottom row: a
+	// one-tile piece (401) at (9,8) on a cell that must be cleared, a free puzzle cell at (9,9)).
+	// Sliding the piece left runs it into the puzzle's edge (a cell outside the puzzle): it stays
+	// put and the puzzle stays open
+	[Fact]
+	public void StoneStopsAtTheEdgeOfThePuzzle()
+	{
+		PuzzleTests.StartStage(16);
+		Assert.Equal(1, Gc.BM_CheckTouchStonePuz(9, 8));
+		Gc.BM_MovingStonePuzObj(0, -30);
+		GameFixture.Frames(30);
+
+		Assert.Equal(401, Gc.m_asTile[9, 8].i4B_123);
+		Assert.Equal(0, Gc.m_asTile[9, 7].i4B_123);
+		Assert.Equal(0, Gc.m_iStonePuzComplete);
+	}
+
+	// Touching the piece and dragging it right past a quarter tile slides it one cell; with the
+	// marked cell cleared the puzzle is complete (1500 points), once its flash ends done (2), and
+	// no piece takes touches any more
+	[Fact]
+	public void SlidingTheStoneOffTheMarkedCellCompletesThePuzzle()
+	{
+		PuzzleTests.StartStage(16);
+		Assert.True(Gc.m_bStonePuz);
+		int iScore = Gc.m_iGameScore;
+
+		Assert.Equal(1, Gc.BM_CheckTouchStonePuz(9, 8));
+		Gc.BM_MovingStonePuzObj(0, 10);
+		Assert.Equal(0, Gc.m_iStonePuzComplete);
+		Gc.BM_MovingStonePuzObj(0, 20);
+		Assert.True(GameFixture.RunUntil(() => Gc.m_iStonePuzComplete == 2, 300), "puzzle never done, state " + Gc.m_iStonePuzComplete);
+
+		Assert.Equal(0, Gc.m_asTile[9, 8].i4B_123);
+		Assert.Equal(401, Gc.m_asTile[9, 9].i4B_123);
+		Assert.Equal(1, Gc.m_asTile[9, 9].iD0_78);
+		Assert.Equal(iScore + 1500, Gc.m_iGameScore);
+		Assert.Equal(0, Gc.BM_CheckTouchStonePuz(9, 9));
+	}
+}
