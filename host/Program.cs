@@ -34,6 +34,7 @@ public static class Host
 	{
 		{ typeof(BM_cUIController), new[] { "cHeartBuyBox" } },
 		{ typeof(BM_cWorldMapController), new[] { "ar_cSelector" } },
+		{ typeof(BM_cUIPVPController), new[] { "goUiPVPMsgBox", "goUiPVPMatchingBox", "goMemUIObject", "cHeartBuyBoxPVP" } },
 	};
 
 	// Roots whose windows (BM_cUIBase parts) start closed in the scene, until a button opens them
@@ -105,8 +106,9 @@ public static class Host
 						foreach (string strField in aFields)
 						{
 							System.Reflection.FieldInfo fField = tRoot.GetField(strField);
-							foreach (Component cBlank in fField.GetValue(cRoot) as Component[] ?? new[] { (Component)fField.GetValue(cRoot) })
-								UnityEngine.Object.DestroyImmediate(cBlank.gameObject);
+							object oBlank = fField.GetValue(cRoot);
+							foreach (object o in oBlank as Array ?? new[] { oBlank })
+								UnityEngine.Object.DestroyImmediate(o is Component ? ((Component)o).gameObject : (GameObject)o);
 							fField.SetValue(cRoot, null);
 						}
 					if (ClosedWindows.Contains(tRoot))

@@ -171,11 +171,8 @@ public class BM_cUIPVPController : MonoBehaviour
     public GameObject goBtnEnterGameWait;        //배틀존 또는 대결입장 버튼
     public GameObject goBtnVungle;        //볼스타
 
-    [System.NonSerialized]	// set at run time
     public GameObject goUiPVPMsgBox;            //메세지박스 UI - 매칭되기까지 취소버튼이 있는 메세지 박스.
-    [System.NonSerialized]	// set at run time
     public GameObject goUiPVPMatchingBox;       //UI PVP 매칭창  
-    [System.NonSerialized]	// set at run time
     public GameObject goMemUIObject;            //열었던 UI를 표시 - BTN_Close에서 다시 OpenWindow() 로 해당 오브젝트의 UI를 열게됨..
 
 
@@ -209,7 +206,6 @@ public class BM_cUIPVPController : MonoBehaviour
     private UILabel lbWaitTimer;
     private UILabel lbRankPoint;
 
-    [System.NonSerialized]	// set at run time
     public BM_cHeartBuyBox cHeartBuyBoxPVP;      //블루베리 충전 팝업
 
 	public UIReuseGrid cItemGrid_Reward;    //보상 스크롤뷰

@@ -25,7 +25,7 @@ namespace GameServer
 		public long Index;
 		public string Id = "", Pw = "", Name = "", Email = "None", PicUrl = "0", Session = "";
 		public bool Member;
-		public int Jewel = 30, Spring = 300, Level = 1, Exp, CharLock, PvpWin, PvpLose, AccRank, WeeklyRP, Grade = 1, Booster;
+		public int Jewel = 30, Spring = 0, Level = 1, Exp, CharLock, PvpWin, PvpLose, AccRank, WeeklyRP, Grade = 3, Booster;
 		public int Single, Cross, Time, Shuffle;
 		public long[] Deck = { 0, -1, -1 };   // PVP deck as meruids: 0 the main character, -1 empty
 		public int[] Stars = new int[Store.STAGES];

@@ -1,22 +1,18 @@
 // Job 6, characters: the bag and team slots, the info window, evolution through the server,
 // collection rewards.
+using Prime31;
 using UnityEngine;
 using Xunit;
 
 public class CharacterTests
 {
-	// A booted game on the map whose main character and spring are as the account/login reply
-	// gives them (grade 1, the server's 300 spring)
+	// A booted game on the map: a new player's main character (rank 3) and spring (none), as the
+	// server's new account holds them
 	static BM_cAppController Booted()
 	{
 		GameFixture.Boot();
 		Assert.True(GameFixture.RunUntil(() => !MonoSingleton<BM_cNetwork>.Instance.bWaitResponse, 600));
 		BM_cAppController cApp = MonoSingleton<BM_cAppController>.Instance;
-		cApp.sUserInfo.iChar0Star = 1;
-		BM_sCharacterBag sMain = cApp.sUserInfo.lCharBag[0];
-		sMain.charIndex = 0;
-		cApp.sUserInfo.lCharBag[0] = sMain;
-		cApp.BM_SetUserSpring(300);
 		GameFixture.Frames(10);
 		return cApp;
 	}
@@ -32,16 +28,26 @@ public class CharacterTests
 	public void EvolvingTheMainCharacterRaisesItsRankAndSpendsSpring()
 	{
 		BM_cAppController cApp = Booted();
+		// the spring is bought as a player would: gems paid for in the store, then a pack of 1300 springs
+		ShopTests.CloseStrayPopups();
+		GoogleIAB.TestCompletePurchase(MonoSingleton<IAPBilling>.Instance.SKUS[2], "order-1");
+		Assert.True(GameFixture.RunUntil(() => ShopTests.MsgBox(202) != null, 1500));
+		ShopTests.MsgBox(202).ClickCheck();
+		ShopTests.OpenShop(1).BM_BTN_BUY(3, 1);
+		ShopTests.Confirm(102);
+		ShopTests.MsgBox(202).ClickCheck();
+		GameFixture.Frames(30);
+		Assert.Equal(1300, cApp.sUserInfo.iSpring);
 		BM_cEvolutionCharBox cBox = OpenEvolution(0);
-		Assert.Equal("1", cBox.lbCurStar.text);
-		Assert.Equal("140", cBox.lbRevolCost.text);
+		Assert.Equal("3", cBox.lbCurStar.text);
+		Assert.Equal("1050", cBox.lbRevolCost.text);
 
 		cBox.BTN_StartRevolution();
 		GameFixture.Frames(200);
 
-		Assert.Equal(1, cApp.sUserInfo.lCharBag[0].charIndex);
-		Assert.Equal(2, cApp.sUserInfo.iChar0Star);
-		Assert.Equal(160, cApp.sUserInfo.iSpring);
+		Assert.Equal(3, cApp.sUserInfo.lCharBag[0].charIndex);
+		Assert.Equal(4, cApp.sUserInfo.iChar0Star);
+		Assert.Equal(250, cApp.sUserInfo.iSpring);
 	}
 
 	[Fact]
@@ -54,8 +60,8 @@ public class CharacterTests
 		cBox.BTN_StartRevolution();
 		GameFixture.Frames(100);
 
-		Assert.Equal(0, cApp.sUserInfo.lCharBag[0].charIndex);
-		Assert.Equal(1, cApp.sUserInfo.iChar0Star);
+		Assert.Equal(2, cApp.sUserInfo.lCharBag[0].charIndex);
+		Assert.Equal(3, cApp.sUserInfo.iChar0Star);
 		Assert.Equal(139, cApp.sUserInfo.iSpring);
 		Assert.Equal(138, LastMessage(cApp));
 	}

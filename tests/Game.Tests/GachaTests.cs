@@ -38,6 +38,11 @@ public class GachaTests
 	public void ASpringDrawAndItsRedrawEachTakeTheSpringPrice()
 	{
 		GameFixture.Boot();
+		// a new player has no spring: a pack of 330 is bought with the starting gems
+		ShopTests.OpenShop(1).BM_BTN_BUY(1, 1);
+		ShopTests.Confirm(100);
+		ShopTests.MsgBox(202).ClickCheck();
+		GameFixture.Frames(70);     // past the shop's two-second tap lock
 		int iBag = App.sUserInfo.lCharBag.Count;
 		BM_cShopUI cShop = ShopTests.OpenShop(0);
 		cShop.BM_BTN_BUY(0, 0);

@@ -95,7 +95,7 @@ public class MailboxTests
 		Assert.Equal("50", Row(Ui.cItemGridGift, 0).transform.FindChild("Positioner/lbItemCount").GetComponent<UILabel>().text);
 		Ui.RecieveAll();
 		Settle();
-		Assert.Equal(350, App.sUserInfo.iSpring);
+		Assert.Equal(50, App.sUserInfo.iSpring);
 		Assert.Equal(0, App.sUserInfo.iBlueBonusHeart);
 		Assert.Single(App.sUserInfo.lMessageList);
 		Assert.True(App.sUserInfo.lMessageList[0].bMsgBoxHeart);
