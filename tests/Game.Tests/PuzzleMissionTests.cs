@@ -12,19 +12,10 @@ public class PuzzleMissionTests
 	static BM_cAppController App { get { return MonoSingleton<BM_cAppController>.Instance; } }
 	static BM_cGameController Gc { get { return MonoSingleton<BM_cGameController>.Instance; } }
 
-	// As PuzzleTests.StartStage, for a stage played before (so its first-play tutorial stays shut)
+	// A stage played before, so its first-play tutorial stays shut
 	static void StartStage(int iStage)
 	{
-		GameFixture.Boot();
-		MonoSingleton<BM_cUIController>.Instance.cStageInfoUI.selectStage = iStage + 1;
-		App.sUserInfo.ArrsStageProgress[iStage].iGetScore = 1;
-		App.iSelStageNum = iStage;
-		App.iSaveBeforePlayStar = App.sUserInfo.ArrsStageProgress[iStage].iGetStar;
-		App.iSaveBeforeScore = App.sUserInfo.ArrsStageProgress[iStage].iGetScore;
-		App.m_iPVPSelStage = 0;
-		MonoSingleton<BM_cSceneController>.Instance.BM_GoLoading(BM_cSceneController.BM_eSceneState.eINGAME, true);
-		Assert.True(GameFixture.RunUntil(() => SceneManager.GetActiveScene().name == "0_InGame", 500));
-		Assert.True(GameFixture.RunUntil(() => Gc.m_iMaxMoveCnt > 0 && !Gc.BM_CheckDontTouch(), 1000), "board never took touches");
+		PuzzleTests.StartStage(iStage, true);
 	}
 
 	static void LineUpTheReds()

@@ -13,11 +13,12 @@ public class PuzzleTests
 	static BM_cGameController Gc { get { return MonoSingleton<BM_cGameController>.Instance; } }
 
 	// Boot, pick the stage as the stage-info start button does, load the in-game scene and wait
-	// until the board takes touches
-	internal static void StartStage(int iStage)
+	// until the board takes touches; a stage played before keeps its first-play tutorial shut
+	internal static void StartStage(int iStage, bool bPlayedBefore = false)
 	{
 		GameFixture.Boot();
 		MonoSingleton<BM_cUIController>.Instance.cStageInfoUI.selectStage = iStage + 1;
+		if (bPlayedBefore) App.sUserInfo.ArrsStageProgress[iStage].iGetScore = 1;
 		App.iSelStageNum = iStage;
 		App.iSaveBeforePlayStar = App.sUserInfo.ArrsStageProgress[iStage].iGetStar;
 		App.iSaveBeforeScore = App.sUserInfo.ArrsStageProgress[iStage].iGetScore;
