@@ -750,17 +750,8 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 				fTempCharPosX =  	BM_PosCookie2Char(0, iTempX, AdjustCookieCharUIPosGap(4));
 				fTempCharPosY = 	BM_PosCookie2Char(1, iTempY, AdjustCookieCharUIPosGap(5));
 				
-				int iImgNum = 0;
-				switch(m_asDuckInfo[iTempIdx].iDuckImgN) {
-				case 1: iImgNum = 4; break;
-				case 2: iImgNum = 5; break;
-				case 3: iImgNum = 6; break;
-				case 4: iImgNum = 7; break;
-				case 5: iImgNum = 143; break;
-				}
 				Vector3 v3TempOut;
-				GameObject goTempA = MonoSingleton<BM_cUI_Ingame>.Instance.TransformMissionObject(out v3TempOut, iImgNum, m_iIngameMapNum, false);
-				goTempA.layer = 5;
+				GameObject goTempA = BM_CreateDuckMissionImg(iTempIdx, out v3TempOut);
 				goTempA.transform.localPosition = new Vector3(fTempCharPosX, fTempCharPosY, 0.0f);
 				// The size is read from the anchor tile, so it must still hold 4..6 here, before
 				// the square is cleared below.
@@ -920,5 +911,21 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 		m_asTile[y, x].i3K_1 = m_iCurSucMilkIndex;
 		m_aiCheckSpreadMilk[1, y, x] = 1;
 		BM_CreateSpreadMilkObj(y, x, y, x, 1, m_iCurSucMilkIndex, 0, 0f);
+	}
+
+	// The saved duck's picture, made as the mission slot's object so it can fly there.
+	GameObject BM_CreateDuckMissionImg(int iDuckIdx, out Vector3 v3TempOut)
+	{
+		int iImgNum = 0;
+		switch(m_asDuckInfo[iDuckIdx].iDuckImgN) {
+		case 1: iImgNum = 4; break;
+		case 2: iImgNum = 5; break;
+		case 3: iImgNum = 6; break;
+		case 4: iImgNum = 7; break;
+		case 5: iImgNum = 143; break;
+		}
+		GameObject goTempA = MonoSingleton<BM_cUI_Ingame>.Instance.TransformMissionObject(out v3TempOut, iImgNum, m_iIngameMapNum, false);
+		goTempA.layer = 5;
+		return goTempA;
 	}
 }

@@ -1091,18 +1091,8 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
             m_asDuckInfo[i].bSave = true;
             BM_SetPlayScore(SCORE_MISSION);
 
-            int iImgNum = 0;
-            switch (m_asDuckInfo[i].iDuckImgN)
-            {
-                case 1: iImgNum = 4; break;
-                case 2: iImgNum = 5; break;
-                case 3: iImgNum = 6; break;
-                case 4: iImgNum = 7; break;
-                case 5: iImgNum = 143; break;
-            }
             Vector3 v3TempOut;
-            GameObject goTempA = MonoSingleton<BM_cUI_Ingame>.Instance.TransformMissionObject(out v3TempOut, iImgNum, m_iIngameMapNum, false);
-            goTempA.layer = 5;
+            GameObject goTempA = BM_CreateDuckMissionImg(i, out v3TempOut);
             // The image starts over the centre of the duck's square.
             float fPosX = BM_PosCookie2Char(0, iTempX, AdjustCookieCharUIPosGap(4)) + (iSize - 1) * TILE_SIZE * 0.5f;
             float fPosY = BM_PosCookie2Char(1, iTempY, AdjustCookieCharUIPosGap(5)) - (iSize - 1) * TILE_SIZE * 0.5f;
