@@ -18,9 +18,9 @@ public static class Host
 	public static readonly Dictionary<string, Type[]> SceneRoots = new Dictionary<string, Type[]>
 	{
 		{ "0_CI", new[] { typeof(BM_cCIScene) } },
-		{ "0_Intro", new[] { typeof(BM_cAppController), typeof(BM_cSceneController), typeof(google) } },
+		{ "0_Intro", new[] { typeof(BM_cAppController), typeof(BM_cSceneController), typeof(google), typeof(CloudMessage) } },
 		{ "0_Logo", new[] { typeof(BM_cLogo) } },
-		{ "0_Lobby", new[] { typeof(BM_cUIController), typeof(BM_cMessageWndOpenButton), typeof(BM_cSceneLobby) } },
+		{ "0_Lobby", new[] { typeof(BM_cUIController), typeof(BM_cMessageWndOpenButton) } },
 		{ "0_World_Map", new[] { typeof(BM_cUIController), typeof(BM_cMessageWndOpenButton), typeof(BM_cWorldMapController) } },
 		{ "0_InGame", new[] { typeof(BM_cGameController), typeof(BM_cUI_Ingame), typeof(BM_cTouch) } },
 		{ "0_PVP", new[] { typeof(BM_cMessageWndOpenButton), typeof(BM_cUIPVPController) } },
@@ -114,14 +114,31 @@ public static class Host
 					if (ClosedWindows.Contains(tRoot))
 						foreach (System.Reflection.FieldInfo fField in tRoot.GetFields())
 							if (fField.GetValue(cRoot) is BM_cUIBase cWindow) cWindow.gameObject.SetActive(false);
+					if (cRoot is BM_cUIController cUI) cUI.goDailyGift.SetActive(false);	// the day's gift popup, shown by the lobby's check
 					// The sign-in plug-in's object lives across scenes, as its own prefab does
 					if (cRoot is google) UnityEngine.Object.DontDestroyOnLoad(cRoot);
 				}
+				if (strName == "0_Lobby") Books();
 			});
 			if (strName == "0_InGame") StandIn.SceneObject("EventTexture").AddComponent<SpriteRenderer>();	// the combo banner the puzzle finds by name
 			if (strName == "0_Logo") Title(bConsent, bGuest);
 		};
 		SceneManager.LoadScene("0_CI");
+	}
+
+	// The lobby's two books (left: the map, right: PVP), the book script on each knowing both, and
+	// the book cameras and shadow that the script finds by name
+	static void Books()
+	{
+		foreach (string strObject in new[] { "Book_Camera_L", "Book_Camera_R", "Book_shadow_robby_R" }) StandIn.SceneObject(strObject);
+		GameObject goLeft = StandIn.SceneObject("BookDP_L"), goRight = StandIn.SceneObject("BookDP_R");
+		foreach (GameObject goBook in new[] { goLeft, goRight })
+		{
+			BM_cSceneLobby cBook = goBook.AddComponent<BM_cSceneLobby>();
+			cBook.bookLeft = goLeft;
+			cBook.bookRight = goRight;
+			cBook.eSelectType = goBook == goLeft ? BM_cSceneLobby.BM_eSelectGameType.eNORMAL : BM_cSceneLobby.BM_eSelectGameType.ePVP;
+		}
 	}
 
 	// The title screen's presses, delivered through the code's own handlers.

@@ -324,11 +324,8 @@ public class BM_cSceneController : MonoSingleton<BM_cSceneController> {
 			BM_cSceneController.Instance.bClickBook = false;
 			sSceneName = WORLDMAP;
 			break;
-		// The lobby state loads the world map scene, because the second assignment overwrites the
-		// first.
 		case BM_eSceneState.eLOBBY:
 			sSceneName = LOBBY;
-			sSceneName = WORLDMAP;
 			break;
 		case BM_eSceneState.eINGAME:
 			sSceneName = INGAME;

@@ -98,6 +98,12 @@ public class BM_cUIController : MonoSingleton<BM_cUIController>
 		switch( BM_cAppController.Instance.strSceneName )
 		{
 		case "0_World_Map":
+			// Tutorial 0 goes on at its map step after the lobby's book, as PVP resumes 15 at its step
+			if( BM_cSceneController.Instance.iTutorialResume == 1 )
+			{
+				BM_cAppController.Instance.InitStartTutorial();
+				BM_cSceneController.Instance.BM_CheckLobbyTuto(0);
+			}
 			break;
 		case "0_Lobby":
 			if( BM_cAppController.Instance.m_bConnectNetwork )

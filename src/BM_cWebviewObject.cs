@@ -139,9 +139,11 @@ public class BM_cWebviewObject : MonoBehaviour {
 
     public void WebviewSetVisible(string url)
     {
-        
-        
-
+        // The page is shown over the popup, its bottom edge kept clear for the popup's background
+        webviewObject.Init();
+        webviewObject.SetMargins(0, 0, 0, RemainHeight);
+        webviewObject.LoadURL(url);
+        webviewObject.SetVisible(true);
     }
 
 

@@ -9,6 +9,11 @@ public class CloudMessage : MonoSingleton<CloudMessage>
     {
         DontDestroyOnLoad(this);
     }
+    // The device registers for push as the app starts, so the login can send its id
+    void Start()
+    {
+        register();
+    }
     private void notificationReceivedEventCallback(System.Collections.Generic.Dictionary<string, object> dict)
     {
         Utils.logObject(dict);

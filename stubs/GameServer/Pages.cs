@@ -46,12 +46,20 @@ namespace GameServer
 				"accrank", q.Acc.AccRank, "booster", q.Acc.Booster));
 			Add("character/selectpersonalstate", (q, st) => R("1", "level", q.Acc.Level, "exp", q.Acc.Exp));
 			Add("character/selectothercharacterinfo", OtherInfo);
-			Add("notification/selectnotificationinfo", (q, st) => R("1", "PageOn", 0, "Url1", "0", "Url2", "0", "Url3", "0", "Url4", "0"));
+			Add("notification/selectnotificationinfo", Notices);
 			Add("event/checkeventhourheart", (q, st) => R("1", "CServertime", Store.Now(), "Event", new object[] {
 				D("IsEvent", Server.FreeHeartHours ? 1 : 0, "EventstartHour", 12, "EventendHour", 14), D("IsEvent", Server.FreeHeartHours ? 1 : 0, "EventstartHour", 19, "EventendHour", 21) }));
 			AddShop();
 			AddSocial();
 			AddPvp();
+		}
+
+		// A digit a page, 2 where the page is on, as the game reads PageOn
+		static object Notices(Req q, Store st)
+		{
+			int iOn = 0;
+			foreach (string strUrl in Server.Notices) iOn = iOn * 10 + (strUrl == null ? 0 : 2);
+			return R("1", "PageOn", iOn, "Url1", Server.Notices[0] ?? "0", "Url2", Server.Notices[1] ?? "0", "Url3", Server.Notices[2] ?? "0", "Url4", Server.Notices[3] ?? "0");
 		}
 
 		static void Add(string page, Page p) { auth[page.ToLowerInvariant()] = p; }

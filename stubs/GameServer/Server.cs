@@ -19,6 +19,9 @@ namespace GameServer
 		// Whether the free-heart hours (12-14 and 19-21 by the clock) run; off, so that a run doesn't
 		// depend on the time of day, unless a test turns them on
 		public static bool FreeHeartHours;
+		// The notice pages' picture addresses, pages 1 to 4 (null: the page is off); none unless a
+		// setting or a test puts one there
+		public static string[] Notices = new string[4];
 
 		// Starts listening on 127.0.0.1:port (a free port when 0), with an empty store, and returns
 		// the port.

@@ -10,7 +10,7 @@ using Xunit;
 
 public static class GameFixture
 {
-	// A first start with consent and guest login given, run to the world map
+	// A first start with consent and guest login given, run to the lobby or on through it to the map
 	public static void Boot(string strUntil = "0_World_Map")
 	{
 		StandIn.Reset();
@@ -18,7 +18,38 @@ public static class GameFixture
 		StandIn.PersistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(StandIn.PersistentDataPath);
 		Host.Start(true, true);
+		string strFirst = strUntil == "0_World_Map" ? "0_Lobby" : strUntil;
+		Assert.True(RunUntil(() => SceneManager.GetActiveScene().name == strFirst), "never reached " + strFirst);
+		if (strFirst == strUntil) return;
+		// The lobby of a first start: the day's gift (online) closed, the first tutorial that
+		// follows it skipped as the player can, then the left book to the map
+		BM_cAppController cApp = MonoSingleton<BM_cAppController>.Instance;
+		CloseTheDaysGift();
+		cApp.goTutoObject.GetComponent<BM_cTutoTalk>().BTN_SkipTutorial();
+		cApp.lMsgBox[0].GetComponent<BM_cMessageBox>().ClickYes();
+		Assert.True(RunUntil(() => !cApp.m_bTutorial && !MonoSingleton<BM_cUIController>.Instance.goDailyGift.activeInHierarchy && cApp.lMsgBox.Count == 0));
+		Touch(GameObject.Find("BookDP_L"));
 		Assert.True(RunUntil(() => SceneManager.GetActiveScene().name == strUntil), "never reached " + strUntil);
+	}
+
+	// The lobby's day's gift, once it shows, closed by its button, which starts the first tutorial
+	// (offline there is no gift and the tutorial starts by itself)
+	public static void CloseTheDaysGift()
+	{
+		BM_cAppController cApp = MonoSingleton<BM_cAppController>.Instance;
+		Assert.True(RunUntil(() => MonoSingleton<BM_cUIController>.Instance.goDailyGift.activeInHierarchy || cApp.m_bTutorial), "no day's gift");
+		Assert.True(RunUntil(() => { if (!cApp.m_bTutorial) MonoSingleton<BM_cUIController>.Instance.CloseDailyWnd(); return cApp.m_bTutorial; }), "no first tutorial");
+	}
+
+	// NGUI's touch: the OnClick message sent to the touched object's scripts
+	public static void Touch(GameObject go)
+	{
+		foreach (MonoBehaviour c in go.GetComponentsInChildren<MonoBehaviour>())
+		{
+			if (c.gameObject != go) continue;
+			System.Reflection.MethodInfo m = c.GetType().GetMethod("OnClick", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic, null, System.Type.EmptyTypes, null);
+			if (m != null) m.Invoke(c, null);
+		}
 	}
 
 	static string Here([System.Runtime.CompilerServices.CallerFilePath] string strPath = "") { return strPath; }

@@ -66,15 +66,15 @@ public class MailboxTests
 
 		Assert.Equal(1, Ui.cItemGridHeart.m_listData.Count);
 		Assert.Equal("1", Ui.goCountHeart.GetComponentInChildren<UILabel>().text);
-		Assert.False(Ui.goCountGift.activeSelf);
+		Assert.Equal("1", Ui.goCountGift.GetComponentInChildren<UILabel>().text);	// the lobby's day's gift alone
 		Assert.Equal(15, Item(Ui.cItemGridHeart, 0).iItemIndex);
 
 		Ui.BM_NetRecieveMsg(Item(Ui.cItemGridHeart, 0), false);
 		Settle();
 		Assert.Equal(1, App.sUserInfo.iRedBonusHeart);
-		Assert.Empty(App.sUserInfo.lMessageList);
+		Assert.DoesNotContain(App.sUserInfo.lMessageList, m => m.bMsgBoxHeart);
 		Assert.Equal(0, Ui.cItemGridHeart.m_listData.Count);
-		Assert.Empty(ServerMailbox(App.sUserInfo.strSessionID));
+		Assert.DoesNotContain(ServerMailbox(App.sUserInfo.strSessionID), s => s.EndsWith(":15"));
 	}
 
 	// The gift tab lists the daily gift apart from the hearts; receiving all of it sets the spring the server counts
@@ -140,7 +140,7 @@ public class MailboxTests
 
 		Ui.RecieveAll();
 		Settle();
-		Assert.Empty(App.sUserInfo.lMessageList);
+		Assert.DoesNotContain(App.sUserInfo.lMessageList, m => m.bMsgBoxHeart);
 		string strMe = App.sUserInfo.lAccountIndex + ":15";
 		Assert.Equal(new[] { strMe }, ServerMailbox(strBerry));
 		Assert.Equal(new[] { strMe }, ServerMailbox(strCherry));
@@ -159,14 +159,14 @@ public class MailboxTests
 		Ui.RecieveAll();
 		Settle();
 		Assert.Equal(5, App.sUserInfo.iRedBonusHeart);
-		Assert.Single(App.sUserInfo.lMessageList);
+		Assert.Single(App.sUserInfo.lMessageList, m => m.bMsgBoxHeart);
 		Assert.False(App.bOpenMsgBox);
 
 		Ui.BM_NetRecieveMsg(Item(Ui.cItemGridHeart, 0), false);
 		Settle();
 		Assert.True(App.bOpenMsgBox);
-		Assert.Single(App.sUserInfo.lMessageList);
-		Assert.Single(ServerMailbox(App.sUserInfo.strSessionID));
+		Assert.Single(App.sUserInfo.lMessageList, m => m.bMsgBoxHeart);
+		Assert.Single(ServerMailbox(App.sUserInfo.strSessionID), s => s.EndsWith(":15"));
 	}
 
 	// A message already taken elsewhere: the server's refusal shows the error and the entry stays listed

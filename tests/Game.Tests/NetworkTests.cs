@@ -271,7 +271,7 @@ public class NetworkTests
 			if (i < 319) sb.Append(',');
 		}
 		BM_cFileManager.BM_WriteFile(BM_cAppController.DAT_STAGEINFO, sb.ToString(), true, 2);
-		Assert.True(GameFixture.RunUntil(() => SceneManager.GetActiveScene().name == "0_World_Map"));
+		Assert.True(GameFixture.RunUntil(() => SceneManager.GetActiveScene().name == "0_Lobby"));
 		GameFixture.Frames(30);
 	}
 
@@ -283,7 +283,7 @@ public class NetworkTests
 		StandIn.PersistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(StandIn.PersistentDataPath);
 		SceneManager.LoadScene("0_CI");
-		Assert.True(GameFixture.RunUntil(() => SceneManager.GetActiveScene().name == "0_World_Map"));
+		Assert.True(GameFixture.RunUntil(() => SceneManager.GetActiveScene().name == "0_Lobby"));
 		GameFixture.Frames(30);
 	}
 }

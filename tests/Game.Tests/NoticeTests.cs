@@ -24,17 +24,24 @@ public class NoticeTests
 		return cView;
 	}
 
-	// Job 16: the title's notice check asks the server and takes its answer (no notices now)
+	// Job 16: the lobby's notice check shows the page the server has (page 2, with "don't show
+	// again"); the day's gift waits until it is closed
 	[Fact]
-	public void NoticeCheckAsksTheServerAndShowsNoneWhenThereAreNone()
+	public void TheLobbysNoticeCheckShowsTheServersNoticePage()
 	{
-		GameFixture.Boot();
-		Assert.False(App.m_bNetCheckNotif);
-		App.StartCoroutine(App.BM_coProcessUpdateNetCheck());
-		Assert.True(GameFixture.RunUntil(() => App.m_bNetCheckNotif, 200));
-		Assert.Equal(0, App.m_sNotifNetData.iNotifEnablePageNum2);
-		GameFixture.Frames(30);
-		Assert.Null(UnityEngine.Object.FindObjectOfType<BM_cWebviewObject>());
+		GameServer.Server.Notices[1] = "puzzle-server.example/notice2.png";
+		try
+		{
+			GameFixture.Boot("0_Lobby");
+			BM_cWebviewObject cView = WaitForWebView();
+			Assert.True(App.m_bNetCheckNotif);
+			Assert.Equal(2, App.m_iWebViewType);
+			Assert.Equal("puzzle-server.example/notice2.png", App.m_sNotifNetData.strNotifUrl2);
+			Assert.False(MonoSingleton<BM_cUIController>.Instance.goDailyGift.activeInHierarchy);
+			cView.CloseWebviewReShow();
+			Assert.True(GameFixture.RunUntil(() => MonoSingleton<BM_cUIController>.Instance.goDailyGift.activeInHierarchy, 300));
+		}
+		finally { GameServer.Server.Notices[1] = null; }
 	}
 
 	// "Don't show again" closes the notice and saves the choice; the page isn't shown again
@@ -71,13 +78,12 @@ public class NoticeTests
 		WaitForWebView();
 	}
 
-	// Push: with no push service the registration fails and the game marks the id as failed ("1")
+	// Push: the app registers as it starts; with no push service the registration fails and the
+	// game marks the id as failed ("1"), which the login sends
 	[Fact]
 	public void PushRegistrationWithoutServiceMarksTheIdFailed()
 	{
-		GameFixture.Boot();
-		Assert.Equal("0", App.m_strRegID);
-		MonoSingleton<CloudMessage>.Instance.register();
+		GameFixture.Boot("0_Logo");
 		Assert.Equal("1", App.m_strRegID);
 	}
 

@@ -25,8 +25,8 @@ public class StartTests
 		return Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
 	}
 
-	// Job 1: splash, intro, title with consent and guest login, loading, the map; the guest
-	// account is made on the server and logged in
+	// Job 1: splash, intro, title with consent and guest login, loading, the lobby, its book to
+	// the map; the guest account is made on the server and logged in
 	[Fact]
 	public void FirstStartWithConsentAndGuestLoginReachesTheMapLoggedIn()
 	{
@@ -72,23 +72,23 @@ public class StartTests
 	{
 		string strData = NewDataFolder();
 		StartGame(true, false, strData);
-		Assert.True(GameFixture.RunUntil(() => SceneManager.GetActiveScene().name == "0_World_Map"));
+		Assert.True(GameFixture.RunUntil(() => SceneManager.GetActiveScene().name == "0_Lobby"));
 
 		StartGame(false, false, strData);
-		Assert.True(GameFixture.RunUntil(() => SceneManager.GetActiveScene().name == "0_World_Map"));
+		Assert.True(GameFixture.RunUntil(() => SceneManager.GetActiveScene().name == "0_Lobby"));
 		Assert.False(string.IsNullOrEmpty(App.sUserInfo.strSessionID));
 	}
 
-	// Without a signed-in platform account no server login is sent: the game goes on to the map
+	// Without a signed-in platform account no server login is sent: the game goes on to the lobby
 	// on the device's own data
 	[Fact]
-	public void WithoutASignedInAccountTheMapOpensWithoutAServerLogin()
+	public void WithoutASignedInAccountTheLobbyOpensWithoutAServerLogin()
 	{
 		StartGame(true, true, NewDataFolder());
 		StandIn.SignedIn = false;
 		try
 		{
-			Assert.True(GameFixture.RunUntil(() => SceneManager.GetActiveScene().name == "0_World_Map"));
+			Assert.True(GameFixture.RunUntil(() => SceneManager.GetActiveScene().name == "0_Lobby"));
 			Assert.Equal(0L, App.sUserInfo.lAccountIndex);
 			Assert.True(string.IsNullOrEmpty(App.sUserInfo.strSessionID));
 		}

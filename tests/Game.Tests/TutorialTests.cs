@@ -10,33 +10,57 @@ public class TutorialTests
 
 	static string Line(int iLine) { return App.sLanguage[9][iLine].strOutString; }
 
-	// The first tutorial started as the day-reward reply starts it (no reward today)
+	// The first tutorial as a first start's lobby starts it: its day's gift closed
 	static void StartFirstTutorial()
 	{
-		GameFixture.Boot();
+		GameFixture.Boot("0_Lobby");
 		Assert.Equal(0, App.sUserInfo.aiTuto[0]);
-		Scenes.BM_CheckLobbyTuto(eTUTORIAL.eTUTO_SECTION_8_OKAY);
-		Assert.True(App.m_bTutorial);
+		GameFixture.CloseTheDaysGift();
 	}
 
-	// Job 15: the first tutorial's three lines are typed out, each moved on by taps, then the
-	// finger waits for the player's action
-	[Fact]
-	public void FirstTutorialTalksLineByLineThenWaitsForTheAction()
+	// The talk's lines, each typed out (the tap hint shows under a done line) and moved on by a
+	// tap, until the step waits for the player's action
+	static void TapThroughLines()
 	{
-		StartFirstTutorial();
-		Assert.True(App.goTutoObject.activeInHierarchy);
-		for (int iLine = 0; iLine < 3; iLine++)
+		while (!Scenes.bWaitAct)
 		{
-			// The line is done when the tap hint shows under it
-			Assert.True(GameFixture.RunUntil(() => Talk._sSelectedBody.sprFingerText.gameObject.activeSelf, 60), "line " + iLine);
-			Assert.Equal(Line(iLine), Talk._sSelectedBody.lbText.text);
+			Assert.True(GameFixture.RunUntil(() => Scenes.bWaitAct || Talk._sSelectedBody.sprFingerText.gameObject.activeSelf, 60), "line " + App.m_iTutoTalkIdx);
+			if (Scenes.bWaitAct) break;
+			Assert.Equal(Line(App.m_iTutoTalkIdx - 1), Talk._sSelectedBody.lbText.text);
 			Talk.BtnSkipTutoText();
 			GameFixture.Frames(2);
 		}
-		Assert.True(GameFixture.RunUntil(() => Scenes.bWaitAct, 30));
+	}
+
+	// Job 15: the first tutorial from a first start's day's gift: three lines, the finger on the
+	// book, the book to the map, stage 1 and its start button, into the first stage, where its own
+	// tutorial follows; the first tutorial is saved done
+	[Fact]
+	public void FirstTutorialRunsFromTheDaysGiftThroughTheBookToTheFirstStage()
+	{
+		StartFirstTutorial();
+		Assert.True(App.goTutoObject.activeInHierarchy);
+		TapThroughLines();
 		Assert.Equal(3, App.m_iTutoTalkIdx);
 		Assert.Equal(0, Scenes.iTutorialResume);
+
+		WorldMapTests.WriteThemePrefab(new[] { 1, 2, 3, 4 });
+		GameFixture.Touch(GameObject.Find("BookDP_L"));
+		Assert.True(GameFixture.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "0_World_Map"));
+		Assert.True(GameFixture.RunUntil(() => Scenes.bWaitAct && Scenes.iTutorialResume == 1, 300), "no map step");
+		Assert.True(App.goTutoObject.activeInHierarchy);
+		GameFixture.Frames(60);		// the map takes presses once it has settled
+		GameObject.Find("Stage_1").GetComponent<BM_cStageSelector>().OnClick();
+		Assert.True(GameFixture.RunUntil(() => Scenes.iTutorialResume == 2, 60));
+		TapThroughLines();
+		Assert.Equal(4, App.m_iTutoTalkIdx);
+		MonoSingleton<BM_cUIController>.Instance.cStageInfoUI.transform.Find("Popup_BG/Popup_BG/Button/Popup_Button_StartGame").GetComponent<BM_cStageInfoStart>().OnClick();
+
+		Assert.True(GameFixture.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "0_InGame"));
+		Assert.True(GameFixture.RunUntil(() => App.m_bTutorial && App.m_iTutoIdx == 3, 600), "no stage tutorial");
+		App.sUserInfo.aiTuto[0] = 0;
+		App.BM_cLoadData("cmn8");
+		Assert.Equal(1, App.sUserInfo.aiTuto[0]);
 	}
 
 	// A tap while a line is being typed shows the whole line at once; only the next tap moves on

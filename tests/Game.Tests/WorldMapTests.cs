@@ -9,7 +9,7 @@ public class WorldMapTests
 	// The first theme's prefab as its scene file holds it: in each area a camera, scenery, the
 	// character pack (third child), the area's ends and a bottle per stage with its cover, body,
 	// tag and stars; the main area's gate into the inner area and the inner area's way out
-	static void WriteThemePrefab(int[] aiMain, int[] aiInner = null)
+	internal static void WriteThemePrefab(int[] aiMain, int[] aiInner = null)
 	{
 		Transform trThema = Resources.Load<GameObject>("ThemaScene/Thema_0003").transform;
 		Transform trMain = trThema.Find("MainThema"), trInner = trThema.Find("InnerThema");
@@ -78,17 +78,6 @@ public class WorldMapTests
 		Settle();
 		MonoSingleton<BM_cAppController>.Instance.m_sEventData.iIsActiveCurEvent = 0;
 		cView.transform.Find("Popup_BG/Popup_BG/Button/Popup_Button_StartGame").GetComponent<BM_cStageInfoStart>().OnClick();
-	}
-
-	// NGUI's touch: the OnClick message sent to the touched object's scripts
-	static void Touch(GameObject go)
-	{
-		foreach (MonoBehaviour c in go.GetComponentsInChildren<MonoBehaviour>())
-		{
-			if (c.gameObject != go) continue;
-			System.Reflection.MethodInfo m = c.GetType().GetMethod("OnClick", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic, null, System.Type.EmptyTypes, null);
-			if (m != null) m.Invoke(c, null);
-		}
 	}
 
 	static BM_cStageSelector Stage(int iStage)
@@ -244,7 +233,7 @@ public class WorldMapTests
 		Assert.True(cMap.bMainThema);
 
 		Settle();
-		Touch(GameObject.Find("SwitchThema"));
+		GameFixture.Touch(GameObject.Find("SwitchThema"));
 		GameFixture.Frames(90);
 
 		Assert.Equal(!bOpens, cMap.bMainThema);
