@@ -127,6 +127,9 @@ public partial class BM_cNetwork : MonoSingleton<BM_cNetwork>
 						AndroidManager.GetInstance().CallJavaFunc("LogAndroid", "서버로 스테이지정보를 보낸다");
 						this.UploadAllStageInfo();
 					}
+					// The roulette's table, which the older login's reply carried; its reply makes
+					// the roulette.
+					this.StartNetwork(BM_cNetwork._eNET_ProtocolType.eITEM_GET_AD_TABLE_REQ, 0, 0, null, null, null, 0L, 0L, 0, 0L, null);
 					break;
 
 				// Result -18 starts member join; its own reply handler then logs in again.

@@ -240,7 +240,9 @@ namespace GameServer
 			return r;
 		}
 
-		// adtype 1..5 (roulette, single, cross, heart, blue heart); the roulette picks a table row.
+		// adtype 1..5 (the roulette of the lobby, the world map and PVP, heart, blue heart); the
+		// roulette picks a table row, mails its prize (kind 13, which the mailbox words for every
+		// item) and answers its slot on the wheel (1..6).
 		static object AdReward(Req q, Store st)
 		{
 			int type = q.I("adtype");
@@ -248,8 +250,8 @@ namespace GameServer
 			if (q.Acc.AdCount[type - 1] < 1) return R("-10");
 			q.Acc.AdCount[type - 1]--;
 			int row = st.Rnd.Next(AdTable.Length);
-			if (type <= 3) Give(q.Acc, AdTable[row][0], AdTable[row][1]);
-			return R("1", "remaincount", q.Acc.AdCount[type - 1], "itemnumber", row);
+			if (type <= 3) st.Send(q.Acc, 13, 1, AdTable[row][0], 0, AdTable[row][1], 0);
+			return R("1", "remaincount", q.Acc.AdCount[type - 1], "itemnumber", row + 1);
 		}
 
 		// Adds count of a message item kind to the account; returns the new total of that kind.

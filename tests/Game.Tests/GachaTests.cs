@@ -77,18 +77,21 @@ public class GachaTests
 		Assert.Equal(iBag, App.sUserInfo.lCharBag.Count);
 	}
 
+	// The roulette (made at login from the server's table) opens from its button
+	static void OpenRoulette()
+	{
+		GameFixture.Boot();
+		ShopTests.CloseStrayPopups();
+		MonoSingleton<BM_cUIController>.Instance.ShowVungleAdLobby();
+		Assert.True(GameFixture.RunUntil(() => App.sUserInfo.iAdvCount2 > 0 && App.cRoulet != null && App.cRoulet.gameObject.activeSelf, 1500));
+	}
+
 	// The roulette's prize is paid by watching an ad; no ad can be shown, so the player is told, no
 	// prize is asked for and the wheel can be tried again
 	[Fact]
 	public void TheRouletteWithoutAnAdGivesNoPrize()
 	{
-		GameFixture.Boot();
-		ShopTests.CloseStrayPopups();
-		// the roulette table (no caller in src sends this request; its reply makes the roulette)
-		MonoSingleton<BM_cNetwork>.Instance.StartNetwork(BM_cNetwork._eNET_ProtocolType.eITEM_GET_AD_TABLE_REQ);
-		Assert.True(GameFixture.RunUntil(() => App.cRoulet != null, 1500));
-		MonoSingleton<BM_cUIController>.Instance.ShowVungleAdLobby();
-		Assert.True(GameFixture.RunUntil(() => App.sUserInfo.iAdvCount2 > 0 && App.cRoulet.gameObject.activeSelf, 1500));
+		OpenRoulette();
 		int iAds = App.sUserInfo.iAdvCount2, iGem = App.sUserInfo.iGem;
 
 		App.cRoulet.OpenAd();
@@ -98,5 +101,27 @@ public class GachaTests
 		Assert.True(App.cRoulet.bEnableAd);
 		Assert.Equal(iAds, App.sUserInfo.iAdvCount2);
 		Assert.Equal(iGem, App.sUserInfo.iGem);
+	}
+
+	// Once an ad is watched the wheel stops on the slot that the server drew, and the prize comes
+	// by mail: the mailbox count goes up, the account is untouched and the mailbox holds that slot's prize
+	[Fact]
+	public void TheRouletteStopsOnTheServersSlotAndMailsItsPrize()
+	{
+		OpenRoulette();
+		int iMail = App.sUserInfo.iTakeMessageCnt, iGem = App.sUserInfo.iGem, iSpring = App.sUserInfo.iSpring;
+
+		// the request that the roulette sends when the ad ends (the stand-in shows none)
+		MonoSingleton<BM_cNetwork>.Instance.StartNetwork(BM_cNetwork._eNET_ProtocolType.eITEM_REWARD_ADV_ADDITEM_REQ, 2);
+		Assert.True(GameFixture.RunUntil(() => ShopTests.MsgBox(248) != null && App.sUserInfo.iTakeMessageCnt == iMail + 1, 1500));
+		Assert.Equal(new[] { iGem, iSpring }, new[] { App.sUserInfo.iGem, App.sUserInfo.iSpring });
+		// slot k (from 0) stops in the 40 degrees from 40 + 60k
+		float fAngle = (App.cRoulet.goBoardCenter.transform.localEulerAngles.z + 320f) % 360f;
+		int k = (int)fAngle / 60;
+		Assert.InRange(fAngle - 60 * k, 0f, 40f);
+		ShopTests.MsgBox(248).ClickCheck();
+		MailboxTests.OpenMailbox();
+		Assert.Equal(App.asAdvDataInfo[k].iAdvItemIndex, App.sUserInfo.lMessageList[0].iMsgBoxItemIndex);
+		Assert.Equal(App.asAdvDataInfo[k].iAdvItemCount, App.sUserInfo.lMessageList[0].iMsgBoxItemcount);
 	}
 }

@@ -10,7 +10,7 @@ public class MailboxTests
 	static BM_cMessageUI Ui { get { return MonoSingleton<BM_cUIController>.Instance.cMessageUI; } }
 
 	// The map's mailbox button is pressed; the window opens once the server's list is in
-	static void OpenMailbox()
+	internal static void OpenMailbox()
 	{
 		BM_cMessageWndOpenButton b = Object.FindObjectOfType<BM_cMessageWndOpenButton>();
 		b.StartCoroutine(b.clickAction());
