@@ -164,8 +164,7 @@ public partial class BM_cUI_Ingame : MonoSingleton<BM_cUI_Ingame>
 	
 	/// <summary>
 	/// A cleared stage keeps its best score and star count (the stars lit on the score gauge, one
-	/// at least for the clear) in the saved stage record; the login uploads records above the
-	/// server's.
+	/// at least for the clear) in the saved stage record, and sends that record to the server.
 	/// </summary>
 	private void BM_SetStageRecord()
 	{
@@ -185,6 +184,7 @@ public partial class BM_cUI_Ingame : MonoSingleton<BM_cUI_Ingame>
 		if(cApp.iProgressStageNum < iStage)
 			cApp.iProgressStageNum = iStage;
 		cApp.BM_cSaveData(BM_cAppController.DAT_STAGEINFO, false);
+		MonoSingleton<BM_cNetwork>.Instance.StartNetwork(BM_cNetwork._eNET_ProtocolType.eSTAGEINFO_SEND_SCORE_REQ, iStage, cApp.sUserInfo.ArrsStageProgress[iStage].iGetStar, null, "normal", null, cApp.sUserInfo.ArrsStageProgress[iStage].iGetScore);
 	}
 
 	public void BTN_ClosePopup(GameObject go = null)

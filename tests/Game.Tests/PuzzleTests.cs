@@ -12,20 +12,22 @@ public class PuzzleTests
 	static BM_cAppController App { get { return MonoSingleton<BM_cAppController>.Instance; } }
 	static BM_cGameController Gc { get { return MonoSingleton<BM_cGameController>.Instance; } }
 
-	// Boot, pick the stage as the stage-info start button does, load the in-game scene and wait
-	// until the board takes touches; a stage played before keeps its first-play tutorial shut
+	// Boot with the stage before this one cleared, so that the map opens on this one; press its
+	// bottle and the window's start as the player does, and wait until the board takes touches.
+	// A stage played before keeps its first-play tutorial shut
 	internal static void StartStage(int iStage, bool bPlayedBefore = false)
 	{
 		GameFixture.Boot();
-		MonoSingleton<BM_cUIController>.Instance.cStageInfoUI.selectStage = iStage + 1;
+		WorldMapTests.Settle();
+		if (iStage > 0) App.sUserInfo.ArrsStageProgress[iStage - 1].iGetStar = 1;
+		App.iProgressStageNum = iStage - 1;
 		if (bPlayedBefore) App.sUserInfo.ArrsStageProgress[iStage].iGetScore = 1;
-		App.iSelStageNum = iStage;
-		App.iSaveBeforePlayStar = App.sUserInfo.ArrsStageProgress[iStage].iGetStar;
-		App.iSaveBeforeScore = App.sUserInfo.ArrsStageProgress[iStage].iGetScore;
-		App.m_iPVPSelStage = 0;
-		MonoSingleton<BM_cSceneController>.Instance.BM_GoLoading(BM_cSceneController.BM_eSceneState.eINGAME, true);
+		WorldMapTests.WriteThemePrefab(System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Range(1, 16)), new[] { 17, 18 });
+		WorldMapTests.LoadMap();
+		GameFixture.Frames(40);
+		WorldMapTests.PressStart(WorldMapTests.PressStage(iStage + 1));
 		Assert.True(GameFixture.RunUntil(() => SceneManager.GetActiveScene().name == "0_InGame", 500));
-		Assert.True(GameFixture.RunUntil(() => Gc.m_iMaxMoveCnt > 0 && !Gc.BM_CheckDontTouch(), 1000), "board never took touches, stage " + Gc.m_iIngameStageNum + " sel " + App.iSelStageNum);
+		Assert.True(GameFixture.RunUntil(() => Gc.m_iMaxMoveCnt > 0 && !Gc.BM_CheckDontTouch()), "board never took touches, stage " + Gc.m_iIngameStageNum + " sel " + App.iSelStageNum);
 	}
 
 	// The engine's mouse messages on a cookie (Unity calls them by name on the touched object)
@@ -131,8 +133,8 @@ public class PuzzleTests
 	}
 
 	// Collecting the three red cookies within the moves clears the stage: the success result
-	// shows, the stage keeps its score and a star in the saved record, and closing goes back to
-	// the map
+	// shows, the stage keeps its score and a star in the saved record and on the server at once,
+	// and closing goes back to the map
 	[Fact]
 	public void CollectingTheRedCookiesClearsTheStageAndRecordsIt()
 	{
@@ -149,6 +151,8 @@ public class PuzzleTests
 		BM_sStageInfo sRecord = App.sUserInfo.ArrsStageProgress[3];
 		Assert.Equal(Gc.m_iGameScore, sRecord.iGetScore);
 		Assert.InRange(sRecord.iGetStar, 1, 3);
+		Assert.True(GameFixture.RunUntil(() => App.sUserInfo.ArrsNetStageProgress[3].iGetScore == sRecord.iGetScore, 300));
+		Assert.Equal(sRecord.iGetScore.ToString(), FriendTests.Post("ngame/selectgamerecord", "sessionid", App.sUserInfo.strSessionID, "start", "4", "end", "4")["allrecords"][0]["spoint"].Value);
 
 		// The saved record reads back the same
 		App.sUserInfo.ArrsStageProgress[3].iGetScore = 0;
