@@ -45,8 +45,7 @@ public class PuzzleBossTests
 		Assert.Equal(0, Gc.iGameEnd);
 		Assert.False(Gc.m_bBossDie);
 
-		SwapAny();
-		SwapAny();
+		while (Gc.iGameEnd == 0 && Gc.m_iMoveCnt > 0) SwapAny();
 		Assert.True(GameFixture.RunUntil(() => Gc.iGameEnd == (int)BM_cGameController.eGameEnd.SUCCESS, 600), "boss never defeated, gauge " + Gc.sIngameBossChar.iBossGage);
 		Assert.True(Gc.m_bBossDie);
 		Assert.Equal(0, Gc.sIngameBossChar.iBossGage);

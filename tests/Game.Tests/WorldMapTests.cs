@@ -9,7 +9,7 @@ public class WorldMapTests
 	// The first theme's prefab as its scene file holds it: in each area a camera, scenery, the
 	// character pack (third child), the area's ends and a bottle per stage with its cover, body,
 	// tag and stars; the main area's gate into the inner area and the inner area's way out
-	static void WriteThemePrefab(int[] aiMain, int[] aiInner = null)
+	internal static void WriteThemePrefab(int[] aiMain, int[] aiInner = null)
 	{
 		Transform trThema = Resources.Load<GameObject>("ThemaScene/Thema_0003").transform;
 		Transform trMain = trThema.Find("MainThema"), trInner = trThema.Find("InnerThema");
@@ -57,7 +57,7 @@ public class WorldMapTests
 		return cApp;
 	}
 
-	static void LoadMap()
+	internal static void LoadMap()
 	{
 		BM_cWorldMapController cOld = Object.FindObjectOfType<BM_cWorldMapController>();
 		MonoSingleton<BM_cSceneController>.Instance.BM_GoLoading(BM_cSceneController.BM_eSceneState.eWORLDMAP);
@@ -67,13 +67,13 @@ public class WorldMapTests
 	}
 
 	// Buttons ignore presses while a reply is awaited, as the player's would be
-	static void Settle()
+	internal static void Settle()
 	{
 		Assert.True(GameFixture.RunUntil(() => !MonoSingleton<BM_cNetwork>.Instance.bWaitResponse, 600));
 	}
 
 	// The window's start button, outside the server's free-heart hours
-	static void PressStart(BM_cStageViewUI cView)
+	internal static void PressStart(BM_cStageViewUI cView)
 	{
 		Settle();
 		MonoSingleton<BM_cAppController>.Instance.m_sEventData.iIsActiveCurEvent = 0;
@@ -107,7 +107,7 @@ public class WorldMapTests
 	}
 
 	// Presses a stage bottle and waits for its window
-	static BM_cStageViewUI PressStage(int iStage)
+	internal static BM_cStageViewUI PressStage(int iStage)
 	{
 		Settle();
 		Stage(iStage).OnClick();
