@@ -57,7 +57,7 @@ public class WorldMapTests
 		return cApp;
 	}
 
-	static void LoadMap()
+	internal static void LoadMap()
 	{
 		BM_cWorldMapController cOld = Object.FindObjectOfType<BM_cWorldMapController>();
 		MonoSingleton<BM_cSceneController>.Instance.BM_GoLoading(BM_cSceneController.BM_eSceneState.eWORLDMAP);
@@ -67,13 +67,13 @@ public class WorldMapTests
 	}
 
 	// Buttons ignore presses while a reply is awaited, as the player's would be
-	static void Settle()
+	internal static void Settle()
 	{
 		Assert.True(GameFixture.RunUntil(() => !MonoSingleton<BM_cNetwork>.Instance.bWaitResponse, 600));
 	}
 
 	// The window's start button, outside the server's free-heart hours
-	static void PressStart(BM_cStageViewUI cView)
+	internal static void PressStart(BM_cStageViewUI cView)
 	{
 		Settle();
 		MonoSingleton<BM_cAppController>.Instance.m_sEventData.iIsActiveCurEvent = 0;
@@ -96,7 +96,7 @@ public class WorldMapTests
 	}
 
 	// Presses a stage bottle and waits for its window
-	static BM_cStageViewUI PressStage(int iStage)
+	internal static BM_cStageViewUI PressStage(int iStage)
 	{
 		Settle();
 		Stage(iStage).OnClick();
