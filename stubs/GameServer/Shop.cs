@@ -10,19 +10,22 @@ namespace GameServer
 		// Server prices are the game's shop table (data/shop.csv, the rows the shop shows): a buy
 		// code (e_ITEMIDX) or charge code picks a row; column 2 is the amount, 4 the gem price,
 		// 5 the spring price.
-		static int[][] s_aShopRows;
+		static int[][] ShopRows() { return Table("shop"); }
 
-		static int[][] ShopRows()
+		// A table of the game's (data/NAME.csv) as numbers, its header row left out.
+		static readonly Dictionary<string, int[][]> s_dicTables = new Dictionary<string, int[][]>();
+
+		static int[][] Table(string name)
 		{
-			if (s_aShopRows == null)
+			if (!s_dicTables.ContainsKey(name))
 			{
 				List<int[]> rows = new List<int[]>();
-				string[] lines = System.IO.File.ReadAllLines(System.IO.Path.Combine(UnityEngine.StandIn.ResourcesPath, "data", "shop.csv"));
+				string[] lines = System.IO.File.ReadAllLines(System.IO.Path.Combine(UnityEngine.StandIn.ResourcesPath, "data", name + ".csv"));
 				for (int i = 1; i < lines.Length; i++)
 					if (lines[i].Trim().Length > 0) rows.Add(Array.ConvertAll(lines[i].Split(','), c => int.Parse(c.Trim())));
-				s_aShopRows = rows.ToArray();
+				s_dicTables[name] = rows.ToArray();
 			}
-			return s_aShopRows;
+			return s_dicTables[name];
 		}
 
 		static int[] ShopRow(int code)
@@ -179,7 +182,8 @@ namespace GameServer
 			}
 			List<int> pool = new List<int>();
 			int theme = Math.Max(1, Math.Min(DrawPool.Length, q.I("theme")));
-			for (int i = 0; i < theme; i++) pool.AddRange(DrawPool[i]);
+			// only characters that the game's character table (data/char_stat, five rows each) holds
+			for (int i = 0; i < theme; i++) pool.AddRange(Array.FindAll(DrawPool[i], c => c < Table("char_stat").Length / 5));
 			int item = pool[st.Rnd.Next(pool.Count)];
 			a.Mercs.Add(new Merc { Uid = st.Uid(), Item = item, Grade = grade });
 			a.Owned.Add(item * 5 + grade - 1);

@@ -30,12 +30,18 @@ namespace GameServer
 			Add("message/messagecountinfo", (q, st) => R("1", "mcount", q.Acc.Messages.Count));
 			Add("message/sendnormalitemreq", (q, st) => Reward(q, st, "stage" + q.I("id"), 1));
 			Add("message/sendthemeitemreq", (q, st) => Reward(q, st, "theme" + q.I("themeid"), 29));
+			// A row of the game's collection table (data/char_collection: three characters as
+			// character index * 5 + grade - 1, then the reward's item and count) is given once, by
+			// mail, when all three are held (the main character's grades up to its own count); else
+			// -11, which the game answers with its common error box.
 			Add("message/collectrewardreq", (q, st) =>
 			{
 				int i = q.I("rewardindex");
-				if (i < 0 || i >= 18 || q.Acc.Collect[i]) return R("-7");
+				if (i < 0 || i >= Table("char_collection").Length || q.Acc.Collect[i]) return R("-7");
+				int[] row = Table("char_collection")[i];
+				for (int j = 0; j < 3; j++) if (!q.Acc.Owned.Contains(row[j]) && row[j] >= q.Acc.Grade) return R("-11");
 				q.Acc.Collect[i] = true;
-				st.Send(q.Acc, 1, 1, 30, 3, 1, 0);
+				st.Send(q.Acc, 1, 1, row[3], 1, row[4], 0);
 				return R("1");
 			});
 			// One daily gift per day, on a seven-day cycle: eventno is the gift's day (1..7).

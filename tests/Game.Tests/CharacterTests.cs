@@ -24,11 +24,9 @@ public class CharacterTests
 		return Object.FindObjectOfType<BM_cEvolutionCharBox>();
 	}
 
-	[Fact]
-	public void EvolvingTheMainCharacterRaisesItsRankAndSpendsSpring()
+	// 1300 springs bought as a player would: gems paid for in the store, then a pack of springs
+	static void BuySpring()
 	{
-		BM_cAppController cApp = Booted();
-		// the spring is bought as a player would: gems paid for in the store, then a pack of 1300 springs
 		ShopTests.CloseStrayPopups();
 		GoogleIAB.TestCompletePurchase(MonoSingleton<IAPBilling>.Instance.SKUS[2], "order-1");
 		Assert.True(GameFixture.RunUntil(() => ShopTests.MsgBox(202) != null, 1500));
@@ -37,7 +35,24 @@ public class CharacterTests
 		ShopTests.Confirm(102);
 		ShopTests.MsgBox(202).ClickCheck();
 		GameFixture.Frames(30);
-		Assert.Equal(1300, cApp.sUserInfo.iSpring);
+		Assert.Equal(1300, MonoSingleton<BM_cAppController>.Instance.sUserInfo.iSpring);
+	}
+
+	// A spring draw from the shop's draw tab, past the shop's two-second tap lock; its popup
+	static BM_cGachaPopupBox DrawWithSpring()
+	{
+		GameFixture.Frames(70);
+		BM_cShopUI cShop = ShopTests.OpenShop(0);
+		cShop.BM_BTN_BUY(0, 0);
+		ShopTests.Confirm(106);
+		return cShop.goGachaObj;
+	}
+
+	[Fact]
+	public void EvolvingTheMainCharacterRaisesItsRankAndSpendsSpring()
+	{
+		BM_cAppController cApp = Booted();
+		BuySpring();
 		BM_cEvolutionCharBox cBox = OpenEvolution(0);
 		Assert.Equal("3", cBox.lbCurStar.text);
 		Assert.Equal("1050", cBox.lbRevolCost.text);
@@ -48,6 +63,26 @@ public class CharacterTests
 		Assert.Equal(3, cApp.sUserInfo.lCharBag[0].charIndex);
 		Assert.Equal(4, cApp.sUserInfo.iChar0Star);
 		Assert.Equal(250, cApp.sUserInfo.iSpring);
+	}
+
+	// A drawn character is one that the character table holds: its evolution opens with its rank
+	// and evolves it
+	[Fact]
+	public void ADrawnCharacterEvolves()
+	{
+		BM_cAppController cApp = Booted();
+		BuySpring();
+		BM_cGachaPopupBox cPopup = DrawWithSpring();
+		Assert.True(GameFixture.RunUntil(() => cPopup.bEndGachaView, 1500));
+		cPopup.BTN_CloseGacha();
+		GameFixture.Frames(10);
+		int iBag = cApp.sUserInfo.lCharBag.Count - 1, iDrawn = cApp.sUserInfo.lCharBag[iBag].charIndex;
+		BM_cEvolutionCharBox cBox = OpenEvolution(iBag);
+		Assert.Equal((iDrawn % 5 + 1).ToString(), cBox.lbCurStar.text);
+
+		cBox.BTN_StartRevolution();
+		GameFixture.Frames(200);
+		Assert.Equal(iDrawn + 1, cApp.sUserInfo.lCharBag[iBag].charIndex);
 	}
 
 	[Fact]
@@ -71,31 +106,49 @@ public class CharacterTests
 		return cApp.lMsgBox.Count == 0 ? -1 : cApp.lMsgBox[cApp.lMsgBox.Count - 1].GetComponent<BM_cMessageBox>().iMsgIndex;
 	}
 
+	// The claim that a complete collection row sends (the row's index), and its answer
+	static void ClaimCollection(int iRow)
+	{
+		MonoSingleton<BM_cNetwork>.Instance.StartNetwork(BM_cNetwork._eNET_ProtocolType.eMESSAGE_REWARD_COLLECTION_REQ, iRow);
+		GameFixture.Frames(60);
+	}
+
+	// A collection row's reward (data/char_collection row 2: characters 5, 10 and 15; 5 springs) is
+	// refused until those characters are held, then mailed once and marked on its row
 	[Fact]
-	public void ACollectionRewardIsGivenOnceAndMarkedOnItsRow()
+	public void ACollectionRowGivesItsOwnRewardOnceItsCharactersAreHeld()
 	{
 		BM_cAppController cApp = Booted();
 		// The bag window's collection button asks for the collection and opens its window
 		OpenBag().BM_CharCollect();
 		GameFixture.Frames(120);
 		BM_cCharacterCollectUI cCollect = Object.FindObjectOfType<BM_cCharacterCollectUI>();
-		Assert.True(cCollect.gameObject.activeInHierarchy);
-		Assert.False(((BM_cItemCollection)cCollect.cItemGrid.m_listData[1]).bGetReward);
+		ClaimCollection(2);
+		Assert.Equal(163, LastMessage(cApp));
+		Assert.False(cApp.m_abCollectRewardCheck[2]);
+		ShopTests.MsgBox(163).ClickCheck();
 
-		// The claim that a complete row sends
-		MonoSingleton<BM_cNetwork>.Instance.StartNetwork(BM_cNetwork._eNET_ProtocolType.eMESSAGE_REWARD_COLLECTION_REQ, 1);
-		GameFixture.Frames(60);
+		// spring draws until the row's characters are held (each draw asks the collection again)
+		BuySpring();
+		BM_cGachaPopupBox cPopup = DrawWithSpring();
+		while (!(cApp.m_abCollectCharInfo[5] && cApp.m_abCollectCharInfo[10] && cApp.m_abCollectCharInfo[15]) && cApp.sUserInfo.iSpring >= 100)
+		{
+			int iBag = cApp.sUserInfo.lCharBag.Count;
+			cPopup.BTN_GachaRevival();
+			Assert.True(GameFixture.RunUntil(() => cApp.sUserInfo.lCharBag.Count > iBag, 600));
+		}
+		Assert.False(((BM_cItemCollection)cCollect.cItemGrid.m_listData[2]).bGetReward);
 
-		Assert.True(cApp.m_abCollectRewardCheck[1]);
-		Assert.False(cApp.m_abCollectRewardCheck[0]);
-		Assert.True(((BM_cItemCollection)cCollect.cItemGrid.m_listData[1]).bGetReward);
+		ClaimCollection(2);
 		Assert.Equal(162, LastMessage(cApp));
+		Assert.True(cApp.m_abCollectRewardCheck[2]);
+		Assert.True(((BM_cItemCollection)cCollect.cItemGrid.m_listData[2]).bGetReward);
+		JSONUsing.JSONNode jsMail = FriendTests.Post("message/selectmessageinfo", "sessionid", cApp.sUserInfo.strSessionID)[0];
+		Assert.Equal("3 5", jsMail["ItemIndex"].Value + " " + jsMail["itemcount"].Value);
 
 		// A second claim is refused by the server as already given
-		MonoSingleton<BM_cNetwork>.Instance.StartNetwork(BM_cNetwork._eNET_ProtocolType.eMESSAGE_REWARD_COLLECTION_REQ, 1);
-		GameFixture.Frames(60);
+		ClaimCollection(2);
 		Assert.Equal(170, LastMessage(cApp));
-		Assert.True(cApp.m_abCollectRewardCheck[1]);
 	}
 
 	// The bag window opened with its button; its list's card prefab is as the scene sets it
