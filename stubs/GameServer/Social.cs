@@ -130,23 +130,31 @@ namespace GameServer
 		}
 
 		// type 0 reads which invite rewards were taken; 5, 12, 25 or 40 (the invited friends'
-		// milestones, which the client counts) takes that one, once.
+		// milestones, which the client counts) takes that one, once: as many gems as the step's
+		// button shows, by mail (sender kind 10, which the mailbox words for gems only).
 		static object InviteReward(Req q, Store st)
 		{
 			int slot = Array.IndexOf(new[] { 5, 12, 25, 40 }, q.I("type")) + 1;
-			if (slot > 0) return q.Acc.Claimed.Add("invite" + slot) ? R("1") : R("-58");
+			if (slot > 0)
+			{
+				if (!q.Acc.Claimed.Add("invite" + slot)) return R("-58");
+				st.Send(q.Acc, 10, 1, 9, 0, q.I("type"), 0);
+				return R("1");
+			}
 			if (q.I("type") != 0) return R("-58");
 			Dictionary<string, object> r = R("1");
 			for (int i = 1; i <= 4; i++) r["type" + i] = q.Acc.Claimed.Contains("invite" + i) ? 1 : 0;
 			return r;
 		}
 
-		// A heart (type 0 red, 1 blue) goes to the friend's mailbox, from this account.
+		// A red heart goes to the friend's mailbox, from this account. type tells the game's ask
+		// (1, from the friend window) from its answer to one (3, from the mailbox): both are the red
+		// heart, the one whose ask the mailbox draws as an ask (Heart_Ask_Icon).
 		static object Heart(Req q, Store st, int icon)
 		{
 			Account f = st.ByIndex(q.L("FriendAccount"));
 			if (f == null) return R("-4");
-			st.Send(f, q.Acc.Index, 0, q.I("type") == 1 ? 16 : 15, 0, 1, icon);
+			st.Send(f, q.Acc.Index, 0, 15, 0, 1, icon);
 			return R("1");
 		}
 

@@ -110,8 +110,27 @@ public class FriendTests
 		GameFixture.Frames(10);
 		Assert.Equal(bClaimed, App.bOpenMsgBox);
 		Assert.Equal(bClaimed ? "1" : "0", Post("message/sendfriendrewarditemreq", "sessionid", App.sUserInfo.strSessionID, "type", "0")[strServerFlag].Value);
+		// the claimed step's gems (as many as the step shows) come by mail
+		JSONNode jsMail = Post("message/selectmessageinfo", "sessionid", App.sUserInfo.strSessionID)[0];
+		Assert.Equal(bClaimed ? "9 " + strMilestone : " ", jsMail["ItemIndex"].Value + " " + jsMail["itemcount"].Value);
 		Color c = MonoSingleton<BM_cUIController>.Instance.transform.FindChild("Popup/Popup_Friend/Popup_BG/FriendInviteResult/" + strMilestone + "/UI_Button_Nessage").GetComponent<UISprite>().color;
 		Assert.Equal(bClaimed ? Color.gray : Color.white, c);
+	}
+
+	// The friend window's ask for a heart (type 1) reaches the friend as an ask for a red heart,
+	// the one the mailbox draws with the ask icon
+	[Fact]
+	public void TheFriendWindowsAskReachesTheFriendAsAnAskForARedHeart()
+	{
+		BootLoggedIn();
+		BM_cFriendUI f = OpenFriends();
+		OtherPlayer("friend", "Berry");
+		JSONNode jsFriend = Post("ngame/login", "id", "friend", "pw", "pw");
+
+		f.BM_RealSendAskHeart(new BM_cFriendItem { lFriendAccount = long.Parse(jsFriend["accountindex"].Value) });
+		JSONNode jsAsk = null;
+		Assert.True(GameFixture.RunUntil(() => (jsAsk = Post("message/selectmessageinfo", "sessionid", jsFriend["sessionid"].Value)[0])["messageuid"].Value != "0", 300));
+		Assert.Equal("15 11", jsAsk["ItemIndex"].Value + " " + jsAsk["iconindex"].Value);
 	}
 
 	// Posts to the server stand-in as a game client does (form fields in, JSON out)

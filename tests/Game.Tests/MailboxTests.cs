@@ -39,10 +39,10 @@ public class MailboxTests
 
 	static BM_cReuseMessageItem Row(UIReuseGrid grid, int i) { return (BM_cReuseMessageItem)grid.CellListData[i]; }
 
-	// A friend's gift of a heart (red 0, blue 1) to the player
-	static void SendHeart(string strFriend, int iType)
+	// A friend's heart to the player, as the friend's mailbox answers an ask (type 3)
+	static void SendHeart(string strFriend)
 	{
-		FriendTests.Post("message/addheartreq", "sessionid", strFriend, "FriendAccount", App.sUserInfo.lAccountIndex.ToString(), "type", iType.ToString(), "messageuid", "0");
+		FriendTests.Post("message/addheartreq", "sessionid", strFriend, "FriendAccount", App.sUserInfo.lAccountIndex.ToString(), "type", "3", "messageuid", "0");
 	}
 
 	// The messages a player's mailbox holds on the server, by sender
@@ -61,7 +61,7 @@ public class MailboxTests
 	{
 		FriendTests.BootLoggedIn();
 		string strFriend = FriendTests.OtherPlayer("friend", "Berry");
-		SendHeart(strFriend, 0);
+		SendHeart(strFriend);
 		OpenMailbox();
 
 		Assert.Equal(1, Ui.cItemGridHeart.m_listData.Count);
@@ -83,7 +83,7 @@ public class MailboxTests
 	{
 		FriendTests.BootLoggedIn();
 		string strFriend = FriendTests.OtherPlayer("friend", "Berry");
-		SendHeart(strFriend, 1);
+		SendHeart(strFriend);
 		FriendTests.Post("message/eventcheckreq", "sessionid", App.sUserInfo.strSessionID);
 		GiveRows();
 		OpenMailbox();
@@ -96,7 +96,7 @@ public class MailboxTests
 		Ui.RecieveAll();
 		Settle();
 		Assert.Equal(50, App.sUserInfo.iSpring);
-		Assert.Equal(0, App.sUserInfo.iBlueBonusHeart);
+		Assert.Equal(0, App.sUserInfo.iRedBonusHeart);
 		Assert.Single(App.sUserInfo.lMessageList);
 		Assert.True(App.sUserInfo.lMessageList[0].bMsgBoxHeart);
 	}
@@ -108,8 +108,8 @@ public class MailboxTests
 	{
 		FriendTests.BootLoggedIn();
 		string strFriend = FriendTests.OtherPlayer("friend", "Berry");
-		FriendTests.Post("message/askheartreq", "sessionid", strFriend, "FriendAccount", App.sUserInfo.lAccountIndex.ToString(), "type", "0");
-		SendHeart(strFriend, 0);
+		FriendTests.Post("message/askheartreq", "sessionid", strFriend, "FriendAccount", App.sUserInfo.lAccountIndex.ToString(), "type", "1");
+		SendHeart(strFriend);
 		GiveRows();
 		OpenMailbox();
 
@@ -134,7 +134,7 @@ public class MailboxTests
 		string strBerry = FriendTests.OtherPlayer("berry", "Berry");
 		string strCherry = FriendTests.OtherPlayer("cherry", "Cherry");
 		foreach (string s in new[] { strBerry, strCherry })
-			FriendTests.Post("message/askheartreq", "sessionid", s, "FriendAccount", App.sUserInfo.lAccountIndex.ToString(), "type", "0");
+			FriendTests.Post("message/askheartreq", "sessionid", s, "FriendAccount", App.sUserInfo.lAccountIndex.ToString(), "type", "1");
 		OpenMailbox();
 		Assert.Equal(2, Ui.cItemGridHeart.m_listData.Count);
 
@@ -153,7 +153,7 @@ public class MailboxTests
 	{
 		FriendTests.BootLoggedIn();
 		string strFriend = FriendTests.OtherPlayer("friend", "Berry");
-		for (int i = 0; i < 6; i++) SendHeart(strFriend, 0);
+		for (int i = 0; i < 6; i++) SendHeart(strFriend);
 		OpenMailbox();
 
 		Ui.RecieveAll();
