@@ -48,8 +48,8 @@ public class PuzzleTests
 	static int Kind(int iRow, int iCol) { return (int)Gc.m_acCookie[iRow, iCol].eMyKind; }
 
 	// A swap of neighbours that lines up three or more plain cookies of one colour other than
-	// iNotKind (kinds 1-7), or null
-	internal static int[] FindSwap(int iNotKind)
+	// iNotKind (kinds 1-7; of kind iKind when given), or null
+	internal static int[] FindSwap(int iNotKind, int iKind = 0)
 	{
 		int iH = Gc.m_iMapSizeH, iW = Gc.m_iMapSizeW;
 		int[,] aiKind = new int[iH, iW];
@@ -65,7 +65,7 @@ public class PuzzleTests
 					int t = aiKind[r, c]; aiKind[r, c] = aiKind[r2, c2]; aiKind[r2, c2] = t;
 					int iLine = Line(aiKind, r, c) > 0 ? Line(aiKind, r, c) : Line(aiKind, r2, c2);
 					aiKind[r2, c2] = aiKind[r, c]; aiKind[r, c] = t;
-					if (iLine > 0 && iLine != iNotKind) return new[] { r, c, r2, c2 };
+					if (iLine > 0 && iLine != iNotKind && (iKind == 0 || iLine == iKind)) return new[] { r, c, r2, c2 };
 				}
 		return null;
 	}

@@ -96,6 +96,27 @@ public class PvpTests
 		Assert.Equal(2, App.sPVPUserInfo[1].iCurPVPRank);
 	}
 
+	// A versus board plays on (its map, data/map/p1 or p2, has the normal maps' blocked border):
+	// swaps clear, the mission's cookies first, until the cleared map moves the progress up.
+	[Fact]
+	public void VersusSwapsClearUntilTheClearedMapRaisesTheProgress()
+	{
+		BM_cUIPVPController c = GoPvp();
+		Post("battle/battlematching2", "Sessionid", Rival("Rival"));
+		c.BTN_BattleMode(new GameObject("Button_Battle2"));
+		Assert.True(GameFixture.RunUntil(() => SceneManager.GetActiveScene().name == "0_InGame", 9000));
+		BM_cGameController cGame = MonoSingleton<BM_cGameController>.Instance;
+		Assert.True(GameFixture.RunUntil(() => cGame.m_iMaxMoveCnt > 0 && !cGame.BM_CheckDontTouch(), 1000));
+		int iProgress = cGame.m_iPVPProgress;
+
+		for (int i = 0; i < 20 && cGame.m_iPVPProgress == iProgress; i++)
+		{
+			int[] aiSwap = PuzzleTests.FindSwap(0, cGame.m_aiCollectCookieKind[0]) ?? PuzzleTests.FindSwap(0);
+			PuzzleTests.Swap(aiSwap[0], aiSwap[1], aiSwap[2], aiSwap[3]);
+		}
+		Assert.True(cGame.m_iPVPProgress > iProgress, "progress " + cGame.m_iPVPProgress + ", left " + cGame.m_aiCurMissionCnt[0]);
+	}
+
 	// Normal two-player matching with nobody waiting: the server answers 7 (no opponent yet), the
 	// box stays open and the game asks again; when a rival comes to the same page both are matched.
 	[Fact]
