@@ -70,16 +70,30 @@ public class SettingsTests
 		Assert.True(App.m_abCheckPlaySndEf[1]);
 	}
 
-	// The other language's flag: after the fade the language is in force and saved, on the same map
+	// The text of a message box as it shows (then closed)
+	static string ShownText()
+	{
+		GameObject goBox;
+		App.OpenMsgBox(182, 162, null, BM_eMsgboxType.eMSG_OK, out goBox);
+		string strText = goBox.GetComponent<BM_cMessageBox>().lbMsg.text;
+		goBox.GetComponent<BM_cMessageBox>().ClickCheck();
+		GameFixture.Frames(30);
+		return strText;
+	}
+
+	// The other language's flag: after the fade the language is in force and saved, on the same
+	// map, and a text shown afterwards is that language's
 	[Fact]
 	public void LanguageFlagSwitchesTheLanguageAndSavesIt()
 	{
 		GameFixture.Boot();
+		string strBefore = ShownText();
 		BM_cSettingUI cSetting = OpenSettings();
 		BM_eLocalizeType eOther = App.eLanguage == BM_eLocalizeType.eKOR ? BM_eLocalizeType.eENG : BM_eLocalizeType.eKOR;
 		cSetting.BTN_SelectLanguage(eOther == BM_eLocalizeType.eENG ? cSetting.goBtnUSA : cSetting.goBtnKor);
 		Assert.True(GameFixture.RunUntil(() => App.sUserInfo.sConfig.iLanguage == (int)eOther, 120));
 		Assert.Equal("0_World_Map", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+		Assert.NotEqual(strBefore, ShownText());
 		ReloadSettings();
 		Assert.Equal(eOther, App.eLanguage);
 	}
