@@ -30,12 +30,18 @@ namespace GameServer
 			Add("message/messagecountinfo", (q, st) => R("1", "mcount", q.Acc.Messages.Count));
 			Add("message/sendnormalitemreq", (q, st) => Reward(q, st, "stage" + q.I("id"), 1));
 			Add("message/sendthemeitemreq", (q, st) => Reward(q, st, "theme" + q.I("themeid"), 29));
+			// A row of the game's collection table (data/char_collection: three characters as
+			// character index * 5 + grade - 1, then the reward's item and count) is given once, by
+			// mail, when all three are held (the main character's grades up to its own count); else
+			// -11, which the game answers with its common error box.
 			Add("message/collectrewardreq", (q, st) =>
 			{
 				int i = q.I("rewardindex");
-				if (i < 0 || i >= 18 || q.Acc.Collect[i]) return R("-7");
+				if (i < 0 || i >= Table("char_collection").Length || q.Acc.Collect[i]) return R("-7");
+				int[] row = Table("char_collection")[i];
+				for (int j = 0; j < 3; j++) if (!q.Acc.Owned.Contains(row[j]) && row[j] >= q.Acc.Grade) return R("-11");
 				q.Acc.Collect[i] = true;
-				st.Send(q.Acc, 1, 1, 30, 3, 1, 0);
+				st.Send(q.Acc, 1, 1, row[3], 1, row[4], 0);
 				return R("1");
 			});
 			// One daily gift per day, on a seven-day cycle: eventno is the gift's day (1..7).
@@ -124,23 +130,31 @@ namespace GameServer
 		}
 
 		// type 0 reads which invite rewards were taken; 5, 12, 25 or 40 (the invited friends'
-		// milestones, which the client counts) takes that one, once.
+		// milestones, which the client counts) takes that one, once: as many gems as the step's
+		// button shows, by mail (sender kind 10, which the mailbox words for gems only).
 		static object InviteReward(Req q, Store st)
 		{
 			int slot = Array.IndexOf(new[] { 5, 12, 25, 40 }, q.I("type")) + 1;
-			if (slot > 0) return q.Acc.Claimed.Add("invite" + slot) ? R("1") : R("-58");
+			if (slot > 0)
+			{
+				if (!q.Acc.Claimed.Add("invite" + slot)) return R("-58");
+				st.Send(q.Acc, 10, 1, 9, 0, q.I("type"), 0);
+				return R("1");
+			}
 			if (q.I("type") != 0) return R("-58");
 			Dictionary<string, object> r = R("1");
 			for (int i = 1; i <= 4; i++) r["type" + i] = q.Acc.Claimed.Contains("invite" + i) ? 1 : 0;
 			return r;
 		}
 
-		// A heart (type 0 red, 1 blue) goes to the friend's mailbox, from this account.
+		// A red heart goes to the friend's mailbox, from this account. type tells the game's ask
+		// (1, from the friend window) from its answer to one (3, from the mailbox): both are the red
+		// heart, the one whose ask the mailbox draws as an ask (Heart_Ask_Icon).
 		static object Heart(Req q, Store st, int icon)
 		{
 			Account f = st.ByIndex(q.L("FriendAccount"));
 			if (f == null) return R("-4");
-			st.Send(f, q.Acc.Index, 0, q.I("type") == 1 ? 16 : 15, 0, 1, icon);
+			st.Send(f, q.Acc.Index, 0, 15, 0, 1, icon);
 			return R("1");
 		}
 
