@@ -16,13 +16,6 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 			return false;
 		}
 
-		// The cell at row 0, column 0 is never treated as a special match, whatever cookie is
-		// there.
-		if(cSelCookie.iCol == 0 && cSelCookie.iRow == 0)
-		{
-			return false;
-		}
-
 		if(!BM_IsMatchingCookieTile(cSelCookie.iRow, cSelCookie.iCol))
 		{
 			return false;
@@ -179,9 +172,9 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 
         if( cSelCookie.iScoreBouns > 0 )
         {
-            // Bonus score grows with the auto-match count: 30 × 2 × 3 = 180 for a second chain on
-            // a cookie with bonus 3.
-            BM_SetPlayScore(30 * m_iAutoMatchingCnt * cSelCookie.iScoreBouns);
+            // Bonus score grows with the auto-match count stored on the cookie when it was scored:
+            // 30 × 2 × 3 = 180 for a second chain on a cookie with bonus 3.
+            BM_SetPlayScore(30 * cSelCookie.iScoreAutoMatchingCnt * cSelCookie.iScoreBouns);
         }
 
         switch(m_iMissionKind)

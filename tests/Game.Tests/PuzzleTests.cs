@@ -283,4 +283,36 @@ public class PuzzleTests
 		Assert.NotNull(Gc.m_acCookie[8, 1]);
 		Assert.Equal(4, Gc.m_iMoveCnt);
 	}
+
+	// Stage 19 (data/map/19.csv, collect 50 red): a 9x9 board on rows 0-8, columns 0-8. The corner
+	// (0,0) holds a red line cookie that sweeps its column, over reds at (1,0) and (2,1); further
+	// reds at (4,0), (6,0) and (8,0). Column 0 and the corner take no refill (their flow leads off
+	// the board), so the cells stay empty once cleared. Swapping (5,4)-(5,3) lines up four reds in
+	// column 3 and three of kind 2 in column 4
+	const int EDGE_STAGE = 18;
+
+	// The cookies that a four-line pulls in score with its chain count (1), though the swap's
+	// second line (chain 2) is processed before they arrive: four reds at 30 x 1 x 2, three at
+	// 30 x 2 x 1, then three that the refill lines up at 30 x 3 x 1
+	[Fact]
+	public void CookiesPulledIntoALineScoreWithTheirOwnChainCount()
+	{
+		StartStage(EDGE_STAGE);
+		Swap(5, 4, 5, 3);
+		GameFixture.Frames(100);
+
+		Assert.Equal(4 * 60 + 3 * 60 + 3 * 90, Gc.m_iGameScore);
+	}
+
+	// A line cookie in the corner cell, matched with the reds under it, sweeps its column: all
+	// five reds of column 0 are collected
+	[Fact]
+	public void ALineCookieInTheCornerFiresWhenMatched()
+	{
+		StartStage(EDGE_STAGE);
+		Swap(2, 1, 2, 0);
+		GameFixture.Frames(100);
+
+		Assert.Equal(45, Gc.m_aiCurMissionCnt[0]);
+	}
 }
