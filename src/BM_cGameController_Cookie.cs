@@ -355,12 +355,9 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController> {
 
 		asIngameChar[iCharIdx].goCharacter.transform.FindChild("AnimObject").GetComponent<BM_cAnimCharacter>().SetGaugeBar(asIngameChar[iCharIdx].iGage, asIngameChar[iCharIdx].iMaxGage);
 		
-		// Reaching the maximum exactly returns early. The ready state is only set once the gauge
-		// goes over the maximum, which then clamps it back.
-		if (asIngameChar[iCharIdx].iGage == asIngameChar[iCharIdx].iMaxGage) {
-			return;
-		}
-		else if (asIngameChar[iCharIdx].iGage > asIngameChar[iCharIdx].iMaxGage) {
+		// Reaching the maximum, exactly or past it, sets the ready state; a gauge past the maximum
+		// is clamped back.
+		if (asIngameChar[iCharIdx].iGage >= asIngameChar[iCharIdx].iMaxGage) {
 			asIngameChar[iCharIdx].iGage = asIngameChar[iCharIdx].iMaxGage;
 			MonoSingleton<BM_cAppController>.Instance.BM_PlaySoundEf(SCORE_BLOCK);
 			// Skill effects are not started again for a character that is already ready.

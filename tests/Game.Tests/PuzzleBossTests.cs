@@ -102,10 +102,13 @@ public class PuzzleBossTests
 		Assert.True(cUi.goStageSuccess.activeSelf);
 	}
 
-	// A character's gauge fills from matched cookies of its skill colour only; going past the
-	// maximum clamps it there and readies the skill
-	[Fact]
-	public void MatchesOfItsColourFillTheCharacterGaugeUntilTheSkillIsReady()
+	// A character's gauge fills from matched cookies of its skill colour only; reaching the
+	// maximum (three reds short of it: exactly; two short: going past, clamped there) readies the
+	// skill
+	[Theory]
+	[InlineData(300)]
+	[InlineData(200)]
+	public void MatchesOfItsColourFillTheCharacterGaugeUntilTheSkillIsReady(int iShort)
 	{
 		PuzzleTests.StartStage(BOSS_STAGE);
 		Assert.True(Gc.asIngameChar[0].aiCharDeck > -1);
@@ -115,7 +118,7 @@ public class PuzzleBossTests
 		GameFixture.Frames(100);
 		Assert.Equal(0, Gc.asIngameChar[0].iGage);
 
-		Gc.asIngameChar[0].iGage = iMax - 200;
+		Gc.asIngameChar[0].iGage = iMax - iShort;
 		PuzzleTests.Swap(7, 3, 8, 3);
 		Assert.True(GameFixture.RunUntil(() => Gc.asIngameChar[0].bReadySkill, 300), "gauge " + Gc.asIngameChar[0].iGage);
 		Assert.Equal(iMax, Gc.asIngameChar[0].iGage);
