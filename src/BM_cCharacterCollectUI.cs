@@ -84,6 +84,7 @@ public class BM_cCharacterCollectUI : BM_cUIBase
         for (var i = 0; i < MonoSingleton<BM_cAppController>.Instance.sCollections.Length; i++)
         {
             var cItemCollection = new BM_cItemCollection();
+            cItemCollection.Index = i;
             cItemCollection.iLeftIdx = MonoSingleton<BM_cAppController>.Instance.sCollections[i].iLeftCharIdx;
             cItemCollection.iCenterIdx = MonoSingleton<BM_cAppController>.Instance.sCollections[i].iCenterCharIdx;
             cItemCollection.iRightIdx = MonoSingleton<BM_cAppController>.Instance.sCollections[i].iRightCharIdx;

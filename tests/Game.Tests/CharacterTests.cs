@@ -75,10 +75,7 @@ public class CharacterTests
 	public void ACollectionRewardIsGivenOnceAndMarkedOnItsRow()
 	{
 		BM_cAppController cApp = Booted();
-		// The bag window's collection button asks for the collection and opens its window
-		OpenBag().BM_CharCollect();
-		GameFixture.Frames(120);
-		BM_cCharacterCollectUI cCollect = Object.FindObjectOfType<BM_cCharacterCollectUI>();
+		BM_cCharacterCollectUI cCollect = OpenCollection();
 		Assert.True(cCollect.gameObject.activeInHierarchy);
 		Assert.False(((BM_cItemCollection)cCollect.cItemGrid.m_listData[1]).bGetReward);
 
@@ -96,6 +93,36 @@ public class CharacterTests
 		GameFixture.Frames(60);
 		Assert.Equal(170, LastMessage(cApp));
 		Assert.True(cApp.m_abCollectRewardCheck[1]);
+	}
+
+	// The bag window's collection button asks for the collection and opens its window, whose
+	// list's row prefab is as the prefab sets it
+	static BM_cCharacterCollectUI OpenCollection()
+	{
+		BM_cCharacterCollectUI cCollect = MonoSingleton<BM_cAppController>.Instance.cCollectionUIObject;
+		cCollect.cItemGrid.m_ScrollViewPrefab = Resources.Load<BM_cReuseCharCollectItem>("Prefab/CollectionCell").gameObject;
+		OpenBag().BM_CharCollect();
+		GameFixture.Frames(120);
+		return cCollect;
+	}
+
+	// A tap on a collection row whose set isn't complete (none is, for a new player) opens the
+	// character info from the first row only
+	[Fact]
+	public void OnlyTheFirstIncompleteCollectionRowOpensTheCharacterInfo()
+	{
+		Booted();
+		BM_cCharacterInfoUI cInfo = MonoSingleton<BM_cUIController>.Instance.CharacterDetailUI;
+		cInfo.goModal.SetActive(false);
+		UIReuseScrollViewCell[] acRows = OpenCollection().cItemGrid.CellListData;
+
+		((BM_cReuseCharCollectItem)acRows[1]).SendRecieveCollection();
+		GameFixture.Frames(30);
+		Assert.False(cInfo.gameObject.activeSelf);
+
+		((BM_cReuseCharCollectItem)acRows[0]).SendRecieveCollection();
+		GameFixture.Frames(30);
+		Assert.True(cInfo.gameObject.activeSelf);
 	}
 
 	// The bag window opened with its button; its list's card prefab is as the scene sets it
