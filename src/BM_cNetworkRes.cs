@@ -44,7 +44,7 @@ public partial class BM_cNetwork : MonoSingleton<BM_cNetwork>
 						BM_cItemPVPPlayerRank _ItemPVPPlayerRank = new BM_cItemPVPPlayerRank();
 						_ItemPVPPlayerRank.iUserRank = _PVPController.iStartShowRank + i;
 						_ItemPVPPlayerRank.lPvpRankAccountIndex = long.Parse(node["accountindex"].Value);
-						_ItemPVPPlayerRank.strPvpUserName = node["charname"].Value;
+						_ItemPVPPlayerRank.strPvpUserName = BM_cFileManager.DecryptText(node["charname"].Value);
 						_ItemPVPPlayerRank.strPvpItemUrl = node["picurl"].Value;
 						_ItemPVPPlayerRank.iWeeklyRankScore = int.Parse(node["Wrp"].Value);
 						_ItemPVPPlayerRank.iAccRankListScore = int.Parse(node["Arp"].Value);

@@ -175,18 +175,34 @@ public class RankingTests
 		FriendTests.Post("battle/battlematching2", "Sessionid", strWinner);
 		string strRoom = FriendTests.Post("battle/battlematching2", "Sessionid", strLoser)["roomNO"].Value;
 		FriendTests.Post("battle/battleprogress2", "Sessionid", strWinner, "RoomNo", strRoom, "progress", "100");
-		c.cItemGrid_WeeklyPlayer.m_ScrollViewPrefab = Resources.Load<cPlayerInfoWeek>("prefab/WeeklyPlayerCell").gameObject;
-		GameObject goTab = new GameObject("Tab_Rank");
-		goTab.AddComponent<UIToggle>().value = true;
-		c.BTN_Toggle_Rank(goTab);
-		Assert.True(GameFixture.RunUntil(() => c.cItemGrid_WeeklyPlayer.CellListData.Length == 3, 300));
 
-		cPlayerInfoWeek cTop = (cPlayerInfoWeek)c.cItemGrid_WeeklyPlayer.CellListData[0];
+		cPlayerInfoWeek cTop = OpenWeeklyRank(c, 3)[0];
 		Assert.Equal("10", cTop.lbRankScore.text);
 		Assert.StartsWith("100%", cTop.lbUserWinLoseCount.text);
 		Assert.Equal("UI_PVP_Trophy_01", cTop.sprRankTrop.spriteName);
 		Assert.False(cTop.lbRankLabel.gameObject.activeSelf);
 		for (int i = 1; i < 3; i++)
 			Assert.StartsWith("0%", ((cPlayerInfoWeek)c.cItemGrid_WeeklyPlayer.CellListData[i]).lbUserWinLoseCount.text);
+	}
+
+	// The rank tab's toggle, switched on, asks for the weekly ranking; its rows once iRows are shown
+	static cPlayerInfoWeek[] OpenWeeklyRank(BM_cUIPVPController c, int iRows)
+	{
+		c.cItemGrid_WeeklyPlayer.m_ScrollViewPrefab = Resources.Load<cPlayerInfoWeek>("prefab/WeeklyPlayerCell").gameObject;
+		GameObject goTab = new GameObject("Tab_Rank");
+		goTab.AddComponent<UIToggle>().value = true;
+		c.BTN_Toggle_Rank(goTab);
+		Assert.True(GameFixture.RunUntil(() => c.cItemGrid_WeeklyPlayer.CellListData.Length == iRows, 300));
+		return System.Array.ConvertAll(c.cItemGrid_WeeklyPlayer.CellListData, r => (cPlayerInfoWeek)r);
+	}
+
+	// The weekly ranking's rows show each player's name as the player gave it
+	[Fact]
+	public void WeeklyRankRowsShowThePlayersNames()
+	{
+		BM_cUIPVPController c = GoPvp();
+		FriendTests.OtherPlayer("berry", "Berry");
+
+		Assert.Contains("Berry", System.Array.ConvertAll(OpenWeeklyRank(c, 2), r => r.lbName.text));
 	}
 }
