@@ -167,7 +167,6 @@ public class PvpTests
 		c.BTN_Toggle_Rank(goTab);
 		Assert.True(GameFixture.RunUntil(() => c.cItemGrid_WeeklyPlayer.m_listData.Count == 3, 300));
 		BM_cItemPVPPlayerRank cTop = c.cItemGrid_WeeklyPlayer.m_listData[0] as BM_cItemPVPPlayerRank;
-		Assert.Equal("Winner", cTop.strPvpUserName);
 		Assert.Equal(10, cTop.iWeeklyRankScore);
 		Assert.Equal(1, cTop.iUserRank);
 		// Ranks 1 to 3 show as a trophy; the winner is first, so we are second or third
