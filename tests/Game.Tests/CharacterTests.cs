@@ -119,10 +119,7 @@ public class CharacterTests
 	public void ACollectionRowGivesItsOwnRewardOnceItsCharactersAreHeld()
 	{
 		BM_cAppController cApp = Booted();
-		// The bag window's collection button asks for the collection and opens its window
-		OpenBag().BM_CharCollect();
-		GameFixture.Frames(120);
-		BM_cCharacterCollectUI cCollect = Object.FindObjectOfType<BM_cCharacterCollectUI>();
+		BM_cCharacterCollectUI cCollect = OpenCollection();
 		ClaimCollection(2);
 		Assert.Equal(163, LastMessage(cApp));
 		Assert.False(cApp.m_abCollectRewardCheck[2]);
@@ -149,6 +146,36 @@ public class CharacterTests
 		// A second claim is refused by the server as already given
 		ClaimCollection(2);
 		Assert.Equal(170, LastMessage(cApp));
+	}
+
+	// The bag window's collection button asks for the collection and opens its window, whose
+	// list's row prefab is as the prefab sets it
+	static BM_cCharacterCollectUI OpenCollection()
+	{
+		BM_cCharacterCollectUI cCollect = MonoSingleton<BM_cAppController>.Instance.cCollectionUIObject;
+		cCollect.cItemGrid.m_ScrollViewPrefab = Resources.Load<BM_cReuseCharCollectItem>("Prefab/CollectionCell").gameObject;
+		OpenBag().BM_CharCollect();
+		GameFixture.Frames(120);
+		return cCollect;
+	}
+
+	// A tap on a collection row whose set isn't complete (none is, for a new player) opens the
+	// character info from the first row only
+	[Fact]
+	public void OnlyTheFirstIncompleteCollectionRowOpensTheCharacterInfo()
+	{
+		Booted();
+		BM_cCharacterInfoUI cInfo = MonoSingleton<BM_cUIController>.Instance.CharacterDetailUI;
+		cInfo.goModal.SetActive(false);
+		UIReuseScrollViewCell[] acRows = OpenCollection().cItemGrid.CellListData;
+
+		((BM_cReuseCharCollectItem)acRows[1]).SendRecieveCollection();
+		GameFixture.Frames(30);
+		Assert.False(cInfo.gameObject.activeSelf);
+
+		((BM_cReuseCharCollectItem)acRows[0]).SendRecieveCollection();
+		GameFixture.Frames(30);
+		Assert.True(cInfo.gameObject.activeSelf);
 	}
 
 	// The bag window opened with its button; its list's card prefab is as the scene sets it
