@@ -16,7 +16,7 @@ public class LevelBalanceTests
 	{
 		GameFixture.Boot("0_Intro");
 		App.m_bTestLvBlc = true;
-		Assert.True(GameFixture.RunUntil(() => SceneManager.GetActiveScene().name == "0_World_Map"));
+		Assert.True(GameFixture.RunUntil(() => SceneManager.GetActiveScene().name == "0_Lobby"));
 		App.m_iTettLvBlcStartStage = iStage;
 		App.m_iTestLvBlcMaxPlayCnt = iRuns;
 		App.iSelStageNum = iStage;
