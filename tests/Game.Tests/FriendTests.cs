@@ -111,8 +111,9 @@ public class FriendTests
 		Assert.Equal(bClaimed, App.bOpenMsgBox);
 		Assert.Equal(bClaimed ? "1" : "0", Post("message/sendfriendrewarditemreq", "sessionid", App.sUserInfo.strSessionID, "type", "0")[strServerFlag].Value);
 		// the claimed step's gems (as many as the step shows) come by mail
-		JSONNode jsMail = Post("message/selectmessageinfo", "sessionid", App.sUserInfo.strSessionID)[0];
-		Assert.Equal(bClaimed ? "9 " + strMilestone : " ", jsMail["ItemIndex"].Value + " " + jsMail["itemcount"].Value);
+		JSONNode jsMail = Post("message/selectmessageinfo", "sessionid", App.sUserInfo.strSessionID);
+		string[] astrGems = System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Where(System.Linq.Enumerable.Select(System.Linq.Enumerable.Range(0, jsMail.Count), i => jsMail[i]["ItemIndex"].Value + " " + jsMail[i]["itemcount"].Value), str => str.StartsWith("9 ")));
+		Assert.Equal(bClaimed ? new[] { "9 " + strMilestone } : new string[0], astrGems);	// beside the lobby's day's gift
 		Color c = MonoSingleton<BM_cUIController>.Instance.transform.FindChild("Popup/Popup_Friend/Popup_BG/FriendInviteResult/" + strMilestone + "/UI_Button_Nessage").GetComponent<UISprite>().color;
 		Assert.Equal(bClaimed ? Color.gray : Color.white, c);
 	}

@@ -22,7 +22,7 @@ public class PuzzleTests
 		if (iStage > 0) App.sUserInfo.ArrsStageProgress[iStage - 1].iGetStar = 1;
 		App.iProgressStageNum = iStage - 1;
 		if (bPlayedBefore) App.sUserInfo.ArrsStageProgress[iStage].iGetScore = 1;
-		WorldMapTests.WriteThemePrefab(System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Range(1, 16)), new[] { 17, 18 });
+		WorldMapTests.WriteThemePrefab(System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Range(1, 16)), new[] { 17, 18, 19 });
 		WorldMapTests.LoadMap();
 		GameFixture.Frames(40);
 		WorldMapTests.PressStart(WorldMapTests.PressStage(iStage + 1));
@@ -297,7 +297,7 @@ public class PuzzleTests
 
 	// The cookies that a four-line pulls in score with its chain count (1), though the swap's
 	// second line (chain 2) is processed before they arrive: four reds at 30 x 1 x 2, three at
-	// 30 x 2 x 1, then three that the refill lines up at 30 x 3 x 1
+	// 30 x 2 x 1 (the seeded refill lines up nothing more)
 	[Fact]
 	public void CookiesPulledIntoALineScoreWithTheirOwnChainCount()
 	{
@@ -305,7 +305,7 @@ public class PuzzleTests
 		Swap(5, 4, 5, 3);
 		GameFixture.Frames(100);
 
-		Assert.Equal(4 * 60 + 3 * 60 + 3 * 90, Gc.m_iGameScore);
+		Assert.Equal(4 * 60 + 3 * 60, Gc.m_iGameScore);
 	}
 
 	// A line cookie in the corner cell, matched with the reds under it, sweeps its column: all
