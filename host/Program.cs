@@ -38,7 +38,7 @@ public static class Host
 	};
 
 	// Roots whose windows (BM_cUIBase parts) start closed in the scene, until a button opens them
-	public static readonly HashSet<Type> ClosedWindows = new HashSet<Type> { typeof(BM_cUIController) };
+	public static readonly HashSet<Type> ClosedWindows = new HashSet<Type> { typeof(BM_cUIController), typeof(BM_cMessageWndOpenButton) };
 
 	public static int Main(string[] args)
 	{

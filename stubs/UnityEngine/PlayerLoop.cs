@@ -319,6 +319,9 @@ namespace UnityEngine
 			Time.s_iFrame++;
 			Time.s_dTime += Time.deltaTime;
 			Time.s_dReal += Time.STEP;
+			Input.s_bWasHeld = Input.s_bHeld;
+			Input.s_bHeld = StandIn.Pressed;
+			Input.s_v3Pos = StandIn.Pointer;
 
 			foreach (MonoBehaviour mb in s_lBehaviours.ToArray())
 				if (mb.m_bOnEnabled && !mb.m_bStarted && !mb.m_bDestroyed) { mb.m_bStarted = true; Call(mb, "Start", null, false); }
@@ -360,6 +363,7 @@ namespace UnityEngine
 			s_lObjects.Clear(); s_lBehaviours.Clear(); s_lCo.Clear(); s_lInv.Clear(); s_lDestroy.Clear(); s_lDelayed.Clear();
 			s_strScene = ""; s_strPendingScene = null; s_lPendingOps.Clear();
 			Time.s_iFrame = 0; Time.s_dTime = 0; Time.s_dReal = 0; Time.timeScale = 1f;
+			StandIn.Pointer = Vector3.zero; StandIn.Pressed = Input.s_bHeld = Input.s_bWasHeld = false;
 			Random.s_rnd = new System.Random(Random.DEFAULT_SEED);
 			Resources.s_cache.Clear();
 		}

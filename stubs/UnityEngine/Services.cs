@@ -1,4 +1,4 @@
-// Stands in for the Unity engine: Time, Debug, Application, Screen, Input, Physics, Social, Android bridge, attributes and enums.
+// Stands in for the Unity engine: Time, Debug, Application, Screen, Input (the pointer), Physics, Social, Android bridge, attributes and enums.
 using System;
 
 namespace UnityEngine
@@ -60,14 +60,17 @@ namespace UnityEngine
 		public static int height { get { return 1280; } }
 	}
 
-	// No touches and the mouse button up
+	// The pointer (one touch, as the mouse's first button) where the host or a test puts it
+	// (StandIn.Pointer, StandIn.Pressed), read once at each frame's start
 	public static class Input
 	{
-		public static Vector3 mousePosition { get { return Vector3.zero; } }
+		internal static Vector3 s_v3Pos;
+		internal static bool s_bHeld, s_bWasHeld;
+		public static Vector3 mousePosition { get { return s_v3Pos; } }
 		public static bool multiTouchEnabled { get; set; } = true;
-		public static bool GetMouseButton(int button) { return false; }
-		public static bool GetMouseButtonDown(int button) { return false; }
-		public static bool GetMouseButtonUp(int button) { return false; }
+		public static bool GetMouseButton(int button) { return button == 0 && s_bHeld; }
+		public static bool GetMouseButtonDown(int button) { return button == 0 && s_bHeld && !s_bWasHeld; }
+		public static bool GetMouseButtonUp(int button) { return button == 0 && !s_bHeld && s_bWasHeld; }
 		public static bool GetKeyUp(KeyCode key) { return false; }
 	}
 

@@ -1,4 +1,4 @@
-// Stands in for the Unity engine: the player's controls, for the host and tests (resources folder, data folder, host map, scene hook, frames).
+// Stands in for the Unity engine: the player's controls, for the host and tests (resources folder, data folder, host map, scene hook, pointer, frames).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -15,6 +15,9 @@ namespace UnityEngine
 		public static bool SignedIn;
 		// That account's id, which the sign-in plug-in answers while signed in
 		public static string AccountId = "device-account";
+		// The pointer: its screen position and whether it is pressed (Input's mouse and first button)
+		public static Vector3 Pointer;
+		public static bool Pressed;
 
 		// A root object of a scene that isn't there: a blank placeholder, like the art
 		public static GameObject SceneObject(string name) { return new GameObject(name) { m_bBlank = true }; }

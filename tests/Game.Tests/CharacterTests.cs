@@ -108,7 +108,7 @@ public class CharacterTests
 		// The modal background's fade plays out before the press
 		cUI.goModalBG.GetComponent<TweenAlpha>();
 		GameFixture.Frames(40);
-		BM_cCharacterWndOpenButton cButton = StandIn.SceneObject("Button_Character").AddComponent<BM_cCharacterWndOpenButton>();
+		BM_cCharacterWndOpenButton cButton = new GameObject("Button_Character").AddComponent<BM_cCharacterWndOpenButton>();
 		cButton.cConnectedUI = cUI.cCharacterUI;
 		cButton.OnClick();
 		GameFixture.Frames(60);

@@ -159,6 +159,16 @@ public class PuzzleBossTests
 		Assert.Equal(0, Gc.m_iStonePuzComplete);
 	}
 
+	// The engine's mouse message on a board tile (Unity sends it to the touched collider), with
+	// the pointer put at x a frame before
+	static void Pointer(BM_cBlockTouch cTile, string strMsg, float fX)
+	{
+		StandIn.Pointer = new Vector3(fX, 100f, 0f);
+		StandIn.Pressed = strMsg != "OnMouseUp";
+		GameFixture.Frames(1);
+		typeof(BM_cBlockTouch).GetMethod(strMsg, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(cTile, null);
+	}
+
 	// Touching the piece and dragging it right past a quarter tile slides it one cell; with the
 	// marked cell cleared the puzzle is complete (1500 points), once its flash ends done (2), and
 	// no piece takes touches any more
@@ -169,10 +179,13 @@ public class PuzzleBossTests
 		Assert.True(Gc.m_bStonePuz);
 		int iScore = Gc.m_iGameScore;
 
-		Assert.Equal(1, Gc.BM_CheckTouchStonePuz(9, 8));
-		Gc.BM_MovingStonePuzObj(0, 10);
+		BM_cBlockTouch cTile = Gc.m_asBlockObj[9, 8].goBlock.transform.Find("Layer0").GetComponent<BM_cBlockTouch>();
+		Pointer(cTile, "OnMouseDown", 300f);
+		Assert.Equal(1, Gc.m_iStoneSelObjIdx);
+		Pointer(cTile, "OnMouseDrag", 310f);
 		Assert.Equal(0, Gc.m_iStonePuzComplete);
-		Gc.BM_MovingStonePuzObj(0, 20);
+		Pointer(cTile, "OnMouseDrag", 330f);
+		Pointer(cTile, "OnMouseUp", 330f);
 		Assert.True(GameFixture.RunUntil(() => Gc.m_iStonePuzComplete == 2, 300), "puzzle never done, state " + Gc.m_iStonePuzComplete);
 
 		Assert.Equal(0, Gc.m_asTile[9, 8].i4B_123);

@@ -29,6 +29,7 @@ public class WorldMapTests
 			trStage.localPosition = new Vector3(i * 300f, 0f, 0f);
 			for (int s = 0; s < 3; s++) trStage.Find("StarCounter/Star" + s);
 			BM_cStageSelector cSel = trStage.gameObject.AddComponent<BM_cStageSelector>();
+			Object.DestroyImmediate(cSel.cConnectedUI.transform.parent.gameObject);	// it finds the scene's stage window itself
 			cSel.eActivateState = BM_eWindowMode.eSTAGEVIEW;
 			cSel.sprClearCover = Resources.Load<Sprite>("Cover_Clear");
 			cSel.sprNonClearCover = Resources.Load<Sprite>("Cover_NonClear");
@@ -289,7 +290,7 @@ public class WorldMapTests
 		BM_cUIMinimap cMinimap = WriteMinimap();
 		BM_cWorldMapController cMap = MonoSingleton<BM_cWorldMapController>.Instance;
 		Settle();
-		StandIn.SceneObject("Button_Minimap").AddComponent<BM_cMinimapButton>().OnClick();
+		new GameObject("Button_Minimap").AddComponent<BM_cMinimapButton>().OnClick();	// it opens the controller's minimap itself
 		GameFixture.Frames(60);
 
 		Assert.True(cMinimap.gameObject.activeSelf);
@@ -310,6 +311,25 @@ public class WorldMapTests
 		Assert.False(cMinimap.gameObject.activeSelf);
 		Assert.Equal("0_World_Map", SceneManager.GetActiveScene().name);
 		Assert.Equal(Stage(6).transform.localPosition.x, cMap.cThemaCam.transform.localPosition.x);
+	}
+
+	// The camera follows a drag of the pointer across the map and coasts on after the release
+	[Fact]
+	public void DraggingThePointerScrollsTheMapCamera()
+	{
+		EnterMap(1, 3, 1);
+		Transform trCam = MonoSingleton<BM_cWorldMapController>.Instance.cThemaCam.transform;
+		float fStart = trCam.localPosition.x;
+		StandIn.Pointer = new Vector3(400f, 600f, 0f);
+		StandIn.Pressed = true;
+		GameFixture.Frames(2);
+		StandIn.Pointer = new Vector3(300f, 600f, 0f);
+		GameFixture.Frames(1);
+		Assert.Equal(fStart + 100f, trCam.localPosition.x);
+
+		StandIn.Pressed = false;
+		GameFixture.Frames(10);
+		Assert.True(trCam.localPosition.x > fStart + 100f);
 	}
 
 	// Job 6's team slots: a locked one in the stage window is bought with gems (30 of the 30 a
