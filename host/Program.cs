@@ -21,7 +21,7 @@ public static class Host
 		{ "0_Intro", new[] { typeof(BM_cAppController), typeof(BM_cSceneController), typeof(google) } },
 		{ "0_Logo", new[] { typeof(BM_cLogo) } },
 		{ "0_Lobby", new[] { typeof(BM_cUIController), typeof(BM_cMessageWndOpenButton), typeof(BM_cSceneLobby) } },
-		{ "0_World_Map", new[] { typeof(BM_cUIController), typeof(BM_cMessageWndOpenButton), typeof(BM_cWorldMapController) } },
+		{ "0_World_Map", new[] { typeof(BM_cUIController), typeof(BM_cMessageWndOpenButton), typeof(BM_cSwitchMode), typeof(BM_cWorldMapController) } },
 		{ "0_InGame", new[] { typeof(BM_cGameController), typeof(BM_cUI_Ingame), typeof(BM_cTouch) } },
 		{ "0_PVP", new[] { typeof(BM_cMessageWndOpenButton), typeof(BM_cUIPVPController) } },
 	};
@@ -38,7 +38,13 @@ public static class Host
 	};
 
 	// Roots whose windows (BM_cUIBase parts) start closed in the scene, until a button opens them
-	public static readonly HashSet<Type> ClosedWindows = new HashSet<Type> { typeof(BM_cUIController), typeof(BM_cMessageWndOpenButton) };
+	public static readonly HashSet<Type> ClosedWindows = new HashSet<Type> { typeof(BM_cUIController), typeof(BM_cMessageWndOpenButton), typeof(BM_cSwitchMode) };
+
+	// Windows of a root that are plain objects and start closed in the scene, until the code opens them
+	public static readonly Dictionary<Type, string[]> ClosedFields = new Dictionary<Type, string[]>
+	{
+		{ typeof(BM_cUIPVPController), new[] { "goReward", "goBeforeReady", "goPlayReady" } },
+	};
 
 	public static int Main(string[] args)
 	{
@@ -114,11 +120,18 @@ public static class Host
 					if (ClosedWindows.Contains(tRoot))
 						foreach (System.Reflection.FieldInfo fField in tRoot.GetFields())
 							if (fField.GetValue(cRoot) is BM_cUIBase cWindow) cWindow.gameObject.SetActive(false);
+					if (ClosedFields.TryGetValue(tRoot, out aFields))
+						foreach (string strField in aFields) ((GameObject)tRoot.GetField(strField).GetValue(cRoot)).SetActive(false);
 					// The sign-in plug-in's object lives across scenes, as its own prefab does
 					if (cRoot is google) UnityEngine.Object.DontDestroyOnLoad(cRoot);
 				}
 			});
 			if (strName == "0_InGame") StandIn.SceneObject("EventTexture").AddComponent<SpriteRenderer>();	// the combo banner the puzzle finds by name
+			if (strName == "0_PVP")	// the ready window's player panels carry their number in their names, as the code reads it
+			{
+				Transform trPanels = UnityEngine.Object.FindObjectOfType<BM_cUIPVPController>().goPlayReady.transform.GetChild(0).FindChild("Player_Info_Back");
+				for (int i = 0; i < 4; i++) trPanels.GetChild(i).name = "Player_Info_0" + (i + 1);
+			}
 			if (strName == "0_Logo") Title(bConsent, bGuest);
 		};
 		SceneManager.LoadScene("0_CI");

@@ -18,13 +18,7 @@ public class PvpTests
 		App.BM_GoPvpNet();
 		Assert.True(GameFixture.RunUntil(() => SceneManager.GetActiveScene().name == "0_PVP" && Object.FindObjectOfType<BM_cUIPVPController>() != null, 600));
 		GameFixture.Frames(30);
-		BM_cUIPVPController c = Object.FindObjectOfType<BM_cUIPVPController>();
-		// The scene's windows start closed (their placeholders start open)
-		foreach (GameObject go in new[] { c.goReward, c.goBeforeReady, c.goPlayReady }) go.SetActive(false);
-		// and the ready window's player panels carry their number in the name, as the code reads it
-		Transform trPanels = c.goPlayReady.transform.GetChild(0).FindChild("Player_Info_Back");
-		for (int i = 0; i < 4; i++) trPanels.GetChild(i).name = "Player_Info_0" + (i + 1);
-		return c;
+		return Object.FindObjectOfType<BM_cUIPVPController>();
 	}
 
 	// A post from another device to the server stand-in, as the game's client sends it.
@@ -94,6 +88,47 @@ public class PvpTests
 		Assert.Equal(iSpring + 2, App.sUserInfo.iSpring);
 		Assert.Equal(1, App.sPVPUserInfo[0].iCurPVPRank);
 		Assert.Equal(2, App.sPVPUserInfo[1].iCurPVPRank);
+	}
+
+	// The map's PVP shortcut: the switch opens the shortcuts and the PVP one, after the entry
+	// check, loads 0_PVP as the host's scene table gives it (no lobby UI made there); a rival in
+	// the battle zone is matched, we swap once, the rival finishes first: the result reply's rank
+	// points are applied, the result's close button goes back to 0_PVP, and its rank tab reads
+	// the loss the server counted
+	[Fact]
+	public void FromTheMapsShortcutThroughASwapToTheResult()
+	{
+		GameFixture.Boot();
+		App.iProgressStageNum = 14;
+		Assert.True(GameFixture.RunUntil(() => !MonoSingleton<BM_cWorldMapController>.Instance.bStopDrag(), 600));	// the map takes presses once settled
+		BM_cSwitchMode cSwitch = Object.FindObjectOfType<BM_cSwitchMode>();
+		cSwitch.OnClick();
+		Assert.True(GameFixture.RunUntil(() => cSwitch.bIsActivated, 60));
+		typeof(BM_cSwitchMode).GetMethod("BM_BacktoPVP", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(cSwitch, null);
+		Assert.True(GameFixture.RunUntil(() => SceneManager.GetActiveScene().name == "0_PVP", 600));
+		GameFixture.Frames(30);
+		Assert.Null(Object.FindObjectOfType<BM_cUIController>());
+
+		string strRival = Rival("Rival");
+		Post("battle/battlematching2", "Sessionid", strRival);
+		Object.FindObjectOfType<BM_cUIPVPController>().BTN_BattleMode(new GameObject("Button_Battle2"));
+		Assert.True(GameFixture.RunUntil(() => SceneManager.GetActiveScene().name == "0_InGame", 9000));
+		BM_cGameController cGame = MonoSingleton<BM_cGameController>.Instance;
+		Assert.True(GameFixture.RunUntil(() => cGame.m_iMaxMoveCnt > 0 && !cGame.BM_CheckDontTouch(), 1000));
+		int[] aiSwap = PuzzleTests.FindSwap(0);
+		PuzzleTests.Swap(aiSwap[0], aiSwap[1], aiSwap[2], aiSwap[3]);
+		Post("battle/battleprogress2", "Sessionid", strRival, "RoomNo", App.m_strBattlePVPRoomNum, "progress", "100");
+		Assert.True(GameFixture.RunUntil(() => App.sPVPUserInfo[1].sPvpData.iPvpOneRP == 10, 600));
+		Assert.Equal(2, App.sPVPUserInfo[0].iCurPVPRank);
+
+		MonoSingleton<BM_cUI_Ingame>.Instance.BTN_GoWorldMap(new GameObject("Button_Close"));
+		Assert.True(GameFixture.RunUntil(() => SceneManager.GetActiveScene().name == "0_PVP", 600));
+		GameFixture.Frames(30);
+		GameObject goTab = new GameObject("Tab_Rank");
+		goTab.AddComponent<UIToggle>().value = true;
+		Object.FindObjectOfType<BM_cUIPVPController>().BTN_Toggle_Rank(goTab);
+		Assert.True(GameFixture.RunUntil(() => App.sUserInfo.sMyPvpData.iPVPLoseCount == 1, 300));
+		Assert.Equal(0, App.sUserInfo.sMyPvpData.iPVPWinCount);
 	}
 
 	// Normal two-player matching with nobody waiting: the server answers 7 (no opponent yet), the
