@@ -3,9 +3,14 @@
 // creating each scene's root behaviours when the scene loads (scenes themselves are not written).
 //
 // dotnet run --project host -- [--frames N] [--until SCENE] [--consent] [--guest] [--data DIR]
+//                                [--level-balance [--start-stage N] [--play-count N]]
 //   --frames N     frames to run at most (3000)      --until SCENE  stop with 0 once SCENE is loaded (1 if never)
 //   --consent      tap both consents on the title      --guest        press the title's guest button if shown
 //   --data DIR     the saves' folder (a later start with the same folder finds consent and saves)
+//   --level-balance  the level-balance auto-play mode (BM_cAppController's switch, set before it wakes, as
+//                  its scene object holds it); on the world map the host starts a stage, the mode plays its
+//                  start stage and appends each cleared run to the report z_TestLvBlc in the saves' folder
+//   --start-stage N  the mode's stage, as numbered on the map (45)   --play-count N  its runs (1000)
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -51,6 +56,7 @@ public static class Host
 		int iFrames = 3000;
 		string strUntil = null;
 		bool bConsent = false, bGuest = false;
+		Dictionary<string, object> dApp = new Dictionary<string, object>();
 		for (int i = 0; i < args.Length; i++)
 		{
 			switch (args[i])
@@ -60,11 +66,14 @@ public static class Host
 				case "--consent": bConsent = true; break;
 				case "--guest": bGuest = true; break;
 				case "--data": StandIn.PersistentDataPath = args[++i]; break;
+				case "--level-balance": dApp["m_bTestLvBlc"] = true; break;
+				case "--start-stage": dApp["m_iTettLvBlcStartStage"] = int.Parse(args[++i]) - 1; break;
+				case "--play-count": dApp["m_iTestLvBlcMaxPlayCnt"] = int.Parse(args[++i]); break;
 				default: Console.Error.WriteLine("unknown argument: " + args[i]); return 2;
 			}
 		}
 		Directory.CreateDirectory(StandIn.PersistentDataPath);
-		Start(bConsent, bGuest);
+		Start(bConsent, bGuest, dApp);
 		for (int iFrame = 0; iFrame < iFrames; iFrame++)
 		{
 			Frame();
@@ -89,7 +98,8 @@ public static class Host
 	}
 
 	// Starts the server stand-in, maps the game's server hosts to it and loads the first scene.
-	public static void Start(bool bConsent, bool bGuest)
+	// dApp: BM_cAppController's fields as its scene object sets them (name -> value), set before it wakes
+	public static void Start(bool bConsent, bool bGuest, Dictionary<string, object> dApp = null)
 	{
 		// A fresh start takes the saves' folder anew (tests start the game many times in one process)
 		BM_cFileManager.BM_Init_FileManager();
@@ -122,6 +132,8 @@ public static class Host
 							if (fField.GetValue(cRoot) is BM_cUIBase cWindow) cWindow.gameObject.SetActive(false);
 					if (ClosedFields.TryGetValue(tRoot, out aFields))
 						foreach (string strField in aFields) ((GameObject)tRoot.GetField(strField).GetValue(cRoot)).SetActive(false);
+					if (cRoot is BM_cAppController && dApp != null)
+						foreach (KeyValuePair<string, object> kv in dApp) tRoot.GetField(kv.Key).SetValue(cRoot, kv.Value);
 					// The sign-in plug-in's object lives across scenes, as its own prefab does
 					if (cRoot is google) UnityEngine.Object.DontDestroyOnLoad(cRoot);
 				}
@@ -133,6 +145,9 @@ public static class Host
 				for (int i = 0; i < 4; i++) trPanels.GetChild(i).name = "Player_Info_0" + (i + 1);
 			}
 			if (strName == "0_Logo") Title(bConsent, bGuest);
+			// The tester's press of a stage: the mode plays its start stage whichever is pressed
+			if (strName == "0_World_Map" && MonoSingleton<BM_cAppController>.Instance.m_bTestLvBlc)
+				MonoSingleton<BM_cSceneController>.Instance.BM_GoLoading(BM_cSceneController.BM_eSceneState.eINGAME, true);
 		};
 		SceneManager.LoadScene("0_CI");
 	}

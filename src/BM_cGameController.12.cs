@@ -709,11 +709,14 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 	/// <summary>
 	/// A level-balance run cleared its stage: the run's moves and score are added to the report,
 	/// the best run is kept, the report is appended to its file, and the next run starts until the
-	/// play count is reached.
+	/// play count is reached. The leftover moves' showtime after the clear comes back here each
+	/// round; a run already counted is not reported again.
 	/// </summary>
 	private void BM_TestLvBlcEnd()
 	{
 		BM_cAppController app = MonoSingleton<BM_cAppController>.Instance;
+		if(app.m_iTestLvBlcClearCnt == app.m_iTestLvBlcPlayCnt)
+			return;
 		app.m_iTestLvBlcClearCnt++;
 		if(app.m_iTestLvBlcClearMvCnt < app.m_iTestLvBlcBestMvCnt)
 		{

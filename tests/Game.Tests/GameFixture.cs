@@ -13,12 +13,18 @@ public static class GameFixture
 	// A first start with consent and guest login given, run to the world map
 	public static void Boot(string strUntil = "0_World_Map")
 	{
+		Fresh();
+		Host.Start(true, true);
+		Assert.True(RunUntil(() => SceneManager.GetActiveScene().name == strUntil), "never reached " + strUntil);
+	}
+
+	// Fresh stand-in state and a data folder of its own, for a start of the game
+	public static void Fresh()
+	{
 		StandIn.Reset();
 		StandIn.ResourcesPath = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(Here()), "../../src/Resources"));
 		StandIn.PersistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(StandIn.PersistentDataPath);
-		Host.Start(true, true);
-		Assert.True(RunUntil(() => SceneManager.GetActiveScene().name == strUntil), "never reached " + strUntil);
 	}
 
 	static string Here([System.Runtime.CompilerServices.CallerFilePath] string strPath = "") { return strPath; }
