@@ -3,9 +3,14 @@
 // creating each scene's root behaviours when the scene loads (scenes themselves are not written).
 //
 // dotnet run --project host -- [--frames N] [--until SCENE] [--consent] [--guest] [--data DIR]
+//                                [--level-balance [--start-stage N] [--play-count N]]
 //   --frames N     frames to run at most (3000)      --until SCENE  stop with 0 once SCENE is loaded (1 if never)
 //   --consent      tap both consents on the title      --guest        press the title's guest button if shown
 //   --data DIR     the saves' folder (a later start with the same folder finds consent and saves)
+//   --level-balance  the level-balance auto-play mode (BM_cAppController's switch, set before it wakes, as
+//                  its scene object holds it); in the lobby the host starts a stage, the mode plays its
+//                  start stage and appends each cleared run to the report z_TestLvBlc in the saves' folder
+//   --start-stage N  the mode's stage, as numbered on the map (45)   --play-count N  its runs (1000)
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -21,7 +26,7 @@ public static class Host
 		{ "0_Intro", new[] { typeof(BM_cAppController), typeof(BM_cSceneController), typeof(google), typeof(CloudMessage) } },
 		{ "0_Logo", new[] { typeof(BM_cLogo) } },
 		{ "0_Lobby", new[] { typeof(BM_cUIController), typeof(BM_cMessageWndOpenButton) } },
-		{ "0_World_Map", new[] { typeof(BM_cUIController), typeof(BM_cMessageWndOpenButton), typeof(BM_cWorldMapController) } },
+		{ "0_World_Map", new[] { typeof(BM_cUIController), typeof(BM_cMessageWndOpenButton), typeof(BM_cSwitchMode), typeof(BM_cWorldMapController) } },
 		{ "0_InGame", new[] { typeof(BM_cGameController), typeof(BM_cUI_Ingame), typeof(BM_cTouch) } },
 		{ "0_PVP", new[] { typeof(BM_cMessageWndOpenButton), typeof(BM_cUIPVPController) } },
 	};
@@ -38,13 +43,21 @@ public static class Host
 	};
 
 	// Roots whose windows (BM_cUIBase parts) start closed in the scene, until a button opens them
-	public static readonly HashSet<Type> ClosedWindows = new HashSet<Type> { typeof(BM_cUIController) };
+	public static readonly HashSet<Type> ClosedWindows = new HashSet<Type> { typeof(BM_cUIController), typeof(BM_cMessageWndOpenButton), typeof(BM_cSwitchMode) };
+
+	// Windows of a root that are plain objects and start closed in the scene, until the code opens them
+	public static readonly Dictionary<Type, string[]> ClosedFields = new Dictionary<Type, string[]>
+	{
+		{ typeof(BM_cUIPVPController), new[] { "goReward", "goBeforeReady", "goPlayReady" } },
+		{ typeof(BM_cUIController), new[] { "goDailyGift" } },	// the lobby's day's gift, shown by its check
+	};
 
 	public static int Main(string[] args)
 	{
 		int iFrames = 3000;
 		string strUntil = null;
 		bool bConsent = false, bGuest = false;
+		Dictionary<string, object> dApp = new Dictionary<string, object>();
 		for (int i = 0; i < args.Length; i++)
 		{
 			switch (args[i])
@@ -54,11 +67,14 @@ public static class Host
 				case "--consent": bConsent = true; break;
 				case "--guest": bGuest = true; break;
 				case "--data": StandIn.PersistentDataPath = args[++i]; break;
+				case "--level-balance": dApp["m_bTestLvBlc"] = true; break;
+				case "--start-stage": dApp["m_iTettLvBlcStartStage"] = int.Parse(args[++i]) - 1; break;
+				case "--play-count": dApp["m_iTestLvBlcMaxPlayCnt"] = int.Parse(args[++i]); break;
 				default: Console.Error.WriteLine("unknown argument: " + args[i]); return 2;
 			}
 		}
 		Directory.CreateDirectory(StandIn.PersistentDataPath);
-		Start(bConsent, bGuest);
+		Start(bConsent, bGuest, dApp);
 		for (int iFrame = 0; iFrame < iFrames; iFrame++)
 		{
 			Frame();
@@ -83,7 +99,8 @@ public static class Host
 	}
 
 	// Starts the server stand-in, maps the game's server hosts to it and loads the first scene.
-	public static void Start(bool bConsent, bool bGuest)
+	// dApp: BM_cAppController's fields as its scene object sets them (name -> value), set before it wakes
+	public static void Start(bool bConsent, bool bGuest, Dictionary<string, object> dApp = null)
 	{
 		// A fresh start takes the saves' folder anew (tests start the game many times in one process)
 		BM_cFileManager.BM_Init_FileManager();
@@ -114,14 +131,25 @@ public static class Host
 					if (ClosedWindows.Contains(tRoot))
 						foreach (System.Reflection.FieldInfo fField in tRoot.GetFields())
 							if (fField.GetValue(cRoot) is BM_cUIBase cWindow) cWindow.gameObject.SetActive(false);
-					if (cRoot is BM_cUIController cUI) cUI.goDailyGift.SetActive(false);	// the day's gift popup, shown by the lobby's check
+					if (ClosedFields.TryGetValue(tRoot, out aFields))
+						foreach (string strField in aFields) ((GameObject)tRoot.GetField(strField).GetValue(cRoot)).SetActive(false);
+					if (cRoot is BM_cAppController && dApp != null)
+						foreach (KeyValuePair<string, object> kv in dApp) tRoot.GetField(kv.Key).SetValue(cRoot, kv.Value);
 					// The sign-in plug-in's object lives across scenes, as its own prefab does
 					if (cRoot is google) UnityEngine.Object.DontDestroyOnLoad(cRoot);
 				}
 				if (strName == "0_Lobby") Books();
 			});
 			if (strName == "0_InGame") StandIn.SceneObject("EventTexture").AddComponent<SpriteRenderer>();	// the combo banner the puzzle finds by name
+			if (strName == "0_PVP")	// the ready window's player panels carry their number in their names, as the code reads it
+			{
+				Transform trPanels = UnityEngine.Object.FindObjectOfType<BM_cUIPVPController>().goPlayReady.transform.GetChild(0).FindChild("Player_Info_Back");
+				for (int i = 0; i < 4; i++) trPanels.GetChild(i).name = "Player_Info_0" + (i + 1);
+			}
 			if (strName == "0_Logo") Title(bConsent, bGuest);
+			// The tester's press of a stage: the mode plays its start stage whichever is pressed
+			if (strName == "0_Lobby" && MonoSingleton<BM_cAppController>.Instance.m_bTestLvBlc)
+				MonoSingleton<BM_cSceneController>.Instance.BM_GoLoading(BM_cSceneController.BM_eSceneState.eINGAME, true);
 		};
 		SceneManager.LoadScene("0_CI");
 	}

@@ -13,10 +13,7 @@ public static class GameFixture
 	// A first start with consent and guest login given, run to the lobby or on through it to the map
 	public static void Boot(string strUntil = "0_World_Map")
 	{
-		StandIn.Reset();
-		StandIn.ResourcesPath = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(Here()), "../../src/Resources"));
-		StandIn.PersistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(StandIn.PersistentDataPath);
+		Fresh();
 		Host.Start(true, true);
 		string strFirst = strUntil == "0_World_Map" ? "0_Lobby" : strUntil;
 		Assert.True(RunUntil(() => SceneManager.GetActiveScene().name == strFirst), "never reached " + strFirst);
@@ -30,6 +27,15 @@ public static class GameFixture
 		Assert.True(RunUntil(() => !cApp.m_bTutorial && !MonoSingleton<BM_cUIController>.Instance.goDailyGift.activeInHierarchy && cApp.lMsgBox.Count == 0));
 		Touch(GameObject.Find("BookDP_L"));
 		Assert.True(RunUntil(() => SceneManager.GetActiveScene().name == strUntil), "never reached " + strUntil);
+	}
+
+	// Fresh stand-in state and a data folder of its own, for a start of the game
+	public static void Fresh()
+	{
+		StandIn.Reset();
+		StandIn.ResourcesPath = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(Here()), "../../src/Resources"));
+		StandIn.PersistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(StandIn.PersistentDataPath);
 	}
 
 	// The lobby's day's gift, once it shows, closed by its button, which starts the first tutorial
