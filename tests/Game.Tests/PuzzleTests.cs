@@ -13,8 +13,8 @@ public class PuzzleTests
 	static BM_cGameController Gc { get { return MonoSingleton<BM_cGameController>.Instance; } }
 
 	// Boot with the stage before this one cleared, so that the map opens on this one; press its
-	// bottle and the window's start as the player does, and wait until the board takes touches.
-	// A stage played before keeps its first-play tutorial shut
+	// bottle and the window's start as the player does, and wait until the board takes touches
+	// (or its first-play tutorial holds it). A stage played before keeps that tutorial shut
 	internal static void StartStage(int iStage, bool bPlayedBefore = false)
 	{
 		GameFixture.Boot();
@@ -27,7 +27,7 @@ public class PuzzleTests
 		GameFixture.Frames(40);
 		WorldMapTests.PressStart(WorldMapTests.PressStage(iStage + 1));
 		Assert.True(GameFixture.RunUntil(() => SceneManager.GetActiveScene().name == "0_InGame", 500));
-		Assert.True(GameFixture.RunUntil(() => Gc.m_iMaxMoveCnt > 0 && !Gc.BM_CheckDontTouch()), "board never took touches, stage " + Gc.m_iIngameStageNum + " sel " + App.iSelStageNum);
+		Assert.True(GameFixture.RunUntil(() => Gc.m_iMaxMoveCnt > 0 && (!Gc.BM_CheckDontTouch() || App.m_bTutorial)), "board never took touches, stage " + Gc.m_iIngameStageNum + " sel " + App.iSelStageNum);
 	}
 
 	// The engine's mouse messages on a cookie (Unity calls them by name on the touched object)

@@ -63,6 +63,46 @@ public class TutorialTests
 		Assert.Equal(1, App.sUserInfo.aiTuto[0]);
 	}
 
+	// An in-game tutorial's lines iFrom to iTo - 1, each shown whole, then tapped on
+	static void TapLines(int iTuto, int iFrom, int iTo)
+	{
+		for (int i = iFrom; i < iTo; i++)
+		{
+			Assert.True(GameFixture.RunUntil(() => Talk._sSelectedBody.sprFingerText.gameObject.activeSelf, 120), "line " + i);
+			Assert.Equal(Talk.dictTutoData[iTuto.ToString()][i], Talk._sSelectedBody.lbText.text);
+			Talk.BtnSkipTutoText();
+			GameFixture.Frames(2);
+		}
+	}
+
+	// Job 15, in-game: a first play of stage 5, the first boss, opens its tutorial (8) once the boss
+	// has come in; its four lines tapped through, play goes on and the tutorial is saved done
+	[Fact]
+	public void FirstPlayOfTheFirstBossStageRunsItsTutorialToItsEnd()
+	{
+		PuzzleTests.StartStage(4);
+		Assert.True(GameFixture.RunUntil(() => App.m_bTutorial && App.m_iTutoIdx == 8, 600), "no boss tutorial");
+		TapLines(8, 0, 4);
+		Assert.True(GameFixture.RunUntil(() => !App.m_bTutorial, 60), "tutorial never ended");
+		Assert.True(MonoSingleton<BM_cGameController>.Instance.bPlayGame);
+		App.BM_cLoadData("cmn8");
+		Assert.Equal(1, App.sUserInfo.aiTuto[8]);
+	}
+
+	// Stage 3's first play opens tutorial 5, which waits for the swap it points at, (4,6) to (4,5):
+	// on the stage's board that lines up three, and the tutorial goes on to its end
+	[Fact]
+	public void StageThreesTutorialGoesOnAfterTheSwapItAsksFor()
+	{
+		PuzzleTests.StartStage(2);
+		Assert.True(GameFixture.RunUntil(() => App.m_bTutorial && App.m_iTutoIdx == 5, 600), "no stage tutorial");
+		TapLines(5, 0, 1);
+		Assert.True(GameFixture.RunUntil(() => App.m_bTutorialTouch && !MonoSingleton<BM_cGameController>.Instance.BM_CheckDontTouch(), 300), "no swap asked");
+		PuzzleTests.Swap(4, 6, 4, 5);
+		TapLines(5, 1, 3);
+		Assert.True(GameFixture.RunUntil(() => !App.m_bTutorial, 60), "tutorial never ended");
+	}
+
 	// A tap while a line is being typed shows the whole line at once; only the next tap moves on
 	[Fact]
 	public void TapWhileTypingCompletesTheLineFirst()
