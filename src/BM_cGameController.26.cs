@@ -586,10 +586,8 @@ public partial class BM_cGameController : MonoSingleton< BM_cGameController >
                                 }
                                 else
                                 {
-                                    // boss
-                                    m_bBossWaitStartTalk = false;
-                                    StartCoroutine(MonoSingleton<BM_cUI_Ingame>.Instance.TweenMissionInfoReady());
-                                    Setting_StageKind(1, 1);
+                                    // boss: a first play opens its talk, whose end clears m_bBossWaitStartTalk
+                                    Invoke("BM_InvBossTalk", 0.5f);
                                 }
                             }
                         }

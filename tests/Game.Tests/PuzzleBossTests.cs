@@ -59,6 +59,21 @@ public class PuzzleBossTests
 		Assert.Equal(Gc.m_iGameScore, App.sUserInfo.ArrsStageProgress[BOSS_STAGE].iGetScore);
 	}
 
+	// Job 15: a boss stage's first play opens the boss's talk once the party is in, with its line
+	// from boss_manager's talk columns (right side, character 2, line 3 of table 11); the talk's
+	// end lifts the wait and the mission starts
+	[Fact]
+	public void FirstPlayOpensTheBossTalkBeforeTheMission()
+	{
+		PuzzleTests.StartStage(BOSS_STAGE);
+		BM_cIngameTalk cTalk = MonoSingleton<BM_cUI_Ingame>.Instance.goPopupTalkBoss.GetComponent<BM_cIngameTalk>();
+		Assert.True(GameFixture.RunUntil(() => cTalk.lTalkList != null, 300), "no boss talk");
+		_sScnarioTalk sLine = Assert.Single(cTalk.lTalkList[0]);
+		Assert.Equal(new[] { 1, 0, 2 }, new[] { sLine.iPosition, sLine.iTeam, sLine.iTalkCharIndex });
+		Assert.Equal(App.sLanguage[11][3].strOutString, sLine.strTalk);
+		Assert.True(GameFixture.RunUntil(() => !Gc.m_bBossWaitStartTalk, 60));
+	}
+
 	// A hit that takes the boss across a page of its life (100% -> 70%) queues its skill ahead of
 	// the party (-1); it runs, then frees the queue and the board takes touches again
 	[Fact]
