@@ -1616,7 +1616,9 @@ public class BM_cWorldMapController : MonoSingleton<BM_cWorldMapController>
 
     IEnumerator StartTalk()
     {
-        yield break;
+        cTalk.gameObject.SetActive(true);
+        cTalk.InitTalk();
+        yield return StartCoroutine(cTalk.StartTalk());
     }
 
     /// <summary>

@@ -219,6 +219,30 @@ public class WorldMapTests
 		Assert.Equal(3, cView.selectStage);
 	}
 
+	// Job 15: back from the first boss's clear (stage 5), the camera visits the boss's character,
+	// then the map's talk (data/worldtalk's row for scene 0 with one boss beaten) shows its two
+	// lines, each moved on by a tap, and closes
+	[Fact]
+	public void ClearingTheFirstBossShowsTheMapsTalk()
+	{
+		BM_cAppController cApp = Progress(4, new[] { 3, 3, 3, 3, 2 });
+		cApp.iSelStageNum = 4;
+		cApp.bClearNewStage = true;
+		cApp.iSaveBeforePlayStar = 0;
+		MonoSingleton<BM_cSceneController>.Instance.eWorldmapType = BM_cSceneController.eWorldMapSetType.eINGAME;
+		WriteThemePrefab(new[] { 1, 2, 3, 4, 5, 6 });
+		LoadMap();
+		BM_cIngameTalk cTalk = MonoSingleton<BM_cWorldMapController>.Instance.cTalk;
+		foreach (int iLine in new[] { 3, 4 })
+		{
+			Assert.True(GameFixture.RunUntil(() => cTalk.goFingerNextText.activeSelf, 300), "line " + iLine);
+			Assert.Equal(cApp.sLanguage[11][iLine].strOutString, cTalk.lbText.text);
+			cTalk.BTN_SKIPTEXT();
+			GameFixture.RunUntil(() => !cTalk.goFingerNextText.activeSelf, 30);
+		}
+		Assert.True(GameFixture.RunUntil(() => !cTalk.gameObject.activeSelf, 120), "talk never closed");
+	}
+
 	// The gate between the main area and the inner one (stages 17 to 26 of the first theme)
 	[Theory]
 	[InlineData(25, true)]
