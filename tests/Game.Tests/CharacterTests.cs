@@ -140,8 +140,7 @@ public class CharacterTests
 		Assert.Equal(162, LastMessage(cApp));
 		Assert.True(cApp.m_abCollectRewardCheck[2]);
 		Assert.True(((BM_cItemCollection)cCollect.cItemGrid.m_listData[2]).bGetReward);
-		JSONUsing.JSONNode jsMail = FriendTests.Post("message/selectmessageinfo", "sessionid", cApp.sUserInfo.strSessionID);
-		Assert.Contains("3 5", System.Linq.Enumerable.Select(System.Linq.Enumerable.Range(0, jsMail.Count), i => jsMail[i]["ItemIndex"].Value + " " + jsMail[i]["itemcount"].Value));
+		Assert.Contains("3 5", FriendTests.Mail(cApp.sUserInfo.strSessionID));
 
 		// A second claim is refused by the server as already given
 		ClaimCollection(2);

@@ -111,8 +111,7 @@ public class FriendTests
 		Assert.Equal(bClaimed, App.bOpenMsgBox);
 		Assert.Equal(bClaimed ? "1" : "0", Post("message/sendfriendrewarditemreq", "sessionid", App.sUserInfo.strSessionID, "type", "0")[strServerFlag].Value);
 		// the claimed step's gems (as many as the step shows) come by mail
-		JSONNode jsMail = Post("message/selectmessageinfo", "sessionid", App.sUserInfo.strSessionID);
-		string[] astrGems = System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Where(System.Linq.Enumerable.Select(System.Linq.Enumerable.Range(0, jsMail.Count), i => jsMail[i]["ItemIndex"].Value + " " + jsMail[i]["itemcount"].Value), str => str.StartsWith("9 ")));
+		string[] astrGems = System.Array.FindAll(Mail(App.sUserInfo.strSessionID), str => str.StartsWith("9 "));
 		Assert.Equal(bClaimed ? new[] { "9 " + strMilestone } : new string[0], astrGems);	// beside the lobby's day's gift
 		Color c = MonoSingleton<BM_cUIController>.Instance.transform.FindChild("Popup/Popup_Friend/Popup_BG/FriendInviteResult/" + strMilestone + "/UI_Button_Nessage").GetComponent<UISprite>().color;
 		Assert.Equal(bClaimed ? Color.gray : Color.white, c);
@@ -132,6 +131,15 @@ public class FriendTests
 		JSONNode jsAsk = null;
 		Assert.True(GameFixture.RunUntil(() => (jsAsk = Post("message/selectmessageinfo", "sessionid", jsFriend["sessionid"].Value)[0])["messageuid"].Value != "0", 300));
 		Assert.Equal("15 11", jsAsk["ItemIndex"].Value + " " + jsAsk["iconindex"].Value);
+	}
+
+	// The items a player's mailbox holds on the server, as "item count"
+	internal static string[] Mail(string strSession)
+	{
+		JSONNode jsMail = Post("message/selectmessageinfo", "sessionid", strSession);
+		string[] astrMail = new string[jsMail.Count];
+		for (int i = 0; i < astrMail.Length; i++) astrMail[i] = jsMail[i]["ItemIndex"].Value + " " + jsMail[i]["itemcount"].Value;
+		return astrMail;
 	}
 
 	// Posts to the server stand-in as a game client does (form fields in, JSON out)
