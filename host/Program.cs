@@ -50,6 +50,7 @@ public static class Host
 	{
 		{ typeof(BM_cUIPVPController), new[] { "goReward", "goBeforeReady", "goPlayReady" } },
 		{ typeof(BM_cUIController), new[] { "goDailyGift" } },	// the lobby's day's gift, shown by its check
+		{ typeof(BM_cUI_Ingame), new[] { "goPVPWinnerPopup", "goPVPResult" } },	// opened at a PVP battle's result
 	};
 
 	public static int Main(string[] args)

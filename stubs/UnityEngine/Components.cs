@@ -50,7 +50,9 @@ namespace UnityEngine
 		List<string> m_lNames = new List<string>();
 		string m_strPlaying;
 		float m_fEnd;
-		public AnimationClip clip { get; set; }
+		AnimationClip m_clip;
+		// A blank placeholder's default clip is empty too (length 0), as Clip(name) makes them
+		public AnimationClip clip { get { if (m_clip == null && gameObject != null && gameObject.m_bBlank) m_clip = new AnimationClip { name = string.Empty }; return m_clip; } set { m_clip = value; } }
 		public AnimationState this[string name]
 		{
 			get

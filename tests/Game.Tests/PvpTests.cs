@@ -33,7 +33,8 @@ public class PvpTests
 		}
 	}
 
-	// Another player (a named guest) signed in on the server; returns its session.
+	// Another player signed in on the server and named through the nickname request, which
+	// carries the name encrypted as the game's client sends it; returns its session.
 	static string Rival(string strName)
 	{
 		JSONNode jsLogin;
@@ -43,7 +44,9 @@ public class PvpTests
 	static string Rival(string strName, out JSONNode jsLogin)
 	{
 		string strId = Post("account/guestjoin", "pw", "x")["guestid"].Value;
-		Post("character/createcharacter", "Sessionid", Post("account/login", "id", strId, "pw", "x")["sessionid"].Value, "name", strName);
+		string strSession = Post("account/login", "id", strId, "pw", "x")["sessionid"].Value;
+		Post("character/createcharacter", "Sessionid", strSession, "name", strName);
+		Post("character/UpdateCharacterNickName", "sessionid", strSession, "nickname", BM_cFileManager.EncryptText(strName), "PicUrl", "0", "charname", BM_cFileManager.EncryptText(strName));
 		jsLogin = Post("account/login", "id", strId, "pw", "x");
 		return jsLogin["sessionid"].Value;
 	}
@@ -115,7 +118,8 @@ public class PvpTests
 	// check, loads 0_PVP as the host's scene table gives it (no lobby UI made there); a rival in
 	// the battle zone is matched, we swap once, the rival finishes first: the result reply's rank
 	// points are applied, the result's close button goes back to 0_PVP, and its rank tab reads
-	// the loss the server counted
+	// the loss the server counted. The ready window names the rival plainly; the versus board's
+	// winner popup and result window stay closed until the result
 	[Fact]
 	public void FromTheMapsShortcutThroughASwapToTheResult()
 	{
@@ -132,17 +136,23 @@ public class PvpTests
 
 		string strRival = Rival("Rival");
 		Post("battle/battlematching2", "Sessionid", strRival);
-		Object.FindObjectOfType<BM_cUIPVPController>().BTN_BattleMode(new GameObject("Button_Battle2"));
+		BM_cUIPVPController cPvp = Object.FindObjectOfType<BM_cUIPVPController>();
+		cPvp.BTN_BattleMode(new GameObject("Button_Battle2"));
+		UILabel lbRival = cPvp.goPlayReady.transform.GetChild(0).FindChild("Player_Info_Back").GetChild(1).FindChild("AlwaysOn/lbUserName").GetComponent<UILabel>();
+		Assert.True(GameFixture.RunUntil(() => lbRival.text == "Rival", 600), lbRival.text);
 		Assert.True(GameFixture.RunUntil(() => SceneManager.GetActiveScene().name == "0_InGame", 9000));
 		BM_cGameController cGame = MonoSingleton<BM_cGameController>.Instance;
 		Assert.True(GameFixture.RunUntil(() => cGame.m_iMaxMoveCnt > 0 && !cGame.BM_CheckDontTouch(), 1000));
+		BM_cUI_Ingame cUI = MonoSingleton<BM_cUI_Ingame>.Instance;
+		Assert.False(cUI.goPVPWinnerPopup.activeSelf || cUI.goPVPResult.activeSelf);
 		int[] aiSwap = PuzzleTests.FindSwap(0);
 		PuzzleTests.Swap(aiSwap[0], aiSwap[1], aiSwap[2], aiSwap[3]);
 		Post("battle/battleprogress2", "Sessionid", strRival, "RoomNo", App.m_strBattlePVPRoomNum, "progress", "100");
 		Assert.True(GameFixture.RunUntil(() => App.sPVPUserInfo[1].sPvpData.iPvpOneRP == 10, 600));
 		Assert.Equal(2, App.sPVPUserInfo[0].iCurPVPRank);
+		Assert.True(GameFixture.RunUntil(() => cUI.goPVPResult.activeSelf, 600));
 
-		MonoSingleton<BM_cUI_Ingame>.Instance.BTN_GoWorldMap(new GameObject("Button_Close"));
+		cUI.BTN_GoWorldMap(new GameObject("Button_Close"));
 		Assert.True(GameFixture.RunUntil(() => SceneManager.GetActiveScene().name == "0_PVP", 600));
 		GameFixture.Frames(30);
 		GameObject goTab = new GameObject("Tab_Rank");
@@ -165,11 +175,12 @@ public class PvpTests
 		Assert.Equal(1, c.iPvpMatchPersonCnt);
 		Assert.True(c.IsInvoking("InvFindMatchAgain"));
 
-		string strRival = Rival("Rival");
+		JSONNode jsLogin;
+		string strRival = Rival("Rival", out jsLogin);
 		Assert.Equal("3", Post("pvp/lowpvp2matchingreq", "Sessionid", strRival)["result"].Value);
 		Assert.True(GameFixture.RunUntil(() => c.bGetAllPvpPlayer, 300));
 		Assert.Equal(1, App.m_iPVPSelStage);
-		Assert.Equal("Rival", App.sPVPUserInfo[1].strPvpInfoUserName);
+		Assert.Equal(long.Parse(jsLogin["accountindex"].Value), App.sPVPUserInfo[1].lPvpAccountIndex);
 	}
 
 	// Cancelling a normal matching from its box stops the asking and takes us off the server's

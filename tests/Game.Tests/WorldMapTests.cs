@@ -220,6 +220,30 @@ public class WorldMapTests
 		Assert.Equal(3, cView.selectStage);
 	}
 
+	// Back from stage 2 won again with more stars (1 before, 2 now): the stars' show ends (its
+	// wait reads a blank's clip) and the map's camera takes a pointer drag again
+	[Fact]
+	public void AfterAWonStagesStarsTheMapIsDraggedAgain()
+	{
+		BM_cAppController cApp = Progress(2, new[] { 3, 2 });
+		cApp.iSelStageNum = 1;
+		cApp.iSaveBeforePlayStar = 1;
+		MonoSingleton<BM_cSceneController>.Instance.eWorldmapType = BM_cSceneController.eWorldMapSetType.eINGAME;
+		WriteThemePrefab(new[] { 1, 2, 3, 4 });
+		LoadMap();
+		GameFixture.Frames(120);
+		Assert.True(Shown(2, "StarCounter/Star1"));
+		Transform trCam = MonoSingleton<BM_cWorldMapController>.Instance.cThemaCam.transform;
+		float fStart = trCam.localPosition.x;
+		StandIn.Pointer = new Vector3(400f, 600f, 0f);
+		StandIn.Pressed = true;
+		GameFixture.Frames(2);
+		StandIn.Pointer = new Vector3(300f, 600f, 0f);
+		GameFixture.Frames(1);
+		StandIn.Pressed = false;
+		Assert.Equal(fStart + 100f, trCam.localPosition.x);
+	}
+
 	// Job 15: back from the first boss's clear (stage 5), the camera visits the boss's character,
 	// then the map's talk (data/worldtalk's row for scene 0 with one boss beaten) shows its two
 	// lines, each moved on by a tap, and closes
