@@ -118,7 +118,7 @@ public class PvpTests
 	// check, loads 0_PVP as the host's scene table gives it (no lobby UI made there); a rival in
 	// the battle zone is matched, we swap once, the rival finishes first: the result reply's rank
 	// points are applied, the result's close button goes back to 0_PVP, and its rank tab reads
-	// the loss the server counted. The ready window names the rival plainly; the versus board's
+	// the loss the server counted, in its record's text. The ready window names the rival plainly; the versus board's
 	// winner popup and result window stay closed until the result
 	[Fact]
 	public void FromTheMapsShortcutThroughASwapToTheResult()
@@ -160,6 +160,9 @@ public class PvpTests
 		Object.FindObjectOfType<BM_cUIPVPController>().BTN_Toggle_Rank(goTab);
 		Assert.True(GameFixture.RunUntil(() => App.sUserInfo.sMyPvpData.iPVPLoseCount == 1, 300));
 		Assert.Equal(0, App.sUserInfo.sMyPvpData.iPVPWinCount);
+		// The record's text (table 10 row 31) with the win and loss counts in its places
+		UILabel lbWinLose = Object.FindObjectOfType<BM_cUIPVPController>().sMyInfo.lbWinLose;
+		Assert.True(GameFixture.RunUntil(() => lbWinLose.text.EndsWith(" 0W 1L"), 300), lbWinLose.text);
 	}
 
 	// Normal two-player matching with nobody waiting: the server answers 7 (no opponent yet), the

@@ -235,11 +235,7 @@ public class WorldMapTests
 		Assert.True(Shown(2, "StarCounter/Star1"));
 		Transform trCam = MonoSingleton<BM_cWorldMapController>.Instance.cThemaCam.transform;
 		float fStart = trCam.localPosition.x;
-		StandIn.Pointer = new Vector3(400f, 600f, 0f);
-		StandIn.Pressed = true;
-		GameFixture.Frames(2);
-		StandIn.Pointer = new Vector3(300f, 600f, 0f);
-		GameFixture.Frames(1);
+		DragLeft();
 		StandIn.Pressed = false;
 		Assert.Equal(fStart + 100f, trCam.localPosition.x);
 	}
@@ -350,6 +346,16 @@ public class WorldMapTests
 		Assert.Equal(Stage(6).transform.localPosition.x, cMap.cThemaCam.transform.localPosition.x);
 	}
 
+	// The pointer pressed and moved 100 to the left, still held
+	static void DragLeft()
+	{
+		StandIn.Pointer = new Vector3(400f, 600f, 0f);
+		StandIn.Pressed = true;
+		GameFixture.Frames(2);
+		StandIn.Pointer = new Vector3(300f, 600f, 0f);
+		GameFixture.Frames(1);
+	}
+
 	// The camera follows a drag of the pointer across the map and coasts on after the release
 	[Fact]
 	public void DraggingThePointerScrollsTheMapCamera()
@@ -357,11 +363,7 @@ public class WorldMapTests
 		EnterMap(1, 3, 1);
 		Transform trCam = MonoSingleton<BM_cWorldMapController>.Instance.cThemaCam.transform;
 		float fStart = trCam.localPosition.x;
-		StandIn.Pointer = new Vector3(400f, 600f, 0f);
-		StandIn.Pressed = true;
-		GameFixture.Frames(2);
-		StandIn.Pointer = new Vector3(300f, 600f, 0f);
-		GameFixture.Frames(1);
+		DragLeft();
 		Assert.Equal(fStart + 100f, trCam.localPosition.x);
 
 		StandIn.Pressed = false;
