@@ -51,8 +51,8 @@ namespace UnityEngine
 		string m_strPlaying;
 		float m_fEnd;
 		AnimationClip m_clip;
-		// A blank placeholder's default clip is empty too (length 0), as Clip(name) makes them
-		public AnimationClip clip { get { if (m_clip == null && gameObject != null && gameObject.m_bBlank) m_clip = new AnimationClip { name = string.Empty }; return m_clip; } set { m_clip = value; } }
+		// A blank placeholder's default clip is its empty clip named "", which Clip(name) makes
+		public AnimationClip clip { get { return m_clip ?? GetClip(string.Empty); } set { m_clip = value; } }
 		public AnimationState this[string name]
 		{
 			get
