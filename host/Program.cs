@@ -43,14 +43,14 @@ public static class Host
 	};
 
 	// Roots whose windows (BM_cUIBase parts) start closed in the scene, until a button opens them
-	public static readonly HashSet<Type> ClosedWindows = new HashSet<Type> { typeof(BM_cUIController), typeof(BM_cMessageWndOpenButton), typeof(BM_cSwitchMode) };
+	public static readonly HashSet<Type> ClosedWindows = new HashSet<Type> { typeof(BM_cUIController), typeof(BM_cMessageWndOpenButton), typeof(BM_cSwitchMode), typeof(BM_cUIPVPController) };
 
 	// Windows of a root that are plain objects and start closed in the scene, until the code opens them
 	public static readonly Dictionary<Type, string[]> ClosedFields = new Dictionary<Type, string[]>
 	{
 		{ typeof(BM_cUIPVPController), new[] { "goReward", "goBeforeReady", "goPlayReady" } },
 		{ typeof(BM_cUIController), new[] { "goDailyGift" } },	// the lobby's day's gift, shown by its check
-		{ typeof(BM_cUI_Ingame), new[] { "goPVPWinnerPopup", "goPVPResult" } },	// opened at a PVP battle's result
+		{ typeof(BM_cUI_Ingame), new[] { "goPVPWinnerPopup", "goPVPResult", "goPopupTalkBoss", "goRankup" } },	// opened at a PVP battle's result, a boss's talk, a rank-up
 	};
 
 	public static int Main(string[] args)
@@ -79,6 +79,12 @@ public static class Host
 		for (int iFrame = 0; iFrame < iFrames; iFrame++)
 		{
 			Frame();
+			if (StandIn.Quit)	// the game quit (its quit box's Yes): the player stops there
+			{
+				Console.WriteLine("[host] quit at frame " + iFrame);
+				GameServer.Server.Stop();
+				return 0;
+			}
 			if (strUntil != null && SceneManager.GetActiveScene().name == strUntil)
 			{
 				Console.WriteLine("[host] reached " + strUntil + " at frame " + iFrame);
@@ -140,6 +146,8 @@ public static class Host
 					if (cRoot is google) UnityEngine.Object.DontDestroyOnLoad(cRoot);
 				}
 				if (strName == "0_Lobby") Books();
+				// The map's talk window (the UI root's Popup/Popup_Talk), opened by the map when it talks
+				if (strName == "0_World_Map") UnityEngine.Object.FindObjectOfType<BM_cUIController>().transform.FindChild("Popup/Popup_Talk").gameObject.SetActive(false);
 			});
 			if (strName == "0_InGame") StandIn.SceneObject("EventTexture").AddComponent<SpriteRenderer>();	// the combo banner the puzzle finds by name
 			if (strName == "0_PVP")	// the ready window's player panels carry their number in their names, as the code reads it

@@ -322,6 +322,8 @@ namespace UnityEngine
 			Input.s_bWasHeld = Input.s_bHeld;
 			Input.s_bHeld = StandIn.Pressed;
 			Input.s_v3Pos = StandIn.Pointer;
+			Input.s_eKeyUp = StandIn.KeyReleased;
+			StandIn.KeyReleased = KeyCode.None;
 
 			foreach (MonoBehaviour mb in s_lBehaviours.ToArray())
 				if (mb.m_bOnEnabled && !mb.m_bStarted && !mb.m_bDestroyed) { mb.m_bStarted = true; Call(mb, "Start", null, false); }
@@ -357,13 +359,21 @@ namespace UnityEngine
 			s_lPendingOps.Clear();
 		}
 
+		internal static void Quit()
+		{
+			foreach (MonoBehaviour mb in s_lBehaviours.ToArray())
+				if (!mb.m_bDestroyed) Call(mb, "OnApplicationQuit", null, false);
+			StandIn.Quit = true;
+		}
+
 		internal static void Reset()
 		{
 			foreach (GameObject go in Objects()) if (go.m_tr.m_parent == null) DestroyNow(go);
 			s_lObjects.Clear(); s_lBehaviours.Clear(); s_lCo.Clear(); s_lInv.Clear(); s_lDestroy.Clear(); s_lDelayed.Clear();
 			s_strScene = ""; s_strPendingScene = null; s_lPendingOps.Clear();
 			Time.s_iFrame = 0; Time.s_dTime = 0; Time.s_dReal = 0; Time.timeScale = 1f;
-			StandIn.Pointer = Vector3.zero; StandIn.Pressed = Input.s_bHeld = Input.s_bWasHeld = false;
+			StandIn.Pointer = Vector3.zero; StandIn.Pressed = Input.s_bHeld = Input.s_bWasHeld = StandIn.Quit = false;
+			StandIn.KeyReleased = Input.s_eKeyUp = KeyCode.None;
 			Random.s_rnd = new System.Random(Random.DEFAULT_SEED);
 			Resources.s_cache.Clear();
 		}

@@ -51,7 +51,8 @@ namespace UnityEngine
 		public static SystemLanguage systemLanguage { get { return SystemLanguage.English; } }
 		public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
 		public static void OpenURL(string url) { Console.WriteLine("[openurl] " + url); }
-		public static void Quit() { Console.WriteLine("[quit]"); }
+		// As the engine does: the live behaviours get OnApplicationQuit, then the player stops (StandIn.Quit)
+		public static void Quit() { Console.WriteLine("[quit]"); PlayerLoop.Quit(); }
 	}
 
 	public static class Screen
@@ -61,17 +62,18 @@ namespace UnityEngine
 	}
 
 	// The pointer (one touch, as the mouse's first button) where the host or a test puts it
-	// (StandIn.Pointer, StandIn.Pressed), read once at each frame's start
+	// (StandIn.Pointer, StandIn.Pressed), and a released key (StandIn.KeyReleased), read once at each frame's start
 	public static class Input
 	{
 		internal static Vector3 s_v3Pos;
 		internal static bool s_bHeld, s_bWasHeld;
+		internal static KeyCode s_eKeyUp;
 		public static Vector3 mousePosition { get { return s_v3Pos; } }
 		public static bool multiTouchEnabled { get; set; } = true;
 		public static bool GetMouseButton(int button) { return button == 0 && s_bHeld; }
 		public static bool GetMouseButtonDown(int button) { return button == 0 && s_bHeld && !s_bWasHeld; }
 		public static bool GetMouseButtonUp(int button) { return button == 0 && !s_bHeld && s_bWasHeld; }
-		public static bool GetKeyUp(KeyCode key) { return false; }
+		public static bool GetKeyUp(KeyCode key) { return key != KeyCode.None && key == s_eKeyUp; }
 	}
 
 	// No colliders are hit

@@ -1,4 +1,4 @@
-// Stands in for the Unity engine: the player's controls, for the host and tests (resources folder, data folder, host map, scene hook, pointer, frames).
+// Stands in for the Unity engine: the player's controls, for the host and tests (resources folder, data folder, host map, scene hook, pointer, keys, quitting, frames).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -18,6 +18,10 @@ namespace UnityEngine
 		// The pointer: its screen position and whether it is pressed (Input's mouse and first button)
 		public static Vector3 Pointer;
 		public static bool Pressed;
+		// A key the player releases (the device's back key is Escape): Input.GetKeyUp reports it for the next frame only
+		public static KeyCode KeyReleased;
+		// Set once the game has quit (Application.Quit), for the host to end its run
+		public static bool Quit;
 
 		// A root object of a scene that isn't there: a blank placeholder, like the art
 		public static GameObject SceneObject(string name) { return new GameObject(name) { m_bBlank = true }; }

@@ -18,15 +18,21 @@ public static class GameFixture
 		string strFirst = strUntil == "0_World_Map" ? "0_Lobby" : strUntil;
 		Assert.True(RunUntil(() => SceneManager.GetActiveScene().name == strFirst), "never reached " + strFirst);
 		if (strFirst == strUntil) return;
-		// The lobby of a first start: the day's gift (online) closed, the first tutorial that
-		// follows it skipped as the player can, then the left book to the map
+		// then the left book to the map
+		SettleLobby();
+		Touch(GameObject.Find("BookDP_L"));
+		Assert.True(RunUntil(() => SceneManager.GetActiveScene().name == strUntil), "never reached " + strUntil);
+	}
+
+	// The lobby of a first start: the day's gift (online) closed, the first tutorial that follows
+	// it skipped as the player can, until nothing is open
+	public static void SettleLobby()
+	{
 		BM_cAppController cApp = MonoSingleton<BM_cAppController>.Instance;
 		CloseTheDaysGift();
 		cApp.goTutoObject.GetComponent<BM_cTutoTalk>().BTN_SkipTutorial();
 		cApp.lMsgBox[0].GetComponent<BM_cMessageBox>().ClickYes();
 		Assert.True(RunUntil(() => !cApp.m_bTutorial && !MonoSingleton<BM_cUIController>.Instance.goDailyGift.activeInHierarchy && cApp.lMsgBox.Count == 0));
-		Touch(GameObject.Find("BookDP_L"));
-		Assert.True(RunUntil(() => SceneManager.GetActiveScene().name == strUntil), "never reached " + strUntil);
 	}
 
 	// Fresh stand-in state and a data folder of its own, for a start of the game

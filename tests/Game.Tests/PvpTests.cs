@@ -186,6 +186,18 @@ public class PvpTests
 		Assert.Equal(long.Parse(jsLogin["accountindex"].Value), App.sPVPUserInfo[1].lPvpAccountIndex);
 	}
 
+	// A two-player match against a named player already waiting: the first request matches, and
+	// the rival's name (sent encrypted by its nickname request) reads plainly
+	[Fact]
+	public void TwoPlayerMatchNamesAWaitingRivalPlainly()
+	{
+		BM_cUIPVPController c = GoPvp();
+		Assert.Equal("7", Post("pvp/lowpvp2matchingreq", "Sessionid", Rival("Mallow"))["result"].Value);
+		c.BTN_PlayMode(new GameObject("Button_2Man"));
+		Assert.True(GameFixture.RunUntil(() => c.bGetAllPvpPlayer, 300));
+		Assert.Equal("Mallow", App.sPVPUserInfo[1].strPvpInfoUserName);
+	}
+
 	// Cancelling a normal matching from its box stops the asking and takes us off the server's
 	// waiting list: a rival coming afterwards finds no opponent.
 	[Fact]

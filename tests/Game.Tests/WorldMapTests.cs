@@ -256,7 +256,7 @@ public class WorldMapTests
 		BM_cIngameTalk cTalk = MonoSingleton<BM_cWorldMapController>.Instance.cTalk;
 		foreach (int iLine in new[] { 3, 4 })
 		{
-			Assert.True(GameFixture.RunUntil(() => cTalk.goFingerNextText.activeSelf, 300), "line " + iLine);
+			Assert.True(GameFixture.RunUntil(() => cTalk.goFingerNextText.activeInHierarchy, 300), "line " + iLine);
 			Assert.Equal(cApp.sLanguage[11][iLine].strOutString, cTalk.lbText.text);
 			cTalk.BTN_SKIPTEXT();
 			GameFixture.RunUntil(() => !cTalk.goFingerNextText.activeSelf, 30);
