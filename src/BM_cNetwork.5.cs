@@ -1419,8 +1419,7 @@ public partial class BM_cNetwork : MonoSingleton<BM_cNetwork>
 								if (BM_cAppController.Instance.sUserInfo.lAccountIndex == long.Parse(jsonUser["accountindex"].Value))
 								{
 									BM_cAppController.Instance.sPVPUserInfo[iUserIdx].lPvpAccountIndex = long.Parse(jsonUser["accountindex"].Value);
-									BM_cAppController.Instance.sPVPUserInfo[iUserIdx].strPvpInfoUserName = BM_cFileManager.DecryptText(jsonUser["charname"].Value);
-									if (string.IsNullOrEmpty(BM_cAppController.Instance.sPVPUserInfo[iUserIdx].strPvpInfoUserName) == true) BM_cAppController.Instance.sPVPUserInfo[iUserIdx].strPvpInfoUserName = BM_cAppController.Instance.BM_GetKakaoNoName();
+									BM_cAppController.Instance.sPVPUserInfo[iUserIdx].strPvpInfoUserName = BM_DecryptPvpUserName(jsonUser["charname"].Value);
 									BM_cAppController.Instance.sPVPUserInfo[iUserIdx].strPvpURL = jsonUser["url"].Value;
 									BM_cAppController.Instance.sPVPUserInfo[iUserIdx].sPvpData.iPVPTotalRP = int.Parse(jsonUser["AccRank"].Value);
 									BM_cAppController.Instance.sPVPUserInfo[iUserIdx].sPvpData.iPvpWeeklyRP = int.Parse(jsonUser["wRP"].Value);
@@ -1447,8 +1446,7 @@ public partial class BM_cNetwork : MonoSingleton<BM_cNetwork>
 									if (BM_cAppController.Instance.sUserInfo.lAccountIndex != long.Parse(jsonOther["accountindex"].Value))
 									{
 										BM_cAppController.Instance.sPVPUserInfo[iUserIdx].lPvpAccountIndex = long.Parse(jsonOther["accountindex"].Value);
-										BM_cAppController.Instance.sPVPUserInfo[iUserIdx].strPvpInfoUserName = BM_cFileManager.DecryptText(jsonOther["charname"].Value);
-										if (string.IsNullOrEmpty(BM_cAppController.Instance.sPVPUserInfo[iUserIdx].strPvpInfoUserName) == true) BM_cAppController.Instance.sPVPUserInfo[iUserIdx].strPvpInfoUserName = BM_cAppController.Instance.BM_GetKakaoNoName();
+										BM_cAppController.Instance.sPVPUserInfo[iUserIdx].strPvpInfoUserName = BM_DecryptPvpUserName(jsonOther["charname"].Value);
 										BM_cAppController.Instance.sPVPUserInfo[iUserIdx].strPvpURL = jsonOther["url"].Value;
 										BM_cAppController.Instance.sPVPUserInfo[iUserIdx].sPvpData.iPVPTotalRP = int.Parse(jsonOther["AccRank"].Value);
 										BM_cAppController.Instance.sPVPUserInfo[iUserIdx].sPvpData.iPvpWeeklyRP = int.Parse(jsonOther["wRP"].Value);

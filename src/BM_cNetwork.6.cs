@@ -461,6 +461,13 @@ public partial class BM_cNetwork : MonoSingleton<BM_cNetwork>
 	}
 	
 	
+	// A PVP rival's name from its encrypted form, or the no-name text where it doesn't decrypt
+	string BM_DecryptPvpUserName(string strEncName)
+	{
+		string strName = BM_cFileManager.DecryptText(strEncName);
+		return string.IsNullOrEmpty(strName) ? BM_cAppController.Instance.BM_GetKakaoNoName() : strName;
+	}
+	
 	bool NetRes_PVPMatching(_eNET_ProtocolType etype, JSONNode json, JSONNode jsonArray)
 	{
 		BM_cUIPVPController cUIPvpCtrl	= UnityEngine.GameObject.FindObjectOfType<BM_cUIPVPController>();
@@ -501,11 +508,7 @@ public partial class BM_cNetwork : MonoSingleton<BM_cNetwork>
 						
 						MonoSingleton<BM_cAppController>.Instance.sPVPUserInfo[i+1].strPvpInfoUserName 			= objectdata1["charname"].Value;
 						// Indexes above 100 carry encrypted names; those at or below 100 are used as given.
-						if (MonoSingleton<BM_cAppController>.Instance.sPVPUserInfo[i+1].lPvpAccountIndex > 100L)
-						{
-							MonoSingleton<BM_cAppController>.Instance.sPVPUserInfo[i+1].strPvpInfoUserName = BM_cFileManager.DecryptText(objectdata1["charname"].Value);
-							if (string.IsNullOrEmpty(MonoSingleton<BM_cAppController>.Instance.sPVPUserInfo[i+1].strPvpInfoUserName) == true) MonoSingleton<BM_cAppController>.Instance.sPVPUserInfo[i+1].strPvpInfoUserName = MonoSingleton<BM_cAppController>.Instance.BM_GetKakaoNoName();
-						}
+						if (MonoSingleton<BM_cAppController>.Instance.sPVPUserInfo[i+1].lPvpAccountIndex > 100L) MonoSingleton<BM_cAppController>.Instance.sPVPUserInfo[i+1].strPvpInfoUserName = BM_DecryptPvpUserName(objectdata1["charname"].Value);
 						MonoSingleton<BM_cAppController>.Instance.sPVPUserInfo[i+1].strPvpURL 					= objectdata1["url"].Value;
 
 						MonoSingleton<BM_cAppController>.Instance.sPVPUserInfo[i+1].sPvpData.iUserGrade			= int.Parse(objectdata1["level"].Value);
@@ -565,11 +568,7 @@ public partial class BM_cNetwork : MonoSingleton<BM_cNetwork>
 					
 					MonoSingleton<BM_cAppController>.Instance.sPVPUserInfo[1].strPvpInfoUserName 			= json["charname"].Value;
 					// Indexes above 100 carry encrypted names; those at or below 100 are used as given.
-					if (MonoSingleton<BM_cAppController>.Instance.sPVPUserInfo[1].lPvpAccountIndex > 100L)
-					{
-						MonoSingleton<BM_cAppController>.Instance.sPVPUserInfo[1].strPvpInfoUserName = BM_cFileManager.DecryptText(json["charname"].Value);
-						if (string.IsNullOrEmpty(MonoSingleton<BM_cAppController>.Instance.sPVPUserInfo[1].strPvpInfoUserName) == true) MonoSingleton<BM_cAppController>.Instance.sPVPUserInfo[1].strPvpInfoUserName = MonoSingleton<BM_cAppController>.Instance.BM_GetKakaoNoName();
-					}
+					if (MonoSingleton<BM_cAppController>.Instance.sPVPUserInfo[1].lPvpAccountIndex > 100L) MonoSingleton<BM_cAppController>.Instance.sPVPUserInfo[1].strPvpInfoUserName = BM_DecryptPvpUserName(json["charname"].Value);
 					MonoSingleton<BM_cAppController>.Instance.sPVPUserInfo[1].strPvpURL 					= json["url"].Value;
 					
 					MonoSingleton<BM_cAppController>.Instance.sPVPUserInfo[1].sPvpData.iUserGrade			= int.Parse(json["level"].Value);

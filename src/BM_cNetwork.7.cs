@@ -58,11 +58,7 @@ public partial class BM_cNetwork : MonoSingleton<BM_cNetwork>
                                 MonoSingleton<BM_cAppController>.Instance.sPVPUserInfo[i + 1].lPvpAccountIndex = int.Parse(tmpArray["accountindex"].Value);
                                 MonoSingleton<BM_cAppController>.Instance.sPVPUserInfo[i + 1].strPvpInfoUserName = tmpArray["charname"].Value;
                                 // Indexes above 100 carry encrypted names; those at or below 100 are used as given.
-                                if (MonoSingleton<BM_cAppController>.Instance.sPVPUserInfo[i + 1].lPvpAccountIndex > 100L)
-                                {
-                                    MonoSingleton<BM_cAppController>.Instance.sPVPUserInfo[i + 1].strPvpInfoUserName = BM_cFileManager.DecryptText(tmpArray["charname"].Value);
-                                    if (string.IsNullOrEmpty(MonoSingleton<BM_cAppController>.Instance.sPVPUserInfo[i + 1].strPvpInfoUserName) == true) MonoSingleton<BM_cAppController>.Instance.sPVPUserInfo[i + 1].strPvpInfoUserName = MonoSingleton<BM_cAppController>.Instance.BM_GetKakaoNoName();
-                                }
+                                if (MonoSingleton<BM_cAppController>.Instance.sPVPUserInfo[i + 1].lPvpAccountIndex > 100L) MonoSingleton<BM_cAppController>.Instance.sPVPUserInfo[i + 1].strPvpInfoUserName = BM_DecryptPvpUserName(tmpArray["charname"].Value);
                                 MonoSingleton<BM_cAppController>.Instance.sPVPUserInfo[i + 1].strPvpURL = tmpArray["url"].Value;
 
                                 MonoSingleton<BM_cAppController>.Instance.sPVPUserInfo[i + 1].sPvpData.iUserGrade = int.Parse(tmpArray["level"].Value);
@@ -151,11 +147,7 @@ public partial class BM_cNetwork : MonoSingleton<BM_cNetwork>
                             MonoSingleton<BM_cAppController>.Instance.sPVPUserInfo[1].lPvpAccountIndex = int.Parse(json["accountindex"].Value);
                             MonoSingleton<BM_cAppController>.Instance.sPVPUserInfo[1].strPvpInfoUserName = json["charname"].Value;
                             // Indexes above 100 carry encrypted names; those at or below 100 are used as given.
-                            if (MonoSingleton<BM_cAppController>.Instance.sPVPUserInfo[1].lPvpAccountIndex > 100L)
-                            {
-                                MonoSingleton<BM_cAppController>.Instance.sPVPUserInfo[1].strPvpInfoUserName = BM_cFileManager.DecryptText(json["charname"].Value);
-                                if (string.IsNullOrEmpty(MonoSingleton<BM_cAppController>.Instance.sPVPUserInfo[1].strPvpInfoUserName) == true) MonoSingleton<BM_cAppController>.Instance.sPVPUserInfo[1].strPvpInfoUserName = MonoSingleton<BM_cAppController>.Instance.BM_GetKakaoNoName();
-                            }
+                            if (MonoSingleton<BM_cAppController>.Instance.sPVPUserInfo[1].lPvpAccountIndex > 100L) MonoSingleton<BM_cAppController>.Instance.sPVPUserInfo[1].strPvpInfoUserName = BM_DecryptPvpUserName(json["charname"].Value);
                             MonoSingleton<BM_cAppController>.Instance.sPVPUserInfo[1].strPvpURL = json["url"].Value;
 
                             MonoSingleton<BM_cAppController>.Instance.sPVPUserInfo[1].sPvpData.iUserGrade = int.Parse(json["level"].Value);
