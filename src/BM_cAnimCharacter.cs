@@ -624,8 +624,8 @@ public partial class BM_cAnimCharacter : MonoBehaviour
         }
         else
         {
-			// This restore uses iCharIndex directly, not iCharIndex / 5.
-			CharTexture.mainTexture = MonoSingleton<BM_cAppController>.Instance.sprCharImage[iCharIndex].texture;
+			// This restore uses iCharIndex / 5, like the other in-game character pictures.
+			CharTexture.mainTexture = MonoSingleton<BM_cAppController>.Instance.sprCharImage[iCharIndex / 5].texture;
         }
         yield break;
     }
@@ -1069,7 +1069,7 @@ public partial class BM_cAnimCharacter : MonoBehaviour
             eCharType = BM_eCharacterType.eMYCHARACTERWORLDMAP;
         }
 
-        CharTexture.mainTexture = MonoSingleton<BM_cAppController>.Instance.sprCharImage[iCharIndex / 5].texture;
+        CharTexture.mainTexture = MonoSingleton<BM_cAppController>.Instance.sprCharImage[eCharType == BM_eCharacterType.eMYCHARACTERWORLDMAP ? iCharIndex : iCharIndex / 5].texture;
     }
 
     public void BM_BossAppear()
