@@ -332,6 +332,8 @@ public class BM_cAnimCharacter_C000_1 : BM_cAnimCharacter
 				iCurImgIndex = iSkill_ImgIndex;
 			}
 					
+			cSmoke1[iCnt].mainTexture = texSmoke[iCnt];
+			cSmoke1[iCnt].MakePixelPerfect();
 			cSmoke1[iCnt].gameObject.SetActive(true);
 			
 			yield return new WaitForSeconds(0.2f);
