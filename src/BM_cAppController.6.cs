@@ -747,6 +747,8 @@ public partial class BM_cAppController : MonoSingleton<BM_cAppController>
             int iYamlIndex = (m_ArrstrCsvOutput.GetLength(1) - 3) / 2; int iYamlNum;
             for (int j = 0; j < iYamlIndex; j++)
             {
+                if (string.IsNullOrEmpty(m_ArrstrCsvOutput[i, 3 + j * 2]) || string.IsNullOrEmpty(m_ArrstrCsvOutput[i, 4 + j * 2]))
+                    continue;
                 iYamlNum = int.Parse(m_ArrstrCsvOutput[i, 3 + j * 2]);
                 tile = int.Parse(m_ArrstrCsvOutput[i, 4 + j * 2]);
                 // Layer types 1 to 12 each fill their own group of fields. Any other type is
