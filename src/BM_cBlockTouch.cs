@@ -110,6 +110,8 @@ public class BM_cBlockTouch : MonoBehaviour
 	
 	void OnMouseUp()
 	{
+		try
+		{
 		if(MonoSingleton<BM_cNetwork>.Instance.bWaitResponse)
 			return;
 		
@@ -160,12 +162,24 @@ public class BM_cBlockTouch : MonoBehaviour
 				}
 			}
 		}
-		// The press state is reset after every release that passes the guards; any guard that
-		// returns early leaves the press active.
-		aiBlockToughOrigin[0] = -1;
-		aiBlockToughOrigin[1] = -1;
-		iBlockDragX = 0;
-		iBlockDragY = 0;
-		bIsBlockPress = false;
+		}
+		finally
+		{
+			// The press state is reset after every release, including one that a guard ends
+			// early.
+			if(bIsBlockPress && MonoSingleton<BM_cGameController>.Instance.m_iStoneSelObjIdx > 0)
+			{
+				MonoSingleton<BM_cGameController>.Instance.m_iStoneTouchMvX = 0;
+				MonoSingleton<BM_cGameController>.Instance.m_iStoneTouchMvY = 0;
+				MonoSingleton<BM_cGameController>.Instance.m_iStoneSelObjIdx = 0;
+				MonoSingleton<BM_cGameController>.Instance.m_iStoneSelIdx = 0;
+				MonoSingleton<BM_cGameController>.Instance.m_bStoneDontTouch = false;
+			}
+			aiBlockToughOrigin[0] = -1;
+			aiBlockToughOrigin[1] = -1;
+			iBlockDragX = 0;
+			iBlockDragY = 0;
+			bIsBlockPress = false;
+		}
 	}
 }
