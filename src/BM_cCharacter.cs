@@ -819,6 +819,7 @@ public class BM_cCharacter : MonoSingleton<BM_cCharacter> {
 		sCharBag.iDeckNum = 0;
 		sCharBag.bRecommend = false;	//	True : if it's a recommended character / False : else
 		sCharBag.lmeruid = 0;
+		sCharBag.lBagIndex = MonoSingleton<BM_cAppController>.Instance.sUserInfo.lCharBag.Count;
 
 		MonoSingleton<BM_cAppController>.Instance.sUserInfo.lCharBag.Add(sCharBag);
 
@@ -830,8 +831,8 @@ public class BM_cCharacter : MonoSingleton<BM_cCharacter> {
 			sCharBag2.lBagIndex = lNum;
 			MonoSingleton<BM_cAppController>.Instance.sUserInfo.lCharBag[lNum] = sCharBag2;
 
-			// This is a value comparison against the new struct before its lBagIndex was set, so
-			// equal earlier entries can also match. The last match wins.
+			// This is a value comparison against the new struct, whose lBagIndex was set to its
+			// position before the add, so only the added entry matches.
 			if(MonoSingleton<BM_cAppController>.Instance.sUserInfo.lCharBag[lNum].Equals(sCharBag))
 			{
 				iAddedLastBagIdx = lNum;
