@@ -123,7 +123,7 @@ public class BM_cCharacterInfoUI : BM_cUIBase
 
 		//슬롯에 빈자리가 있으면.
 
-		if( !bSetDeckCharInfo )
+		if( cScriptTemp != null && !bSetDeckCharInfo )
 		{
 			// Adding goes through the visible scroll cell whose item index matches this popup; if
 			// no cell matches, nothing is sent but the window still closes.
@@ -136,7 +136,7 @@ public class BM_cCharacterInfoUI : BM_cUIBase
 				}
 			}
 		}
-		else
+		else if( cScriptTemp != null )
 		{
 			if( bSetDeckCharInfo  == true)
 			{
@@ -418,8 +418,12 @@ public class BM_cCharacterInfoUI : BM_cUIBase
 		
 		if( bHaveCharacter == false )
 		{
-			// Unowned characters are shown darkened; the color is not reset here for owned ones.
+			// Unowned characters are shown darkened; owned ones get the normal color back.
 			cCharTexture.color = new Color( 0.15f, 0.15f, 0.15f, 1.0f );
+		}
+		else
+		{
+			cCharTexture.color = Color.white;
 		}	
 		
 		// Skill icon sprites are named "si" plus the skill number padded to three digits, e.g.
