@@ -207,11 +207,13 @@ public class BM_cCharacterUI : BM_cUIBase
             // has finished. The flags are set by GachaBtnAct and CollectBtnAct just before they
             // call closeWindow.
             Invoke("InvokeOpenShop", 0.01f);
+            bOpenGachaShop = false;
         }
 
         if (bOpenCharCollect == true)
         {
             Invoke("InvokeOpenCollection", 0.01f);
+            bOpenCharCollect = false;
         }
     }
 
@@ -432,7 +434,10 @@ public class BM_cCharacterUI : BM_cUIBase
             }
         }
 
-        lCharItems[index].bSetDeck = false;
+        if (index >= 0)
+        {
+            lCharItems[index].bSetDeck = false;
+        }
         lCharItems[iItemIndex].bSetDeck = true;
 
         // If the new character is already on the team, the flags are swapped back, all selection
@@ -440,7 +445,10 @@ public class BM_cCharacterUI : BM_cUIBase
         if (BM_SetDuplChar)
         {
             lCharItems[iItemIndex].bSetDeck = false;
-            lCharItems[index].bSetDeck = true;
+            if (index >= 0)
+            {
+                lCharItems[index].bSetDeck = true;
+            }
 
             for (int i = 0; i < ar_sCharViewSet.Length; i++)
             {
@@ -787,7 +795,7 @@ public class BM_cCharacterUI : BM_cUIBase
         }
 
         // The non-default sorts build one item per bag entry with a charIndex of 0 or more; Index
-        // is the item's place in the sorted list.
+        // is the item's place in lCharItems.
         if (eSortType != BM_eSortType.eBOOK)
         {
             for (int i = 0; i < oBagList.Count; i++)
@@ -798,7 +806,7 @@ public class BM_cCharacterUI : BM_cUIBase
                 }
 
                 item = new BM_cCharacterItems();
-                item.Index = i;
+                item.Index = lCharItems.Count;
                 item.lBagIndex = (int)oBagList[i].lBagIndex;
                 item.iCharIndex = oBagList[i].charIndex;
                 item.bSetClick = false;
