@@ -14,6 +14,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
     private IEnumerator BM_CoProcess_SlotMachine()
     {
         int iFrmCnt = 0;
+        List<int> lDoneIdx = new List<int>();
         while (true)
         {
             iFrmCnt++;
@@ -25,6 +26,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
             }
             int iRnd = 0;
             bool bCheck = false;
+            lDoneIdx.Clear();
             int i = 0;
             while (i < m_lSlotMachineInfo.Count)
             {
@@ -71,9 +73,10 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
                         {
                             sSlotInfo.bComplete = true;
                             // bCheck records that at least one slot completed this tick. Group
-                            // payouts below are only evaluated on such ticks.
+                            // payouts below are only evaluated for the groups of such slots.
                             sSlotInfo.goSlotMachineEfObj.SetActive(value: true);
                             bCheck = true;
+                            lDoneIdx.Add(sSlotInfo.iSlotMachineIndex);
                         }
                     }
                 }
@@ -143,6 +146,10 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
                 // incomplete, and 2 if all of them are complete.
                 for (int l = 1; l <= m_iSlotMachineMaxIdxCnt; l++)
                 {
+                    if (!lDoneIdx.Contains(l))
+                    {
+                        continue;
+                    }
                     int iValue = 0;
                     for (i = 0; i < m_lSlotMachineInfo.Count; i++)
                     {
