@@ -373,8 +373,8 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 
 
 	/// <summary>
-	/// The nTarIdx parameters are overwritten from the stored ix and iy, so the passed values are
-	/// ignored; every caller sets ix and iy first.
+	/// The nTarIdx parameters give the tile the arrow sets off from, and are stored into ix and
+	/// iy.
 	/// </summary>
 	private void BM_SetMovingArrow(int i, int nTarIdx2, int nTarIdx1)
 	{
@@ -400,8 +400,8 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 		sArrow.bStart = true;
 
 
-		nTarIdx1 = sArrow.ix;
-		nTarIdx2 = sArrow.iy;
+		sArrow.ix = nTarIdx1;
+		sArrow.iy = nTarIdx2;
 
 		TweenPosition tp = sArrow.goArrowObj.GetComponent<TweenPosition>();
 
