@@ -532,7 +532,9 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 										int iIdxX = sMug.ix;
 										int iIdxY = sMug.iy;
 
-										if (m_asTile [iIdxY, iIdxX].i4B_123 == 20)
+										if (iIdxX >= m_iStartTile1 && iIdxX < m_iStartTile1 + 9 &&
+											iIdxY >= m_iStartTile2 && iIdxY < m_iStartTile2 + 9 &&
+											m_asTile [iIdxY, iIdxX].i4B_123 == 20)
 										{
 											UnityEngine.Object.Destroy (sMug.goMugEfObj);
 											sMug.goMugEfObj = null;
@@ -1130,7 +1132,8 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 													break;
 												}
 
-												if (m_asTile [iMvIdx2, iMvIdx1].iD0_1 == 0 && m_asTile [iMvIdx2, iMvIdx1].iD0_2 == 0 &&
+												if (iMvIdx2 >= 0 && iMvIdx2 < m_asTile.GetLength(0) && iMvIdx1 >= 0 && iMvIdx1 < m_asTile.GetLength(1) &&
+													m_asTile [iMvIdx2, iMvIdx1].iD0_1 == 0 && m_asTile [iMvIdx2, iMvIdx1].iD0_2 == 0 &&
 													!BM_IsBlockTile(iMvIdx2, iMvIdx1) && BM_IsCookieTile(iMvIdx2, iMvIdx1))
 												{
 													// Besides moving-cookie tiles, tiles with i4B_123 ==
