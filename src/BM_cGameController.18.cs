@@ -282,15 +282,15 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 		 ***********************************/
 		if (iPlusRatioCheck < 100)
 		{
-			// The remainder is handed out from the first active colour on, shrinking by one each
-			// step. Example: remainder 1 with three colours at 33 gives 34,33,33. A remainder of 2
-			// gives the first colour 2 more and the second 1 more, so the sum goes over 100.
+			// The remainder is handed out one point at a time from the first active colour on.
+			// Example: remainder 1 with three colours at 33 gives 34,33,33. A remainder of 2
+			// gives the first two active colours 1 more each, so the sum stays at 100.
 			int iRatioPlus = 100 - iPlusRatioCheck;
 			for (int i = 0; i < iColorCnt; i++)
 			{
 				if (aiSpawnRatio[i] > 0)
 				{
-					aiSpawnRatio[i] += iRatioPlus;
+					aiSpawnRatio[i] += 1;
 					iRatioPlus--;
 					if (iRatioPlus <= 0) break;
 				}
