@@ -93,7 +93,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 								}
 							}
 
-							if(q < 2)
+							if(q < 3)
 							{
 								iSizeKind = 100;
 							}
