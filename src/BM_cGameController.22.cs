@@ -256,6 +256,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
                                 iCheckY = UnityEngine.Random.Range(m_iStartTile2, m_iStartTile2+9);
                                 m_iRunCnt = 0;
                                 m_bRunCntCheck = true;
+                                int iWalkCnt = 0;
                                 while (true)
                                 {
                                     // A cell is taken only if it was not already hit in this skill
@@ -281,6 +282,8 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
                                     }
                                     if (BM_CheckWhileCnt())
                                     {
+                                        if (++iWalkCnt > 81)
+                                            break;
                                         iCheckX++;
                                         if (iCheckX >= m_iStartTile1+9)
                                         {
@@ -429,6 +432,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
                         iCheckY = UnityEngine.Random.Range(m_iStartTile2, m_iStartTile2 + 9);
                         m_iRunCnt = 0;
                         m_bRunCntCheck = true;
+                        int iWalkCnt = 0;
                         while (true)
                         {
                             // BM_CheckCreateTileBlock must accept the cell for this trick type. A
@@ -452,6 +456,8 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
                             {
                                 if (BM_CheckWhileCnt())
                                 {
+                                    if (++iWalkCnt > 81)
+                                        break;
                                     iCheckX++;
                                     if (iCheckX >= m_iStartTile1 + 9)
                                     {
@@ -572,6 +578,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
                         iCheckY = UnityEngine.Random.Range(m_iStartTile2, m_iStartTile2+9);
                         m_iRunCnt = 0;
                         m_bRunCntCheck = true;
+                        int iWalkCnt = 0;
                         while (true)
                         {
                             // Cells with a nonzero i6B_123 are skipped, as are cells
@@ -592,6 +599,8 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
                             {
                                 if (BM_CheckWhileCnt())
                                 {
+                                    if (++iWalkCnt > 81)
+                                        break;
                                     iCheckX++;
                                     if (iCheckX >= m_iStartTile1 + 9)
                                     {
@@ -726,6 +735,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
                         iCheckY = UnityEngine.Random.Range(m_iStartTile2, m_iStartTile2+9);
                         m_iRunCnt = 0;
                         m_bRunCntCheck = true;
+                        int iWalkCnt = 0;
                         while (true)
                         {
                             if (!m_bCheckFlag[iCheckY-m_iStartTile2, iCheckX-m_iStartTile1] && BM_CheckCreateTileBlock((int)BM_eTrickType.SugarGhost, iCheckY, iCheckX, 0))
@@ -742,6 +752,8 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
                             {
                                 if (BM_CheckWhileCnt())
                                 {
+                                    if (++iWalkCnt > 81)
+                                        break;
                                     iCheckX++;
                                     if (iCheckX >= m_iStartTile1+9)
                                     {
@@ -830,6 +842,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
                         iCheckY = UnityEngine.Random.Range(m_iStartTile2, m_iStartTile2+9);
                         m_iRunCnt = 0;
                         m_bRunCntCheck = true;
+                        int iWalkCnt = 0;
                         while (true)
                         {
                             // The cell must be unused this skill, have both iD0_1 and iD0_2 at 0,
@@ -851,6 +864,8 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
                             {
                                 if (BM_CheckWhileCnt())
                                 {
+                                    if (++iWalkCnt > 81)
+                                        break;
                                     iCheckX++;
                                     if (iCheckX >= m_iStartTile1+9)
                                     {
@@ -949,6 +964,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
                             iCheckY = UnityEngine.Random.Range(m_iStartTile2, m_iStartTile2+9);
                             m_iRunCnt = 0;
                             m_bRunCntCheck = true;
+                            int iWalkCnt = 0;
                             while (true)
                             {
                                 // Like caramel, cells with a nonzero i6B_123 are excluded.
@@ -969,6 +985,8 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
                                 {
                                     if (BM_CheckWhileCnt())
                                     {
+                                        if (++iWalkCnt > 81)
+                                            break;
                                         iCheckX++;
                                         if (iCheckX >= m_iStartTile1 + 9)
                                         {
