@@ -1118,8 +1118,8 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 
                         while (true)
                         {
-                            // A duck's top-left tile is its key in the check grid. A duck whose
-                            // top-left lies outside the window gives an index out of range there.
+                            // A duck's first covered tile inside the window is its key in the
+                            // check grid, so ducks whose top-left lies above or left of it still map in range.
                             int iCheckX = m_asDuckInfo[m_lCheckIdx[iCheckCnt]].iDuckTileX;
                             int iCheckY = m_asDuckInfo[m_lCheckIdx[iCheckCnt]].iDuckTileY;
                             // The limit check comes before the selection here, so the search can
@@ -1129,7 +1129,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
                                 break;
                             }
 
-                            if (!m_bCheckFlag[iCheckY - m_iStartTile2, iCheckX - m_iStartTile1])
+                            if (!m_bCheckFlag[Mathf.Max(iCheckY, m_iStartTile2) - m_iStartTile2, Mathf.Max(iCheckX, m_iStartTile1) - m_iStartTile1])
                             {
                                 fDrawX = BM_PosCookie2Char(0, iCheckX, AdjustCookieCharUIPosGap(4));
                                 fDrawY = BM_PosCookie2Char(1, iCheckY, AdjustCookieCharUIPosGap(5));
@@ -1232,7 +1232,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 
                                 StartCoroutine(BM_CoObjTweenColor(goDuck, 3.0f));
 
-                                m_bCheckFlag[iCheckY - m_iStartTile2, iCheckX - m_iStartTile1] = true;
+                                m_bCheckFlag[Mathf.Max(iCheckY, m_iStartTile2) - m_iStartTile2, Mathf.Max(iCheckX, m_iStartTile1) - m_iStartTile1] = true;
 
                                 iCanUseSkill--;
                                 break;
@@ -1883,9 +1883,9 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
                             }
                         }
                     }
-                    // fTimeGap has already grown with each hit and is multiplied by the hit count
-                    // again, so the resolve delay grows roughly with the square of the hits.
-                    StartCoroutine(BM_CoProcessCharSkill(iCharIdx, 0, (1.5f + fSumTime + fTimeGap * iCheckCnt)));
+                    // fTimeGap has already grown with each hit, so the resolve delay follows
+                    // the last effect's start.
+                    StartCoroutine(BM_CoProcessCharSkill(iCharIdx, 0, (1.5f + fSumTime + fTimeGap)));
                 }
             }
             break;
