@@ -394,7 +394,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 									Setting_SaveDuckFnCombine();
 									MonoSingleton<BM_cAppController>.Instance.m_iTutoProgressCnt = 0;
 								}
-								else break;
+								else if (MonoSingleton<BM_cAppController>.Instance.m_bTutorialReplay) break;
 							}
 							if (!MonoSingleton<BM_cAppController>.Instance.m_bTutorialReplay)
 							{
