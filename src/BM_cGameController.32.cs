@@ -414,7 +414,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController> {
 				int iSelMatchIndex1 = iIdxX, iSelMatchIndex2 = iIdxY, iTemp;
 				for(iY = -2;iY < 3;iY++) {
 					for(iX = -2;iX < 3;iX++) {
-						if(m_abChkMatchingBase[iY + 2, iX + 2]) {
+						if(m_abChkMatchingCheck[iY + 2, iX + 2]) {
 							iIdx1 = iIdxX + iX;
 							iIdx2 = iIdxY + iY;
 							if(iIdx1 < m_iStartTile1 || iIdx1 >= (m_iStartTile1 + 9)) continue;
@@ -701,7 +701,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController> {
 	private int BM_FindShowListEmptyIndex() {
 		int iEmptyIdx = 1;
 		if(lShowtimeExplode.Count > 0) {
-			iEmptyIdx = lShowtimeExplode[lShowtimeExplode.Count - 1].iShowtimeIndex + 1;
+			iEmptyIdx = lShowtimeExplode.Max(sel => sel.iShowtimeIndex) + 1;
 		}
 		else {
 			iEmptyIdx = 1;
