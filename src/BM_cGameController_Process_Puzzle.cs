@@ -453,7 +453,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController> {
 							// entry.
 							if (m_PuzzleRootManager[i].abPRManagerReverseMilk[j13] == true){ // 회전모양: 우/하 -> 좌/상
 								if (m_alPuzInfo[i,j13].Count > 0){
-									for (int k=0; k<m_alPuzInfo[i,j13].Count; k++){
+									for (int k=0; k<m_alPuzInfo[i,j13].Count && k<m_PuzzleRootManager[i].aiPRManagerOpenIndex[j13]; k++){
 										pPZ = m_alPuzInfo[i,j13][k];
 										if (pPZ.iPuzzleIndex > 0){
 											int iprmindex = 0;
