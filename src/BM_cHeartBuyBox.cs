@@ -204,6 +204,10 @@ public class BM_cHeartBuyBox : MonoBehaviour {
                             break;
                         }
                     }
+                    else
+                    {
+                        Destroy(gameObject);
+                    }
                 }
             }
             yield break;
