@@ -207,6 +207,10 @@ public class BM_cLogo : MonoBehaviour
         {
             yield return null;
         }
+        if (!(MonoSingleton<BM_cAppController>.Instance.sUserInfo.sConfig.bAgreePersonalInfo && MonoSingleton<BM_cAppController>.Instance.sUserInfo.sConfig.bAgreeTermCond))
+        {
+            yield break;
+        }
 		BM_LogoLocalLoginFnCombine();
 		yield break;
     }
