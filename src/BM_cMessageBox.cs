@@ -369,6 +369,7 @@ public class BM_cMessageBox : MonoBehaviour
 
     public void ClickCheck()
     {
+        bInvokedYes = true;
         if (Check != null)
         {
             Check();
