@@ -312,8 +312,7 @@ public partial class BM_cNetwork : MonoSingleton<BM_cNetwork>
         MonoSingleton<BM_cAppController>.Instance.BM_ResettingCharIdxFromPvpIdx();
 
         // Deck slots 0 to 2 hold bag positions. A slot whose position is negative or beyond the
-        // new bag is reset to -1. The loop stops at the first valid slot, so slots after it are
-        // neither marked nor checked.
+        // new bag is reset to -1. Every valid slot is marked with its deck number.
         for (int i = 0; i < 3; i++)
         {
             if (MonoSingleton<BM_cAppController>.Instance.sUserInfo.alCharBagIndex[i] > -1 &&
@@ -326,7 +325,7 @@ public partial class BM_cNetwork : MonoSingleton<BM_cNetwork>
                 tempStruct.iDeckNum = i;
 
                 MonoSingleton<BM_cAppController>.Instance.sUserInfo.lCharBag[(int)MonoSingleton<BM_cAppController>.Instance.sUserInfo.alCharBagIndex[i]] = tempStruct;
-                break;
+                continue;
             }
             else MonoSingleton<BM_cAppController>.Instance.sUserInfo.alCharBagIndex[i] = -1;
         }
