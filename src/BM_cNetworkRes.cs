@@ -114,7 +114,7 @@ public partial class BM_cNetwork : MonoSingleton<BM_cNetwork>
 								_afterData[k].Index = k;
 								_sumData.Add(_afterData[k]);
 							}
-							int cnt = _beforeData.Count / 10 * 10 + 10 ;
+							int cnt = (_beforeData.Count + 9) / 10 * 10 ;
 							for(int j = 0 ; j < _beforeData.Count ; j ++)
 							{
 								if(j < cnt - 10 )
