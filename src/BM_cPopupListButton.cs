@@ -52,8 +52,7 @@ public class BM_cPopupListButton : MonoBehaviour {
 				BM_cCharacterUI cCharUI = null;
                 switch (MonoSingleton<BM_cAppController>.Instance.strSceneName)
 				{
-                // In-game, cCharUI stays null. Any index from 0 to 3 would then throw on
-                // CreateByBag.
+                // In-game, cCharUI stays null, so the sort below is skipped.
                 case "0_InGame":
 						{
 						break;
@@ -70,6 +69,7 @@ public class BM_cPopupListButton : MonoBehaviour {
 						break;
 						}
 				}
+                if (cCharUI != null)
                 switch (iListNumber)
 				{
 				case 0:
