@@ -140,9 +140,8 @@ public class BM_cRankViewUI : MonoBehaviour
 					{
 						MonoSingleton<BM_cAppController>.Instance.m_iStageFriendsTempCnt = MonoSingleton<BM_cAppController>.Instance.lFBFriendList.Count;
 						BM_sFriendStageInfo bM_sFriendStageInfo = MonoSingleton<BM_cAppController>.Instance.m_alFriendsStageInfo[num];
-						// Only the first ten cached slots are read here, though the cache holds up
-						// to fifty.
-						for (int l = 0; l < 10; l++)
+						// Every cached slot is read here; the cache holds up to fifty.
+						for (int l = 0; l < bM_sFriendStageInfo.alFSIAccountIndex.Length; l++)
 						{
 							for (int m = 0; m < MonoSingleton<BM_cAppController>.Instance.lFBFriendList.Count; m++)
 							{
