@@ -55,7 +55,7 @@ public class BM_cReUseCharIcon : UIReuseScrollViewCell
 		
 		BM_cCharacterUI cChartWnd = null;
 		// Only the map, lobby and PVP scenes set a window here; in "0_InGame" or any other scene
-		// cChartWnd stays null and the next line dereferences it.
+		// cChartWnd stays null and the call is ignored.
 		switch(MonoSingleton<BM_cAppController>.Instance.strSceneName)
 		{
 		case "0_World_Map":
@@ -68,7 +68,7 @@ public class BM_cReUseCharIcon : UIReuseScrollViewCell
 			cChartWnd = (GameObject.FindObjectOfType( typeof(BM_cUIPVPController) ) as BM_cUIPVPController).cCharUI;
 			break;
 		}
-		if( cChartWnd.cSortPopup.bOpenPopup )
+		if( cChartWnd == null || cChartWnd.cSortPopup.bOpenPopup )
 			return;
 		
 		bool bFreeSlot = false;
@@ -300,8 +300,8 @@ public class BM_cReUseCharIcon : UIReuseScrollViewCell
 		}
 
 		
-		// Blocked while a slot pick is pending or the sort popup is open.
-		if(cCharWnd.iItemIndex > -1)
+		// Blocked while a slot pick is pending or the sort popup is open, and where no window is set.
+		if(cCharWnd == null || cCharWnd.iItemIndex > -1)
 			return;
 		
 		if( cCharWnd.cSortPopup.bOpenPopup )
@@ -434,12 +434,14 @@ public class BM_cReUseCharIcon : UIReuseScrollViewCell
 			
 		if(string.IsNullOrEmpty(cItem.strPrimaryCookie))
 		{
-			// The primary icon is hidden here but never reactivated in the other branch, unlike
+			// The primary icon is hidden here and reactivated in the other branch, like
 			// the secondary icon below.
 			cPrimaryCookie.gameObject.SetActive(false);
 		}
 		else
 		{
+			if(cPrimaryCookie.gameObject.activeSelf == false)
+				cPrimaryCookie.gameObject.SetActive(true);
 			cPrimaryCookie.spriteName = cItem.strPrimaryCookie;
 		}
 		if(string.IsNullOrEmpty(cItem.strSecondaryCookie))
