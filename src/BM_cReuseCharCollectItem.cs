@@ -100,6 +100,10 @@ public class BM_cReuseCharCollectItem : UIReuseScrollViewCell
                     case "0_InGame":
                         break;
                 }
+                if (cCharacterInfoUI == null)
+                {
+                    return;
+                }
                 cCharacterInfoUI.bHaveCharacter = true;
                 cCharacterInfoUI.bOpenAtCollection = true;
                 cCharacterInfoUI.BM_SetCharInfoData(230, false, false);
@@ -209,6 +213,7 @@ public class BM_cReuseCharCollectItem : UIReuseScrollViewCell
             this.sprCap.enabled = true;
             this.sprCapEff.enabled = true;
             // This starts the glow loop. OnDisable or a later UpdateData stops it.
+            this.CancelInvoke("InvoSpriteAnim");
             this.Invoke("InvoSpriteAnim", 0.1f);
         }
         switch (this.cItem.iRewardIndex)
