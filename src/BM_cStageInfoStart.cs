@@ -72,6 +72,7 @@ public class BM_cStageInfoStart : BM_cButtonBase
 			if (bOpenPopup == true)
 			{
 				MonoSingleton<BM_cUIController>.Instance.OpenBuyHeartPopup();
+				bClick = false;
                 yield break;
 			}
 			
