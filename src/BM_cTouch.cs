@@ -91,6 +91,8 @@ public class BM_cTouch : MonoBehaviour
 	private void OnMouseUp()
 	{ // 마우스 커서가 쿠키 영역에서 뗀 후.
 		#region
+		try
+		{
 		if(MonoSingleton<BM_cNetwork>.Instance.bWaitResponse) return;// 응답 대기 중인 경우.
 		if( MonoSingleton<BM_cGameController>.Instance.bPlayGame == false ) return;// 플레이 중이 아닐 시.
 		if( MonoSingleton<BM_cGameController>.Instance.BM_CheckScopeUserTouch(
@@ -127,8 +129,8 @@ public class BM_cTouch : MonoBehaviour
 			bool bCheck = true;
 			if( MonoSingleton<BM_cGameController>.Instance.m_iTouchTypeCkTch == 1 )
 			{ // 현재 타일 상황이 화살표 출력 상황일 경우.
-				// Tapping the guided tile again keeps the guide and returns early without clearing
-				// the press and drag flags.
+				// Tapping the guided tile again keeps the guide and returns early; the press and
+				// drag flags are cleared below, as on every release.
 				if( MonoSingleton<BM_cGameController>.Instance.m_iTouchYCkTch == this.GetComponent<BM_cCookie>().iRow &&
 					MonoSingleton<BM_cGameController>.Instance.m_iTouchXCkTch == this.GetComponent<BM_cCookie>().iCol )
 					return; // 화살표 출력 좌표와 쿠키 터치 좌표가 동일한 경우.
@@ -159,8 +161,12 @@ public class BM_cTouch : MonoBehaviour
 				MonoSingleton<BM_cGameController>.Instance.goTileGuide.SetActive(true);
 			}
 		} // if.
+		}
+		finally
+		{
 		MonoSingleton<BM_cGameController>.Instance.m_bTouchPressCkTch = false;
 		MonoSingleton<BM_cGameController>.Instance.m_bIsDragCkTch = false;
+		}
 		#endregion
 	} // BM_cTouch.OnMouseUp().
 } // End of the class[BM_cTouch].
