@@ -34,6 +34,7 @@ public class BM_cTutoTalk : MonoBehaviour {
     private bool bTalkEnd = false;
     private bool bSkipText = false;
     private bool bSetFingerImg = false;
+    private bool bTalkPlaying = false;
 
     private List<string> lTutorialText;
 
@@ -154,8 +155,9 @@ public class BM_cTutoTalk : MonoBehaviour {
         {
             bTalkEnd = false;
         }
-        // Every tap also ends the wait for an action, even while the line is still typing.
-        bWaitAction = false;
+        // A tap after the line has closed ends the wait for an action.
+        if (!bTalkPlaying)
+            bWaitAction = false;
     }
 
     /// <summary>
@@ -425,6 +427,7 @@ public class BM_cTutoTalk : MonoBehaviour {
 
         bTalkEnd = false;
         bSkipText = false;
+        bTalkPlaying = true;
 
         while (iStringIdx < arCharTalk.Length)
         {
@@ -484,6 +487,7 @@ public class BM_cTutoTalk : MonoBehaviour {
             yield return null;
         }
         _sSelectedBody.sprFingerText.gameObject.SetActive(false);
+        bTalkPlaying = false;
     }
 
     /// <summary>
