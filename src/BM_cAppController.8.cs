@@ -1223,7 +1223,7 @@ public partial class BM_cAppController : MonoSingleton<BM_cAppController>
 			EventDelegate.Add( BM_cUIController.Instance.goModalBG.GetComponent<TweenAlpha>().onFinished, () =>
 			                  {
 				                BM_cUIController.Instance.goModalBG.SetActive(false);
-			                  } );
+			                  }, true );
 			break;
 		case "0_PVP":
 			break;

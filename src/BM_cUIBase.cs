@@ -221,7 +221,7 @@ public class BM_cUIBase : MonoBehaviour {
 								EventDelegate.Add(MonoSingleton<BM_cUIController>.Instance.goModalBG.GetComponent<TweenAlpha>().onFinished, ()=> {
 									MonoSingleton<BM_cUIController>.Instance.goModalBG.SetActive(false);
 									return;
-								});
+								}, true);
 							}
 						}
 						else
@@ -230,7 +230,7 @@ public class BM_cUIBase : MonoBehaviour {
 							EventDelegate.Add(MonoSingleton<BM_cUIController>.Instance.goModalBG.GetComponent<TweenAlpha>().onFinished, ()=> {
 								MonoSingleton<BM_cUIController>.Instance.goModalBG.SetActive(false);
 								return;
-							});
+							}, true);
 						}
 					}
 					yield return new WaitForSeconds(aclWndClose.length + 0.1f);

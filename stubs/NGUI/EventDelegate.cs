@@ -19,6 +19,9 @@ public class EventDelegate
 	Callback mCallback;
 	Parameter[] mParameters;
 
+	// A one-shot delegate is taken off its list once it has been called.
+	public bool oneShot;
+
 	public EventDelegate(Callback call) { mCallback = call; }
 
 	public EventDelegate(MonoBehaviour target, string methodName)
@@ -101,16 +104,21 @@ public class EventDelegate
 		for (int i = 0; i < list.Count; i++)
 		{
 			EventDelegate del = list[i];
-			if (del != null) del.Execute();
+			if (del == null) continue;
+			del.Execute();
+			if (del.oneShot && i < list.Count && list[i] == del) list.RemoveAt(i--);
 		}
 	}
 
-	public static EventDelegate Add(List<EventDelegate> list, Callback callback)
+	public static EventDelegate Add(List<EventDelegate> list, Callback callback) { return Add(list, callback, false); }
+
+	public static EventDelegate Add(List<EventDelegate> list, Callback callback, bool oneShot)
 	{
 		if (list == null) return null;
 		foreach (EventDelegate d in list)
 			if (d != null && d.Equals(callback)) return d;
 		EventDelegate del = new EventDelegate(callback);
+		del.oneShot = oneShot;
 		list.Add(del);
 		return del;
 	}
