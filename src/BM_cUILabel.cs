@@ -208,7 +208,6 @@ public class BM_cUILabel : MonoBehaviour
     private void UpdateLabel( ref string  text)
     {
         //숫자라면 -> 사이에 ,넣어준다.
-        //최대송자7일 때 버그터짐..
         if (text.Length > 7)
             return;
         
@@ -218,11 +217,14 @@ public class BM_cUILabel : MonoBehaviour
         // "%" is drawn character by character as given.
         if (int.TryParse(text, out iTextNum))
         {
+            string _strGrouped = text;
             if (bTextTypeD2)
-                text = string.Format("{0:00}", iTextNum);
-            // Grouping in threes adds separators after the length check, so the drawn string can
-            // be longer than the text that passed it.
-            text = BM_cScoreFont.BM_FormatString(text, ",", 3);
+                _strGrouped = string.Format("{0:00}", iTextNum);
+            // Grouping in threes adds separators; a grouped string longer than the slots is not
+            // used, and the number is drawn without separators.
+            _strGrouped = BM_cScoreFont.BM_FormatString(_strGrouped, ",", 3);
+            if (_strGrouped.Length <= sprFont.Length)
+                text = _strGrouped;
             
         }
        
