@@ -193,11 +193,10 @@ public class BM_cUIMinimap : BM_cUIBase
                     }
                 }
                 List<KeyValuePair<GameObject, int>> lFriendFace = this.dictMinimapFace.ToList<KeyValuePair<GameObject, int>>();
-                // Dictionary order is assumed to follow insertion order, and entry i is assumed to
-                // match friend i; this only lines up while every friend before i got a portrait.
+                // Each entry's value is the friend-list index recorded when its portrait was made.
                 for (int i = 0; i < lFriendFace.Count; i++)
                 {
-                    BM_sFriend bM_sFriend = BM_cAppController.Instance.lFBFriendList[i];
+                    BM_sFriend bM_sFriend = BM_cAppController.Instance.lFBFriendList[lFriendFace[i].Value];
                     if (bM_sFriend.bMyAccount)
                     {
                         continue;
@@ -330,14 +329,14 @@ public class BM_cUIMinimap : BM_cUIBase
             }
             // A player who starred the last stage, or whose next stage is past the anchors, is
             // shown on the final anchor.
-            if (BM_cAppController.Instance.sUserInfo.ArrsStageProgress[319].iGetStar > 0 || this.trStageCoord.Length < BM_cAppController.Instance.iProgressStageNum + 1)
+            if (BM_cAppController.Instance.sUserInfo.ArrsStageProgress[319].iGetStar > 0 || this.trStageCoord.Length <= BM_cAppController.Instance.iProgressStageNum + 1)
             {
                 this.goUserFace.transform.parent = this.trStageCoord[this.trStageCoord.Length - 1];
             }
             else
             {
-                // iProgressStageNum + 1 used as a 0-based index puts the face one anchor after
-                // stage iProgressStageNum + 1.
+                // iProgressStageNum is the last cleared stage's index, so index + 1 is the anchor
+                // of the next stage to play.
                 this.goUserFace.transform.parent = this.trStageCoord[BM_cAppController.Instance.iProgressStageNum + 1];
             }
             this.goUserFace.transform.localScale = Vector3.one;
