@@ -776,6 +776,7 @@ public class BM_cUIPVPController : MonoBehaviour
 		}
 
 		MonoSingleton<BM_cAppController>.Instance.iPVPPlayerCount	= 0;
+		m_iPvpCancelMatching	= 2;
 		// Stops the pending one-second battle retry by its method name; renaming the method breaks
 		// this.
 		CancelInvoke("InvFindBattleMatchAgainDelay");
