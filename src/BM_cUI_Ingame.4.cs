@@ -386,7 +386,10 @@ public partial class BM_cUI_Ingame : MonoSingleton<BM_cUI_Ingame>
 		        case 0: //  Normal
 		            {
 		                this.ar_goUIMode[iUIModeIdx].transform.GetChild(0).GetComponent<Animation>().PlayQueued("UI_Top_Closed");
-                        this.ar_goUIMode[iUIModeIdx].transform.GetChild(1).GetComponent<Animation>().PlayQueued("UI_Bottom_Closed");
+                        if (ar_goUIMode[iUIModeIdx].transform.childCount > 1)
+                        {
+                            this.ar_goUIMode[iUIModeIdx].transform.GetChild(1).GetComponent<Animation>().PlayQueued("UI_Bottom_Closed");
+                        }
                         
                         iSaveMode = iUIModeIdx;
                         // iUIModeIdx switches before the first wait. Code that reads it during the
@@ -449,7 +452,10 @@ public partial class BM_cUI_Ingame : MonoSingleton<BM_cUI_Ingame>
 		        case 2: //  first Bottom
 		        {
 		            this.ar_goUIMode[iUIModeIdx].transform.GetChild(0).GetComponent<Animation>().PlayQueued("UI_Top_Closed");
-                    this.ar_goUIMode[iUIModeIdx].transform.GetChild(1).GetComponent<Animation>().PlayQueued("UI_Bottom_Closed");
+                    if (ar_goUIMode[iUIModeIdx].transform.childCount > 1)
+                    {
+                        this.ar_goUIMode[iUIModeIdx].transform.GetChild(1).GetComponent<Animation>().PlayQueued("UI_Bottom_Closed");
+                    }
                     
                     iSaveMode = iUIModeIdx;
                     iUIModeIdx = iSetMode;
@@ -745,11 +751,13 @@ public partial class BM_cUI_Ingame : MonoSingleton<BM_cUI_Ingame>
 				case 0:
 					goBgBlack.transform.GetChild(0).GetComponent<TweenAlpha>().PlayReverse();
 					// The finish handler is added only once, so repeated closes do not stack
-					// copies of it. That same handler also runs after later reverse plays.
+					// copies of it. It runs after every later play and acts only after a reverse one.
 					if (goBgBlack.transform.GetChild(0).GetComponent<TweenAlpha>().onFinished.Count < 1)
 			        {
 				        EventDelegate.Add(goBgBlack.transform.GetChild(0).GetComponent<TweenAlpha>().onFinished, () =>
 				        {
+					        if (goBgBlack.transform.GetChild(0).GetComponent<TweenAlpha>().direction != AnimationOrTween.Direction.Reverse)
+						        return;
 					        goBgBlack.GetComponent<UIPanel>().depth = 6;
 					        goBgBlack.GetComponent<UIPanel>().sortingOrder = 10;
 					        goBgBlack.SetActive(false);

@@ -2,6 +2,11 @@
 using System.Collections.Generic;
 using UnityEngine;
 
+namespace AnimationOrTween
+{
+	public enum Direction { Reverse = -1, Toggle = 0, Forward = 1 }
+}
+
 public abstract class UITweener : MonoBehaviour
 {
 	public enum Style { Once, Loop, PingPong, PingPongOnce }
@@ -29,6 +34,9 @@ public abstract class UITweener : MonoBehaviour
 			return (mAmountPerDelta < 0f) ? -f : f;
 		}
 	}
+
+	// Which way the tween last ran.
+	public AnimationOrTween.Direction direction { get { return (amountPerDelta < 0f) ? AnimationOrTween.Direction.Reverse : AnimationOrTween.Direction.Forward; } }
 
 	public float tweenFactor { get { return mFactor; } set { mFactor = Mathf.Clamp01(value); } }
 
