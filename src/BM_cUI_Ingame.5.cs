@@ -235,7 +235,7 @@ public partial class BM_cUI_Ingame : MonoSingleton<BM_cUI_Ingame>
 		// The width is reset to 75 on every rebuild, so the +10 in the default branch of
 		// SetMissionImage gives 85 and does not pile up over repeated calls.
 		grid.cellWidth = 75.0f;
-		for (int i = 0; i < trMissionSlot.childCount; i++)
+		for (int i = trMissionSlot.childCount - 1; i >= 0; i--)
 		{
 			if (trMissionSlot.GetChild(i).gameObject != null)
 				NGUITools.DestroyImmediate(trMissionSlot.GetChild(i).gameObject);
@@ -657,7 +657,7 @@ public partial class BM_cUI_Ingame : MonoSingleton<BM_cUI_Ingame>
 			arrgoMissionSlotSet[i].SetActive(true);
 			// This records each slot's final position for TransformMissionObject and plays effect
 			// 70 at it.
-			arrv3MissionSlot[i] = trIngameEvent.TransformPoint(arrgoMissionSlotSet[i].transform.position);
+			arrv3MissionSlot[i] = trIngameEvent.InverseTransformPoint(arrgoMissionSlotSet[i].transform.position);
 			StartCoroutine(BM_cGameController.Instance.BM_CoStartInGameEf(
 				70,
 				null,

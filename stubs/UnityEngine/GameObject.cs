@@ -258,7 +258,7 @@ namespace UnityEngine
 			Vector3 v = m_qLocalRot * Vector3.Scale(m_vLocalScale, p) + m_vLocalPos;
 			return m_parent == null ? v : m_parent.TransformPoint(v);
 		}
-		internal Vector3 InverseTransformPoint(Vector3 p)
+		public Vector3 InverseTransformPoint(Vector3 p)
 		{
 			if (m_parent != null) p = m_parent.InverseTransformPoint(p);
 			Vector3 v = m_qLocalRot.Inverse() * (p - m_vLocalPos);
