@@ -472,10 +472,10 @@ public partial class BM_cUI_Ingame : MonoSingleton<BM_cUI_Ingame> {
 		int iDenominator = 10;
 		int iSaveNum = 0;
 		// Reveals the number one decimal digit at a time, lowest digit first. iDenominator goes
-		// 10, 100, 1000, and the loop stops once iDenominator / 10 reaches iTarget. For 305 the
+		// 10, 100, 1000, and the loop stops once iDenominator / 10 exceeds iTarget. For 305 the
 		// shown values are 0 to 5 on the ones pass, then 05 with no steps on the tens pass, then
 		// 005, 105, 205, 305 on the hundreds pass.
-		while(iTarget > iDenominator / 10) {
+		while(iTarget >= iDenominator / 10) {
 			// When bScoreShowSkip is false the count-up is skipped, and the final value is written
 			// at once with comma grouping.
 			if(!bScoreShowSkip) {
