@@ -304,10 +304,11 @@ public partial class BM_cUI_Ingame : MonoSingleton<BM_cUI_Ingame>
                                 {
                                     case 1:
                                         // If the popup or the rank view is still animating, this
-                                        // leaves without clearing bClickGoWldMap. bPushBackButton
-                                        // is not reset on this path either.
+                                        // leaves after clearing bClickGoWldMap. bPushBackButton
+                                        // is not reset on this path.
                                         if (goStageSuccess.GetComponent<Animation>().isPlaying || MonoSingleton<BM_cAppController>.Instance.cRankview.GetComponent<Animation>().isPlaying)
                                         {
+                                            bClickGoWldMap = false;
                                             yield break;
                                         }
                                         goStageSuccess.GetComponent<Animation>().Play(clBottomOff.name);
@@ -316,6 +317,7 @@ public partial class BM_cUI_Ingame : MonoSingleton<BM_cUI_Ingame>
                                     case 2:
                                         if (goStageFail.GetComponent<Animation>().isPlaying || MonoSingleton<BM_cAppController>.Instance.cRankview.GetComponent<Animation>().isPlaying)
                                         {
+                                            bClickGoWldMap = false;
                                             yield break;
                                         }
                                         goStageFail.GetComponent<Animation>().Play(clBottomOff.name);
