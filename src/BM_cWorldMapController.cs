@@ -124,6 +124,11 @@ public class BM_cWorldMapController : MonoSingleton<BM_cWorldMapController>
     /// </summary>
     bool bMoveThema = false;
 
+    /// <summary>
+    /// The click loop started in Awake, kept so it can be stopped before the automatic page turn.
+    /// </summary>
+    IEnumerator m_ieMoveThemaRoutine = null;
+
     #endregion
 
     #region [함수]
@@ -219,9 +224,10 @@ public class BM_cWorldMapController : MonoSingleton<BM_cWorldMapController>
         // Builds the map, the camera and the portraits, and may schedule the clear camera work.
         BM_WorldSetting();
 
-        // Starts the loop that watches for book clicks and page turns. It runs for the whole life
-        // of the scene.
-        StartCoroutine(BM_MoveThemaRoutine());
+        // Starts the loop that watches for book clicks and page turns. It runs until the automatic
+        // page turn stops it.
+        m_ieMoveThemaRoutine = BM_MoveThemaRoutine();
+        StartCoroutine(m_ieMoveThemaRoutine);
 
         //전면광고
         if (MonoSingleton<BM_cAppController>.Instance.is_clear_nowstage == true)
@@ -1410,7 +1416,7 @@ public class BM_cWorldMapController : MonoSingleton<BM_cWorldMapController>
 
                     yield return StartCoroutine(cThemaCam.CameraAutoMove(v3TargetPos, fTripTime, bEnableTrip, bShowTime, true, 0, 0, 0,false));
 
-                    StopCoroutine(BM_MoveThemaRoutine());
+                    if (m_ieMoveThemaRoutine != null) StopCoroutine(m_ieMoveThemaRoutine);
 
                     // The routine with the flag set runs the Book_End animation and loads the next
                     // map.
