@@ -323,6 +323,7 @@ public class FacebookManager : MonoSingleton<FacebookManager> {
 				{
 					// The list can be rebuilt while the download waits, so the friend is looked up
 					// again by id before the texture is stored.
+					iFriendIndex = -1;
 					for(int i = 0; i < MonoSingleton<BM_cAppController>.Instance.lFBFriendList.Count; i++)
 					{
 						if(MonoSingleton<BM_cAppController>.Instance.lFBFriendList[i].bMyAccount)
@@ -339,6 +340,8 @@ public class FacebookManager : MonoSingleton<FacebookManager> {
 					}
 					
 					
+					if(iFriendIndex < 0)
+						yield break;
 					friend = MonoSingleton<BM_cAppController>.Instance.lFBFriendList[iFriendIndex];
 					friend.texFbUserImg = w.texture;
 					if(friend.texFbUserImg == null)
