@@ -36,12 +36,17 @@ public class cSlotCharInfo : BM_cReUseCharIcon
         // this needs an "idle_01" clip on the Animation.
         anim["idle_01"].speed = UnityEngine.Random.Range(0.8f, 1.0f);
 
-        // The primary icon is hidden when empty but never reactivated here, unlike the secondary
-        // one, so a recycled cell keeps it hidden.
+        // The primary icon is hidden when empty and reactivated otherwise, like the secondary
+        // one, so a recycled cell shows it again.
         if (string.IsNullOrEmpty(cItem.strPrimaryCookie))
             cPrimaryCookie.gameObject.SetActive(false);
         else
+        {
+            if (!cPrimaryCookie.gameObject.activeSelf)
+                cPrimaryCookie.gameObject.SetActive(true);
+
             cPrimaryCookie.spriteName = cItem.strPrimaryCookie;
+        }
 
         if (string.IsNullOrEmpty(cItem.strSecondaryCookie))
             cSecondaryCookie.gameObject.SetActive(false);
