@@ -235,6 +235,27 @@ public class CharacterTests
 		Assert.Equal(70, LastMessage(cApp));
 	}
 
+	// A card waiting for a slot, in a list sorted by rank, goes into a team slot opened since
+	[Fact]
+	public void AWaitingCardInARankSortedListTakesANewlyOpenedSlot()
+	{
+		BM_cAppController cApp = Booted();
+		cApp.sUserInfo.iOpenCharSlotCnt = 1;
+		MonoSingleton<BM_cCharacter>.Instance.BM_AddCharacter(4, 1);
+		MonoSingleton<BM_cCharacter>.Instance.BM_AddCharacter(6, 1);
+		BM_cCharacterUI cBag = OpenBag();
+		cBag.CreateByBag(BM_eSortType.eRANKH, true);
+		Card(cBag, 1).SendSetDeckIndex();
+		Card(cBag, 2).SendSetDeckIndex();
+		Assert.Equal(2, cBag.iWaitCharSetIndex);
+
+		// the third slot bought
+		cApp.sUserInfo.iOpenCharSlotCnt = 2;
+		cBag.BM_ChangeBagChar(2);
+
+		Assert.Equal(new long[] { 0, 1, 2 }, System.Array.ConvertAll(cApp.sUserInfo.alCharBagIndex, v => (long)v));
+	}
+
 	[Fact]
 	public void TheMainCharacterCannotBeSold()
 	{
