@@ -44,6 +44,8 @@ public class BM_cCharacterSet : MonoBehaviour
 			return;
 		}
 
+		if (cCharUI == null)
+			return;
 		if (cCharUI.iWaitCharSetIndex == -1)
 		{
 			cCharUI.BM_OutBagChar(iIndex);
