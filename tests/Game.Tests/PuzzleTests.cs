@@ -319,4 +319,25 @@ public class PuzzleTests
 
 		Assert.Equal(45, Gc.m_aiCurMissionCnt[0]);
 	}
+
+	// A second tap on the cookie that shows the arrow guide ends that press: a pointer passing
+	// over its neighbour afterwards, with nothing pressed, swaps nothing
+	[Fact]
+	public void HoverAfterASecondTapOnTheGuidedCookieSwapsNothing()
+	{
+		StartStage(3, true);
+		for (int i = 0; i < 2; i++)
+		{
+			Mouse(1, 8, "OnMouseDown");
+			Mouse(1, 8, "OnMouseUp");
+		}
+		Assert.Equal(1, Gc.m_iTouchTypeCkTch);
+
+		Mouse(2, 8, "OnMouseEnter");
+		GameFixture.Frames(100);
+
+		Assert.Equal(2, Gc.m_iMoveCnt);
+		Assert.Equal(0, Gc.m_iGameScore);
+		Assert.Equal(YELLOW, Kind(2, 8));
+	}
 }
