@@ -211,4 +211,30 @@ public class PuzzleBossTests
 		Assert.Equal(iScore + 1500, Gc.m_iGameScore);
 		Assert.Equal(0, Gc.BM_CheckTouchStonePuz(9, 9));
 	}
+
+	// A press on the piece released while play is paused (the back key) ends that press: after
+	// play resumes, a drag begun on another tile leaves the piece where it is
+	[Fact]
+	public void StonePressReleasedDuringPauseDoesNotFollowALaterDrag()
+	{
+		PuzzleTests.StartStage(16);
+		BM_cBlockTouch cStone = Gc.m_asBlockObj[9, 8].goBlock.transform.Find("Layer0").GetComponent<BM_cBlockTouch>();
+		BM_cBlockTouch cOther = Gc.m_asBlockObj[5, 5].goBlock.transform.Find("Layer0").GetComponent<BM_cBlockTouch>();
+		Pointer(cStone, "OnMouseDown", 300f);
+		Assert.Equal(1, Gc.m_iStoneSelObjIdx);
+		StandIn.KeyReleased = KeyCode.Escape;
+		GameFixture.Frames(30);
+		Assert.True(MonoSingleton<BM_cUI_Ingame>.Instance.bOpenOption);
+		Pointer(cStone, "OnMouseUp", 300f);
+		StandIn.KeyReleased = KeyCode.Escape;
+		Assert.True(GameFixture.RunUntil(() => Gc.bPlayGame, 120), "play never resumed");
+
+		Pointer(cOther, "OnMouseDown", 300f);
+		Pointer(cOther, "OnMouseDrag", 330f);
+		Pointer(cOther, "OnMouseUp", 330f);
+		GameFixture.Frames(60);
+
+		Assert.Equal(401, Gc.m_asTile[9, 8].i4B_123);
+		Assert.Equal(0, Gc.m_iStonePuzComplete);
+	}
 }
