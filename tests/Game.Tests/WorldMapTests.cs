@@ -191,6 +191,32 @@ public class WorldMapTests
 		Assert.True(cApp.bOpenHeartBuyBox);
 	}
 
+	// The heart shop looked at over the stage window and closed, a start with no hearts opens the
+	// heart box; with a heart back after the box is closed, the same start button starts the stage
+	[Fact]
+	public void AfterTheHeartBoxTheStartButtonStartsTheStageOnceAHeartIsBack()
+	{
+		EnterMap(1, 3, 1);
+		BM_cAppController cApp = MonoSingleton<BM_cAppController>.Instance;
+		BM_cStageViewUI cView = PressStage(2);
+		cApp.OpenShop(3);
+		GameFixture.Frames(30);
+		cApp.cShopUIObject.StartCoroutine(cApp.cShopUIObject.closeWindow());
+		GameFixture.Frames(30);
+		cApp.sUserInfo.iRedHeart = 0;
+		cApp.sUserInfo.iRedBonusHeart = 0;
+		PressStart(cView);
+		GameFixture.Frames(30);
+		MonoSingleton<BM_cUIController>.Instance.cHeartBuyBox.BtnResultAction(new GameObject("Button_Close"));
+		GameFixture.Frames(30);
+		Assert.False(cApp.bOpenHeartBuyBox);
+		Assert.True(cView.gameObject.activeSelf);
+
+		cApp.sUserInfo.iRedHeart = 1;
+		PressStart(cView);
+		Assert.True(GameFixture.RunUntil(() => SceneManager.GetActiveScene().name == "0_InGame", 300));
+	}
+
 	[Fact]
 	public void ReturningFromAWonStageShowsItsStarsAndMovesOnToTheNext()
 	{
