@@ -66,6 +66,25 @@ public class StartTests
 		Assert.True(string.IsNullOrEmpty(App.sUserInfo.strSessionID));
 	}
 
+	// A consent taken back before the login begins keeps the title waiting; given again, the login
+	// goes on to the lobby
+	[Fact]
+	public void ConsentTakenBackBeforeTheLoginBeginsKeepsTheTitleUntilGivenAgain()
+	{
+		StartGame(false, false, NewDataFolder());
+		Assert.True(GameFixture.RunUntil(() => SceneManager.GetActiveScene().name == "0_Logo"));
+		BM_cLogo cLogo = UnityEngine.Object.FindObjectOfType<BM_cLogo>();
+		cLogo.AgreeTermAndCondition(new GameObject("Kakao_Yakgwan"), new GameObject("DisAgree"));
+		cLogo.AgreeTermAndCondition(new GameObject("Kakao_PersonalInfo"), new GameObject("DisAgree"));
+		cLogo.AgreeTermAndCondition(new GameObject("Kakao_PersonalInfo"), new GameObject("Agree"));
+		GameFixture.Frames(600);
+		Assert.Equal("0_Logo", SceneManager.GetActiveScene().name);
+		Assert.True(string.IsNullOrEmpty(App.sUserInfo.strSessionID));
+
+		cLogo.AgreeTermAndCondition(new GameObject("Kakao_PersonalInfo"), new GameObject("DisAgree"));
+		Assert.True(GameFixture.RunUntil(() => SceneManager.GetActiveScene().name == "0_Lobby"));
+	}
+
 	// Consent given once is saved: the next start logs in by itself, with no presses
 	[Fact]
 	public void SavedConsentLogsInByItselfOnTheNextStart()
