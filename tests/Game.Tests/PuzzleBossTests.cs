@@ -3,6 +3,7 @@
 // colours 1-4, a skill at 70% and 40% of its life, no rage). Each matched cookie of those colours
 // flies to the boss for one point; the party's first character (the starting deck) charges from
 // red cookies. Swapping (1,8)-(2,8) lines up three yellows, (7,3)-(8,3) three reds.
+using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -87,6 +88,33 @@ public class PuzzleBossTests
 		Assert.Equal(-1, Gc.m_iCurUsingCharOrder);
 		Assert.True(GameFixture.RunUntil(() => !Gc.sIngameBossChar.bUsingSkill && Gc.m_lUsingCharOrder.Count == 0 && !Gc.BM_CheckDontTouch(), 600), "boss skill never ended");
 		Assert.Equal(-2, Gc.m_iCurUsingCharOrder);
+		Assert.Equal(7, Gc.sIngameBossChar.iBossGage);
+	}
+
+	// A boss skill that drops more candy blocks (its stat's low two digits) than the board has free
+	// cells places what fits and ends; the frames run aside so that a search that never ends fails
+	[Fact]
+	public void BossCandySkillAskingForMoreThanTheFreeCellsStillEnds()
+	{
+		PuzzleTests.StartStage(BOSS_STAGE);
+		Gc.sIngameBossChar.aiCharDeck = (int)BM_eCharacterSkill._24;
+		Gc.sIngameBossChar.sCharStat.arriSNum = new[] { 99, 99, 99, 99, 99, 99, 99, 99, 99, 99 };
+
+		bool bStarted = false, bEnded = false;
+		Thread th = new Thread(() =>
+		{
+			try
+			{
+				PuzzleTests.Swap(1, 8, 2, 8);
+				bStarted = GameFixture.RunUntil(() => Gc.sIngameBossChar.bUsingSkill, 300);
+				bEnded = GameFixture.RunUntil(() => !Gc.sIngameBossChar.bUsingSkill && Gc.m_lUsingCharOrder.Count == 0 && !Gc.BM_CheckDontTouch(), 600);
+			}
+			catch (System.Exception) { }
+		}) { IsBackground = true };
+		th.Start();
+		Assert.True(th.Join(60000), "boss skill froze the game");
+		Assert.True(bStarted, "boss skill never started");
+		Assert.True(bEnded, "boss skill never ended");
 		Assert.Equal(7, Gc.sIngameBossChar.iBossGage);
 	}
 
