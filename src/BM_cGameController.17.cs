@@ -1013,7 +1013,8 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
                     // under the 5000 band.
                     this.m_asBlockObj[iH, iW].asprrdrLayer[iL].sortingOrder = BM_cGameController.BLOCK_SORTINGORDER_S + iH * 50 + iW + iOrderStep * 2500;
                 }
-                // All cells start inactive here. The second pass does not turn goBlock back on.
+                // All cells start inactive here. BM_SetBlockImg turns goBlock back on for each
+                // layer the second pass gives a sprite.
                 this.m_asBlockObj[iH, iW].goBlock.SetActive(false);
             }
         }
