@@ -201,7 +201,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
                     StartCoroutine(this.BM_CoStartInGameEf((int)DefineDataManager.DEF_ETC_EFFECT.eV3_SKILL_LIGHT, m_acCookie[iIdxY, iIdxX]));
                     StartCoroutine(this.BM_CoStartInGameEf((int)DefineDataManager.DEF_ETC_EFFECT.eV3_SKILL_SPLIT, m_acCookie[iIdxY, iIdxX]));
 
-                    // A line plus 3x3 clears three columns at 0.47s and then three rows at 1.14s,
+                    // A line plus 3x3 clears three rows at 0.47s and then three columns at 1.14s,
                     // centred on the cookie. Rows or columns past the edge are still passed in as
                     // they are.
                     this.ExplodeSpecialCookie(0, iIdx, iIdxY, iIdxX, 0, 0, 0.47f, 0.03f);
