@@ -275,4 +275,28 @@ public class CharacterTests
 		Assert.Equal(75, LastMessage(cApp));
 		Assert.Single(cApp.sUserInfo.lCharBag);
 	}
+
+	// The bag read from the server marks every team member, so a drawn character in the team's
+	// second slot can't be sold
+	[Fact]
+	public void ATeamMemberPastTheFirstSlotCannotBeSoldAfterTheBagIsRead()
+	{
+		BM_cAppController cApp = Booted();
+		BuySpring();
+		BM_cGachaPopupBox cPopup = DrawWithSpring();
+		Assert.True(GameFixture.RunUntil(() => cPopup.bEndGachaView, 1500));
+		cPopup.BTN_CloseGacha();
+		GameFixture.Frames(10);
+		cApp.sUserInfo.alCharBagIndex[0] = 0;
+		cApp.sUserInfo.alCharBagIndex[1] = 1;
+
+		MonoSingleton<BM_cNetwork>.Instance.StartNetwork(BM_cNetwork._eNET_ProtocolType.eSHOP_CHARACTERBAG_REQ);
+		Assert.True(GameFixture.RunUntil(() => MonoSingleton<BM_cNetwork>.Instance.queueNetwork.Count == 0 && !MonoSingleton<BM_cNetwork>.Instance.bWaitResponse, 600));
+		BM_cCharacterInfoUI cInfo = MonoSingleton<BM_cUIController>.Instance.CharacterDetailUI;
+		cInfo.iCharBagIndex = 1;
+		cInfo.BM_SellCharacter();
+		GameFixture.Frames(30);
+
+		Assert.Equal(74, LastMessage(cApp));
+	}
 }
