@@ -232,6 +232,23 @@ public class PvpTests
 		Assert.False(c.IsInvoking("InvFindBattleMatchAgainDelay"));
 	}
 
+	// A battle-zone matching cancelled while its request is on the way asks no more when the reply
+	// comes: once the server has forgotten us (10 s silent), a rival finds no opponent.
+	[Fact]
+	public void BattleMatchingCancelledWhileAskingStopsAsking()
+	{
+		BM_cUIPVPController c = GoPvp();
+		c.BTN_BattleMode(new GameObject("Button_Battle2"));
+		Assert.True(GameFixture.RunUntil(() => c.IsInvoking("InvFindBattleMatchAgainDelay"), 300));
+		Assert.True(GameFixture.RunUntil(() => !c.IsInvoking("InvFindBattleMatchAgainDelay"), 60));
+
+		c.goUiPVPMatchingBox.GetComponent<BM_cPvpMatcingBox>().Close();
+		System.DateTime dtEnd = System.DateTime.Now.AddSeconds(10.5);
+		GameFixture.RunUntil(() => System.DateTime.Now > dtEnd, 1000000);
+
+		Assert.Equal("0", Post("battle/battlematching2", "Sessionid", Rival("Rival"))["status"].Value);
+	}
+
 	// The rank tab asks for my weekly rank and the first page of the weekly list; the reward view
 	// lists the season's reward bands from data/pvp_season.
 	[Fact]
