@@ -649,8 +649,8 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 	}
 	#endregion
 
-	#region Setting_SaveDuckFnCombine
-	public void Setting_SaveDuckFnCombine()
+	#region Setting_SaveDuck
+	public void Setting_SaveDuck()
 	{
 		int iJ = 0;
 		// Only the first 100 duck slots are scanned. bSetting stops a duck from being placed twice
@@ -719,8 +719,8 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 	}
 	#endregion
 
-	#region Setting_MixDuckFnCombine
-	public void Setting_MixDuckFnCombine()
+	#region Setting_MixDuck
+	public void Setting_MixDuck()
 	{
 		// 글루덕 전부 이펙트
 		int iJ = 0;

@@ -385,7 +385,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 			// same milk stops here.
 			if((m_asTile[iTempY, iTempX].i3K_1 > 0) && (m_aiCheckSpreadMilk[iCheckSpread, iTempY, iTempX] >= 2)) {
 				if(m_asTile[y, x].i3K_1 != m_asTile[iTempY, iTempX].i3K_1) {
-					StartCoroutine(BM_coSetMixMilkFnCombine(iTempY, iTempX));
+					StartCoroutine(BM_coSetMixMilk(iTempY, iTempX));
 				}
 				else {
 					return;
@@ -898,7 +898,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 	/// Two milks met on tile (y, x): from the next frame the tile holds the mixed milk
 	/// (m_iCurSucMilkIndex), which spreads on from there.
 	/// </summary>
-	IEnumerator BM_coSetMixMilkFnCombine(int y, int x)
+	IEnumerator BM_coSetMixMilk(int y, int x)
 	{
 		m_bCheckMixMilk = true;
 		// Waits a frame so the spread that reached this tile has finished writing it.

@@ -263,7 +263,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 						m_iMaxMissionCnt += m_aiCurMissionCnt[p];
 
 						// Save
-						Setting_SaveDuckFnCombine();
+						Setting_SaveDuck();
 					}
 					break;
 				}
@@ -455,7 +455,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 						m_iMaxMissionCnt += m_aiCurMissionCnt[p];
 
 						// Save
-						Setting_MixDuckFnCombine();
+						Setting_MixDuck();
 					}
 					break;
 				}

@@ -831,7 +831,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
                     if (iIndex == 0 && m_iItemIndex == 0)
                     {
                         //아이템 취소
-                        BM_ItemShowEfDestoryFnCombine();
+                        BM_ItemShowEfDestory();
                     }
                 }
                 break;
@@ -874,7 +874,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
                     if (iIndex == 1 && m_iItemIndex == 1)
                     {
                         //아이템 취소
-                        BM_ItemShowEfDestoryFnCombine();
+                        BM_ItemShowEfDestory();
                     }
                 }
                 break;

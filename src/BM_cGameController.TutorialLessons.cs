@@ -261,7 +261,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
             cTutoTalk._sSelectedBody.goBody.SetActive(false);
             yield return StartCoroutine(BM_coTutorialAction());
             // Runs after the second player action and before the closing talk.
-            BM_ItemShowEfDestoryFnCombine();
+            BM_ItemShowEfDestory();
             cTutoTalk.SetClipPanel(new Vector2(0f, 0f), new Vector2(0.1f, 0.1f));
             yield return StartCoroutine(cTutoTalk.StartTutorialTalk(MonoSingleton<BM_cAppController>.Instance.m_iTutoIdx, MonoSingleton<BM_cAppController>.Instance.m_iTutoTalkIdx++, 0, new Vector2(fLBCharX, fLTCharY), false));
             BM_TutorialEnd();

@@ -72,7 +72,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 		BM_CheckTutoStart(13);
 	}
 
-	void BM_ItemShowEfDestoryFnCombine()
+	void BM_ItemShowEfDestory()
 	{
 		m_iItemState = 0;
 		m_iItemIndex = 0;
@@ -345,7 +345,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 							{
 								// The board is rebuilt before the count resets at frame 120, so
 								// each loop starts again from the same layout.
-								BM_Tuto3FnCombine();
+								BM_Tuto3();
 								BM_RemoveAllCookie();
 								BM_SettingCreateCookie();
 							}
@@ -385,13 +385,13 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 							{
 								if (!m_bCheckGameEnd && Check_DontMoveCookie(10) && m_bNoMoveNoShow && m_lUsingCharOrder.Count == 0 && m_iAutoMatchingCnt == 0)
 								{
-									BM_Tuto3FnCombine();
+									BM_Tuto3();
 									BM_RemoveAllCookie();
 									BM_SettingCreateCookie();
 
 									// ITEM OPEN
 									for (int nindexItem = 0; nindexItem < 100; nindexItem++)	if (m_asDuckInfo[nindexItem].iDuckSize > 0)		m_asDuckInfo[nindexItem].bSetting = false;
-									Setting_SaveDuckFnCombine();
+									Setting_SaveDuck();
 									MonoSingleton<BM_cAppController>.Instance.m_iTutoProgressCnt = 0;
 								}
 								else if (MonoSingleton<BM_cAppController>.Instance.m_bTutorialReplay) break;
@@ -457,7 +457,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 							}
 							else if (MonoSingleton<BM_cAppController>.Instance.m_iTutoProgressCnt == 150)
 							{
-								BM_Tuto3FnCombine();
+								BM_Tuto3();
 								BM_RemoveAllCookie();
 								BM_SettingCreateCookie();
 							}
@@ -499,7 +499,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 							}
 							else if (MonoSingleton<BM_cAppController>.Instance.m_iTutoProgressCnt == 150)
 							{
-								BM_Tuto3FnCombine();
+								BM_Tuto3();
 								BM_RemoveAllCookie();
 								BM_SettingCreateCookie();
 								cTutoTalk.SetClipPanel(new Vector2(fStartTileX + (37.0f * 2.7f), fStartTileY - (37.0f * 12.0f)), new Vector2(37.0f * 4.6f, 37.0f * 6.6f));
@@ -536,7 +536,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 							else if (MonoSingleton<BM_cAppController>.Instance.m_iTutoProgressCnt == 100) bPlayGame = false;
 							else if (MonoSingleton<BM_cAppController>.Instance.m_iTutoProgressCnt == 150)
 							{
-								BM_Tuto3FnCombine();
+								BM_Tuto3();
 								BM_SettingMapConceptData();
 							}
 							else if (MonoSingleton<BM_cAppController>.Instance.m_iTutoProgressCnt == 170)
@@ -613,7 +613,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 	/// no spread object outlives the map data reloaded below. Milk spreading is then restarted from
 	/// the tile data for both current milk indices.
 	/// </summary>
-	private void BM_Tuto3FnCombine()
+	private void BM_Tuto3()
 	{
 		// SETTING MILK RELATED SCRIPT
 		BM_AllClearSpreadMilk(0);
@@ -656,7 +656,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 		int a48Kind;
 
         // Kind 0 belongs to m_iCurMilkIndex and kind 1 to anything else. If both current indices
-        // are equal, both calls in BM_Tuto3FnCombine fill kind 0.
+        // are equal, both calls in BM_Tuto3 fill kind 0.
         if (m_iCurMilkIndex == iMilkIdx) a48Kind = 0; else a48Kind = 1;
 
 		// The scan covers one extra row and column on every side of the 10x10 window, so hi and wi

@@ -190,7 +190,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 		{
 		case 3:
 			component.DisableFinger();
-			this.BM_Tuto3FnCombine();
+			this.BM_Tuto3();
 			this.BM_RemoveAllCookie();
 			this.BM_SettingCreateCookie();
 			// Only tutorial 3 clears the game-end check after the board is rebuilt.
@@ -200,12 +200,12 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 			// Sets the gauge one above its maximum so the character's skill is ready as soon as
 			// play resumes.
 			this.BM_SetCharGageValue(MonoSingleton<BM_cAppController>.Instance.m_iTutoCharIdx, this.asIngameChar[MonoSingleton<BM_cAppController>.Instance.m_iTutoCharIdx].iMaxGage + 1);
-			this.BM_Tuto3FnCombine();
+			this.BM_Tuto3();
 			this.BM_RemoveAllCookie();
 			this.BM_SettingCreateCookie();
 			break;
 		case 5:
-			this.BM_Tuto3FnCombine();
+			this.BM_Tuto3();
 			this.BM_RemoveAllCookie();
 			this.BM_SettingCreateCookie();
 			break;
@@ -214,14 +214,14 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 			break;
 		case 7:
 			this.m_bConceptTimeStop = false;
-			this.BM_Tuto3FnCombine();
+			this.BM_Tuto3();
 			this.BM_RemoveAllCookie();
 			this.BM_SettingCreateCookie();
 			break;
 		case 8:
 			break;
 		case 9:
-			this.BM_Tuto3FnCombine();
+			this.BM_Tuto3();
 			this.BM_RemoveAllCookie();
 			this.BM_SettingCreateCookie();
 			// The loop walks 100 duck slots; slots with iDuckSize of 0 are skipped and keep their
@@ -233,10 +233,10 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 					this.m_asDuckInfo[i].bSetting = false;
 				}
 			}
-			this.Setting_SaveDuckFnCombine();
+			this.Setting_SaveDuck();
 			break;
 		case 10:
-			this.BM_Tuto3FnCombine();
+			this.BM_Tuto3();
 			for (int j = 0; j < 100; j++)
 			{
 				if (this.m_asDuckInfo[j].iDuckSize > 0)
@@ -246,7 +246,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 			}
 			// For tutorial 10 the ducks are set up again before the cookies are rebuilt, which is
 			// the reverse of the order used for 9 and 12.
-			this.Setting_MixDuckFnCombine();
+			this.Setting_MixDuck();
 			this.BM_RemoveAllCookie();
 			this.BM_SettingCreateCookie();
 			break;
@@ -258,7 +258,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 			break;
 		case 12:
 			MonoSingleton<BM_cAppController>.Instance.m_bTutorialReplay = false;
-			this.BM_Tuto3FnCombine();
+			this.BM_Tuto3();
 			this.BM_RemoveAllCookie();
 			this.BM_SettingCreateCookie();
 			for (int k = 0; k < 100; k++)
@@ -268,7 +268,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 					this.m_asDuckInfo[k].bSetting = false;
 				}
 			}
-			this.Setting_SaveDuckFnCombine();
+			this.Setting_SaveDuck();
 			// Each mirror's active effect is destroyed before the list is cleared, so no effect
 			// object stays in the scene without an entry.
 			for (int l = 0; l < this.m_lMirrorInfo.Count; l++)
@@ -293,13 +293,13 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 			break;
 		case 13:
 			MonoSingleton<BM_cAppController>.Instance.m_bTutorialReplay = false;
-			this.BM_Tuto3FnCombine();
+			this.BM_Tuto3();
 			this.BM_RemoveAllCookie();
 			this.BM_SettingCreateCookie();
 			break;
 		case 14:
 			MonoSingleton<BM_cAppController>.Instance.m_bTutorialReplay = false;
-			this.BM_Tuto3FnCombine();
+			this.BM_Tuto3();
 			this.BM_SettingMapConceptData();
 			this.m_bConceptTimeStop = false;
 			break;

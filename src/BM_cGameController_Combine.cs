@@ -619,7 +619,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController> {
 									bGo = true;
 								} else if(m_iCurSucMilkIndex == r) {
 									bGo = true;
-									StartCoroutine(BM_coSetMixMilkFnCombine(nSelIdx2, nSelIdx1));
+									StartCoroutine(BM_coSetMixMilk(nSelIdx2, nSelIdx1));
 								}
 								if(bGo) {
 									int getDir;
@@ -661,7 +661,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController> {
 										bGo = true;
 									} else if(m_iCurSucMilkIndex == r) {
 										bGo = true;
-										StartCoroutine(BM_coSetMixMilkFnCombine(nSelIdx2, nSelIdx1));
+										StartCoroutine(BM_coSetMixMilk(nSelIdx2, nSelIdx1));
 									}
 									if(bGo) {
 										int src;

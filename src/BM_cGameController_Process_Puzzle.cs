@@ -383,7 +383,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController> {
 											}
 										}
 										if (bFindSpread){
-											StartCoroutine(BM_coSetMixMilkFnCombine(iy2, ix2));
+											StartCoroutine(BM_coSetMixMilk(iy2, ix2));
 
 											m_PuzzleRootManager[i].abPRManagerReverseMilk[j1] = true; // 좌/상으로 이동
 											m_PuzzleRootManager[i].aiPRManagerMilkPassProcCnt[j1] = 0; // 우유 지나가는 그래픽 연출 준비
@@ -1082,7 +1082,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController> {
 											// the two milks combine. The tile is then overwritten
 											// with the current success colour either way.
 											if (m_iMissionKind == 1 && m_asTile[iy2,ix2].i3K_1 > 0 && m_asTile[iy2,ix2].i3K_1 != m_iCurSucMilkIndex){ // 다른우유면
-												StartCoroutine(BM_coSetMixMilkFnCombine(iy2, ix2));
+												StartCoroutine(BM_coSetMixMilk(iy2, ix2));
 											}
 											m_asTile[iy2,ix2].i3K_1 = m_iCurSucMilkIndex;
 											m_aiCheckSpreadMilk[1,iy2,ix2] = 1;
@@ -1174,7 +1174,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController> {
 												}
 											}
 											if (bFindSpread){
-												StartCoroutine(BM_coSetMixMilkFnCombine(iy2, ix2));
+												StartCoroutine(BM_coSetMixMilk(iy2, ix2));
 												pPR.abPRManagerReverseMilk[j13] = true; // 좌/상으로 이동
 												// When forward milk meets same-colour milk, the
 												// branch switches to reverse mode. A pass count of 8

@@ -211,7 +211,7 @@ public class BM_cLogo : MonoBehaviour
         {
             yield break;
         }
-		BM_LogoLocalLoginFnCombine();
+		BM_LogoLocalLogin();
 		yield break;
     }
 
@@ -364,16 +364,16 @@ public class BM_cLogo : MonoBehaviour
 
     public void Logo_LocalLogin()
     {
-        // The flag is set in BM_LogoLocalLoginFnCombine and cleared only by
+        // The flag is set in BM_LogoLocalLogin and cleared only by
         // Logo_DefaultButtonSetting(true), so repeated taps start one login.
         if (bTouchLogo_LocalLogin)
         {
             return;
         }
-        BM_LogoLocalLoginFnCombine();
+        BM_LogoLocalLogin();
     }
 
-    public void BM_LogoLocalLoginFnCombine()
+    public void BM_LogoLocalLogin()
     {
         bTouchLogo_LocalLogin = true;
         Logo_DefaultButtonSetting(false);

@@ -113,16 +113,16 @@ public partial class BM_cUI_Ingame : MonoSingleton<BM_cUI_Ingame> {
 		// early once the open animation has finished.
 		while(fTime < clBaloonOpen.length + 1.5f) {
 			if(bUIingameStartSkip && !animBaloon.IsPlaying(clBaloonOpen.name)) {
-				StartCoroutine(BM_MissionReadyFnCombine(baloon));
+				StartCoroutine(BM_MissionReady(baloon));
 				yield break;
 			}
 			fTime = fTime + Time.deltaTime;
 			yield return null;
 		}
-		StartCoroutine(BM_MissionReadyFnCombine(baloon));
+		StartCoroutine(BM_MissionReady(baloon));
 	}
 
-	private IEnumerator BM_MissionReadyFnCombine(GameObject baloon) {
+	private IEnumerator BM_MissionReady(GameObject baloon) {
 		Animation animBaloon = baloon.GetComponent<Animation>();
 		animBaloon.Play(clBaloonOff.name);
 		yield return new WaitForSeconds(clBaloonOff.length);
