@@ -639,7 +639,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 
                                         StartCoroutine(BM_CoStartCharEf(iEffNum,
                                                                                                         iCharIdx,
-                                                                                                        (int)iEffNum + 1,
+                                                                                                        iEffNum + 1,
                                                                                                         iCheckY, iCheckX,
                                                                                                         fDrawX, fDrawY,
                                                                                                         fTarX, fTarY,

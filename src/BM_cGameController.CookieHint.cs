@@ -728,7 +728,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 											{
 												// goCookieHint has 16 entries. Init_CookieHint
 												// destroys exactly those 16.
-												goCookieHint[effectCnt] = (GameObject)UnityEngine.Object.Instantiate(m_agoIngameEffect[(int)eSCOOKIE_3X3_RAINBOW]);
+												goCookieHint[effectCnt] = (GameObject)UnityEngine.Object.Instantiate(m_agoIngameEffect[eSCOOKIE_3X3_RAINBOW]);
 												goCookieHint[effectCnt].transform.parent = trCookieRoot;
 												switch (dirIdx)
 												{

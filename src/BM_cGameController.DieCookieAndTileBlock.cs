@@ -365,7 +365,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 					if(m_bPVPAttReady == false) {
 						// The display fraction divides by 7000, so a gauge of 3500 shows half
 						// full. Once the attack is ready, the display is no longer updated.
-						MonoSingleton<BM_cUI_Ingame>.Instance.BM_SetPVPSkillGauge((float)m_iPVPAttGage/(float)7000.0f);
+						MonoSingleton<BM_cUI_Ingame>.Instance.BM_SetPVPSkillGauge((float)m_iPVPAttGage/7000.0f);
 					}
 					// Full Gauge
 					if(m_iPVPAttGage >= MAX_PVP_ATT_GAGE && m_bPVPAttMyShield == false) {

@@ -395,8 +395,8 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 
                         
 
-                        x = iIdxX + (int)iRunX;
-                        y = iIdxY + (int)iRunY;
+                        x = iIdxX + iRunX;
+                        y = iIdxY + iRunY;
 
                         if (x < m_iStartTile1 || x >= m_iStartTile1 + 9)    // Board Out
                             continue;
@@ -791,8 +791,8 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
                         {
                             if (m_bCheckFlag[i - m_iStartTile2, j - m_iStartTile1] == false)
                             {
-                                int iDistX = (int)j * TILE_SIZE;
-                                int iDistY = -(int)i * TILE_SIZE;
+                                int iDistX = j * TILE_SIZE;
+                                int iDistY = -i * TILE_SIZE;
                                 if (BM_DistSquared(iDistX, iDistY, centerX, centerY) <= fCircleSize * fCircleSize)
                                 {
                                     // A cell is flagged as soon as it lies inside the radius, even

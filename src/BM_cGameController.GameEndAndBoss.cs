@@ -87,7 +87,7 @@ public partial class BM_cGameController : MonoSingleton< BM_cGameController >
                     }
                     else if (iSelCnt == 0)
                     {
-                        iGameEndLinkMatchCnt = (int)eSCOOKIE_3X3_RAINBOW;
+                        iGameEndLinkMatchCnt = eSCOOKIE_3X3_RAINBOW;
                     }
                     else
                     {

@@ -346,7 +346,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController> {
 			asIngameChar[iCharIdx].iGage = 0;
 		}
 		else {
-			asIngameChar[iCharIdx].iGage += (int)iValue;
+			asIngameChar[iCharIdx].iGage += iValue;
 
 			fSetX = asIngameChar[iCharIdx].goCharacter.transform.localPosition.x + 15.0f;
 			fSetY = asIngameChar[iCharIdx].goCharacter.transform.localPosition.y - 5.0f + asIngameChar[iCharIdx].goCharacter.transform.localScale.y * (50 + asIngameChar[iCharIdx].sCharStat.iCharHeight);
@@ -470,7 +470,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController> {
 		// found. iBossMaxGage must not be zero.
 		fGageRateSave = sIngameBossChar.iBossGage * 100.0f / sIngameBossChar.iBossMaxGage ;
 
-		sIngameBossChar.iBossGage -= (int)iPoint;
+		sIngameBossChar.iBossGage -= iPoint;
 		
 
 		if(sIngameBossChar.goCharacter.transform.GetChild(0).GetComponent<BM_cAnimCharacter>().eCharAnimState != BM_eCharAnimState.eSKILL && 

@@ -429,7 +429,7 @@ public partial class BM_cUI_Ingame : MonoSingleton<BM_cUI_Ingame>
 		float fScale = 1.0f;
 		// Throws if the sprite did not load, because sprite is then null.
 		fScale = (float)1024 / goTemp.GetComponent<SpriteRenderer>().sprite.texture.width;
-		goTemp.transform.localScale = new Vector3(fScale, fScale, (float)1.0f);
+		goTemp.transform.localScale = new Vector3(fScale, fScale, 1.0f);
 	}
 	
 	/// <summary>
