@@ -1,4 +1,4 @@
-// Job 6, characters: the bag and team slots, the info window, evolution through the server,
+// Characters: the bag and team slots, the info window, evolution through the server,
 // collection rewards.
 using Prime31;
 using UnityEngine;

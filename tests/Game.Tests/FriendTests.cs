@@ -1,4 +1,4 @@
-// Friends (job 9): friend list, invite, invite rewards.
+// Friends: friend list, invite, invite rewards.
 using System.Collections.Generic;
 using System.Net.Http;
 using JSONUsing;
@@ -36,7 +36,7 @@ public class FriendTests
 
 	static string Label(Transform tr, string strPath) { return tr.FindChild(strPath).GetComponent<UILabel>().text; }
 
-	// Job 9: a guest's friend window (the friend list comes from Facebook, which signs no one in
+	// A guest's friend window (the friend list comes from Facebook, which signs no one in
 	// here): no friends or ranking, only the player, the Facebook button and no invite buttons
 	[Fact]
 	public void AGuestsFriendWindowShowsOnlyThePlayerAndTheFacebookButton()

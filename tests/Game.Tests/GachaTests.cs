@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Job 11: the character draw (gacha) in the shop, and the ad roulette.
+// The character draw (gacha) in the shop, and the ad roulette.
 public class GachaTests
 {
 	static BM_cAppController App { get { return MonoSingleton<BM_cAppController>.Instance; } }

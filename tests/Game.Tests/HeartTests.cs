@@ -4,7 +4,7 @@ using UnityEngine;
 using Object = UnityEngine.Object;
 using Xunit;
 
-// Job 8: hearts come back on the recovery timer (the game counts it on the device clock), the heart
+// Hearts come back on the recovery timer (the game counts it on the device clock), the heart
 // box, and hearts bought in the shop.
 public class HeartTests
 {

@@ -1,4 +1,4 @@
-// Job 17: the level-balance mode (BM_cAppController.m_bTestLvBlc), from the host's option: the
+// The level-balance mode (BM_cAppController.m_bTestLvBlc), from the host's option: the
 // puzzle plays itself from the hints and appends each cleared run to its report file.
 using UnityEngine;
 using Xunit;

@@ -1,4 +1,4 @@
-// Mailbox (job 10): the heart and gift tabs, receiving one message or all of a tab, and what the
+// Mailbox: the heart and gift tabs, receiving one message or all of a tab, and what the
 // received items add to the player.
 using System.Collections.Generic;
 using UnityEngine;
@@ -55,7 +55,7 @@ public class MailboxTests
 		return l;
 	}
 
-	// Job 10: a friend's heart shows in the heart tab; receiving it adds a bonus heart and empties the mailbox
+	// A friend's heart shows in the heart tab; receiving it adds a bonus heart and empties the mailbox
 	[Fact]
 	public void AFriendsHeartIsReceivedFromTheHeartTab()
 	{

@@ -1,4 +1,4 @@
-// Job 3: the server protocol core: requests built, queued and posted by BM_cNetwork, replies applied,
+// The server protocol core: requests built, queued and posted by BM_cNetwork, replies applied,
 // the login chain, session expiry and network errors.
 using System;
 using System.IO;

@@ -24,7 +24,7 @@ public class NoticeTests
 		return cView;
 	}
 
-	// Job 16: the lobby's notice check shows the page the server has (page 2, with "don't show
+	// The lobby's notice check shows the page the server has (page 2, with "don't show
 	// again"); the day's gift waits until it is closed
 	[Fact]
 	public void TheLobbysNoticeCheckShowsTheServersNoticePage()

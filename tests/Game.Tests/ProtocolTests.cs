@@ -1,4 +1,4 @@
-// Job 11: each request kind, sent as the game sends it from the lobby, reaches its NetRes_ handler
+// Each request kind, sent as the game sends it from the lobby, reaches its NetRes_ handler
 // with a reply the handler accepts.
 using System;
 using System.IO;

@@ -1,4 +1,4 @@
-// Job 5, boss and characters' skills. Stage 15 (data/map/15.csv, the board of stage 4; a boss
+// Boss and characters' skills. Stage 15 (data/map/15.csv, the board of stage 4; a boss
 // stage, mission 0, 10 moves): boss_manager sends boss 2 of boss_stat (life 10, hit by cookies of
 // colours 1-4, a skill at 70% and 40% of its life, no rage). Each matched cookie of those colours
 // flies to the boss for one point; the party's first character (the starting deck) charges from
@@ -60,7 +60,7 @@ public class PuzzleBossTests
 		Assert.Equal(Gc.m_iGameScore, App.sUserInfo.ArrsStageProgress[BOSS_STAGE].iGetScore);
 	}
 
-	// Job 15: a boss stage's first play opens the boss's talk once the party is in, with its line
+	// A boss stage's first play opens the boss's talk once the party is in, with its line
 	// from boss_manager's talk columns (right side, character 2, line 3 of table 11); the talk's
 	// end lifts the wait and the mission starts
 	[Fact]
@@ -118,7 +118,7 @@ public class PuzzleBossTests
 		Assert.Equal(7, Gc.sIngameBossChar.iBossGage);
 	}
 
-	// Job 15, in-game side. Stage 18 (the same board): boss 3 is the mob boss (resource 0, life 3,
+	// Talk, in-game side. Stage 18 (the same board): boss 3 is the mob boss (resource 0, life 3,
 	// no skill, hit by yellow cookies only). Reds leave it alone; three yellows defeat it, which
 	// plays the defeat walk, then the boss talk popup takes its win turn (3), which brings up the
 	// success result

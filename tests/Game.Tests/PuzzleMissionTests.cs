@@ -1,4 +1,4 @@
-// Job 5, the missions. Stages 9-14 (data/map/9.csv ... 14.csv) keep stage 4's board, where the
+// The missions. Stages 9-14 (data/map/9.csv ... 14.csv) keep stage 4's board, where the
 // swap (7,3)-(8,3) lines up the reds (7,1) (7,2) (7,3); each puts its mission next to that line:
 // 9 milk: milk at (6,1), its target under one-hit ice at (7,1), two-hit ice walling the rest;
 // 10 save duck: a duck under one-hit ice at (7,1); 14 the same duck under two-hit ice;

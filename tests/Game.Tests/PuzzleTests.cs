@@ -1,4 +1,4 @@
-// Job 5: the puzzle, started from the world map as the stage-info window does, played through the
+// The puzzle, started from the world map as the stage-info window does, played through the
 // cookies' own touch handlers. The test maps are 11x11: spawners on row 0, a fixed 9x9 board on
 // rows and columns 1-9, blocked tiles around. Stage 4 (data/map/4.csv, collect 3 red in 2 moves):
 // swapping (7,3)-(8,3) lines up three red cookies, (1,8)-(2,8) three yellow.
@@ -90,7 +90,7 @@ public class PuzzleTests
 
 	const int RED = (int)BM_eCookieKind.eRED_NOR, YELLOW = (int)BM_eCookieKind.eYELLOW_NOR;
 
-	// Job 5: a stage starts from the map with its fixed board; a swap that lines up three clears
+	// A stage starts from the map with its fixed board; a swap that lines up three clears
 	// them, refills from the spawners, scores and spends a move
 	[Fact]
 	public void SwapThatLinesUpThreeClearsThemScoresAndSpendsAMove()
@@ -239,7 +239,7 @@ public class PuzzleTests
 		Assert.Equal(9, Gc.m_iMoveCnt);
 	}
 
-	// Job 15, in-game side: a new player's first stage opens its tutorial (3) with the board
+	// Tutorial, in-game side: a new player's first stage opens its tutorial (3) with the board
 	// paused; a tap while a line types shows the whole line, a tap on a shown line goes on to the
 	// next one, and play resumes after the first
 	[Fact]

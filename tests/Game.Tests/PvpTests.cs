@@ -1,4 +1,4 @@
-// PVP (job 13): the PVP scene, matching against another player waiting on the server, the battle's
+// PVP: the PVP scene, matching against another player waiting on the server, the battle's
 // progress posts and result, the weekly rank and reward views.
 using System.Collections.Generic;
 using System.Net.Http;
@@ -51,7 +51,7 @@ public class PvpTests
 		return jsLogin["sessionid"].Value;
 	}
 
-	// Job 13: a rival waits in the two-player battle zone; the battle button matches us, the ready
+	// A rival waits in the two-player battle zone; the battle button matches us, the ready
 	// countdown starts the battle in 0_InGame, whose progress posts reach the rival; finishing
 	// the puzzle (progress 100) ends the battle and the result's rank points and spring are applied.
 	[Fact]

@@ -1,4 +1,4 @@
-// Rankings and weekly rewards (job 12): the ranking window's PVP and stage tabs and the player's own
+// Rankings and weekly rewards: the ranking window's PVP and stage tabs and the player's own
 // rank, the stage window's ranking, and the rows of the PVP weekly ranking and weekly rewards.
 using UnityEngine;
 using Xunit;
@@ -22,7 +22,7 @@ public class RankingTests
 
 	static string MyRankLabel(BM_cGameRankView v) { return v.transform.FindChild("PVP_Player_Info/lbPVPRank_num").GetComponent<UILabel>().text; }
 
-	// Job 12: the stage tab ranks by highest stage; another player further on is first, the player second
+	// The stage tab ranks by highest stage; another player further on is first, the player second
 	[Fact]
 	public void StageTabRanksPlayersByHighestStage()
 	{

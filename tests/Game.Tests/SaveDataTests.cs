@@ -1,4 +1,4 @@
-// Job 2: the player's saved records, written by BM_cSaveData and read back by BM_cLoadData.
+// The player's saved records, written by BM_cSaveData and read back by BM_cLoadData.
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -34,7 +34,7 @@ public class SettingsTests
 		App.BM_cLoadData("cmn2");
 	}
 
-	// Job 14: the music switch turns the map's music off and the setting is saved
+	// The music switch turns the map's music off and the setting is saved
 	[Fact]
 	public void MusicSwitchStopsTheMusicAndIsSaved()
 	{

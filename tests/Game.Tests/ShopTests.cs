@@ -3,7 +3,7 @@ using Prime31;
 using UnityEngine;
 using Xunit;
 
-// Job 7: the shop window's purchases with gems (through the server) and with real money (billing).
+// The shop window's purchases with gems (through the server) and with real money (billing).
 public class ShopTests
 {
 	static BM_cAppController App { get { return MonoSingleton<BM_cAppController>.Instance; } }

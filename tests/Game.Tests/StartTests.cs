@@ -25,7 +25,7 @@ public class StartTests
 		return Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
 	}
 
-	// Job 1: splash, intro, title with consent and guest login, loading, the lobby, its book to
+	// Splash, intro, title with consent and guest login, loading, the lobby, its book to
 	// the map; the guest account is made on the server and logged in
 	[Fact]
 	public void FirstStartWithConsentAndGuestLoginReachesTheMapLoggedIn()

@@ -32,7 +32,7 @@ public class TutorialTests
 		}
 	}
 
-	// Job 15: the first tutorial from a first start's day's gift: three lines, the finger on the
+	// The first tutorial from a first start's day's gift: three lines, the finger on the
 	// book, the book to the map, stage 1 and its start button, into the first stage, where its own
 	// tutorial follows; the first tutorial is saved done
 	[Fact]
@@ -75,7 +75,7 @@ public class TutorialTests
 		}
 	}
 
-	// Job 15, in-game: a first play of stage 5, the first boss, opens its tutorial (8) once the boss
+	// Tutorial, in-game: a first play of stage 5, the first boss, opens its tutorial (8) once the boss
 	// has come in; its four lines tapped through, play goes on and the tutorial is saved done
 	[Fact]
 	public void FirstPlayOfTheFirstBossStageRunsItsTutorialToItsEnd()

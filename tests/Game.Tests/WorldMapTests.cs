@@ -1,4 +1,4 @@
-// Job 4, the world map: stage buttons by progress, the stage window with its recommended team,
+// The world map: stage buttons by progress, the stage window with its recommended team,
 // starting a stage and coming back from one, the gate to the inner area, the minimap and camera.
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -266,7 +266,7 @@ public class WorldMapTests
 		Assert.Equal(fStart + 100f, trCam.localPosition.x);
 	}
 
-	// Job 15: back from the first boss's clear (stage 5), the camera visits the boss's character,
+	// Back from the first boss's clear (stage 5), the camera visits the boss's character,
 	// then the map's talk (data/worldtalk's row for scene 0 with one boss beaten) shows its two
 	// lines, each moved on by a tap, and closes
 	[Fact]
@@ -397,7 +397,7 @@ public class WorldMapTests
 		Assert.True(trCam.localPosition.x > fStart + 100f);
 	}
 
-	// Job 6's team slots: a locked one in the stage window is bought with gems (30 of the 30 a
+	// Team slots: a locked one in the stage window is bought with gems (30 of the 30 a
 	// new player has); the next one (31) is then refused
 	[Fact]
 	public void ALockedTeamSlotIsBoughtWithGemsAndOpens()
