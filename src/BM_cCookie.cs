@@ -296,8 +296,8 @@ public class BM_cCookie : MonoBehaviour
 				// iTarIdx1/iTarIdx2 now name the next tile, set by IsMoveNextTileCookie. Board
 				// position is column * 74 across and -row * 74 down, so tile (row 2, col 3) is at
 				// (222, -148).
-				v3MovePos.x = iTarIdx1 * 74;
-				v3MovePos.y = -iTarIdx2 * 74;
+				v3MovePos.x = iTarIdx1 * BM_cGameController.TILE_SIZE;
+				v3MovePos.y = -iTarIdx2 * BM_cGameController.TILE_SIZE;
 				v3MovePos.z = 0f;
 				v3Direction = (v3MovePos - cMoveCookie.trCookie.localPosition).normalized;
 				cMoveCookie.trCookie.localPosition += v3Direction * fLeftDist;

@@ -351,7 +351,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 			{
 				hintCookie.bHintMove = false;
 				hintCookie.iHintProcessCnt = 0;
-				hintCookie.trCookie.localPosition = new Vector3((float)(m_sCookieHint.iCookieHintX * 74), (float)(-(float)m_sCookieHint.iCookieHintY * 74), 0f);
+				hintCookie.trCookie.localPosition = new Vector3((float)(m_sCookieHint.iCookieHintX * TILE_SIZE), (float)(-(float)m_sCookieHint.iCookieHintY * TILE_SIZE), 0f);
 			}
 		}
 	}
@@ -436,7 +436,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 									}
 									m_asTileDirArrow[i].iPosx = iCurTileX;
 									m_asTileDirArrow[i].iPosy = iCurTileY;
-									m_v3SetValue.Set((float)(m_asTileDirArrow[i].iPosx * 74), (float)(-(float)m_asTileDirArrow[i].iPosy * 74), 1f);
+									m_v3SetValue.Set((float)(m_asTileDirArrow[i].iPosx * TILE_SIZE), (float)(-(float)m_asTileDirArrow[i].iPosy * TILE_SIZE), 1f);
 									m_agoTileDirArrow[i].transform.localPosition = m_v3SetValue;
 									// Arrow rotation by direction: 1 = 0, 2 = -180, 3 = -90, 4 =
 									// -270 degrees around z.
@@ -522,7 +522,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 						// is 1. Otherwise it is hidden, and it is not reactivated by later steps.
 						if (!BM_IsBlockTile(tempPos.iPosy, tempPos.iPosx) || m_asTile[tempPos.iPosy, tempPos.iPosx].i1W_5 == 1)
 						{
-							m_v3SetValue.Set((float)(tempPos.iPosx * 74), (float)(-(float)tempPos.iPosy * 74), 1f);
+							m_v3SetValue.Set((float)(tempPos.iPosx * TILE_SIZE), (float)(-(float)tempPos.iPosy * TILE_SIZE), 1f);
 							m_agoTileDirArrow[j].transform.localPosition = m_v3SetValue;
 							switch (iTempDir)
 							{
@@ -736,23 +736,23 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 														// The offset of 37 is half of the 74-unit tile,
 														// which puts the effect on the cell edge. Vertical
 														// edges are rotated 90 degrees.
-														fHintCookieX = iTempX * 74;
-														fHintCookieY = -iTempY * 74 - 37;
+														fHintCookieX = iTempX * TILE_SIZE;
+														fHintCookieY = -iTempY * TILE_SIZE - 37;
 														fHintCookieR = 0f;
 														break;
 													case 2:
-														fHintCookieX = iTempX * 74;
-														fHintCookieY = -iTempY * 74 + 37;
+														fHintCookieX = iTempX * TILE_SIZE;
+														fHintCookieY = -iTempY * TILE_SIZE + 37;
 														fHintCookieR = 0f;
 														break;
 													case 3:
-														fHintCookieX = iTempX * 74 - 37;
-														fHintCookieY = -iTempY * 74;
+														fHintCookieX = iTempX * TILE_SIZE - 37;
+														fHintCookieY = -iTempY * TILE_SIZE;
 														fHintCookieR = 90f;
 														break;
 													case 4:
-														fHintCookieX = iTempX * 74 + 37;
-														fHintCookieY = -iTempY * 74;
+														fHintCookieX = iTempX * TILE_SIZE + 37;
+														fHintCookieY = -iTempY * TILE_SIZE;
 														fHintCookieR = 90f;
 														break;
 												}
@@ -835,7 +835,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 			BM_cCookie component = gameObject.GetComponent<BM_cCookie>();
 			gameObject.transform.parent = trCharCam;
 			gameObject.transform.localScale = new Vector3(1f, 1f, 1f);
-			gameObject.transform.localPosition = new Vector3((float)(cSelCookie.iCol * 74), (float)(-(float)cSelCookie.iRow * 74), 0f);
+			gameObject.transform.localPosition = new Vector3((float)(cSelCookie.iCol * TILE_SIZE), (float)(-(float)cSelCookie.iRow * TILE_SIZE), 0f);
 			gameObject.layer = 13;
 			gameObject.tag = "Cookie";
 			flyCookie = component;

@@ -748,10 +748,9 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
                 cSelCookie = m_acCookie[iCommandIdxY, iCommandIdx];
 
                 // Midpoint of the two cookies in pixels, with y negated. Columns 3 and 4 give a
-                // centre x of 3.5 * 74 = 259. The cell distances below use TILE_SIZE, and the
-                // circle is centred only while that equals 74.
-                int centerX = (int)((cTmpCookie.iCol + cSelCookie.iCol) / 2f * 74);
-                int centerY = -(int)((cTmpCookie.iRow + cSelCookie.iRow) / 2f * 74);
+                // centre x of 3.5 * 74 = 259.
+                int centerX = (int)((cTmpCookie.iCol + cSelCookie.iCol) / 2f * TILE_SIZE);
+                int centerY = -(int)((cTmpCookie.iRow + cSelCookie.iRow) / 2f * TILE_SIZE);
 
                 // 이중 쿠키 중앙 지점에 폭발 Ef
                 StartCoroutine(BM_CoStartInGameEf(6, cTmpCookie, -1, -1, centerX, centerY, fExplodeTime));

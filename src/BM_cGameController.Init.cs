@@ -59,8 +59,8 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 					// Tiles are 74 units apart, with rows going downward, so the half-tile offset
 					// of 37 puts the effect on a tile edge. For example, tile (row 2, col 3) sits
 					// at (222, -148).
-					int num = j * 74;
-					int num2 = -i * 74;
+					int num = j * TILE_SIZE;
+					int num2 = -i * TILE_SIZE;
 					// Values 1 to 4 select an edge. Any other positive value still starts an
 					// effect, but at the tile centre.
 					switch (sTileInfo.iD0_1)
@@ -83,8 +83,8 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 				}
 				if (sTileInfo.iD0_2 > 0)
 				{
-					int num3 = j * 74;
-					int num4 = -i * 74;
+					int num3 = j * TILE_SIZE;
+					int num4 = -i * TILE_SIZE;
 					// For iD0_2 the same values 1 to 4 move the effect the opposite way from
 					// iD0_1.
 					switch (sTileInfo.iD0_2)

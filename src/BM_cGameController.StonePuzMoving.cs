@@ -272,7 +272,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
                                     // (ix*74, -iy*74). The start point is the slot's cell lowered
                                     // by half a tile. For example, cell (2, 3) starts at (148,
                                     // -259).
-                                    goBird.transform.localPosition = new Vector3(m_lSlotMachineInfo[i].ix * 74, -m_lSlotMachineInfo[i].iy * 74 - 37, 0f);
+                                    goBird.transform.localPosition = new Vector3(m_lSlotMachineInfo[i].ix * TILE_SIZE, -m_lSlotMachineInfo[i].iy * TILE_SIZE - 37, 0f);
                                     goBird.transform.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 0f));
                                     goBird.transform.localScale = new Vector3(1f, 1f, 1f);
                                     MonoSingleton<BM_cAppController>.Instance.BM_PlaySoundEf(3, 0f, false);
@@ -935,7 +935,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
                 BM_SetBlockImg(iTileY, iTileX, iLayer, null);
                 m_v3SetValue.Set(0f, 0f, 0f);
                 m_asBlockObj[iTileY, iTileX].atrLayer[iLayer].localRotation = Quaternion.Euler(m_v3SetValue);
-                m_v3SetValue.Set(iTileX * 74, -iTileY * 74, 0f);
+                m_v3SetValue.Set(iTileX * TILE_SIZE, -iTileY * TILE_SIZE, 0f);
                 m_asBlockObj[iTileY, iTileX].atrLayer[iLayer].localPosition = m_v3SetValue;
                 m_v3SetValue.Set(1f, 1f, 1f);
                 m_asBlockObj[iTileY, iTileX].atrLayer[iLayer].localScale = m_v3SetValue;

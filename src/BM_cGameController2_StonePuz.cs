@@ -107,13 +107,13 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
                 // units per tile. For example, for 402 to 408 the sprite is placed at x*74+37,
                 // which is half a tile right and half a tile down. The y axis is negated because
                 // rows grow downward.
-                this.m_v3SetValue.Set((float)(x * 74 + 37), (float)(-(float)y * 74 - 37), 0f);
+                this.m_v3SetValue.Set((float)(x * TILE_SIZE + 37), (float)(-(float)y * TILE_SIZE - 37), 0f);
                 break;
             case 405:
                 // The offsets for 405 and 413 have the opposite sign from their group. This
                 // matches those pieces being anchored from the opposite corner in
                 // BM_SetStonePuzObjData.
-                this.m_v3SetValue.Set((float)(x * 74 - 37), (float)(-(float)y * 74 + 37), 0f);
+                this.m_v3SetValue.Set((float)(x * TILE_SIZE - 37), (float)(-(float)y * TILE_SIZE + 37), 0f);
                 break;
             case 409:
             case 410:
@@ -121,13 +121,13 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
             case 412:
             case 414:
             case 415:
-                this.m_v3SetValue.Set((float)(x * 74 + 74), (float)(-(float)y * 74 - 74), 0f);
+                this.m_v3SetValue.Set((float)(x * TILE_SIZE + TILE_SIZE), (float)(-(float)y * TILE_SIZE - TILE_SIZE), 0f);
                 break;
             case 413:
-                this.m_v3SetValue.Set((float)(x * 74 - 74), (float)(-(float)y * 74 + 74), 0f);
+                this.m_v3SetValue.Set((float)(x * TILE_SIZE - TILE_SIZE), (float)(-(float)y * TILE_SIZE + TILE_SIZE), 0f);
                 break;
             default:
-                this.m_v3SetValue.Set((float)(x * 74), (float)(-(float)y * 74), 0f);
+                this.m_v3SetValue.Set((float)(x * TILE_SIZE), (float)(-(float)y * TILE_SIZE), 0f);
                 break;
         }
         this.m_asBlockObj[y, x].atrLayer[iLayer].localPosition = this.m_v3SetValue;

@@ -156,8 +156,8 @@ public class BM_cTouch : MonoBehaviour
 				// Tiles are 74 units apart with rows going down; for example row 2, column 3 puts
 				// the guide at (222, -148).
 				MonoSingleton<BM_cGameController>.Instance.goTileGuide.transform.localPosition = new Vector3(
-					MonoSingleton<BM_cGameController>.Instance.m_iTouchXCkTch * 74,
-					(-MonoSingleton<BM_cGameController>.Instance.m_iTouchYCkTch) * 74, 0.0f);
+					MonoSingleton<BM_cGameController>.Instance.m_iTouchXCkTch * BM_cGameController.TILE_SIZE,
+					(-MonoSingleton<BM_cGameController>.Instance.m_iTouchYCkTch) * BM_cGameController.TILE_SIZE, 0.0f);
 				MonoSingleton<BM_cGameController>.Instance.goTileGuide.SetActive(true);
 			}
 		} // if.
