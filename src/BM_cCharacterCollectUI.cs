@@ -75,8 +75,8 @@ public class BM_cCharacterCollectUI : BM_cUIBase
             {
                 return null;
             }
-            var gameObject = Instantiate<GameObject>(this.cItemGrid.m_ScrollViewPrefab);
-            return gameObject;
+            var goCell = Instantiate<GameObject>(this.cItemGrid.m_ScrollViewPrefab);
+            return goCell;
         });
         // The list is rebuilt from scratch on every open. Row i pairs sCollections[i] with
         // m_abCollectRewardCheck[i], so both arrays must have the same order and length.

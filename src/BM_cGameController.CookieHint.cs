@@ -824,33 +824,33 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 		{
 			return;
 		}
-		GameObject gameObject = null;
+		GameObject goFlyCookie = null;
 		BM_cCookie flyCookie = null;
 		// Colour indices are compared 1-based, so sprite index iTempCandy - 1 is the 0-based
 		// colour.
 		int iTempCandy = (int)(GetCookieColor(cSelCookie.eMyKind) + 1);
 		if (iTempCandy == sIngameBossChar.sCharStat.iAttCookieNum_01 || iTempCandy == sIngameBossChar.sCharStat.iAttCookieNum_02 || iTempCandy == sIngameBossChar.sCharStat.iAttCookieNum_03 || iTempCandy == sIngameBossChar.sCharStat.iAttCookieNum_04)
 		{
-			gameObject = m_opCookie.OPool_NewItem();
-			BM_cCookie component = gameObject.GetComponent<BM_cCookie>();
-			gameObject.transform.parent = trCharCam;
-			gameObject.transform.localScale = new Vector3(1f, 1f, 1f);
-			gameObject.transform.localPosition = new Vector3((float)(cSelCookie.iCol * TILE_SIZE), (float)(-(float)cSelCookie.iRow * TILE_SIZE), 0f);
-			gameObject.layer = 13;
-			gameObject.tag = "Cookie";
-			flyCookie = component;
+			goFlyCookie = m_opCookie.OPool_NewItem();
+			BM_cCookie cFlyCookie = goFlyCookie.GetComponent<BM_cCookie>();
+			goFlyCookie.transform.parent = trCharCam;
+			goFlyCookie.transform.localScale = new Vector3(1f, 1f, 1f);
+			goFlyCookie.transform.localPosition = new Vector3((float)(cSelCookie.iCol * TILE_SIZE), (float)(-(float)cSelCookie.iRow * TILE_SIZE), 0f);
+			goFlyCookie.layer = 13;
+			goFlyCookie.tag = "Cookie";
+			flyCookie = cFlyCookie;
 			flyCookie.iRow = cSelCookie.iRow;
 			flyCookie.iCol = cSelCookie.iCol;
-			component.eMyKind = cSelCookie.eMyKind;
-			component.eMyShuffleKind = cSelCookie.eMyKind;
+			cFlyCookie.eMyKind = cSelCookie.eMyKind;
+			cFlyCookie.eMyShuffleKind = cSelCookie.eMyKind;
 			flyCookie.SetSpriteRendererValue();
 			flyCookie.sprrdrCookie.sprite = m_asprCookies[iTempCandy - 1];
 			flyCookie.sprrdrCookie.sortingOrder = 21;
 			// Moves the first child under the component's transform, then scales it to 0.8.
-			gameObject.transform.GetChild(0).transform.parent = component.transform;
-			gameObject.transform.GetChild(0).transform.localScale = new Vector3(0.8f, 0.8f, 1f);
-			gameObject.transform.GetChild(0).transform.localPosition = Vector3.zero;
-			gameObject.transform.GetChild(0).gameObject.layer = gameObject.layer;
+			goFlyCookie.transform.GetChild(0).transform.parent = cFlyCookie.transform;
+			goFlyCookie.transform.GetChild(0).transform.localScale = new Vector3(0.8f, 0.8f, 1f);
+			goFlyCookie.transform.GetChild(0).transform.localPosition = Vector3.zero;
+			goFlyCookie.transform.GetChild(0).gameObject.layer = goFlyCookie.layer;
 			float x = BM_PosCookie2Char(0, flyCookie.iCol, 0f);
 			float y = BM_PosCookie2Char(1, flyCookie.iRow, 0f);
 			flyCookie.trCookie.localPosition = new Vector3(x, y, 0f);
@@ -859,7 +859,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 			// is 90.
 			float toY = sIngameBossChar.goCharacter.transform.localPosition.y + AdjustCookieCharUIPosGap(3);
 			int iPngIdx = 1;
-			StartCoroutine(BM_CoFlyCookie(gameObject, flyCookie, -1, 0, 0, iPngIdx, toX, toY));
+			StartCoroutine(BM_CoFlyCookie(goFlyCookie, flyCookie, -1, 0, 0, iPngIdx, toX, toY));
 		}
 	}
 

@@ -134,13 +134,13 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController> {
 	{
 		// The Animation component is added lazily, and the clip is registered only the first time,
 		// so repeat calls reuse it.
-		Transform transform = this.m_asBlockObj[nSelIdx2, nSelIdx1].atrLayer[iLayer];
-		if (transform.gameObject.GetComponent<Animation>() == null)
+		Transform trLayer = this.m_asBlockObj[nSelIdx2, nSelIdx1].atrLayer[iLayer];
+		if (trLayer.gameObject.GetComponent<Animation>() == null)
 		{
-			transform.gameObject.AddComponent<Animation>();
-			transform.gameObject.GetComponent<Animation>().AddClip(this.m_animClipCreateCheese, this.m_animClipCreateCheese.name);
+			trLayer.gameObject.AddComponent<Animation>();
+			trLayer.gameObject.GetComponent<Animation>().AddClip(this.m_animClipCreateCheese, this.m_animClipCreateCheese.name);
 		}
-		transform.gameObject.GetComponent<Animation>().Play(this.m_animClipCreateCheese.name);
+		trLayer.gameObject.GetComponent<Animation>().Play(this.m_animClipCreateCheese.name);
 	}
 
 	/// <summary>

@@ -59,51 +59,51 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 					// Tiles are 74 units apart, with rows going downward, so the half-tile offset
 					// of 37 puts the effect on a tile edge. For example, tile (row 2, col 3) sits
 					// at (222, -148).
-					int num = j * TILE_SIZE;
-					int num2 = -i * TILE_SIZE;
+					int iDrawX = j * TILE_SIZE;
+					int iDrawY = -i * TILE_SIZE;
 					// Values 1 to 4 select an edge. Any other positive value still starts an
 					// effect, but at the tile centre.
 					switch (sTileInfo.iD0_1)
 					{
 					case 1:
-						num2 += 37;
+						iDrawY += 37;
 						break;
 					case 2:
-						num2 -= 37;
+						iDrawY -= 37;
 						break;
 					case 3:
-						num += 37;
+						iDrawX += 37;
 						break;
 					case 4:
-						num -= 37;
+						iDrawX -= 37;
 						break;
 					}
 					// iD0_1 values 1 to 4 map to effect ids 42 to 45.
-					base.StartCoroutine(this.BM_CoStartInGameEf(42 + sTileInfo.iD0_1 - 1, null, -1, -1, num, num2, 0f, 0f, 0));
+					base.StartCoroutine(this.BM_CoStartInGameEf(42 + sTileInfo.iD0_1 - 1, null, -1, -1, iDrawX, iDrawY, 0f, 0f, 0));
 				}
 				if (sTileInfo.iD0_2 > 0)
 				{
-					int num3 = j * TILE_SIZE;
-					int num4 = -i * TILE_SIZE;
+					int iDrawX = j * TILE_SIZE;
+					int iDrawY = -i * TILE_SIZE;
 					// For iD0_2 the same values 1 to 4 move the effect the opposite way from
 					// iD0_1.
 					switch (sTileInfo.iD0_2)
 					{
 					case 1:
-						num4 -= 37;
+						iDrawY -= 37;
 						break;
 					case 2:
-						num4 += 37;
+						iDrawY += 37;
 						break;
 					case 3:
-						num3 -= 37;
+						iDrawX -= 37;
 						break;
 					case 4:
-						num3 += 37;
+						iDrawX += 37;
 						break;
 					}
 					// iD0_2 values 1 to 4 map to effect ids 47 to 50.
-					base.StartCoroutine(this.BM_CoStartInGameEf(47 + sTileInfo.iD0_2 - 1, null, -1, -1, num3, num4, 0f, 0f, 0));
+					base.StartCoroutine(this.BM_CoStartInGameEf(47 + sTileInfo.iD0_2 - 1, null, -1, -1, iDrawX, iDrawY, 0f, 0f, 0));
 				}
 			}
 		}

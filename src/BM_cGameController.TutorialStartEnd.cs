@@ -28,7 +28,7 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 		default:
 			return;
 		}
-		bool flag = false;
+		bool bStartTuto = false;
 		// A tutorial already in progress blocks any other from starting, so two tutorials never
 		// overlap.
 		if (MonoSingleton<BM_cAppController>.Instance.m_bTutorial)
@@ -48,73 +48,73 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 			// it again.
 			if (this.m_iPVPStage == 0 && this.m_iIngameStageNum == 0 && this.m_iIngameMapNum == 0 && MonoSingleton<BM_cAppController>.Instance.sUserInfo.ArrsStageProgress[this.m_iIngameStageNum].iGetScore == 0)
 			{
-				flag = true;
+				bStartTuto = true;
 			}
 			break;
 		case 4:
 			if (this.m_iPVPStage == 0 && this.m_iIngameStageNum == 1 && this.m_iIngameMapNum == 0 && MonoSingleton<BM_cAppController>.Instance.sUserInfo.ArrsStageProgress[this.m_iIngameStageNum].iGetScore == 0)
 			{
-				flag = true;
+				bStartTuto = true;
 			}
 			break;
 		case 5:
 			if (this.m_iPVPStage == 0 && this.m_iIngameStageNum == 2 && this.m_iIngameMapNum == 0 && MonoSingleton<BM_cAppController>.Instance.sUserInfo.ArrsStageProgress[this.m_iIngameStageNum].iGetScore == 0)
 			{
-				flag = true;
+				bStartTuto = true;
 			}
 			break;
 		case 6:
 			if (this.m_iPVPStage == 0 && this.m_iIngameStageNum == 2 && this.m_iIngameMapNum == 1 && MonoSingleton<BM_cAppController>.Instance.sUserInfo.ArrsStageProgress[this.m_iIngameStageNum].iGetScore == 0)
 			{
-				flag = true;
+				bStartTuto = true;
 			}
 			break;
 		case 7:
 			if (this.m_iPVPStage == 0 && this.m_iIngameStageNum == 3 && this.m_iIngameMapNum == 0 && MonoSingleton<BM_cAppController>.Instance.sUserInfo.ArrsStageProgress[this.m_iIngameStageNum].iGetScore == 0)
 			{
-				flag = true;
+				bStartTuto = true;
 			}
 			break;
 		case 8:
 			if (this.m_iPVPStage == 0 && this.m_iIngameStageNum == 4 && this.m_iIngameMapNum == 0 && MonoSingleton<BM_cAppController>.Instance.sUserInfo.ArrsStageProgress[this.m_iIngameStageNum].iGetScore == 0)
 			{
-				flag = true;
+				bStartTuto = true;
 			}
 			break;
 		case 9:
 			if (this.m_iPVPStage == 0 && this.m_iIngameStageNum == 5 && this.m_iIngameMapNum == 0 && MonoSingleton<BM_cAppController>.Instance.sUserInfo.ArrsStageProgress[this.m_iIngameStageNum].iGetScore == 0)
 			{
-				flag = true;
+				bStartTuto = true;
 			}
 			break;
 		case 10:
 			if (this.m_iPVPStage == 0 && this.m_iIngameStageNum == 8 && this.m_iIngameMapNum == 0 && MonoSingleton<BM_cAppController>.Instance.sUserInfo.ArrsStageProgress[this.m_iIngameStageNum].iGetScore == 0)
 			{
-				flag = true;
+				bStartTuto = true;
 			}
 			break;
 		case 11:
 			if (this.m_iPVPStage == 0 && this.m_iIngameStageNum == 9 && this.m_iIngameMapNum == 0 && MonoSingleton<BM_cAppController>.Instance.sUserInfo.ArrsStageProgress[this.m_iIngameStageNum].iGetScore == 0)
 			{
-				flag = true;
+				bStartTuto = true;
 			}
 			break;
 		case 12:
 			if (this.m_iPVPStage == 0 && this.m_iIngameStageNum == 50 && this.m_iIngameMapNum == 0 && MonoSingleton<BM_cAppController>.Instance.sUserInfo.ArrsStageProgress[this.m_iIngameStageNum].iGetScore == 0)
 			{
-				flag = true;
+				bStartTuto = true;
 			}
 			break;
 		case 13:
 			if (this.m_iPVPStage == 0 && this.m_iIngameStageNum == 71 && this.m_iIngameMapNum == 0 && MonoSingleton<BM_cAppController>.Instance.sUserInfo.ArrsStageProgress[this.m_iIngameStageNum].iGetScore == 0)
 			{
-				flag = true;
+				bStartTuto = true;
 			}
 			break;
 		case 14:
 			if (this.m_iPVPStage == 0 && this.m_iIngameStageNum == 94 && this.m_iIngameMapNum == 0 && MonoSingleton<BM_cAppController>.Instance.sUserInfo.ArrsStageProgress[this.m_iIngameStageNum].iGetScore == 0)
 			{
-				flag = true;
+				bStartTuto = true;
 			}
 			break;
 		case 16:
@@ -122,41 +122,41 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 			// tutorials already seen, which makes them run in a fixed order.
 			if (MonoSingleton<BM_cAppController>.Instance.m_bTutorialPvpInGame && this.m_iPVPStage > 0 && MonoSingleton<BM_cAppController>.Instance.sUserInfo.aiTuto[15] == 1)
 			{
-				flag = true;
+				bStartTuto = true;
 			}
 			break;
 		case 17:
 			if (MonoSingleton<BM_cAppController>.Instance.m_bTutorialPvpInGame && this.m_iPVPStage > 0 && MonoSingleton<BM_cAppController>.Instance.sUserInfo.aiTuto[15] == 1 && MonoSingleton<BM_cAppController>.Instance.sUserInfo.aiTuto[16] == 1)
 			{
-				flag = true;
+				bStartTuto = true;
 			}
 			break;
 		case 19:
 			if (MonoSingleton<BM_cAppController>.Instance.m_bTutorialPvpInGame && this.m_iPVPStage > 0 && MonoSingleton<BM_cAppController>.Instance.sUserInfo.aiTuto[15] == 1 && MonoSingleton<BM_cAppController>.Instance.sUserInfo.aiTuto[16] == 1)
 			{
-				flag = true;
+				bStartTuto = true;
 			}
 			break;
 		case 20:
 			if (MonoSingleton<BM_cAppController>.Instance.m_bTutorialPvpInGame && this.m_iPVPStage > 0 && MonoSingleton<BM_cAppController>.Instance.sUserInfo.aiTuto[15] == 1 && MonoSingleton<BM_cAppController>.Instance.sUserInfo.aiTuto[16] == 1)
 			{
-				flag = true;
+				bStartTuto = true;
 			}
 			break;
 		case 22:
 			if (MonoSingleton<BM_cAppController>.Instance.m_bTutorialPvpInGame && this.m_iPVPStage > 0 && MonoSingleton<BM_cAppController>.Instance.sUserInfo.aiTuto[15] == 1 && MonoSingleton<BM_cAppController>.Instance.sUserInfo.aiTuto[16] == 1 && MonoSingleton<BM_cAppController>.Instance.sUserInfo.aiTuto[19] == 1 && MonoSingleton<BM_cAppController>.Instance.sUserInfo.aiTuto[20] == 1)
 			{
-				flag = true;
+				bStartTuto = true;
 			}
 			break;
 		case 23:
 			if (MonoSingleton<BM_cAppController>.Instance.m_bTutorialPvpInGame && this.m_iPVPStage > 0 && MonoSingleton<BM_cAppController>.Instance.sUserInfo.aiTuto[15] == 1 && MonoSingleton<BM_cAppController>.Instance.sUserInfo.aiTuto[16] == 1 && MonoSingleton<BM_cAppController>.Instance.sUserInfo.aiTuto[19] == 1 && MonoSingleton<BM_cAppController>.Instance.sUserInfo.aiTuto[20] == 1 && MonoSingleton<BM_cAppController>.Instance.sUserInfo.aiTuto[22] == 1)
 			{
-				flag = true;
+				bStartTuto = true;
 			}
 			break;
 		}
-		if (flag)
+		if (bStartTuto)
 		{
 			// All tutorial state is reset before the coroutine starts, so nothing left from an
 			// earlier tutorial carries into this one.
@@ -182,14 +182,14 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 	/// </summary>
 	public void BM_TutorialEnd()
 	{
-		BM_cTutoTalk component = MonoSingleton<BM_cAppController>.Instance.goTutoObject.GetComponent<BM_cTutoTalk>();
-		component.DisableDescTextureImg();
+		BM_cTutoTalk cTutoTalk = MonoSingleton<BM_cAppController>.Instance.goTutoObject.GetComponent<BM_cTutoTalk>();
+		cTutoTalk.DisableDescTextureImg();
 		// Play resumes for every index, including those with an empty case below.
 		this.bPlayGame = true;
 		switch (MonoSingleton<BM_cAppController>.Instance.m_iTutoIdx)
 		{
 		case 3:
-			component.DisableFinger();
+			cTutoTalk.DisableFinger();
 			this.BM_Tuto3();
 			this.BM_RemoveAllCookie();
 			this.BM_SettingCreateCookie();

@@ -116,16 +116,16 @@ public class BM_cMessageUI : BM_cUIBase
 		// case.
 		this.cGridCurrent.InitData(delegate
 		{
-			GameObject result;
+			GameObject goCell;
 			if (this.cGridCurrent.m_ScrollViewPrefab == null)
 			{
-				result = null;
+				goCell = null;
 			}
 			else
 			{
-				result = UnityEngine.Object.Instantiate<GameObject>(this.cGridCurrent.m_ScrollViewPrefab);
+				goCell = UnityEngine.Object.Instantiate<GameObject>(this.cGridCurrent.m_ScrollViewPrefab);
 			}
-			return result;
+			return goCell;
 		});
 		this.SetMsgItem();
 	}

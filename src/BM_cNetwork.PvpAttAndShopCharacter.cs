@@ -463,8 +463,8 @@ public partial class BM_cNetwork : MonoSingleton<BM_cNetwork>
                                 // exist when bFirstGacha is false.
                                 if (MonoSingleton<BM_cAppController>.Instance.cShopUIObject.bFirstGacha)
                                 {
-                                    GameObject obj = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Prefab/Popup_CharGacha"));
-                                    BM_cGachaPopupBox tempPopup = obj.GetComponent<BM_cGachaPopupBox>();
+                                    GameObject goGachaPopup = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Prefab/Popup_CharGacha"));
+                                    BM_cGachaPopupBox tempPopup = goGachaPopup.GetComponent<BM_cGachaPopupBox>();
                                     tempPopup.StartGachaPopupBox(random, star);
 
                                     MonoSingleton<BM_cAppController>.Instance.cShopUIObject.goGachaObj = tempPopup;
@@ -485,8 +485,8 @@ public partial class BM_cNetwork : MonoSingleton<BM_cNetwork>
                         case 7:
                             {
                                 StartNetwork(_eNET_ProtocolType.eSHOP_CHARACTERBAG_REQ, 0);
-                                GameObject obj = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Prefab/Popup_CharGacha"));
-                                BM_cGachaPopupBox tempPopup = obj.GetComponent<BM_cGachaPopupBox>();
+                                GameObject goGachaPopup = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Prefab/Popup_CharGacha"));
+                                BM_cGachaPopupBox tempPopup = goGachaPopup.GetComponent<BM_cGachaPopupBox>();
                                 tempPopup.StartGachaPopupBox(random, star);
                                 MonoSingleton<BM_cAppController>.Instance.cShopUIObject.goGachaObj = tempPopup;
                                 MonoSingleton<BM_cAppController>.Instance.cShopUIObject.bFirstGacha = false;

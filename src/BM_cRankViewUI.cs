@@ -94,10 +94,10 @@ public class BM_cRankViewUI : MonoBehaviour
 			{
 				if (MonoSingleton<BM_cAppController>.Instance.lFBFriendList.Count > 1)
 				{
-					int num = MonoSingleton<BM_cAppController>.Instance.BM_CheckAddFriendsStageInfo(iRankViewStageIndex + 1);
-					if (num == -1)
+					int iCacheIdx = MonoSingleton<BM_cAppController>.Instance.BM_CheckAddFriendsStageInfo(iRankViewStageIndex + 1);
+					if (iCacheIdx == -1)
 					{
-						int num2 = 10;
+						int iBatchSize = 10;
 						MonoSingleton<BM_cAppController>.Instance.m_alistNetIdx.Clear();
 						MonoSingleton<BM_cAppController>.Instance.m_iStageFriendsTempCnt = 0;
 						for (int i = 0; i < MonoSingleton<BM_cAppController>.Instance.lFBFriendList.Count; i++)
@@ -110,27 +110,27 @@ public class BM_cRankViewUI : MonoBehaviour
 						// Pads the id list with zero ids up to a whole multiple of ten, so every
 						// batch request finds ten entries. Example: 23 friend ids give 23 % 10 =
 						// 3, so 7 zeros are added for a total of 30.
-						int num3 = MonoSingleton<BM_cAppController>.Instance.m_alistNetIdx.Count % num2;
-						if (num3 != 0)
+						int iPadCount = MonoSingleton<BM_cAppController>.Instance.m_alistNetIdx.Count % iBatchSize;
+						if (iPadCount != 0)
 						{
-							num3 = num2 - num3;
+							iPadCount = iBatchSize - iPadCount;
 						}
-						for (int j = 0; j < num3; j++)
+						for (int j = 0; j < iPadCount; j++)
 						{
 							MonoSingleton<BM_cAppController>.Instance.m_alistNetIdx.Add(0L);
 						}
 						// Batch count comes from the friend list minus one entry, the player's own
 						// account. Example: 24 entries give 23 friends, 23 / 10 = 2 with remainder
 						// 3, so 3 requests go out, numbered 0 to 2.
-						int num4 = (MonoSingleton<BM_cAppController>.Instance.lFBFriendList.Count - 1) / num2;
-						if ((MonoSingleton<BM_cAppController>.Instance.lFBFriendList.Count - 1) % num2 != 0)
+						int iBatchCount = (MonoSingleton<BM_cAppController>.Instance.lFBFriendList.Count - 1) / iBatchSize;
+						if ((MonoSingleton<BM_cAppController>.Instance.lFBFriendList.Count - 1) % iBatchSize != 0)
 						{
-							num4++;
+							iBatchCount++;
 						}
 						// All batches are requested at once for stage iRankViewStageIndex + 1, the
 						// one-based stage number, and the loading spinner runs until the score
 						// list is rebuilt.
-						for (int k = 0; k < num4; k++)
+						for (int k = 0; k < iBatchCount; k++)
 						{
 							MonoSingleton<BM_cNetwork>.Instance.StartNetwork(BM_cNetwork._eNET_ProtocolType.eACCOUNT_NEW_FB_GET_STAGE_REQ, iRankViewStageIndex + 1, k, null, null, null, 0L, 0L, 0, 0L, null);
 						}
@@ -139,20 +139,20 @@ public class BM_cRankViewUI : MonoBehaviour
 					else
 					{
 						MonoSingleton<BM_cAppController>.Instance.m_iStageFriendsTempCnt = MonoSingleton<BM_cAppController>.Instance.lFBFriendList.Count;
-						BM_sFriendStageInfo bM_sFriendStageInfo = MonoSingleton<BM_cAppController>.Instance.m_alFriendsStageInfo[num];
+						BM_sFriendStageInfo sFriendStageInfo = MonoSingleton<BM_cAppController>.Instance.m_alFriendsStageInfo[iCacheIdx];
 						// Every cached slot is read here; the cache holds up to fifty.
-						for (int l = 0; l < bM_sFriendStageInfo.alFSIAccountIndex.Length; l++)
+						for (int l = 0; l < sFriendStageInfo.alFSIAccountIndex.Length; l++)
 						{
 							for (int m = 0; m < MonoSingleton<BM_cAppController>.Instance.lFBFriendList.Count; m++)
 							{
-								if (!MonoSingleton<BM_cAppController>.Instance.lFBFriendList[m].bMyAccount && bM_sFriendStageInfo.alFSIAccountIndex[l] == long.Parse(MonoSingleton<BM_cAppController>.Instance.lFBFriendList[m].strPlayerId))
+								if (!MonoSingleton<BM_cAppController>.Instance.lFBFriendList[m].bMyAccount && sFriendStageInfo.alFSIAccountIndex[l] == long.Parse(MonoSingleton<BM_cAppController>.Instance.lFBFriendList[m].strPlayerId))
 								{
 									// BM_sFriend is a struct, so the element is copied out,
 									// changed and written back; changing the indexer result
 									// directly would not compile.
-									BM_sFriend value = MonoSingleton<BM_cAppController>.Instance.lFBFriendList[m];
-									value.iCurStageScore = bM_sFriendStageInfo.aiFSICurStageScore[l];
-									MonoSingleton<BM_cAppController>.Instance.lFBFriendList[m] = value;
+									BM_sFriend sFriend = MonoSingleton<BM_cAppController>.Instance.lFBFriendList[m];
+									sFriend.iCurStageScore = sFriendStageInfo.aiFSICurStageScore[l];
+									MonoSingleton<BM_cAppController>.Instance.lFBFriendList[m] = sFriend;
 									break;
 								}
 							}
@@ -217,11 +217,11 @@ public class BM_cRankViewUI : MonoBehaviour
 		{
 			if (MonoSingleton<BM_cAppController>.Instance.m_alStageFriends[j].bMyAccount)
 			{
-				BM_sFriend value = MonoSingleton<BM_cAppController>.Instance.m_alStageFriends[j];
+				BM_sFriend sFriend = MonoSingleton<BM_cAppController>.Instance.m_alStageFriends[j];
 				// Refreshes the player's score, which may have changed while the coroutine was
 				// waiting.
-				value.iCurStageScore = MonoSingleton<BM_cAppController>.Instance.sUserInfo.ArrsStageProgress[iRankViewStageIndex].iGetScore;
-				MonoSingleton<BM_cAppController>.Instance.m_alStageFriends[j] = value;
+				sFriend.iCurStageScore = MonoSingleton<BM_cAppController>.Instance.sUserInfo.ArrsStageProgress[iRankViewStageIndex].iGetScore;
+				MonoSingleton<BM_cAppController>.Instance.m_alStageFriends[j] = sFriend;
 				break;
 			}
 		}
@@ -257,20 +257,20 @@ public class BM_cRankViewUI : MonoBehaviour
 		for (int i = 0; i < MonoSingleton<BM_cAppController>.Instance.lFBFriendList.Count; i++)
 		{
 			fr = default(BM_sFriend);
-			BM_sFriend bM_sFriend = MonoSingleton<BM_cAppController>.Instance.lFBFriendList[i];
+			BM_sFriend sFriend = MonoSingleton<BM_cAppController>.Instance.lFBFriendList[i];
 			// Friends with no score on this stage are left out of the ranking. The player's own
 			// entry is already added above, so scored entries flagged as the player's own account
 			// appear twice.
-			if (bM_sFriend.iCurStageScore > 0)
+			if (sFriend.iCurStageScore > 0)
 			{
-				fr.bMyAccount = bM_sFriend.bMyAccount;
-				fr.strPlayerId = bM_sFriend.strPlayerId;
-				fr.strFriendName = bM_sFriend.strFriendName;
-				fr.strFbTextureUrl = bM_sFriend.strFbTextureUrl;
-				fr.lFbAccountIndex = bM_sFriend.lFbAccountIndex;
-				fr.iFbTotalStageStar = bM_sFriend.iFbTotalStageStar;
-				fr.iCurStageScore = bM_sFriend.iCurStageScore;
-				fr.texFbUserImg = bM_sFriend.texFbUserImg;
+				fr.bMyAccount = sFriend.bMyAccount;
+				fr.strPlayerId = sFriend.strPlayerId;
+				fr.strFriendName = sFriend.strFriendName;
+				fr.strFbTextureUrl = sFriend.strFbTextureUrl;
+				fr.lFbAccountIndex = sFriend.lFbAccountIndex;
+				fr.iFbTotalStageStar = sFriend.iFbTotalStageStar;
+				fr.iCurStageScore = sFriend.iCurStageScore;
+				fr.texFbUserImg = sFriend.texFbUserImg;
 				MonoSingleton<BM_cAppController>.Instance.m_alStageFriends.Add(fr);
 			}
 		}
@@ -401,13 +401,13 @@ public class BM_cRankViewUI : MonoBehaviour
 		{
 			if (!list[i].bMyAccount)
 			{
-				Transform transform = UnityEngine.Object.Instantiate(goStageRankIconPrefab).transform;
-				BM_SetRankViewItem(transform.gameObject, i);
+				Transform trRankIcon = UnityEngine.Object.Instantiate(goStageRankIconPrefab).transform;
+				BM_SetRankViewItem(trRankIcon.gameObject, i);
 				if (!flag)
 				{
-					lGoRankIcon.Add(transform.gameObject);
+					lGoRankIcon.Add(trRankIcon.gameObject);
 				}
-				scrollGrid.AddChild(transform);
+				scrollGrid.AddChild(trRankIcon);
 				scrollGrid.Reposition();
 				SpringPanel.Begin(scrollGrid.transform.parent.gameObject, new Vector3(-13f, 0f, 0f), 13f);
 			}
@@ -427,17 +427,17 @@ public class BM_cRankViewUI : MonoBehaviour
 	/// </summary>
 	private void BM_SetRankViewItem(GameObject goTemp, int iIndex)
 	{
-		string text = null;
-		string text2 = null;
-		int num = 0;
-		int num2 = 0;
+		string strName = null;
+		string strLabel = null;
+		int iScore = 0;
+		int iRank = 0;
 		string spriteName = "UI_CharBook_Slot_Back_Normal";
 		if (iIndex == -1)
 		{
 			spriteName = "UI_CharBook_Slot_Back_On";
-			text = MonoSingleton<BM_cAppController>.Instance.sUserInfo.strUserName;
-			num = MonoSingleton<BM_cAppController>.Instance.sUserInfo.ArrsStageProgress[iRankViewStageIndex].iGetScore;
-			num2 = 1;
+			strName = MonoSingleton<BM_cAppController>.Instance.sUserInfo.strUserName;
+			iScore = MonoSingleton<BM_cAppController>.Instance.sUserInfo.ArrsStageProgress[iRankViewStageIndex].iGetScore;
+			iRank = 1;
 			MonoSingleton<BM_cAppController>.Instance.BM_SetMyAvatarImg(0, goTemp.transform.FindChild("Positioner").GetChild(4).FindChild("User_Portrait_Image")
 				.GetComponent<UITexture>(), ref MonoSingleton<BM_cAppController>.Instance.Temptex);
 		}
@@ -447,34 +447,34 @@ public class BM_cRankViewUI : MonoBehaviour
 			{
 				spriteName = "UI_CharBook_Slot_Back_On";
 			}
-			text = MonoSingleton<BM_cAppController>.Instance.m_alStageFriends[iIndex].strFriendName;
-			num = MonoSingleton<BM_cAppController>.Instance.m_alStageFriends[iIndex].iCurStageScore;
-			num2 = iIndex + 1;
+			strName = MonoSingleton<BM_cAppController>.Instance.m_alStageFriends[iIndex].strFriendName;
+			iScore = MonoSingleton<BM_cAppController>.Instance.m_alStageFriends[iIndex].iCurStageScore;
+			iRank = iIndex + 1;
 			goTemp.transform.FindChild("Positioner").GetChild(4).FindChild("User_Portrait_Image")
 				.GetComponent<UITexture>().mainTexture = MonoSingleton<BM_cAppController>.Instance.m_alStageFriends[iIndex].texFbUserImg;
 		}
 		goTemp.transform.FindChild("Positioner").GetChild(0).GetComponent<UISprite>().spriteName = spriteName;
-		goTemp.transform.FindChild("Positioner").GetChild(1).GetComponent<UILabel>().text = text;
+		goTemp.transform.FindChild("Positioner").GetChild(1).GetComponent<UILabel>().text = strName;
 		// A score of zero or below leaves both the score and the rank labels blank.
-		if (num <= 0)
+		if (iScore <= 0)
 		{
-			text2 = string.Empty;
+			strLabel = string.Empty;
 		}
 		else
 		{
-			text2 = BM_cScoreFont.BM_FormatString(num.ToString(), ",", 3);
+			strLabel = BM_cScoreFont.BM_FormatString(iScore.ToString(), ",", 3);
 		}
-		goTemp.transform.FindChild("Positioner").GetChild(2).GetComponent<UILabel>().text = text2;
-		if (num <= 0)
+		goTemp.transform.FindChild("Positioner").GetChild(2).GetComponent<UILabel>().text = strLabel;
+		if (iScore <= 0)
 		{
-			text2 = string.Empty;
+			strLabel = string.Empty;
 		}
 		else
 		{
-			text2 = num2.ToString();
+			strLabel = iRank.ToString();
 		}
 		goTemp.transform.FindChild("Positioner").GetChild(3).FindChild("lbStageRankNum")
-			.GetComponent<UILabel>().text = text2;
+			.GetComponent<UILabel>().text = strLabel;
 		goTemp.transform.FindChild("Positioner/pvpRankMedal").gameObject.SetActive(value: false);
 	}
 

@@ -47,8 +47,8 @@ public class BM_cUIMinimap : BM_cUIBase
             this.ar_lbGetStars[i] = this.goThemaItems[i].transform.FindChild("MiniMap_Slot_Star_Back/MiniMap_Slot_Star/lbThemaStar").GetComponent<UILabel>();
         }
         int childCount;
-        float num = 0f;
-        float num2 = 0f;
+        float fPosX = 0f;
+        float fPosY = 0f;
         for (int j = 0; j < this.goThemaItems.Length; j++)
         {
             // Child 3 of each theme item holds one child per stage; its child count is that
@@ -64,15 +64,15 @@ public class BM_cUIMinimap : BM_cUIBase
                 {
                     // A theme with a single stage divides by zero here; float division yields NaN
                     // instead of throwing.
-                    num = 111f - (float)k * 217f / (float)(childCount - 1);
-                    num2 = -17.5f + (float)k * 37f / (float)(childCount - 1);
+                    fPosX = 111f - (float)k * 217f / (float)(childCount - 1);
+                    fPosY = -17.5f + (float)k * 37f / (float)(childCount - 1);
                 }
                 else
                 {
-                    num = -123.7f + (float)k * 232.3f / (float)(childCount - 1);
-                    num2 = -25.8f + (float)k * 44f / (float)(childCount - 1);
+                    fPosX = -123.7f + (float)k * 232.3f / (float)(childCount - 1);
+                    fPosY = -25.8f + (float)k * 44f / (float)(childCount - 1);
                 }
-                child.GetChild(k).transform.localPosition = new Vector3(num, num2, 0f);
+                child.GetChild(k).transform.localPosition = new Vector3(fPosX, fPosY, 0f);
             }
         }
     }
@@ -95,23 +95,23 @@ public class BM_cUIMinimap : BM_cUIBase
     /// </summary>
     private void SetMinimapStagePos()
     {
-        int num = 0;
-        int num2 = 0;
+        int iStageIdx = 0;
+        int iThemaStars = 0;
         for (int i = 0; i < this.goThemaItems.Length; i++)
         {
             Transform child = this.goThemaItems[i].transform.GetChild(3);
             this.ar_iStageCountPerThema[i] = child.childCount;
             for (int j = 0; j < this.ar_iStageCountPerThema[i]; j++)
             {
-                this.trStageCoord[num] = child.GetChild(j);
-                num2 += BM_cAppController.Instance.sUserInfo.ArrsStageProgress[num].iGetStar;
-                num++;
+                this.trStageCoord[iStageIdx] = child.GetChild(j);
+                iThemaStars += BM_cAppController.Instance.sUserInfo.ArrsStageProgress[iStageIdx].iGetStar;
+                iStageIdx++;
             }
-            // num2 holds this theme's stars only; it is reset at the end of each pass.
-            this.ar_iGetStarPerThema[i] = num2;
+            // iThemaStars holds this theme's stars only; it is reset at the end of each pass.
+            this.ar_iGetStarPerThema[i] = iThemaStars;
             this.ar_lbGetStars[i].text = BM_cAppController.Instance.StrbString(new object[]
             {
-                num2,
+                iThemaStars,
                 "/",
                 this.ar_iStageCountPerThema[i] * 3
             });
@@ -125,7 +125,7 @@ public class BM_cUIMinimap : BM_cUIBase
             {
                 this.ar_lbGetStars[i].fontSize = 18;
             }
-            num2 = 0;
+            iThemaStars = 0;
         }
     }
 
@@ -180,8 +180,8 @@ public class BM_cUIMinimap : BM_cUIBase
             {
                 for (int i = 0; i < BM_cAppController.Instance.lFBFriendList.Count; i++)
                 {
-                    BM_sFriend bM_sFriend = BM_cAppController.Instance.lFBFriendList[i];
-                    if (bM_sFriend.bMyAccount)
+                    BM_sFriend sFriend = BM_cAppController.Instance.lFBFriendList[i];
+                    if (sFriend.bMyAccount)
                     {
                         // Pass one creates every portrait (the player's included) and records its
                         // friend-list index in dictMinimapFace.
@@ -196,18 +196,18 @@ public class BM_cUIMinimap : BM_cUIBase
                 // Each entry's value is the friend-list index recorded when its portrait was made.
                 for (int i = 0; i < lFriendFace.Count; i++)
                 {
-                    BM_sFriend bM_sFriend = BM_cAppController.Instance.lFBFriendList[lFriendFace[i].Value];
-                    if (bM_sFriend.bMyAccount)
+                    BM_sFriend sFriend = BM_cAppController.Instance.lFBFriendList[lFriendFace[i].Value];
+                    if (sFriend.bMyAccount)
                     {
                         continue;
                     }
-                    KeyValuePair<GameObject, int> keyValuePair = lFriendFace[i];
-                    if (keyValuePair.Key != null)
+                    KeyValuePair<GameObject, int> kvpFace = lFriendFace[i];
+                    if (kvpFace.Key != null)
                     {
                         List<BM_sFriend> lFBFriendList = BM_cAppController.Instance.lFBFriendList;
-                        keyValuePair = lFriendFace[i];
-                        BM_sFriend bM_sFriend2 = lFBFriendList[keyValuePair.Value];
-                        iSNum = bM_sFriend2.iFBMaxStageNum;
+                        kvpFace = lFriendFace[i];
+                        BM_sFriend sFaceFriend = lFBFriendList[kvpFace.Value];
+                        iSNum = sFaceFriend.iFBMaxStageNum;
                         // Friend stage numbers are 1-based anchors; the clamps keep iSNum - 1
                         // inside 0..trStageCoord.Length - 1.
                         if (iSNum > 320)
@@ -222,10 +222,10 @@ public class BM_cUIMinimap : BM_cUIBase
                         {
                             iSNum = this.trStageCoord.Length;
                         }
-                        keyValuePair = lFriendFace[i];
-                        keyValuePair.Key.transform.parent = this.trStageCoord[iSNum - 1];
-                        keyValuePair = lFriendFace[i];
-                        keyValuePair.Key.transform.localScale = Vector3.one;
+                        kvpFace = lFriendFace[i];
+                        kvpFace.Key.transform.parent = this.trStageCoord[iSNum - 1];
+                        kvpFace = lFriendFace[i];
+                        kvpFace.Key.transform.localScale = Vector3.one;
                     }
                 }
             }
@@ -248,28 +248,28 @@ public class BM_cUIMinimap : BM_cUIBase
                     this.trStageCoord[i].GetChild(j).FindChild("Medal(Clone)").GetComponent<UIWidget>().depth = 19;
                     this.trStageCoord[i].GetChild(j).FindChild("Medal(Clone)/lbRank").GetComponent<UIWidget>().depth = 19;
                 }
-                UIWidget component = this.trStageCoord[i].GetChild(j).FindChild("Portrait/UserFace").GetComponent<UIWidget>();
-                int depth = component.depth;
-                int num = iMaxDraw;
-                iMaxDraw = num + 1;
-                component.depth = depth + num;
-                UIWidget component2 = this.trStageCoord[i].GetChild(j).FindChild("Portrait").GetComponent<UIWidget>();
-                int depth2 = component2.depth;
-                num = iMaxDraw;
-                iMaxDraw = num + 1;
-                component2.depth = depth2 + num;
+                UIWidget wgUserFace = this.trStageCoord[i].GetChild(j).FindChild("Portrait/UserFace").GetComponent<UIWidget>();
+                int depth = wgUserFace.depth;
+                int iDrawOrder = iMaxDraw;
+                iMaxDraw = iDrawOrder + 1;
+                wgUserFace.depth = depth + iDrawOrder;
+                UIWidget wgPortrait = this.trStageCoord[i].GetChild(j).FindChild("Portrait").GetComponent<UIWidget>();
+                int depth2 = wgPortrait.depth;
+                iDrawOrder = iMaxDraw;
+                iMaxDraw = iDrawOrder + 1;
+                wgPortrait.depth = depth2 + iDrawOrder;
                 if (this.trStageCoord[i].GetChild(j).FindChild("Medal(Clone)") != null)
                 {
-                    UIWidget component3 = this.trStageCoord[i].GetChild(j).FindChild("Medal(Clone)").GetComponent<UIWidget>();
-                    int depth3 = component3.depth;
-                    num = iMaxDraw;
-                    iMaxDraw = num + 1;
-                    component3.depth = depth3 + num;
-                    UIWidget component4 = this.trStageCoord[i].GetChild(j).FindChild("Medal(Clone)/lbRank").GetComponent<UIWidget>();
-                    int depth4 = component4.depth;
-                    num = iMaxDraw;
-                    iMaxDraw = num + 1;
-                    component4.depth = depth4 + num;
+                    UIWidget wgMedal = this.trStageCoord[i].GetChild(j).FindChild("Medal(Clone)").GetComponent<UIWidget>();
+                    int depth3 = wgMedal.depth;
+                    iDrawOrder = iMaxDraw;
+                    iMaxDraw = iDrawOrder + 1;
+                    wgMedal.depth = depth3 + iDrawOrder;
+                    UIWidget wgRankLabel = this.trStageCoord[i].GetChild(j).FindChild("Medal(Clone)/lbRank").GetComponent<UIWidget>();
+                    int depth4 = wgRankLabel.depth;
+                    iDrawOrder = iMaxDraw;
+                    iMaxDraw = iDrawOrder + 1;
+                    wgRankLabel.depth = depth4 + iDrawOrder;
                 }
                 if (this.trStageCoord[i].GetChild(j).gameObject == this.goUserFace)
                 {
@@ -341,18 +341,18 @@ public class BM_cUIMinimap : BM_cUIBase
             }
             this.goUserFace.transform.localScale = Vector3.one;
             this.goUserFace.transform.localPosition = Vector3.up * 40f;
-            int num = int.Parse(this.goUserFace.transform.parent.parent.parent.name.Split(new char[]
+            int iThemaNum = int.Parse(this.goUserFace.transform.parent.parent.parent.name.Split(new char[]
             {
                 '_'
             })[1]);
             // Scrolls so the player's theme is in view: 3-4 move by 235 per theme past 3, higher
             // themes by a flat 313.
-            if (num > 2)
+            if (iThemaNum > 2)
             {
                 Vector3 localPosition = base.transform.FindChild("Popup_BG/MiniMap_Draggable/MinimapScroll").localPosition;
-                if (num <= 4)
+                if (iThemaNum <= 4)
                 {
-                    localPosition.y -= (float)((num - 3) * 235);
+                    localPosition.y -= (float)((iThemaNum - 3) * 235);
                 }
                 else
                 {
@@ -367,28 +367,28 @@ public class BM_cUIMinimap : BM_cUIBase
         }
         else if (BM_cAppController.Instance.lFBFriendList[iIndex].iFBMaxStageNum > 0)
         {
-            GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(BM_cWorldMapController.Instance.goUserPortraitPrefab);
+            GameObject goFriendFace = UnityEngine.Object.Instantiate<GameObject>(BM_cWorldMapController.Instance.goUserPortraitPrefab);
             // The prefab's own UIPanel is removed so the widget joins the minimap panel and clips
             // and sorts with it.
-            UnityEngine.Object.Destroy(gameObject.GetComponent<UIPanel>());
-            gameObject.transform.parent = base.transform;
+            UnityEngine.Object.Destroy(goFriendFace.GetComponent<UIPanel>());
+            goFriendFace.transform.parent = base.transform;
             // Kept at scale zero until placed on a stage anchor in BM_OpenWndAction.
-            gameObject.transform.localScale = Vector3.zero;
+            goFriendFace.transform.localScale = Vector3.zero;
             // Layer 5 is Unity's built-in UI layer.
-            gameObject.layer = 5;
-            UISprite component = gameObject.transform.GetChild(0).GetComponent<UISprite>();
-            UITexture component2 = component.transform.GetChild(0).GetComponent<UITexture>();
-            component.depth = 20;
-            component.spriteName = BM_cWorldMapController.Instance.ar_strPortraitSprName[0];
-            component2.mainTexture = BM_cAppController.Instance.lFBFriendList[iIndex].texFbUserImg;
-            component2.depth = 19;
-            component.width = 80;
-            component.height = 90;
-            component2.width = 68;
-            component2.height = 66;
-            if (!this.dictMinimapFace.ContainsKey(gameObject))
+            goFriendFace.layer = 5;
+            UISprite sprPortrait = goFriendFace.transform.GetChild(0).GetComponent<UISprite>();
+            UITexture texUserFace = sprPortrait.transform.GetChild(0).GetComponent<UITexture>();
+            sprPortrait.depth = 20;
+            sprPortrait.spriteName = BM_cWorldMapController.Instance.ar_strPortraitSprName[0];
+            texUserFace.mainTexture = BM_cAppController.Instance.lFBFriendList[iIndex].texFbUserImg;
+            texUserFace.depth = 19;
+            sprPortrait.width = 80;
+            sprPortrait.height = 90;
+            texUserFace.width = 68;
+            texUserFace.height = 66;
+            if (!this.dictMinimapFace.ContainsKey(goFriendFace))
             {
-                this.dictMinimapFace.Add(gameObject, iIndex);
+                this.dictMinimapFace.Add(goFriendFace, iIndex);
             }
         }
     }
@@ -515,16 +515,16 @@ public class BM_cUIMinimap : BM_cUIBase
             this.goUserFace.transform.localScale = Vector3.zero;
             this.goUserFace.layer = 5;
         }
-        UISprite component = this.goUserFace.transform.GetChild(0).GetComponent<UISprite>();
-        UITexture component2 = component.transform.GetChild(0).GetComponent<UITexture>();
-        component.width = 80;
-        component.height = 90;
-        component.spriteName = BM_cWorldMapController.Instance.ar_strPortraitSprName[1];
-        component2.width = 68;
-        component2.height = 66;
-        BM_cAppController.Instance.BM_SetMyAvatarImg(0, component2, ref BM_cAppController.Instance.Temptex);
-        component.depth = 20;
-        component2.depth = 19;
+        UISprite sprPortrait = this.goUserFace.transform.GetChild(0).GetComponent<UISprite>();
+        UITexture texUserFace = sprPortrait.transform.GetChild(0).GetComponent<UITexture>();
+        sprPortrait.width = 80;
+        sprPortrait.height = 90;
+        sprPortrait.spriteName = BM_cWorldMapController.Instance.ar_strPortraitSprName[1];
+        texUserFace.width = 68;
+        texUserFace.height = 66;
+        BM_cAppController.Instance.BM_SetMyAvatarImg(0, texUserFace, ref BM_cAppController.Instance.Temptex);
+        sprPortrait.depth = 20;
+        texUserFace.depth = 19;
         // Stays hidden until SetPortraitTransform activates and places it.
         this.goUserFace.SetActive(false);
     }

@@ -358,7 +358,7 @@ public class BM_cUIRoulet : MonoBehaviour
         {
             return;
         }
-        bool flag = true;
+        bool bHasAdCount = true;
         builtInScene = MonoSingleton<BM_cAppController>.Instance.strSceneName;
         // iAdNum selects the server's ad slot by scene: Lobby 1, World Map 2, PVP 3. Any other
         // scene keeps the previous iAdNum and is not checked against a count.
@@ -375,7 +375,7 @@ public class BM_cUIRoulet : MonoBehaviour
                         // is shown instead.
                         if (MonoSingleton<BM_cAppController>.Instance.sUserInfo.iAdvCount3 < 1)
                         {
-                            flag = false;
+                            bHasAdCount = false;
                         }
                     }
                 }
@@ -384,7 +384,7 @@ public class BM_cUIRoulet : MonoBehaviour
                     this.iAdNum = 2;
                     if (MonoSingleton<BM_cAppController>.Instance.sUserInfo.iAdvCount2 < 1)
                     {
-                        flag = false;
+                        bHasAdCount = false;
                     }
                 }
             }
@@ -393,11 +393,11 @@ public class BM_cUIRoulet : MonoBehaviour
                 this.iAdNum = 1;
                 if (MonoSingleton<BM_cAppController>.Instance.sUserInfo.iAdvCount1 < 1)
                 {
-                    flag = false;
+                    bHasAdCount = false;
                 }
             }
         }
-        if (!flag)
+        if (!bHasAdCount)
         {
             MonoSingleton<BM_cAppController>.Instance.OpenMsgBox(182, 285, null, BM_eMsgboxType.eMSG_OK, null, null, null,
                 false, 0, 0);

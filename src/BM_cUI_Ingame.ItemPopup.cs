@@ -56,16 +56,16 @@ public partial class BM_cUI_Ingame : MonoSingleton<BM_cUI_Ingame> {
 	//=========================================
 	public void SetItemCount(int iItemIndex, int iItemCount)
 	{
-		bool flag = false;
+		bool bShowPlus = false;
 		// A count of zero or below shows "+" instead of a number.
 		if (iItemCount < 1)
 		{
-			flag = true;
+			bShowPlus = true;
 		}
 		switch (iItemIndex)
 		{
 		case 0:
-			if (flag)
+			if (bShowPlus)
 			{
 				this.lbItemOne.strText = "+";
 			}
@@ -75,7 +75,7 @@ public partial class BM_cUI_Ingame : MonoSingleton<BM_cUI_Ingame> {
 			}
 			break;
 		case 1:
-			if (flag)
+			if (bShowPlus)
 			{
 				this.lbItemCross.strText = "+";
 			}
@@ -85,7 +85,7 @@ public partial class BM_cUI_Ingame : MonoSingleton<BM_cUI_Ingame> {
 			}
 			break;
 		case 2:
-			if (flag)
+			if (bShowPlus)
 			{
 				this.lbItemTime.strText = "+";
 			}
@@ -98,7 +98,7 @@ public partial class BM_cUI_Ingame : MonoSingleton<BM_cUI_Ingame> {
 			// An m_iPVPStage of 0 writes lbItemStageShuffle; any other value writes lbItemShuffle.
 			if (MonoSingleton<BM_cGameController>.Instance.m_iPVPStage == 0)
 			{
-				if (flag)
+				if (bShowPlus)
 				{
 					this.lbItemStageShuffle.strText = "+";
 				}
@@ -107,7 +107,7 @@ public partial class BM_cUI_Ingame : MonoSingleton<BM_cUI_Ingame> {
 					this.lbItemStageShuffle.strText = iItemCount.ToString();
 				}
 			}
-			else if (flag)
+			else if (bShowPlus)
 			{
 				this.lbItemShuffle.strText = "+";
 			}

@@ -529,8 +529,8 @@ public partial class BM_cUI_Ingame : MonoSingleton<BM_cUI_Ingame>
 			}
 			// Only sprites at indices 1 to 5 of m_asprTextImage queue the "Combo" animation. Index
 			// 0, or a sprite that is not in the array (-1), shows the sprite without it.
-			int num = System.Array.IndexOf(MonoSingleton<BM_cGameController>.Instance.m_asprTextImage, sprite);
-			switch(num)
+			int iTextImageIdx = System.Array.IndexOf(MonoSingleton<BM_cGameController>.Instance.m_asprTextImage, sprite);
+			switch(iTextImageIdx)
 			{
 			case 1:
 			case 2:

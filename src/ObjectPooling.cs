@@ -43,8 +43,8 @@ public class ObjectPooling
 		{
 			return null;
 		}
-		int num = table.Length;
-		for (int i = 0; i < num; i++)
+		int iPoolSize = table.Length;
+		for (int i = 0; i < iPoolSize; i++)
 		{
 			Item item = table[i];
 			// The first free slot wins. Null is returned when every copy is in use.
@@ -64,8 +64,8 @@ public class ObjectPooling
 		{
 			return;
 		}
-		int num = table.Length;
-		for (int i = 0; i < num; i++)
+		int iPoolSize = table.Length;
+		for (int i = 0; i < iPoolSize; i++)
 		{
 			Item item = table[i];
 			if (item.gameObject == gameObject)
@@ -87,8 +87,8 @@ public class ObjectPooling
 		{
 			return;
 		}
-		int num = table.Length;
-		for (int i = 0; i < num; i++)
+		int iPoolSize = table.Length;
+		for (int i = 0; i < iPoolSize; i++)
 		{
 			Item item = table[i];
 			if (item.gameObject == gameObject)
@@ -107,8 +107,8 @@ public class ObjectPooling
 		{
 			return;
 		}
-		int num = table.Length;
-		for (int i = 0; i < num; i++)
+		int iPoolSize = table.Length;
+		for (int i = 0; i < iPoolSize; i++)
 		{
 			Item item = table[i];
 			if (item != null && item.active)
@@ -124,8 +124,8 @@ public class ObjectPooling
 	{
 		if (table != null)
 		{
-			int num = table.Length;
-			for (int i = 0; i < num; i++)
+			int iPoolSize = table.Length;
+			for (int i = 0; i < iPoolSize; i++)
 			{
 				Item item = table[i];
 				Object.Destroy(item.gameObject);
