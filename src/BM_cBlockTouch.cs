@@ -138,17 +138,12 @@ public class BM_cBlockTouch : MonoBehaviour
 			return;
 		
 		
-		// Releasing a selected stone only clears the stone selection; no block press happens in
-		// that case.
+		// Releasing a selected stone only clears the stone selection, below; no block press
+		// happens in that case.
 		if(bIsBlockPress)
 		{
 			if(MonoSingleton<BM_cGameController>.Instance.m_iStoneSelObjIdx > 0)
 			{
-				MonoSingleton<BM_cGameController>.Instance.m_iStoneTouchMvX = 0;
-				MonoSingleton<BM_cGameController>.Instance.m_iStoneTouchMvY = 0;
-				MonoSingleton<BM_cGameController>.Instance.m_iStoneSelObjIdx = 0;
-				MonoSingleton<BM_cGameController>.Instance.m_iStoneSelIdx = 0;
-				MonoSingleton<BM_cGameController>.Instance.m_bStoneDontTouch = false;
 			}
 			else if(aiBlockToughOrigin[0] == iBlockBaseX &&
 				aiBlockToughOrigin[1] == iBlockBaseY)
@@ -165,8 +160,8 @@ public class BM_cBlockTouch : MonoBehaviour
 		}
 		finally
 		{
-			// The press state is reset after every release, including one that a guard ends
-			// early.
+			// The press state and a selected stone are reset after every release, including one
+			// that a guard ends early.
 			if(bIsBlockPress && MonoSingleton<BM_cGameController>.Instance.m_iStoneSelObjIdx > 0)
 			{
 				MonoSingleton<BM_cGameController>.Instance.m_iStoneTouchMvX = 0;
