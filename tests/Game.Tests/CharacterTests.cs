@@ -212,7 +212,7 @@ public class CharacterTests
 
 		Card(cBag, 1).SendSetDeckIndex();
 
-		Assert.Equal(new long[] { 1, -1, -1 }, System.Array.ConvertAll(cApp.sUserInfo.alCharBagIndex, v => (long)v));
+		Assert.Equal(new long[] { 1, -1, -1 }, cApp.sUserInfo.alCharBagIndex);
 		Assert.True(cApp.sUserInfo.lCharBag[1].bSetDeck);
 		Assert.False(cApp.sUserInfo.lCharBag[0].bSetDeck);
 	}
@@ -230,7 +230,7 @@ public class CharacterTests
 
 		Card(cBag, 2).SendSetDeckIndex();
 
-		Assert.Equal(new long[] { 0, 1, -1 }, System.Array.ConvertAll(cApp.sUserInfo.alCharBagIndex, v => (long)v));
+		Assert.Equal(new long[] { 0, 1, -1 }, cApp.sUserInfo.alCharBagIndex);
 		Assert.False(cApp.sUserInfo.lCharBag[2].bSetDeck);
 		Assert.Equal(70, LastMessage(cApp));
 	}
@@ -253,7 +253,7 @@ public class CharacterTests
 		cApp.sUserInfo.iOpenCharSlotCnt = 2;
 		cBag.BM_ChangeBagChar(2);
 
-		Assert.Equal(new long[] { 0, 1, 2 }, System.Array.ConvertAll(cApp.sUserInfo.alCharBagIndex, v => (long)v));
+		Assert.Equal(new long[] { 0, 1, 2 }, cApp.sUserInfo.alCharBagIndex);
 	}
 
 	[Fact]
