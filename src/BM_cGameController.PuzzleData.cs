@@ -457,8 +457,8 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 							if(m_alPuzInfo[iPuzIdx, m_iTempPuzRootIdx].Contains(sTempInfo))
 							{
 								// 중복되는 칸이 있으면 리셋
-								m_iTempPuzRootIdx--;
 								m_alPuzInfo[iPuzIdx, m_iTempPuzRootIdx].Clear();
+								m_iTempPuzRootIdx--;
 							}
 							else
 							{
@@ -530,8 +530,8 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
 							if(m_alPuzInfo[iPuzIdx, m_iTempPuzRootIdx].Contains(sTempInfo))
 							{
 								// 중복되는 칸이 있으면 리셋
-								m_iTempPuzRootIdx--;
 								m_alPuzInfo[iPuzIdx, m_iTempPuzRootIdx].Clear();
+								m_iTempPuzRootIdx--;
 							}
 							else
 							{

@@ -1006,8 +1006,8 @@ public partial class BM_cGameController : MonoSingleton<BM_cGameController>
                     iPy = -iTileY * TILE_SIZE;
 
                     this.StartCoroutine(BM_CoStartInGameEf(92, null, iTileY, iTileX, iPx, iPy, 0, 1));//achobj
-                    // The cross item starts a second effect at the same position, using
-                    // BIG_BOSS_STAGE_INDEX2 as its effect id.
+                    // The cross item starts a second effect at the same position: its notes,
+                    // effect 89 (Eff_089_ItemBell_Note), the value that BIG_BOSS_STAGE_INDEX2 holds.
                     this.StartCoroutine(BM_CoStartInGameEf(BIG_BOSS_STAGE_INDEX2, null, -1, -1, iPx, iPy, 0, 1.5f));
                     BM_cAppController.Instance.BM_PlaySoundEf(39, 0);
                     break;
